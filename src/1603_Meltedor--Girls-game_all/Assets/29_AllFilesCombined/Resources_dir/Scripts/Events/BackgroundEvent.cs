@@ -1,0 +1,4 @@
+public class BackgroundEvent : StageEvent
+{
+	public float speed = 1.0f;
+}

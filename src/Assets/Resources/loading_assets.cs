@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class loading_assets : MonoBehaviour {
+
+	private Image sprite;
+	public Sprite[] loadingAssets;
+	private int frame;
+	private float timer;
+	private int animDir = 1;
+	public float animSpeed = 0.2f;
+	
+	
+	void Awake() {
+		sprite = GetComponent<Image>();
+	}
+
+	void Update () {
+		timer += Time.deltaTime;
+		if ( timer > animSpeed ) {
+
+			timer -= animSpeed;			
+			frame += animDir;
+			if ( frame == loadingAssets.Length ) {
+				frame--;
+				frame--;
+				animDir = -1;
+			} else if ( frame == -1 ) {
+				frame++;
+				frame++;
+				animDir = 1;
+			}
+			sprite.sprite = loadingAssets[frame];
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SOStringList : ScriptableObject {
+	// 敵見本リスト
+	public string[] name_list;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MuzzleBase : MonoBehaviour
+{
+    protected virtual void Awake()
+    {
+
+    }
+
+    protected virtual void Update()
+    {
+
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class boss_b_hoverEffect : MonoBehaviour {
+
+	float hoverX;
+	float hoverY;
+
+	// Update is called once per frame
+	void Update () {
+		if (EventManager.IsEventPause)
+			    return;
+
+		hoverY += Time.deltaTime;
+		if (hoverY > 180)
+			hoverY -= 180;
+
+		transform.localPosition = new Vector3 (0, Mathf.Sin (hoverY) * 0.15f, 0);
+
+		hoverX += Time.deltaTime * 1.75f;
+		if (hoverX > 180)
+			hoverX -= 180;
+		
+		transform.localEulerAngles = new Vector3 (0, 0, Mathf.Sin (hoverX) * 2f);
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using NetLib;
+
+namespace Net
+{
+	/// <summary>
+	/// api=hipflコマンド
+	/// </summary>
+	class ApiHipFriendList : ReqBase
+	{
+		/// <summary>
+		/// api=hipflコンストラクタ
+		/// </summary>
+		public ApiHipFriendList()
+		{
+			_url = NetEnv.ApiEndPoint + "hipfl";
+		}
+
+		/// <summary>
+		/// 通信成功時のコールバック
+		/// </summary>
+		protected override void CallAfterUpdate()
+		{
+			Debug.Log("api=hipf success." + _currentUid);
+
+			//通信成功時にデータベースにデータ詰め込み
+			DD_UserData userData = new DD_UserData();
+			if (userData.Decode(_data))
+			{
+				DBManager.Instance.SetDD(DBManager.DDDef.UserData, userData);
+			}
+
+			DD_UserHipFriend userHipFriend = new DD_UserHipFriend();
+			if (userHipFriend.Decode(_data))
+			{
+				DBManager.Instance.SetDD(DBManager.DDDef.UserHipFriend, userHipFriend);
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Image_FlashingEffect : MonoBehaviour {
+
+	public float startFlash;
+	public float flash_speed = 30.0f;
+	private float flash;
+	private UnityEngine.UI.Image sprite;
+	
+	void Awake () {
+		flash = startFlash;
+		sprite = GetComponent<UnityEngine.UI.Image>();
+	}
+
+	void Update () {
+		flash = flash + flash_speed * Time.deltaTime;
+		if (flash > 180f) {
+			flash = flash - 180f;
+		}
+		
+		var alpha = 0.5f + Mathf.Cos(flash) * 0.5f;
+		sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+		
+	}
+}

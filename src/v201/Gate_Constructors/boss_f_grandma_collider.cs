@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class boss_f_grandma_collider : MonoBehaviour {
+    private boss_f BossF;
+
+    private boss_f_grandma Grandma;
+
+    private BoxCollider boxCollider;
+
+    private SphereCollider sphereCollider;
+
+    private void Awake()
+    {
+        BossF = GetComponentInParent<boss_f>();
+        Grandma = GetComponentInParent<boss_f_grandma>();
+    }
+
+    private void Start()
+    {
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (EventManager.IsEventPause)
+        {
+            return;
+        }
+        Bullet bul = other.GetComponent<Bullet>();
+        if (bul && bul.currentBulletData.bulletType == Bullet.BulletType.player)
+        {
+            Grandma.SendDamage(bul.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
+            BulletManager.DestroySelf(bul);
+        }
+    }
+
+    private void OnTriggerStay(Collider other)
+    {
+        if (EventManager.IsEventPause)
+        {
+            return;
+        }
+        Muzzle_PlayerLaser component = other.GetComponentInParent<Muzzle_PlayerLaser>();
+        if (component)
+        {
+            Grandma.SendDamage(component.damage * Time.deltaTime);
+            return;
+        }
+        ActorPlayer component2 = other.GetComponentInParent<ActorPlayer>();
+        if (component2)
+        {
+            component2.AddDamage(BossF.defaultEnemyData.collideDamage);
+        }
+    }
+}
