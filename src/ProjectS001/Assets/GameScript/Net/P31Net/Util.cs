@@ -51,7 +51,7 @@ namespace NetLib
 			MemoryStream msDec = new MemoryStream(encryptedByte);
 			using (CryptoStream csDec = new CryptoStream(msDec, decryptor, CryptoStreamMode.Read))
 			{
-				csDec.Read( readfrombyte, 0,  readfrombyte.Length);
+				for( int n = 0, r; ( r = csDec.Read( readfrombyte, n, readfrombyte.Length - n ) ) > 0; n += r ) {}	// .NET の CryptoStream は一度に全部を返さない
 			}
 			return readfrombyte;
 		} 

@@ -1,0 +1,107 @@
+// ホストの役: 手順 (frames, call, text, touch, move, release, tilt, dump) と画面のダンプ
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Host
+{
+	static Vector2? s_Touch;
+
+	// 起動: 表を登録し、最初のシーンが持つシステムのオブジェクトを作ってから SCENE を読み込む
+	public static void Start(string scene)
+	{
+		EngineHost.Reset();
+		SceneTable.Register();
+		PrefabTable.Register();
+		EngineHost.Build(SceneTable.BuildSystem);
+		EngineHost.LoadScene(scene);
+	}
+
+	public static void Step(string step)
+	{
+		int colon = step.IndexOf(':');
+		string verb = colon < 0 ? step : step.Substring(0, colon);
+		string arg = colon < 0 ? "" : step.Substring(colon + 1);
+		switch (verb) {
+		case "frames":
+			for (int i = int.Parse(arg); i > 0; i--) Frame();
+			break;
+		case "call":
+			Call(arg);
+			break;
+		case "text": {
+				int eq = arg.IndexOf('=');
+				GameObject go = GameObject.Find(arg.Substring(0, eq));
+				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				go.GetComponent<InputField>().text = arg.Substring(eq + 1);
+				break;
+			}
+		case "touch":
+		case "move":
+			s_Touch = ParseVector(arg);
+			break;
+		case "release":
+			s_Touch = null;
+			break;
+		case "tilt":
+			Input.acceleration = ParseVector(arg);
+			break;
+		case "dump":
+			Console.Write(Dump());
+			break;
+		default:
+			throw new ArgumentException("unknown step: " + step);
+		}
+	}
+
+	static void Frame()
+	{
+		Input.SetTouch(s_Touch);
+		EngineHost.Frame();
+	}
+
+	static Vector2 ParseVector(string s)
+	{
+		string[] p = s.Split(',');
+		return new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture));
+	}
+
+	// call:Type.Method[:arg] — ボタンの onClick のように、その型のアクティブなコンポーネントのメソッドを呼ぶ
+	static void Call(string arg)
+	{
+		int colon = arg.IndexOf(':');
+		string target = colon < 0 ? arg : arg.Substring(0, colon);
+		string value = colon < 0 ? null : arg.Substring(colon + 1);
+		int dot = target.LastIndexOf('.');
+		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+		if (type == null) throw new ArgumentException("no type " + typeName);
+		UnityEngine.Object obj = UnityEngine.Object.FindObjectOfType(type);
+		if (obj == null) throw new ArgumentException("no active " + typeName);
+		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
+		if (m == null) throw new ArgumentException("no method " + target);
+		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		m.Invoke(obj, args);
+	}
+
+	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、開いた URL
+	public static string Dump()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scene: ").Append(EngineHost.LoadedScene).Append('\n');
+		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+			if (!string.IsNullOrEmpty(t.text)) sb.Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n")).Append('\n');
+		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');
+		return sb.ToString();
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

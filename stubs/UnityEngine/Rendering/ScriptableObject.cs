@@ -1,0 +1,7 @@
+// UnityEngine スタンドイン: ScriptableObject (シーンに置かないデータのアセットの基底)
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+	}
+}

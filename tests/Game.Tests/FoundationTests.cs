@@ -1,0 +1,75 @@
+using System.Linq;
+using System.Text;
+using Net;
+using NetLib;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FoundationTests
+{
+	[Fact]
+	public void AesRoundTripRestoresThePlainText()
+	{
+		byte[] key = Encoding.UTF8.GetBytes("0123456789abcdef"), iv = Encoding.UTF8.GetBytes("fedcba9876543210");
+		byte[] plain = Encoding.UTF8.GetBytes("{\"uid\":12345,\"name\":\"おしり前マン\",\"pad\":\"" + new string('x', 200) + "\"}");
+		byte[] enc = Util.EncryptByte(key, iv, plain);
+		Assert.NotEqual(plain, enc.Take(plain.Length).ToArray());
+		byte[] dec = Util.DecryptByte(key, iv, enc);
+		Assert.Equal(plain, dec.Take(plain.Length).ToArray());
+		Assert.All(dec.Skip(plain.Length), b => Assert.Equal(0, b));
+	}
+
+	[Fact]
+	public void CryptosystemSavesEncryptedAndLoadsBackFromTheDataFolder()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		Assert.True(Cryptosystem.SaveData("foundation_test", "秘密のデータ"));
+		string onDisk = System.IO.File.ReadAllText(TerminalPath.persistentDataPath + "/foundation_test");
+		Assert.StartsWith(TestEnv.DataPath, TerminalPath.persistentDataPath);
+		Assert.DoesNotContain("秘密", onDisk);
+		string loaded = null;
+		Assert.True(Cryptosystem.LoadData("foundation_test", ref loaded));
+		Assert.Equal("秘密のデータ", loaded);
+		Assert.True(Cryptosystem.DeleteData("foundation_test"));
+		Assert.False(Cryptosystem.ExistData("foundation_test"));
+		Assert.False(Cryptosystem.LoadData("foundation_test", ref loaded));
+	}
+
+	[Fact]
+	public void MasterDataTableDecodesFromJsonAndLooksUpByDay()
+	{
+		var table = new SD_LoginBonus();
+		table.Decode("[{\"day\":1,\"desc\":\"ジュエル\",\"type\":1,\"num\":5},{\"day\":2,\"desc\":\"コイン\",\"type\":2,\"num\":300}]");
+		Assert.True(table.isLoaded);
+		Assert.Equal(2, table.ParamNum);
+		Assert.Equal(300, table.GetParamByDay(2).num);
+		Assert.Null(table.GetParamByDay(3));
+		var broken = new SD_LoginBonus();
+		broken.Decode("not json");
+		Assert.False(broken.isLoaded);
+	}
+
+	[Fact]
+	public void SceneRunsProjectComponentsThroughAwakeStartAndUpdate()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		MainSystem system = MainSystem.Instance;
+		Assert.Equal(Platform.Android, MainSystem.Platform);
+		Image thunderImage = GameObject.Find("Canvas/MenuTitle/Intro/Part1/thunder/targetImage").GetComponent<Image>();
+		Assert.True(thunderImage.enabled);
+		Host.Step("frames:2");
+		// Image_Animation.Update: 再生していなければ対象の画像を消す
+		Assert.False(thunderImage.enabled);
+		// MainSystem は DontDestroyOnLoad で次のシーンにも残る
+		SceneManagerStep("OSR_MenuTitle");
+		Assert.True(system == MainSystem.Instance);
+		Assert.NotNull(GameObject.Find("Canvas/MenuTitle"));
+	}
+
+	static void SceneManagerStep(string scene)
+	{
+		Application.LoadLevel(scene);
+		Host.Step("frames:1");
+	}
+}
