@@ -27,6 +27,9 @@ public static class SceneTable
 	public static void BuildSystem()
 	{
 		Add("MainSystem", typeof(MainSystem));
+		Add("SystemManager", typeof(SystemManager));
+		Add("SoundManager", typeof(SoundManager));
+		Add("SceneManager", typeof(SceneManager));
 	}
 
 	public static void Register()

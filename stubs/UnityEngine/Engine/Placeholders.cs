@@ -81,7 +81,7 @@ namespace UnityEngine
 		static Object Blank(Type ft, string name, Transform parent, int depth)
 		{
 			if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) {
-				if (depth >= 2 && !IsEngineType(ft)) return null;
+				if (depth >= 2 && ft != typeof(GameObject) && !IsEngineType(ft)) return null;
 				GameObject child = Create(name, parent);
 				child.m_FromField = true;
 				if (ft == typeof(GameObject)) return child;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Net;
 using NetLib;
-using NetLib.Error;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -395,7 +394,7 @@ public class HomeMenuController : MonoBehaviour {
 					end = false;
 					apiClear.RequestAsync (
 						delegate(NetLib.Enum.ResponseCode result, ReqBase dbBase, object userData) {
-							if (result == NetLib.Enum.ResponseCode.SUCCESS) {
+							if (result == NetLib.Enum.ResponseCode.Success) {
 								UserData.DeleteScoreData ();
 								end = true;
 							}

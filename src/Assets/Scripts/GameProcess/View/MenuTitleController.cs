@@ -5,7 +5,6 @@ using Prime31;
 using NetLib;
 using Net;
 using UnityEngine.Advertisements;
-using ctl_Norbetor;
 
 public class MenuTitleController : MonoBehaviour
 {

@@ -149,7 +149,7 @@ public class ResultScreenController : MonoBehaviour
 			delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, System.Object userData)
 			{
 				SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
-				if (result != NetLib.Enum.ResponseCode.SUCCESS)
+				if (result != NetLib.Enum.ResponseCode.Success)
 				{
 					// terminate でもセーブするので、こちらのセーブが二重セーブになる可能性がある。
 					// 重複IDを上書きするだけなので、安全である。
@@ -495,7 +495,7 @@ public class ResultScreenController : MonoBehaviour
 		apiSetFriend.RequestAsync(
 			delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, System.Object userData)
 			{
-				if (result != NetLib.Enum.ResponseCode.SUCCESS)
+				if (result != NetLib.Enum.ResponseCode.Success)
 				{
 					Save();
 					DispRankUpEffect = false;
@@ -525,7 +525,7 @@ public class ResultScreenController : MonoBehaviour
 		apiFriendRankig.RequestAsync(
 			delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, System.Object userData)
 			{
-				if (result != NetLib.Enum.ResponseCode.SUCCESS)
+				if (result != NetLib.Enum.ResponseCode.Success)
 				{
 					Save();
 					DispRankUpEffect = false;

@@ -1,0 +1,62 @@
+//----------------------------------------------------------------------
+/// 効果音・BGM・ボイスの番号 (名前の数字の順)。SoundManager が Resources の Sound/SE, Sound/BGM, Sound/Voice から鳴らす
+//----------------------------------------------------------------------
+public enum SeNo {
+	_00_START,
+	_01_NEXT,
+	_02_CANCEL,
+	_03_SHOT,
+	_09_EXPLOSION_M,
+	_10_EXPLOSION_L,
+	_12_PICKUP_COIN,
+	_13_PICKUP_LIFE,
+	_14_PICKUP_ENERGY,
+	_15_WARNING,
+	_16_RESULT_REGISTER,
+	_17_PICKUP_CHANGE,
+	_30_KANCHO,
+	_31_LEVEL_UP,
+	_32_DROP,
+	_33_SHAKE,
+	_34_SHAKER_OPEN,
+	_35_CARD_POPUP,
+	_36_CARD_RESULT1,
+	_37_CARD_RESULT2,
+	_38_CARD_RESULT3,
+	_40_TYPE,
+	_41_WARP,
+	_42_LEVELSELECT,
+	_43_TEXTUP,
+}
+
+public enum BgmNo {
+	OSRM_BGM_0_OP,
+	OSRM_BGM_1_OshiriJITAKU,
+	OSRM_BGM_2_CLUB,
+	OSRM_BGM_3_SPRING_spring,
+	OSRM_BGM_3_SPRING_winter,
+	OSRM_BGM_4_SUMMER_summer,
+	OSRM_BGM_5_AUTUMN_autumn,
+	OSRM_BGM_6_WINTER_autumn,
+	OSRM_BGM_6_WINTER_summer,
+	OSRM_BGM_7_MID_BOSS,
+	OSRM_BGM_8_BOSS,
+	OSRM_BGM_9_JINGLE_2,
+	OSRM_BGM_10_RESULT,
+}
+
+public enum VoiceNo {
+	V00_TITLE_REVERB,
+	V01_START,
+	V02_DAMAGE01,
+	V02_DAMAGE02,
+	V02_DAMAGE03,
+	V02_DAMAGE04,
+	V02_DAMAGE05,
+	V06_DEAD01_REVERB,
+	V06_DEAD02_REVERB,
+	V06_DEAD03_REVERB,
+	V07_KANCHO,
+	V08_SHAKE_2,
+	V09_SHAKE_3,
+}

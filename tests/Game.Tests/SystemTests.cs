@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class SystemTests
+{
+	[Fact]
+	public void DialogShowsMessageAndAnswersYesOrNoThroughItsCallback()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		var answers = new List<SystemUIDialog.BUTTON>();
+		SystemManager.Instance.gSystemDialog.OpenDialog("Window00", SystemUIDialog.TYPE.YESNO, SystemUIDialog.POSITION.MIDDLE_CENTER, "一行目\n二行目", "確認", b => answers.Add(b));
+		string screen = Host.Dump();
+		Assert.Contains("gDialogList/gTitle: 確認", screen);
+		Assert.Contains(": 一行目\n", screen);
+		Assert.Contains(": 二行目\n", screen);
+		Host.Step("call:UIDialogListController.OnPressedButtonYes");
+		Host.Step("frames:1");
+		Assert.Equal(new[] { SystemUIDialog.BUTTON.YES }, answers);
+		Assert.DoesNotContain("一行目", Host.Dump());
+
+		SystemManager.Instance.gSystemDialog.OpenDialog("WindowNotice", SystemUIDialog.TYPE.YESNO, SystemUIDialog.POSITION.TOP_LEFT, "消しますか", "", b => answers.Add(b));
+		Host.Step("call:UIDialogListController.OnPressedButtonNo");
+		Assert.Equal(new[] { SystemUIDialog.BUTTON.YES, SystemUIDialog.BUTTON.NO }, answers);
+	}
+
+	[Fact]
+	public void NextSceneLoadsTheSceneAndKeepsTheSystemObjects()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		EngineHost.Scenes["OSR_Test"] = () => SceneTable.Add(null, "Canvas/TestScreen");
+		SystemManager system = SystemManager.Instance;
+		SceneManager.NextScene("OSR_Test", true);
+		Assert.True(SystemManager.Instance.gSystemNowLoading.gameObject.activeSelf);
+		Host.Step("frames:1");
+		Assert.Equal("OSR_Test", EngineHost.LoadedScene);
+		Assert.Null(GameObject.Find("Canvas/MenuTitle"));
+		Assert.NotNull(GameObject.Find("Canvas/TestScreen"));
+		Assert.True(system == SystemManager.Instance);
+		Host.Step("frames:2");
+		Assert.False(SystemManager.Instance.gSystemNowLoading.gameObject.activeSelf);
+	}
+}
