@@ -26,7 +26,7 @@ public static class SceneTable
 	// 最初のシーンが持ち、DontDestroyOnLoad で残り続けるシステムのオブジェクト
 	public static void BuildSystem()
 	{
-		Add("MainSystem", typeof(MainSystem));
+		Add("MainSystem", typeof(MainSystem), typeof(PushNotificationRegisterer));
 		Add("SystemManager", typeof(SystemManager));
 		Add("SoundManager", typeof(SoundManager));
 		Add("SceneManager", typeof(SceneManager));

@@ -41,3 +41,22 @@ public class SystemTests
 		Assert.False(SystemManager.Instance.gSystemNowLoading.gameObject.activeSelf);
 	}
 }
+
+public class PurchaseTests
+{
+	[Fact]
+	public void StoreAnswersUnpaidSoThePurchaseIsCancelledAndUnknownProductsAreRefused()
+	{
+		var results = new List<PurchaseResult>();
+		PurchaseManager.PurchaseCallBack cb = (r, stones, msg) => results.Add(r);
+		PurchaseManager.SetCallBackFunction(cb);
+		try {
+			PurchaseManager.Instance.ProductCodes = new[] { "jewel_001" };
+			PurchaseManager.StartPurchase("jewel_001", 0);
+			PurchaseManager.StartPurchase("jewel_999", 1);
+		} finally {
+			PurchaseManager.UnsetCallBackFunction(cb);
+		}
+		Assert.Equal(new[] { PurchaseResult.PURCHASE_REQUEST_CANCEL, PurchaseResult.DO_NOT_SUPPORTED }, results);
+	}
+}

@@ -69,4 +69,10 @@ public class FacebookFriend
 {
 	public string id { get; private set; }
 	public string name { get; private set; }
+
+	internal FacebookFriend(string id, string name)
+	{
+		this.id = id;
+		this.name = name;
+	}
 }
