@@ -25,6 +25,25 @@ public class SystemTests
 	}
 
 	[Fact]
+	public void SoundManagerPlaysBgmAtTheMasterVolumeAndDelaysSoundEffects()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		SoundManager.MasterBGMVolume = 0.25f;
+		SoundManager.PlayBGM(BgmNo.OSRM_BGM_0_OP);
+		AudioSource bgm = SoundManager.Instance.GetComponent<AudioSource>();
+		Assert.True(bgm.isPlaying);
+		Assert.Equal("OSRM_BGM_0_OP", bgm.clip.name);
+		Assert.Equal(0.25f, bgm.volume);
+		SoundManager.PlaySEWithSeNo(SeNo._01_NEXT, 0.5f);
+		Assert.Equal(new[] { "OSRM_BGM_0_OP" }, AudioSource.Played);
+		Host.Step("frames:31");
+		Assert.Equal(new[] { "OSRM_BGM_0_OP", "_01_NEXT" }, AudioSource.Played);
+		SoundManager.StopBGM();
+		Assert.False(bgm.isPlaying);
+		SoundManager.MasterBGMVolume = 1f;
+	}
+
+	[Fact]
 	public void NextSceneLoadsTheSceneAndKeepsTheSystemObjects()
 	{
 		TestEnv.Start("OSR_MenuTitle");

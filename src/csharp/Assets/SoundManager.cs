@@ -85,15 +85,18 @@ public class SoundManager : MonoBehaviour {
 		else action();
 	}
 
+	// 鳴っている音を止めて、別の音を鳴らす (BGM とボイス)
+	private static void Replace(AudioSource source, string path, float volume)
+	{
+		source.Stop();
+		source.clip = Instance.GetClip(path);
+		source.volume = volume;
+		source.Play();
+	}
+
 	public static void PlayBGM(BgmNo no, float delay = 0)
 	{
-		Play(delay, () => {
-			AudioSource source = Instance.bgmSource;
-			source.Stop();
-			source.clip = Instance.GetClip("Sound/BGM/" + no);
-			source.volume = MasterBGMVolume;
-			source.Play();
-		});
+		Play(delay, () => Replace(Instance.bgmSource, "Sound/BGM/" + no, MasterBGMVolume));
 	}
 
 	public static void StopBGM()
@@ -124,13 +127,7 @@ public class SoundManager : MonoBehaviour {
 
 	public static void PlayVoice(VoiceNo no, float delay = 0)
 	{
-		Play(delay, () => {
-			AudioSource source = Instance.voiceSource;
-			source.Stop();
-			source.clip = Instance.GetClip("Sound/Voice/" + no);
-			source.volume = MasterVoiceVolume;
-			source.Play();
-		});
+		Play(delay, () => Replace(Instance.voiceSource, "Sound/Voice/" + no, MasterVoiceVolume));
 	}
 
 	public static void VoiceStop()
