@@ -233,7 +233,7 @@ public class ActorEnemy : ActorBase {
         Bullet b = other.GetComponent<Bullet>();
         if (b)
         {
-            if (b.currentBulletData.bulletType == Bullet.BulletData.BulletType.PLAYER)
+            if (b.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 AddDamage(b.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
                 BulletManager.DestroySelf(b, true);

@@ -155,7 +155,7 @@ public class ActorEnemySpecial : ActorBase {
         Bullet b = other.GetComponent<Bullet>();
         if (b)
         {
-            if (b.currentBulletData.bulletType == Bullet.BulletData.BulletType.PLAYER)
+            if (b.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 AddDamage(b.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
                 BulletManager.DestroySelf(b, true);

@@ -91,15 +91,15 @@ public class Bullet : MonoBehaviour
         speed = _speed;
         if (defaultBulletData.bulletType == BULLET_TYPE.ENEMY)
         {
-			switch ((ActorManager.DIFFICULTY)ActorManager.Instance.GetDifficulty())
+			switch ((ActorManager.enemyDifficulty)ActorManager.Instance.GetDifficulty())
 			{
-				case ActorManager.DIFFICULTY.EASY:
+				case ActorManager.enemyDifficulty.easy:
 					speed = _speed * BulletManager.Instance.bullet_easySpeed;
 					break;
-				case ActorManager.DIFFICULTY.NORMAL:
+				case ActorManager.enemyDifficulty.normal:
 					speed = _speed * BulletManager.Instance.bullet_normalSpeed;
 					break;
-				case ActorManager.DIFFICULTY.HARD:
+				case ActorManager.enemyDifficulty.hard:
 					speed = _speed * BulletManager.Instance.bullet_hardSpeed;
 					break;
 			}

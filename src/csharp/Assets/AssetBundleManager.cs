@@ -333,7 +333,7 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 	//--------------------------------------
 	/// アセットバンドルの読み込みを開始
 	//--------------------------------------
-	public static Coroutine LoadAssetStart( string _assetPath , Action<AssetBundle> _callBack , bool _unload=true )
+	public static Coroutine LoadAssetStart( string _assetPath , Action<AssetBundle> _callBack = null , bool _unload=true )
 	{
 		return Instance.StartCoroutine( LoadAsset( _assetPath , _callBack, _unload ) );
 	}

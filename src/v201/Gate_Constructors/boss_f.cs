@@ -274,7 +274,7 @@ public class boss_f : ActorEnemySpecial {
         if (!(health <= 0f))
         {
             Bullet bul = other.GetComponent<Bullet>();
-            if (bul && bul.currentBulletData.bulletType == Bullet.BulletType.player)
+            if (bul && bul.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 AddDamage(bul.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
                 BulletManager.DestroySelf(bul);

@@ -27,7 +27,7 @@ public class boss_f_balloon_collider : MonoBehaviour {
             return;
         }
         Bullet bul = other.GetComponent<Bullet>();
-        if (bul && bul.currentBulletData.bulletType == Bullet.BulletType.player)
+        if (bul && bul.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
         {
             BossF.SendDamage(bul.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers(), isHead, BossF.balloonBulletPushForce);
             BulletManager.DestroySelf(bul);

@@ -26,7 +26,7 @@ public class boss_f_grandma_collider : MonoBehaviour {
             return;
         }
         Bullet bul = other.GetComponent<Bullet>();
-        if (bul && bul.currentBulletData.bulletType == Bullet.BulletType.player)
+        if (bul && bul.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
         {
             Grandma.SendDamage(bul.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
             BulletManager.DestroySelf(bul);

@@ -93,7 +93,7 @@ public class Boss_a_glasses : MonoBehaviour
 		}
 		
 		Bullet bullet = other.GetComponent<Bullet>();
-		if (bullet && bullet.currentBulletData.bulletType == Bullet.BULLET_META.playerMissile) 
+		if (bullet && bullet.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER) 
 		{
 			AddDamage(bullet.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
 			BulletManager.DestroySelf(bullet, true);

@@ -24,7 +24,7 @@ public class boss_g_collider : MonoBehaviour
     {
         isDead = false;
         parentObj = transform.parent;
-        if (partType == boss_g.boss_g_parts.None)
+        if (partType == boss_g.boss_g_parts.NONE)
         {
             Debug.LogError(gameObject.name + " | boss_g_collider init error");
         }
@@ -56,7 +56,7 @@ public class boss_g_collider : MonoBehaviour
         Bullet bullet = other.GetComponent<Bullet>();
         if (bullet != null)
         {
-            if ((int)bullet.currentBulletData.bulletType == (int)BULLET_TYPES.PLAYER)
+            if ((int)bullet.currentBulletData.bulletType == (int)Bullet.BULLET_TYPE.PLAYER)
             {
                 if(!BossG.isInvincible)
                 {

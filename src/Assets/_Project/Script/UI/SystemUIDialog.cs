@@ -32,10 +32,12 @@ public class SystemUIDialog : MonoBehaviour {
 	}
 
 	public UIDialogListController gDialogList;
+	public UIDialogOptionController gDialogOption;
 
 	void Awake()
 	{
 		gDialogList.EnableDisplay(false);
+		gDialogOption.EnableDisplay(false);
 	}
 
 	// _window: 窓の見た目の名前 (Window00, Window01, ... WindowNotice)。どれも同じ窓に出す
@@ -49,5 +51,11 @@ public class SystemUIDialog : MonoBehaviour {
 	{
 		string msg = string.IsNullOrEmpty(_description) ? _value : _description + "\n" + _value;
 		gDialogList.OpenDialog(_type, POSITION.MIDDLE_CENTER, msg, _title, _callback, _grey);
+	}
+
+	// 出撃するフレンドの確認ダイアログ (_count 人、_id はフレンドID)
+	public void OpenOptionDialog(int _count, int[] _id, DialogCallBack _callback)
+	{
+		gDialogOption.OpenDialog(_count, _id, _callback);
 	}
 }

@@ -168,7 +168,7 @@ public class Muzzle_Shot : MuzzleBase {
 			
 			
 			// ベクトル
-			vectorAngle = new Vector2( ( float )( System.Math.Cos( ( degreesAngle + _currentTurnAngle ) * Main.DEGREE_TO_RADIAN ) ), ( float )( System.Math.Sin( ( degreesAngle + _currentTurnAngle ) * Main.DEGREE_TO_RADIAN ) ) );
+			vectorAngle = new Vector2( ( float )( System.Math.Cos( ( degreesAngle + _currentTurnAngle ) * Mathf.Deg2Rad ) ), ( float )( System.Math.Sin( ( degreesAngle + _currentTurnAngle ) * Mathf.Deg2Rad ) ) );
 			
 			// 親に追従する場合
 			float targetRotateDefine = this.transform.eulerAngles.z;

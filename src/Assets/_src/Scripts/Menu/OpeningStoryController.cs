@@ -2,7 +2,7 @@ using UnityEngine;
 using NetLib;
 using System;
 using System.Collections.Generic;
-using Fuse;
+using Net;
 
 /// <summary>
 ///   オープニングムービー
@@ -154,7 +154,7 @@ public class OpeningStoryController : MovieBase {
           
           if(item.Value.Contains(EventId))
           {
-              Fuse.Cryptosystem.SaveData("p_e_s" + item.Key, "1");
+              Cryptosystem.SaveData("p_e_s" + item.Key, "1");
               Debug.Log("==OSR OpeningStoryController Save Key=p_e_s" + item.Key);
           }
       }

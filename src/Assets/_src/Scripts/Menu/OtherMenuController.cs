@@ -1,6 +1,5 @@
 using UnityEngine;
 using Net;
-using Fuse;
 
 /// <summary>
 /// その他メニュー

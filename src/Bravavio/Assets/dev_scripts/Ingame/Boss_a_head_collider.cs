@@ -19,7 +19,7 @@ public class Boss_a_head_collider : MonoBehaviour {
 		Bullet b = other.GetComponent<Bullet> ();
 		if (b && b.currentBulletData != null) {
 			//プレイヤーの弾
-			if (b.currentBulletData.bulletType == ActorManager.bulletAsset.bulletType.PLAYER) {
+			if (b.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER) {
 				parentBoss.SendDamage (b.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers ());
 				BulletManager.DestroySelf (b, true);
 			}

@@ -135,7 +135,7 @@ public class boss_b_employee : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 		Bullet b = other.GetComponent<Bullet> ();
-		if (b && b.currentBulletData.bulletType == ActorManager.bulletAsset.bulletType.PLAYER) {					
+		if (b && b.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER) {					
 			AddDamage (b.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
 
 			BulletManager.DestroySelf(b, true);

@@ -87,7 +87,7 @@ public class boss_b_shachou : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other){
 		Bullet b = other.GetComponent<Bullet> ();
-		if (b && b.currentBulletData.bulletType == ActorManager.bulletAsset.bulletType.PLAYER) {			
+		if (b && b.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER) {			
 			if (parentBoss)
 				parentBoss.SendDamage (b.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
 

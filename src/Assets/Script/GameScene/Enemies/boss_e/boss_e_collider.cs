@@ -49,7 +49,7 @@ public class boss_e_collider : MonoBehaviour
         if (bullet)
         {
             // プレイヤー弾のみ
-            if (bullet.currentBulletData.bulletType == Def.PlayerBulletType.Normal)
+            if (bullet.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 if (!BossE.isInvincible)
                 {

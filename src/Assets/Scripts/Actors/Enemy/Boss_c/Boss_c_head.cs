@@ -223,7 +223,7 @@ public class Boss_c_head : MonoBehaviour
         Bullet bulletEl = other.GetComponent<Bullet>();
         if (bulletEl)
         {
-            if (bulletEl.currentBulletData.bulletType == Bullet.BulletType.FRIENDLY)
+            if (bulletEl.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 if (!parentBoss.isInvincible && !isDead)
                 {

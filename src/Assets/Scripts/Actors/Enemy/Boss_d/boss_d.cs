@@ -127,7 +127,7 @@ public class boss_d : ActorEnemySpecial
         Bullet bulletEl = other.GetComponent<Bullet>();
         if (bulletEl)
         {
-            if (bulletEl.currentBulletData.bulletType == Bullet.BulletType.FRIENDLY)
+            if (bulletEl.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 AddDamage(bulletEl.currentBulletData.damage * ActorManager.Instance.GetPlayerAtkUpMultipliers());
                 BulletManager.DestroySelf(bulletEl);

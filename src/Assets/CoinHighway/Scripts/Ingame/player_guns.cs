@@ -1,0 +1,55 @@
+using UnityEngine;
+
+//----------------------------------------------------------------------
+/// プレイヤーの銃 (Muzzle_Shot を持つプレハブ)。Resources の playerGun/<playerGun_Type の名前> から作る
+/// (src の playerGun/player_gun_laser と同じフォルダ、enemy_generator と同じ作り方)
+//----------------------------------------------------------------------
+public class player_guns : MonoBehaviour {
+
+	// IngameParameter.GetPlayerGunParam がこの値でサーバーの弾のパラメータ (9 個) を引く
+	public enum playerGun_Type
+	{
+		player_gun_straight_level1,
+		player_gun_straight_level2,
+		player_gun_straight_level3,
+		player_gun_straight_level4,
+		player_gun_wide_level1,
+		player_gun_wide_level2,
+		player_gun_wide_level3,
+		player_gun_wide_level4,
+		player_gun_continue_power,
+	}
+
+	private static player_guns _instance = null;
+	public static player_guns Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType<player_guns>();
+				if (_instance == null)
+				{
+					// シーン上にオブジェクトがなければ例外を飛ばす。
+					throw new System.Exception("player_gunsオブジェクトがシーン中に存在しません");
+				}
+			}
+			return _instance;
+		}
+	}
+
+	// 銃を作って parent の子にする (位置は parent の位置。Muzzle_Shot.CreateGun と同じ置き方)
+	public GameObject GetPlayerGun(GameObject parent, playerGun_Type gunType)
+	{
+		var g = Instantiate(Resources.Load("playerGun/" + gunType.ToString())) as GameObject;
+		if(g) {
+			g.transform.parent = parent.transform;
+			g.transform.localScale = Vector3.one;
+			g.transform.localPosition = Vector3.zero;
+			return g;
+		}
+
+		Debug.LogError("Failed to get Player Gun");
+		return null;
+	}
+}
