@@ -89,13 +89,15 @@ public static class Host
 		m.Invoke(obj, args);
 	}
 
-	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、開いた URL
+	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL
 	public static string Dump()
 	{
 		var sb = new StringBuilder();
 		sb.Append("scene: ").Append(EngineHost.LoadedScene).Append('\n');
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (!string.IsNullOrEmpty(t.text)) sb.Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n")).Append('\n');
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.isPlaying && a.clip != null) sb.Append("audio: ").Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');
 		return sb.ToString();
 	}

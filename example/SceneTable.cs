@@ -23,6 +23,18 @@ public static class SceneTable
 		return t.gameObject;
 	}
 
+	// シーンファイルが設定するフィールド (private も)
+	public static void Set(Component c, string field, object value)
+	{
+		c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
+	}
+
+	// ボタンの文字 (シーンファイルにある表示)
+	static void Label(Transform root, string path, string text)
+	{
+		Add(root, path + "/Text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>().text = text;
+	}
+
 	// 最初のシーンが持ち、DontDestroyOnLoad で残り続けるシステムのオブジェクト
 	public static void BuildSystem()
 	{
@@ -35,9 +47,18 @@ public static class SceneTable
 	public static void Register()
 	{
 		EngineHost.Scenes["OSR_MenuTitle"] = () => {
-			GameObject title = Add("Canvas/MenuTitle");
-			Add(title.transform, "Intro/Part1/thunder", typeof(Image_Animation));
-			Add(title.transform, "Intro/Part4/Container/TitleBG", typeof(Image_MotionBlur));
+			Transform title = Add("Canvas/MenuTitle", typeof(MenuTitleController), typeof(adcropsObserver)).transform;
+			Set(Add(title, "Intro/Part1/thunder", typeof(Image_Animation)).GetComponent<Image_Animation>(), "spriteArray", Resources.LoadAll<Sprite>("Menu/Title/thunder"));
+			Add(title, "Intro/Part4/Container/TitleBG", typeof(Image_MotionBlur));
+			foreach (string part in new[] { "Intro/Part2", "Intro/Part3", "Intro/Part4", "Buttons" }) Add(title, part).SetActive(false);
+			Label(title, "SkipButton", "SKIP");
+			Label(title, "Buttons/Title", "タップしてスタート");
+			Label(title, "Buttons/FacebookLoginButton", "Facebookログイン");
+			Label(title, "Buttons/FacebookLogoutButton", "Facebookログアウト");
+			Label(title, "Buttons/InheritingButton", "データ引き継ぎ");
+			Label(title, "Buttons/AdcropsButton", "おすすめアプリ");
+			Label(title, "Buttons/Version", "キャッシュクリア");
+			Add("Chartboost", typeof(SetChartBoost));
 		};
 	}
 }

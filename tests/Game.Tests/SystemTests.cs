@@ -27,7 +27,7 @@ public class SystemTests
 	[Fact]
 	public void SoundManagerPlaysBgmAtTheMasterVolumeAndDelaysSoundEffects()
 	{
-		TestEnv.Start("OSR_MenuTitle");
+		TestEnv.StartEmpty();
 		SoundManager.MasterBGMVolume = 0.25f;
 		SoundManager.PlayBGM(BgmNo.OSRM_BGM_0_OP);
 		AudioSource bgm = SoundManager.Instance.GetComponent<AudioSource>();
@@ -47,14 +47,14 @@ public class SystemTests
 	public void NextSceneLoadsTheSceneAndKeepsTheSystemObjects()
 	{
 		TestEnv.Start("OSR_MenuTitle");
-		EngineHost.Scenes["OSR_Test"] = () => SceneTable.Add(null, "Canvas/TestScreen");
+		TestEnv.RegisterEmpty();
 		SystemManager system = SystemManager.Instance;
 		SceneManager.NextScene("OSR_Test", true);
 		Assert.True(SystemManager.Instance.gSystemNowLoading.gameObject.activeSelf);
 		Host.Step("frames:1");
 		Assert.Equal("OSR_Test", EngineHost.LoadedScene);
 		Assert.Null(GameObject.Find("Canvas/MenuTitle"));
-		Assert.NotNull(GameObject.Find("Canvas/TestScreen"));
+		Assert.NotNull(GameObject.Find("TestScreen"));
 		Assert.True(system == SystemManager.Instance);
 		Host.Step("frames:2");
 		Assert.False(SystemManager.Instance.gSystemNowLoading.gameObject.activeSelf);

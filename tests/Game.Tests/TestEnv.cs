@@ -19,4 +19,16 @@ static class TestEnv
 	{
 		Host.Start(scene);
 	}
+
+	// システムのオブジェクトだけで、シーンの中身が空のシーン
+	public static void RegisterEmpty()
+	{
+		UnityEngine.EngineHost.Scenes["OSR_Test"] = () => SceneTable.Add(null, "TestScreen");
+	}
+
+	public static void StartEmpty()
+	{
+		RegisterEmpty();
+		Host.Start("OSR_Test");
+	}
 }

@@ -92,6 +92,7 @@ public class MainSystem : MonoBehaviour {
 		
 		// プラットフォームの確認
 		_platform = GetCurrentPlatform();
+		NetLib.NetEnv.LoadSettings();	// 通信の設定 (接続先、AESキー、バージョン)
 	}
 		
 	//-----------------------------------------

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public static class FacebookAndroid
 {
-	// この端末の Facebook ユーザー (あとで設定ファイルから入れる)
+	// この端末の Facebook ユーザー (起動時に NetEnv.LoadSettings が設定ファイル NetSettings.json の facebook から入れる)
 	public static string LocalUserId = "100000000000001";
 	public static string LocalUserName = "Osirius Player";
 

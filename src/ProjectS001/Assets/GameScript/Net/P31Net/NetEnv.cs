@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace NetLib
@@ -65,6 +66,48 @@ namespace NetLib
 			get{
 				return ApiAesKeyIV_0[CurrentApiKeyNum] + ApiAesKeyIV_1[CurrentApiKeyNum];
 			}
+		}
+
+		/////////////////////////////////////////////////////////////////
+		/// <summary>
+		/// 起動時に設定ファイル (Resources/NetSettings) から接続先、AESキー、端末情報を読む.
+		/// バージョンと接続先の種類は MainSystem の定数に従う. ゲームサーバーも同じファイルを読む.
+		/// </summary>
+		public static void LoadSettings()
+		{
+			TextAsset asset = Resources.Load<TextAsset>( "NetSettings" );
+			Dictionary<string,object> dic = Util.JsonTextDecode( asset.text );
+
+			List<object> servers = (List<object>)dic[ "server_list" ];
+			for( int i = 0; i < SERVER_NUM; i++ )
+			{
+				ServerList[ i ] = (string)servers[ i ];
+			}
+			ApiEndPoint = (string)dic[ "api_end_point" ];
+			for( int i = 0; i < API_AES_KEYNUM; i++ )
+			{
+				ApiAesKey_0[ i ] = (string)((List<object>)dic[ "aes_key_0" ])[ i ];
+				ApiAesKey_1[ i ] = (string)((List<object>)dic[ "aes_key_1" ])[ i ];
+				ApiAesKeyIV_0[ i ] = (string)((List<object>)dic[ "aes_iv_0" ])[ i ];
+				ApiAesKeyIV_1[ i ] = (string)((List<object>)dic[ "aes_iv_1" ])[ i ];
+			}
+			AppVer = MainSystem.APP_SERVER_VERSION;
+			CurrentServerType = (ServerType)MainSystem.DefaultServerType;
+			OSType = (int)(long)dic[ "os_type" ];
+
+			// 端末情報
+			Dictionary<string,object> device = (Dictionary<string,object>)dic[ "device" ];
+			OsVer = SystemInfo.operatingSystem;
+			DevModel = (string)device[ "model" ];
+			DeviceInfo = (string)device[ "model" ];
+			GraphicsDeviceName = (string)device[ "graphics" ];
+			DeviceUniqueIdentifier = (string)device[ "unique_id" ];
+			Language = (string)device[ "lang" ];
+
+			// この端末の Facebook ユーザー (Facebook のスタンドイン)
+			Dictionary<string,object> facebook = (Dictionary<string,object>)dic[ "facebook" ];
+			FacebookAndroid.LocalUserId = (string)facebook[ "id" ];
+			FacebookAndroid.LocalUserName = (string)facebook[ "name" ];
 		}
 	}
 }   
