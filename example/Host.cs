@@ -11,14 +11,25 @@ public static class Host
 {
 	static Vector2? s_Touch;
 
+	// ゲームサーバーのスタンドイン。無ければ設定ファイルのポートで、このプロセスの中に立てる
+	public static GameServer.Server Server;
+
 	// 起動: 表を登録し、最初のシーンが持つシステムのオブジェクトを作ってから SCENE を読み込む
 	public static void Start(string scene)
 	{
+		if (Server == null) {
+			Server = new GameServer.Server();
+			Server.Start();
+		}
 		EngineHost.Reset();
 		SceneTable.Register();
 		PrefabTable.Register();
 		EngineHost.Build(SceneTable.BuildSystem);
+		// MainSystem.Awake が設定ファイルを読んだ後、接続先をこのサーバーにする
+		for (int i = 0; i < NetLib.NetEnv.ServerList.Length; i++) NetLib.NetEnv.ServerList[i] = Server.BaseUrl;
 		EngineHost.LoadScene(scene);
+		// 最初のフレームで画面が出る (Start が済み、ボタンが押せるようになる)
+		Frame();
 	}
 
 	public static void Step(string step)
@@ -86,7 +97,12 @@ public static class Host
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
 		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-		m.Invoke(obj, args);
+		try {
+			m.Invoke(obj, args);
+		} catch (TargetInvocationException e) {
+			// Unity と同じく、ボタンの処理の例外は記録して続ける
+			EngineHost.LogException(e.InnerException);
+		}
 	}
 
 	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL

@@ -14,5 +14,13 @@ public static class PrefabTable
 		Add("Menu/Prefab/UserPolicyWindow", typeof(UserPolicyWindowController));
 		Add("Menu/Prefab/NameInputWindow", typeof(NameInputWindowController));
 		Add("Menu/Prefab/TutorialWindow", typeof(TutorialWindowController));
+		EngineHost.Prefabs["Menu/Prefab/NoticeWindow"] = () => {
+			GameObject window = EngineHost.Create("NoticeWindow", null, typeof(NoticeWindowController));
+			// お知らせ一覧の 1 行 (Instantiate の元)
+			GameObject content = EngineHost.Create("ListContent", window.transform, typeof(NoticeListContent));
+			content.SetActive(false);
+			SceneTable.Set(window.GetComponent<NoticeWindowController>(), "ListContent", content);
+			return window;
+		};
 	}
 }

@@ -13,6 +13,7 @@ public static class Program
 		Host.Start(args[0]);
 		for (int i = 1; i < args.Length; i++) Host.Step(args[i]);
 		Console.Write(Host.Dump());
+		Host.Server.Stop();
 		return 0;
 	}
 }

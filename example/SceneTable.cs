@@ -38,10 +38,11 @@ public static class SceneTable
 	// 最初のシーンが持ち、DontDestroyOnLoad で残り続けるシステムのオブジェクト
 	public static void BuildSystem()
 	{
-		Add("MainSystem", typeof(MainSystem), typeof(PushNotificationRegisterer));
+		Add("MainSystem", typeof(MainSystem), typeof(PushNotificationRegisterer), typeof(UserData));
 		Add("SystemManager", typeof(SystemManager));
 		Add("SoundManager", typeof(SoundManager));
 		Add("SceneManager", typeof(SceneManager));
+		Add("AssetBundleManager", typeof(AssetBundleManager));
 	}
 
 	public static void Register()
@@ -60,5 +61,18 @@ public static class SceneTable
 			Label(title, "Buttons/Version", "キャッシュクリア");
 			Add("Chartboost", typeof(SetChartBoost));
 		};
+		EngineHost.Scenes["OSR_HomeMenu"] = () => {
+			Transform home = Add("Canvas/HomeMenu", typeof(HomeMenuController)).transform;
+			Add(home, "UserStausWindow", typeof(UserStatusWindowController));
+			// 部屋の背景: 男と女はアニメーションする画像
+			HomeBGController bg = Add(home, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
+			Set(home.GetComponent<HomeMenuController>(), "BGController", bg);
+			foreach (string field in new[] { "ManObj", "womanObj" }) {
+				Image_Animation anim = Add(bg.transform, field, typeof(Image_Animation)).GetComponent<Image_Animation>();
+				Set(anim, "targetImage", anim.GetComponent<UnityEngine.UI.Image>());
+				Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
+			}
+		};
+		EngineHost.Scenes["OSR_OpeningStory"] = () => Add("Canvas/OpeningStory", typeof(OpeningStoryController));
 	}
 }

@@ -57,10 +57,11 @@ public class FoundationTests
 		MainSystem system = MainSystem.Instance;
 		Assert.Equal(Platform.Android, MainSystem.Platform);
 		Image thunderImage = GameObject.Find("Canvas/MenuTitle/Intro/Part1/thunder/targetImage").GetComponent<Image>();
-		Assert.True(thunderImage.enabled);
-		Host.Step("frames:2");
-		// Image_Animation.Update: 再生していなければ対象の画像を消す
+		// Image_Animation.Update: 再生していなければ対象の画像を消し、再生中 (MenuTitleController のコルーチンが鳴らす雷) は出す
 		Assert.False(thunderImage.enabled);
+		thunderImage.GetComponentInParent<Image_Animation>().Play();
+		Host.Step("frames:1");
+		Assert.True(thunderImage.enabled);
 		// MainSystem は DontDestroyOnLoad で次のシーンにも残る
 		SceneManagerStep("OSR_MenuTitle");
 		Assert.True(system == MainSystem.Instance);

@@ -14,9 +14,15 @@ static class TestEnv
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
 	}
 
-	// example と同じ入口でシーンを起動する
+	// example と同じ入口でシーンを起動する。データフォルダのファイルを消し、空いたポートに新しいサーバーを立てる
 	public static void Start(string scene)
 	{
+		// フォルダは残す (TerminalPath が Android のフォルダのパスを覚えている)
+		if (Directory.Exists(DataPath)) foreach (string f in Directory.GetFiles(DataPath, "*", SearchOption.AllDirectories)) File.Delete(f);
+		if (Host.Server != null) Host.Server.Stop();
+		Host.Server = new GameServer.Server(GameServer.Server.FreePort(), null, DataPath);
+		Host.Server.Start();
+		FacebookAndroid.logout();
 		Host.Start(scene);
 	}
 
@@ -29,6 +35,6 @@ static class TestEnv
 	public static void StartEmpty()
 	{
 		RegisterEmpty();
-		Host.Start("OSR_Test");
+		Start("OSR_Test");
 	}
 }

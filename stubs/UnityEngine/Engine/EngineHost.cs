@@ -46,7 +46,7 @@ namespace UnityEngine
 			set { s_ResourcesPath = value; }
 		}
 
-		internal static void LogException(Exception e)
+		public static void LogException(Exception e)
 		{
 			Errors.Add(e);
 			Console.Error.WriteLine("Exception: " + e);
@@ -87,6 +87,7 @@ namespace UnityEngine
 			GameObject go;
 			try {
 				go = builder != null ? builder() : Placeholders.Create(path.Substring(path.LastIndexOf('/') + 1), null);
+				Placeholders.FillAll(go);
 			} finally {
 				s_Building = was;
 			}
@@ -127,10 +128,12 @@ namespace UnityEngine
 			s_Building = true;
 			try {
 				build();
+				foreach (GameObject go in AllObjects()) if (go.transform.parent == null) Placeholders.FillAll(go);
 			} finally {
 				s_Building = was;
 			}
-			if (!was) foreach (GameObject go in AllObjects()) if (go.activeInHierarchy) AwakenObject(go);
+			if (was) return;
+			foreach (GameObject go in AllObjects()) if (go.activeInHierarchy) AwakenObject(go);
 		}
 
 		public static void RunFrames(int n)
@@ -201,7 +204,7 @@ namespace UnityEngine
 		{
 			if (!mb.m_Awoken) {
 				mb.m_Awoken = true;
-				if (mb.gameObject.m_Placeholder) Placeholders.FillFields(mb);
+				Placeholders.FillFields(mb);
 				Messages.Send(mb, "Awake");
 			}
 			if (mb.enabled && !mb.m_OnEnableSent && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) {

@@ -6,14 +6,14 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool m_Awoken, m_Started, m_OnEnableSent;
+		internal bool m_Awoken, m_Started, m_OnEnableSent, m_Filled;
 		internal List<Coroutine> m_Coroutines = new List<Coroutine>();
 		internal List<Invocation> m_Invokes = new List<Invocation>();
 
 		// Instantiate の複製: 動いた跡を消す
 		internal void ResetState(bool enabled)
 		{
-			m_Awoken = m_Started = m_OnEnableSent = false;
+			m_Awoken = m_Started = m_OnEnableSent = m_Filled = false;
 			m_Coroutines = new List<Coroutine>();
 			m_Invokes = new List<Invocation>();
 			m_Enabled = enabled;

@@ -59,6 +59,8 @@ namespace UnityEngine
 		// null の配列・List は空にする (Unity のデシリアライズと同じ)
 		internal static void FillFields(MonoBehaviour mb)
 		{
+			if (mb.m_Filled || !mb.gameObject.m_Placeholder) return;
+			mb.m_Filled = true;
 			int depth = 0;
 			for (Transform t = mb.transform; t != null; t = t.parent) if (t.gameObject.m_FromField) depth++;
 			foreach (FieldInfo f in Fields(mb.GetType())) {
@@ -76,6 +78,14 @@ namespace UnityEngine
 				if (!typeof(Object).IsAssignableFrom(ft) || (Object)value) continue;
 				f.SetValue(mb, Blank(ft, f.Name, mb.transform, depth));
 			}
+		}
+
+		// シーン・プレハブを組み立てた後: 非アクティブなものも含め、階層のすべてのフィールドを埋める (シリアライズされた値は最初からある)
+		internal static void FillAll(GameObject go)
+		{
+			foreach (Component c in go.m_Components.ToArray())
+				if (c is MonoBehaviour mb) FillFields(mb);
+			foreach (Transform t in go.transform.m_Children.ToArray()) FillAll(t.gameObject);
 		}
 
 		static Object Blank(Type ft, string name, Transform parent, int depth)
