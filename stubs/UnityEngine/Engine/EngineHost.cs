@@ -297,6 +297,9 @@ namespace UnityEngine
 		// テスト用: すべてのオブジェクトを捨て、時間と入力を最初に戻す
 		public static void Reset()
 		{
+			// シーンの中身を先に、残り続けるシステムのオブジェクトを後に壊す (シーンの OnDisable がシステムを使える)
+			foreach (GameObject go in AllObjects())
+				if (go.transform.parent == null && !go.m_DontDestroy) DestroyNow(go);
 			foreach (GameObject go in AllObjects())
 				if (go.transform.parent == null) DestroyNow(go);
 			s_Objects.Clear();

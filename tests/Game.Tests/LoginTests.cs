@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using Net;
+using UnityEngine;
+using Xunit;
+
+// タイトルからのログイン (サーバーのスタンドインと本物の通信)
+public class LoginTests
+{
+	static void Steps(params string[] steps)
+	{
+		foreach (string s in steps) Host.Step(s);
+	}
+
+	// タイトル → スタート → 規約に同意 → 名前の入力まで
+	static void StartAndConsent()
+	{
+		Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
+		Assert.Contains("UserPolicyWindow(Clone)/_policyText: 利用規約", Host.Dump());
+		Steps("call:UserPolicyWindowController.OnClickYes", "frames:60");
+	}
+
+	static void EnterName(string name)
+	{
+		Steps("text:NameInputWindow(Clone)/_inputField=" + name, "call:NameInputWindowController.OnClickEndInput", "frames:900");
+	}
+
+	static void FirstLogin(string name)
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		StartAndConsent();
+		EnterName(name);
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+	}
+
+	// 同じ端末でアプリを立ち上げ直す (データフォルダとサーバーはそのまま)
+	static void Restart()
+	{
+		Host.Start("OSR_MenuTitle");
+		Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10");
+	}
+
+	[Fact]
+	public void FirstStartCreatesThePlayerAndReachesHomeWithItsBalances()
+	{
+		FirstLogin("おしり太郎");
+		string screen = Host.Dump();
+		Assert.Contains("UserStausWindow/DenText: 3500", screen);
+		Assert.Contains("UserStausWindow/JewelText: 30", screen);
+		Assert.Contains("UserStausWindow/StaminaText: 5", screen);
+		Assert.Equal("おしり太郎", DD_UserData.GetUserData().name);
+		Assert.True(Cryptosystem.ExistData("uinf"));
+		Assert.Single(Directory.GetFiles(Path.Combine(TestEnv.DataPath, "server"), "*.json"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void LaterStartLogsTheSamePlayerInAndShowsTheLoginBonusNextDay()
+	{
+		FirstLogin("おしり太郎");
+		string uid = DD_UserData.GetUserData().user_id;
+		Host.Server.Clock = () => DateTime.Now.AddDays(1);
+		Restart();
+		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Equal(uid, DD_UserData.GetUserData().user_id);
+		Assert.Single(Directory.GetFiles(Path.Combine(TestEnv.DataPath, "server"), "*.json"));
+		Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:60");
+		Assert.Contains("gDialogList/gTitle: ログインボーナス", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void NgNameIsRefusedByTheServerAndTheNameIsAskedAgain()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		StartAndConsent();
+		EnterName("NGさん");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.Contains("使用できない名前が入力されたため", Host.Dump());
+		Assert.False(Cryptosystem.ExistData("uinf"));
+		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:60");
+		EnterName("おしり次郎");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Equal("おしり次郎", DD_UserData.GetUserData().name);
+	}
+
+	[Fact]
+	public void RefusedRequestShowsItsDialogAndReturnsToTheTitle()
+	{
+		FirstLogin("おしり太郎");
+		Host.Server.Master.Rules["maintenance"] = true;
+		Restart();
+		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:120");
+		Assert.Contains("gDialogList/gTitle: サーバーメンテナンス中", Host.Dump());
+		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.DoesNotContain("サーバーメンテナンス中", Host.Dump());
+	}
+
+	[Fact]
+	public void FacebookTakeoverBringsThePlayerToANewDeviceAndLogoutEndsTheSession()
+	{
+		FirstLogin("おしり太郎");
+		string uid = DD_UserData.GetUserData().user_id;
+		// Facebook につないでからログインすると、その ID がこのユーザーに結ばれる
+		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
+		Restart();
+		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+
+		// 新しい端末: 端末のデータは空
+		foreach (string f in Directory.GetFiles(TestEnv.DataPath, "*", SearchOption.AllDirectories))
+			if (!f.Contains(Path.DirectorySeparatorChar + "server" + Path.DirectorySeparatorChar)) File.Delete(f);
+		FacebookAndroid.logout();
+		Restart();
+		Steps("call:MenuTitleController.OnClickFacebookLoginButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:300");
+		Assert.Contains("データの引き継ぎを行いました。", Host.Dump());
+		Assert.True(Cryptosystem.ExistData("uinf"));
+		// 端末には規約に同意した記録が無いので、もう一度同意する
+		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
+		Steps("call:UserPolicyWindowController.OnClickYes", "frames:600");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Equal(uid, DD_UserData.GetUserData().user_id);
+
+		Restart();
+		Steps("call:MenuTitleController.OnClickFacebookLogoutButton", "frames:10");
+		Assert.Contains("Facebookからログアウトしました。", Host.Dump());
+		Assert.False(FacebookAndroid.isSessionValid());
+	}
+
+	[Fact]
+	public void VersionButtonClearsTheCachedMasterData()
+	{
+		FirstLogin("おしり太郎");
+		Restart();
+		Assert.True(Cryptosystem.ExistData("s_v"));
+		Steps("call:MenuTitleController.OnClickVersionButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:10");
+		Assert.False(Cryptosystem.ExistData("s_v"));
+		Assert.False(Cryptosystem.ExistData("s_000"));
+		Assert.True(Cryptosystem.ExistData("uinf"));
+	}
+}
