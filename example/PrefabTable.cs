@@ -13,7 +13,11 @@ public static class PrefabTable
 	{
 		Add("Menu/Prefab/UserPolicyWindow", typeof(UserPolicyWindowController));
 		Add("Menu/Prefab/NameInputWindow", typeof(NameInputWindowController));
-		Add("Menu/Prefab/TutorialWindow", typeof(TutorialWindowController));
+		EngineHost.Prefabs["Menu/Prefab/TutorialWindow"] = () => {
+			GameObject window = EngineHost.Create("TutorialWindow", null, typeof(TutorialWindowController));
+			EngineHost.Create("Text", window.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>().text = "チュートリアル";
+			return window;
+		};
 		EngineHost.Prefabs["Menu/Prefab/NoticeWindow"] = () => {
 			GameObject window = EngineHost.Create("NoticeWindow", null, typeof(NoticeWindowController));
 			// お知らせ一覧の 1 行 (Instantiate の元)

@@ -55,6 +55,19 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void FirstStartWhileAnEventRunsGoesToTheOpeningStory()
+	{
+		TestEnv.Start("OSR_MenuTitle");
+		// サーバーの時計をイベント「バカボンのパパ襲来！」の期間にする
+		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);
+		StartAndConsent();
+		EnterName("おしり太郎");
+		Assert.Equal("OSR_OpeningStory", EngineHost.LoadedScene);
+		Host.Step("frames:60");
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void LaterStartLogsTheSamePlayerInAndShowsTheLoginBonusNextDay()
 	{
 		FirstLogin("おしり太郎");
