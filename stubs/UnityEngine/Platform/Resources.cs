@@ -141,12 +141,15 @@ namespace UnityEngine
 			get { return m_Bytes; }
 		}
 
-		// UTF-8 (先頭の BOM は除く)
 		public string text {
-			get {
-				string s = Encoding.UTF8.GetString(m_Bytes);
-				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-			}
+			get { return Utf8(m_Bytes); }
+		}
+
+		// UTF-8 (先頭の BOM は除く)。WWW.text も同じ
+		internal static string Utf8(byte[] bytes)
+		{
+			string s = Encoding.UTF8.GetString(bytes);
+			return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 		}
 	}
 

@@ -54,10 +54,7 @@ namespace UnityEngine
 		}
 
 		public string text {
-			get {
-				string s = Encoding.UTF8.GetString(m_Bytes);
-				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-			}
+			get { return TextAsset.Utf8(m_Bytes); }
 		}
 
 		// 成功なら null。HTTP の 400 以上は "404 Not Found" の形、つながらなければ例外の文
