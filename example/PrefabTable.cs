@@ -26,5 +26,15 @@ public static class PrefabTable
 			SceneTable.Set(window.GetComponent<NoticeWindowController>(), "ListContent", content);
 			return window;
 		};
+
+		// その他のメニュー
+
+		// クラブとショップ
+
+		// 友だち、FaceHipBook、ランキング
+
+		// ステージ
+
+		// ボス、エンディング
 	}
 }

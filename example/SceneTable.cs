@@ -74,5 +74,15 @@ public static class SceneTable
 			}
 		};
 		EngineHost.Scenes["OSR_OpeningStory"] = () => Add("Canvas/OpeningStory", typeof(OpeningStoryController));
+
+		// その他のメニュー
+
+		// クラブとショップ
+
+		// 友だち、FaceHipBook、ランキング
+
+		// ステージ
+
+		// ボス、エンディング
 	}
 }

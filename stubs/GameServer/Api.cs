@@ -10,7 +10,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public class Api
+	public partial class Api
 	{
 		// det
 		public const int OK = 0;
@@ -55,6 +55,14 @@ namespace GameServer
 				{ "btlcl", BattleClear },
 				{ "plist", PresentList },
 				{ "tutf", Tutorial },
+
+				// ホームとその他のメニュー
+
+				// クラブとショップ
+
+				// 友だち、FaceHipBook、ランキング
+
+				// ステージ
 			};
 		}
 

@@ -7,25 +7,20 @@ using Xunit;
 // タイトルからのログイン (サーバーのスタンドインと本物の通信)
 public class LoginTests
 {
-	static void Steps(params string[] steps)
-	{
-		foreach (string s in steps) Host.Step(s);
-	}
-
 	// タイトル → スタート → 規約に同意 → 名前の入力まで
 	static void StartAndConsent()
 	{
-		Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
+		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
 		Assert.Contains("UserPolicyWindow(Clone)/_policyText: 利用規約", Host.Dump());
-		Steps("call:UserPolicyWindowController.OnClickYes", "frames:60");
+		TestEnv.Steps("call:UserPolicyWindowController.OnClickYes", "frames:60");
 	}
 
 	static void EnterName(string name)
 	{
-		Steps("text:NameInputWindow(Clone)/_inputField=" + name, "call:NameInputWindowController.OnClickEndInput", "frames:900");
+		TestEnv.Steps("text:NameInputWindow(Clone)/_inputField=" + name, "call:NameInputWindowController.OnClickEndInput", "frames:900");
 	}
 
-	static void FirstLogin(string name)
+	public static void FirstLogin(string name)
 	{
 		TestEnv.Start("OSR_MenuTitle");
 		StartAndConsent();
@@ -34,10 +29,10 @@ public class LoginTests
 	}
 
 	// 同じ端末でアプリを立ち上げ直す (データフォルダとサーバーはそのまま)
-	static void Restart()
+	public static void Restart()
 	{
 		Host.Start("OSR_MenuTitle");
-		Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10");
+		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10");
 	}
 
 	[Fact]
@@ -74,11 +69,11 @@ public class LoginTests
 		string uid = DD_UserData.GetUserData().user_id;
 		Host.Server.Clock = () => DateTime.Now.AddDays(1);
 		Restart();
-		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		Assert.Equal(uid, DD_UserData.GetUserData().user_id);
 		Assert.Single(Directory.GetFiles(Path.Combine(TestEnv.DataPath, "server"), "*.json"));
-		Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:60");
+		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:60");
 		Assert.Contains("gDialogList/gTitle: ログインボーナス", Host.Dump());
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -92,7 +87,7 @@ public class LoginTests
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.Contains("使用できない名前が入力されたため", Host.Dump());
 		Assert.False(Cryptosystem.ExistData("uinf"));
-		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:60");
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:60");
 		EnterName("おしり次郎");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		Assert.Equal("おしり次郎", DD_UserData.GetUserData().name);
@@ -104,9 +99,9 @@ public class LoginTests
 		FirstLogin("おしり太郎");
 		Host.Server.Master.Rules["maintenance"] = true;
 		Restart();
-		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:120");
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:120");
 		Assert.Contains("gDialogList/gTitle: サーバーメンテナンス中", Host.Dump());
-		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.DoesNotContain("サーバーメンテナンス中", Host.Dump());
 	}
@@ -119,7 +114,7 @@ public class LoginTests
 		// Facebook につないでからログインすると、その ID がこのユーザーに結ばれる
 		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
 		Restart();
-		Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 
 		// 新しい端末: 端末のデータは空
@@ -127,17 +122,17 @@ public class LoginTests
 			if (!f.Contains(Path.DirectorySeparatorChar + "server" + Path.DirectorySeparatorChar)) File.Delete(f);
 		FacebookAndroid.logout();
 		Restart();
-		Steps("call:MenuTitleController.OnClickFacebookLoginButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:300");
+		TestEnv.Steps("call:MenuTitleController.OnClickFacebookLoginButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:300");
 		Assert.Contains("データの引き継ぎを行いました。", Host.Dump());
 		Assert.True(Cryptosystem.ExistData("uinf"));
 		// 端末には規約に同意した記録が無いので、もう一度同意する
-		Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
-		Steps("call:UserPolicyWindowController.OnClickYes", "frames:600");
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200");
+		TestEnv.Steps("call:UserPolicyWindowController.OnClickYes", "frames:600");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		Assert.Equal(uid, DD_UserData.GetUserData().user_id);
 
 		Restart();
-		Steps("call:MenuTitleController.OnClickFacebookLogoutButton", "frames:10");
+		TestEnv.Steps("call:MenuTitleController.OnClickFacebookLogoutButton", "frames:10");
 		Assert.Contains("Facebookからログアウトしました。", Host.Dump());
 		Assert.False(FacebookAndroid.isSessionValid());
 	}
@@ -148,7 +143,7 @@ public class LoginTests
 		FirstLogin("おしり太郎");
 		Restart();
 		Assert.True(Cryptosystem.ExistData("s_v"));
-		Steps("call:MenuTitleController.OnClickVersionButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:10");
+		TestEnv.Steps("call:MenuTitleController.OnClickVersionButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:10");
 		Assert.False(Cryptosystem.ExistData("s_v"));
 		Assert.False(Cryptosystem.ExistData("s_000"));
 		Assert.True(Cryptosystem.ExistData("uinf"));

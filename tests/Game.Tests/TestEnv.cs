@@ -37,4 +37,9 @@ static class TestEnv
 		RegisterEmpty();
 		Start("OSR_Test");
 	}
+
+	public static void Steps(params string[] steps)
+	{
+		foreach (string s in steps) Host.Step(s);
+	}
 }
