@@ -73,7 +73,7 @@ public static class SceneTable
 				Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
 			}
 		};
-		EngineHost.Scenes["OSR_OpeningStory"] = () => Add("Canvas/OpeningStory", typeof(OpeningStoryController));
+		EngineHost.Scenes["OSR_OpeningStory"] = () => OpeningStory("OSR_HomeMenu");
 
 		// その他のメニュー
 
@@ -84,5 +84,36 @@ public static class SceneTable
 		// ステージ
 
 		// ボス、エンディング
+		EngineHost.Scenes["OSR_OptionSelectOpeningStory"] = () => OpeningStory("OSR_OptionSelect");
+		EngineHost.Scenes["OSR_IngameOpeningStory"] = () => OpeningStory("OSR_Ingame");
+		EngineHost.Scenes["OSR_Ending"] = () => {
+			Transform ending = Add("Canvas/Ending", typeof(EndingMenuController)).transform;
+			// イベントのクリアの時だけ出るキャラの絵 (パパが仲間の時は ed_chr_02 も)
+			GameObject chara = Add(ending, "EventCharaImages");
+			Add(chara.transform, "LeftChara/ed_chr_02").SetActive(false);
+			chara.SetActive(false);
+			Set(ending.GetComponent<EndingMenuController>(), "_ObjEventCharaImages", chara);
+			Add(ending, "BlackBG", typeof(UnityEngine.UI.Image)).SetActive(false);
+			Set(ending.GetComponent<EndingMenuController>(), "BlackBG", ending.Find("BlackBG").GetComponent<UnityEngine.UI.Image>());
+		};
+		EngineHost.Scenes["OSR_EndingImage"] = () => {
+			Transform image = Add("Canvas/EndingImage", typeof(EndingImage)).transform;
+			// エンディングの絵: クリアの回数だけ増えていく
+			var pictures = new System.Collections.Generic.List<GameObject>();
+			for (int i = 1; i <= 5; i++) {
+				pictures.Add(Add(image, "EndingChara" + i, typeof(UnityEngine.UI.Image)));
+				pictures[i - 1].SetActive(false);
+			}
+			image.GetComponent<EndingImage>().endingCharaImages = pictures;
+		};
+		EngineHost.Scenes["OSR_EndingDemo"] = () => Add("Canvas/EndingDemo", typeof(EndingDemo));
+	}
+
+	// イベントのオープニング: シーンごとに次のシーン (_nextScene) が決まっている
+	static void OpeningStory(string nextScene)
+	{
+		OpeningStoryController story = Add("Canvas/OpeningStory", typeof(OpeningStoryController)).GetComponent<OpeningStoryController>();
+		System.Reflection.FieldInfo field = typeof(OpeningStoryController).GetField("_nextScene", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		field.SetValue(story, Enum.Parse(field.FieldType, nextScene));
 	}
 }

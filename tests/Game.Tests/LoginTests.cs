@@ -56,9 +56,13 @@ public class LoginTests
 		// サーバーの時計をイベント「バカボンのパパ襲来！」の期間にする
 		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);
 		StartAndConsent();
-		EnterName("おしり太郎");
+		TestEnv.Steps("text:NameInputWindow(Clone)/_inputField=おしり太郎", "call:NameInputWindowController.OnClickEndInput");
+		for (int i = 0; i < 900 && EngineHost.LoadedScene != "OSR_OpeningStory"; i++) Host.Step("frames:1");
 		Assert.Equal("OSR_OpeningStory", EngineHost.LoadedScene);
+		// ムービーを見た印を残し、ホームへ
 		Host.Step("frames:60");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.True(Cryptosystem.ExistData("p_e_sbakabon"));
 		Assert.Empty(EngineHost.Errors);
 	}
 

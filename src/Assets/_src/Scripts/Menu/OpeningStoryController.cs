@@ -28,7 +28,7 @@ public class OpeningStoryController : MovieBase {
     None = 0, ///< なし
     OSR_HomeMenu, ///< ホーム
     OSR_OptionSelect,
-    OSR_InGame,   ///< ゲームスタート
+    OSR_Ingame,   ///< ゲームスタート
   }
   private int _eventId;
   [SerializeField]
