@@ -36,5 +36,6 @@ public static class PrefabTable
 		// ステージ
 
 		// ボス、エンディング
+		BossPrefabs.Register();
 	}
 }

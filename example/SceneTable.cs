@@ -107,6 +107,9 @@ public static class SceneTable
 			image.GetComponent<EndingImage>().endingCharaImages = pictures;
 		};
 		EngineHost.Scenes["OSR_EndingDemo"] = () => Add("Canvas/EndingDemo", typeof(EndingDemo));
+		// ステージの場面に置かれているボスの絵の入れ物
+		Action ingame;
+		if (EngineHost.Scenes.TryGetValue("OSR_Ingame", out ingame)) EngineHost.Scenes["OSR_Ingame"] = () => { ingame(); BossPrefabs.IngameObjects(); };
 	}
 
 	// イベントのオープニング: シーンごとに次のシーン (_nextScene) が決まっている
