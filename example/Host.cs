@@ -112,6 +112,9 @@ public static class Host
 		sb.Append("scene: ").Append(EngineHost.LoadedScene).Append('\n');
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (!string.IsNullOrEmpty(t.text)) sb.Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n")).Append('\n');
+		// コードが選んだ絵 (数字の絵など)。空のプレースホルダーの絵 (オブジェクトの名前) は出さない
+		foreach (Image img in UnityEngine.Object.FindObjectsOfType<Image>())
+			if (img.sprite != null && img.sprite.name != "" && img.sprite.name != img.name) sb.Append("image: ").Append(PathOf(img.transform)).Append(": ").Append(img.sprite.name).Append('\n');
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (a.isPlaying && a.clip != null) sb.Append("audio: ").Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');

@@ -34,6 +34,7 @@ public static class PrefabTable
 		// 友だち、FaceHipBook、ランキング
 
 		// ステージ
+		StagePrefabs.Register();
 
 		// ボス、エンディング
 	}

@@ -82,6 +82,7 @@ public static class SceneTable
 		// 友だち、FaceHipBook、ランキング
 
 		// ステージ
+		EngineHost.Scenes["OSR_Ingame"] = StageScenes.Ingame;
 
 		// ボス、エンディング
 	}

@@ -63,6 +63,8 @@ namespace GameServer
 				// 友だち、FaceHipBook、ランキング
 
 				// ステージ
+				{ "btlst", BattleStart },
+				{ "btlctn", BattleContinue },
 			};
 		}
 

@@ -19,6 +19,11 @@ public static class IngameParamManager
 		return _ingameParameter.GetPlayerParam();
 	}
 
+	public static IngameParameter.PlayerGunParam GetPlayerGunParam(player_guns.playerGun_Type gun)
+	{
+		return _ingameParameter.GetPlayerGunParam(gun);
+	}
+
 	public static IngameParameter.PlayerBombParam GetWideBombParam()
 	{
 		return _ingameParameter.GetWideBombParam();

@@ -9,6 +9,7 @@ public class enemy_paths : MonoBehaviour {
 	public enum enemyPath_Type
 	{
 		path_enemy_02_straight_High,
+		path_enemy_02_straight_Low,
 	}
 
 	public enum path_level

@@ -46,6 +46,17 @@ public class player_guns : MonoBehaviour {
 			g.transform.parent = parent.transform;
 			g.transform.localScale = Vector3.one;
 			g.transform.localPosition = Vector3.zero;
+
+			// サーバーの弾のパラメータ (威力、速さ、間隔、撃つ・休む時間)
+			IngameParameter.PlayerGunParam param = IngameParamManager.GetPlayerGunParam(gunType);
+			Muzzle_Shot gun = g.GetComponent<Muzzle_Shot>();
+			if(param != null && gun) {
+				gun.bulletDamage = param.Damage;
+				gun.shotSpeed = param.Speed;
+				gun.reloadSpeed = param.ReloadTime;
+				gun.gunOnTime = param.OnTime;
+				gun.gunOffTime = param.OffTime;
+			}
 			return g;
 		}
 
