@@ -98,6 +98,17 @@ public static class BossPrefabs
 		Generator(enemy_generator.enemyGenerator_Type.gen_boss_g, "boss_g", BossG, new Vector3(8f, 0f, 0f));
 
 		RegisterForeground();
+		// 目や口から出るレーザー (Muzzle_EnemyLaser)。光の帯の当たりは自機の弾を消す
+		EngineHost.Prefabs["enemyGun/enemy_gun_laser"] = () => {
+			GameObject laser = EngineHost.Create("enemy_gun_laser", null, typeof(Muzzle_EnemyLaser));
+			laser.GetComponent<Muzzle_EnemyLaser>().defaultLaserData = new Muzzle_EnemyLaser.PlayerLaserData();
+			SceneTable.Add(laser.transform, "enlazer_root", typeof(SpriteRenderer));
+			GameObject body = SceneTable.Add(laser.transform, "beam/enlazer_body", typeof(SpriteRenderer), typeof(Muzzle_EnemyLaser_collider));
+			Trigger<BoxCollider>(body, new Vector3(1f, 0.3f, 1f));
+			SceneTable.Add(laser.transform, "beam/enlazer_top", typeof(SpriteRenderer));
+			SceneTable.Add(laser.transform, "beam/particlesPink", typeof(ParticleSystem));
+			return laser;
+		};
 		foreach (enemy_guns.enemyGun_Type type in Enum.GetValues(typeof(enemy_guns.enemyGun_Type)))
 			if (type.ToString().StartsWith("Boss_")) {
 				enemy_guns.enemyGun_Type t = type;
@@ -115,7 +126,7 @@ public static class BossPrefabs
 		m.MuzzleRotateType = Muzzle_Shot.angleType.turnWithActor;
 		m.degreesAngle = 180f;
 		m.shotSpeed = 4f;
-		m.reloadSpeed = 1.5f - 0.3f * level;
+		m.reloadSpeed = 2.5f - 0.5f * level;
 		if (name.Contains("way") || name.Contains("Way") || name.Contains("Spread")) {
 			m.noOfWay = 3 + level;
 			m.multiWayAngle = 40f;
@@ -138,8 +149,8 @@ public static class BossPrefabs
 			var left = new object[perEye];
 			var right = new object[perEye];
 			for (int j = 0; j < perEye; j++) {
-				left[j] = Make(setting, "angle", 200f - 20f * j, "delay", 0.3f * j);
-				right[j] = Make(setting, "angle", 160f + 20f * j, "delay", 0.3f * j);
+				left[j] = Make(setting, "angle", 10f + 15f * j, "delay", 0.3f * j);
+				right[j] = Make(setting, "angle", -10f - 15f * j, "delay", 0.3f * j);
 			}
 			list[i] = Make(settingArray, "LeftEye", MakeArray(setting, left), "RightEye", MakeArray(setting, right));
 		}
@@ -155,7 +166,7 @@ public static class BossPrefabs
 		homing.bullet = bullet_assets.assetType.enbullet2_s;
 		homing.MuzzleRotateType = Muzzle_Shot.angleType.autoAim;
 		homing.shotSpeed = 3f;
-		homing.reloadSpeed = 2f;
+		homing.reloadSpeed = 3.5f;
 		Part(boss, "boss_a_05", typeof(SpriteRenderer)).SetActive(false);
 		At(Part(boss, "eye_left"), -1.5f, 0.35f);
 		At(Part(boss, "eye_right"), -0.8f, 0.35f);
@@ -258,7 +269,7 @@ public static class BossPrefabs
 		object o = Activator.CreateInstance(type, true);
 		for (int p = 1; p <= 3; p++) {
 			var list = new object[perPattern + p - 1];
-			for (int j = 0; j < list.Length; j++) list[j] = Make(setting, "angle", 180f + 25f * (j - (list.Length - 1) * 0.5f), "delay", 0.2f * j);
+			for (int j = 0; j < list.Length; j++) list[j] = Make(setting, "angle", 25f * (j - (list.Length - 1) * 0.5f), "delay", 0.2f * j);
 			type.GetField("Pattern" + p).SetValue(o, MakeArray(setting, list));
 		}
 		return o;

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Collections.Generic;
 using Net;
 using UnityEngine;
 using Xunit;
@@ -31,4 +33,125 @@ public class BossTests
 		Assert.True(image.BlackBG.color.a <= 0f);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	// 起きたゲームのイベント (EventManager.OnGameEvent)
+	static readonly List<EventManager.GameEvent> s_Events = new List<EventManager.GameEvent>();
+	static void Record(EventManager.GameEvent e)
+	{
+		s_Events.Add(e);
+	}
+
+	static void RunUntil(Func<bool> done, int maxFrames, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) Host.Step("frames:1");
+		Assert.True(done(), "待ちきれなかった (" + line + "行): " + string.Join(",", s_Events) + "\n" + Host.Dump() + string.Join("\n", EngineHost.Errors));
+	}
+
+	// ボスの体力の数字 (Gauge_Boss_Health/ingame_num の数字の絵) を "100%" のように読む
+	static string BossGauge()
+	{
+		string s = "";
+		foreach (string line in Host.Dump().Split('\n'))
+			if (line.StartsWith("image: Game Canvas/Gauge_Boss_Health/ingame_num/")) s += line.Substring(line.LastIndexOf(' ') + 1);
+		return s;
+	}
+
+	// ホームから出撃し、その月のステージから始める (ステージの並びをその月からにする)。
+	// 自機は撃ち続けるが、よけないので、Main のデバッグの無敵 (isGodMode) で弾に当たらない
+	static void StartStage(int month, int stages)
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		Main.isGodMode = true;
+		s_Events.Clear();
+		EventManager.OnGameEvent += Record;
+		Host.Step("call:HomeMenuController.OnClickStartButton");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_Ingame", 600);
+		var list = new Stage_Data[stages];
+		for (int i = 0; i < stages; i++) list[i] = Stage_Data.Stage_1_April + (month - 1 + i);
+		SceneTable.Set(StageManager.Instance, "stageList", list);
+		// はじめてのゲームのチュートリアルを閉じると、難易度を選んでステージが始まる
+		TestEnv.Steps("frames:300", "call:TutorialWindowController.OnPressedCloseButton");
+	}
+
+	static void EndStage()
+	{
+		EventManager.OnGameEvent -= Record;
+		Main.isGodMode = false;
+	}
+
+	// その月のステージのボスまで進み、撃ち続けて倒す。体力のゲージが 0% まで減り、クリアのカットイン、次の月へ
+	static void DefeatBoss(int month, string bossName)
+	{
+		StartStage(month, 2);
+		try {
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>() != null, 60 * 60);
+			ActorEnemySpecial boss = UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>();
+			Assert.Equal(bossName + "(Clone)", boss.name);
+			Assert.Contains(EventManager.GameEvent.Boss_Start, s_Events);
+			// 出てきた時は満タン。撃たれるたびに減っていく
+			Host.Step("frames:1");
+			Assert.True(int.Parse(BossGauge().TrimEnd('%')) >= 95, BossGauge());
+			var gauges = new List<int>();
+			RunUntil(() => {
+				string g = BossGauge();
+				if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
+				return s_Events.Contains(EventManager.GameEvent.Boss_Death);
+			}, 60 * 60);
+			Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
+			Assert.Equal("0%", BossGauge());
+			RunUntil(() => !boss, 600);
+			Assert.Equal(1, s_Events.FindAll(e => e == EventManager.GameEvent.Boss_Death).Count);
+			Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
+			RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);
+			Assert.Contains("audio: SoundManager: OSRM_BGM_9_JINGLE_2", Host.Dump());
+			// 次の月のステージ (月の絵は 1 月が 0)
+			RunUntil(() => Host.Dump().Contains("Ingame_Stage_Info/monthImage: " + (month + 3) % 12 + "\n"), 60 * 10);
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			EndStage();
+		}
+	}
+
+	[Fact]
+	public void BossAIsDefeatedThroughItsGlasses()
+	{
+		DefeatBoss(1, "Boss_a");
+	}
+
+	[Fact]
+	public void BossBIsDefeatedThroughItsPresident()
+	{
+		DefeatBoss(2, "Boss_b");
+	}
+
+	[Fact]
+	public void BossCIsDefeatedThroughItsFourHeads()
+	{
+		DefeatBoss(3, "Boss_c");
+	}
+
+	[Fact]
+	public void BossDIsDefeatedAlongItsPath()
+	{
+		DefeatBoss(4, "boss_d");
+	}
+
+	[Fact]
+	public void BossEIsDefeatedOverItsFourWaves()
+	{
+		DefeatBoss(5, "boss_e");
+	}
+
+	[Fact]
+	public void BossFIsDefeatedThroughItsBalloon()
+	{
+		DefeatBoss(6, "boss_f");
+	}
+
+	[Fact]
+	public void BossGIsDefeatedLimbByLimb()
+	{
+		DefeatBoss(7, "boss_g");
+	}
 }
+

@@ -540,8 +540,8 @@ public class boss_e : ActorEnemySpecial
         // 移動・発射設定パラメータを敵データにより、更新
         SetParam();
 
-        // 体力をリセット
-        health = defaultEnemyData.health + (defaultEnemyData.health_lvUp * ActorManager.Instance.enemyLevel);
+        // 体力をリセット (大きさが４段階に別れているので、１段階はその４分の１)
+        health = (defaultEnemyData.health + (defaultEnemyData.health_lvUp * ActorManager.Instance.enemyLevel)) / 4f;
         // 体力の最大値を更新
         maxHealth = health;
     }
