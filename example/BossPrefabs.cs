@@ -241,9 +241,11 @@ public static class BossPrefabs
 	// boss_d: パスをたどって動き、止まるたびに手の銃を替える。当たりは手に付いている
 	static GameObject BossD(string name, string gunSuffix)
 	{
+		// 当たりは手に付くが、その当たりを本体の OnTriggerEnter が受ける (Unity では本体の Rigidbody がまとめる)。
+		// エンジンのスタンドインは当たったオブジェクトにだけ知らせるので、同じ大きさの当たりを本体に置く
 		GameObject boss = Root(name, typeof(SpriteRenderer), typeof(boss_d), typeof(EnemyLowHealthFlash), typeof(ActorPath));
-		GameObject hand = At(Part(boss, "hand"), -1.2f, 0f);
-		Trigger<BoxCollider>(hand, new Vector3(3f, 3f, 1f));
+		Trigger<BoxCollider>(boss, new Vector3(3f, 3f, 1f));
+		At(Part(boss, "hand"), -1.2f, 0f);
 		ActorPath path = boss.GetComponent<ActorPath>();
 		string[] guns = { "RotateWay", "CircleMultiWay", "Rockets", "Burst", "16Spread_Up", "16Spread_Down" };
 		Vector3[] moves = { new Vector3(-4.5f, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(0f, -4f, 0f), new Vector3(0f, 2f, 0f), new Vector3(1f, 1f, 0f), new Vector3(0f, -2f, 0f) };

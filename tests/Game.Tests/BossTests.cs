@@ -80,9 +80,31 @@ public class BossTests
 	}
 
 	// その月のステージのボスまで進み、撃ち続けて倒す。体力のゲージが 0% まで減り、クリアのカットイン、次の月へ
-	static void DefeatBoss(int month, string bossName)
+	// 指のドラッグで自機の高さを的 (ボスの撃たれる部分) に合わせる。的が無ければ指を離す
+	static float s_FingerY;
+	static bool s_Touching;
+	static void Aim(Transform target)
+	{
+		if (target == null) {
+			if (s_Touching) Host.Step("release");
+			s_Touching = false;
+			return;
+		}
+		if (!s_Touching) {
+			s_Touching = true;
+			s_FingerY = 300f;
+			Host.Step("touch:300," + s_FingerY);
+			return;
+		}
+		float dy = Mathf.Clamp(target.position.y - ActorManager.Instance.player.transform.position.y, -0.1f, 0.1f);
+		s_FingerY += dy / 0.02f;
+		Host.Step("move:300," + s_FingerY.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	static void DefeatBoss(int month, string bossName, Func<ActorEnemySpecial, Transform> target = null)
 	{
 		StartStage(month, 2);
+		s_Touching = false;
 		try {
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>() != null, 60 * 60);
 			ActorEnemySpecial boss = UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>();
@@ -93,6 +115,7 @@ public class BossTests
 			Assert.True(int.Parse(BossGauge().TrimEnd('%')) >= 95, BossGauge());
 			var gauges = new List<int>();
 			RunUntil(() => {
+				if (target != null) Aim(boss ? target(boss) : null);
 				string g = BossGauge();
 				if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
 				return s_Events.Contains(EventManager.GameEvent.Boss_Death);
@@ -121,7 +144,8 @@ public class BossTests
 	[Fact]
 	public void BossBIsDefeatedThroughItsPresident()
 	{
-		DefeatBoss(2, "Boss_b");
+		// 窓から顔を出した社長を狙う
+		DefeatBoss(2, "Boss_b", boss => Array.Find(boss.GetComponentsInChildren<boss_b_shachou>(), s => s.GetComponent<SphereCollider>().enabled)?.transform);
 	}
 
 	[Fact]
