@@ -83,6 +83,7 @@ public static class SceneTable
 
 		// ステージ
 		EngineHost.Scenes["OSR_Ingame"] = StageScenes.Ingame;
+		EngineHost.Scenes["OSR_ResultScreen"] = StageScenes.ResultScreen;
 
 		// ボス、エンディング
 	}

@@ -185,6 +185,38 @@ public static class StagePrefabs
 			string name = n;
 			EngineHost.Prefabs["Pickup/" + name] = () => PickupPrefab(name);
 		}
+		// ポーズ: 続ける・帰宅する、確かめる「はい・いいえ」
+		EngineHost.Prefabs["Menu/Prefab/PauseWindow"] = () => {
+			GameObject go = Create("PauseWindow", typeof(PauseWindowController));
+			PauseWindowController c = go.GetComponent<PauseWindowController>();
+			GameObject window = Child(go, "_windowTransform");
+			SceneTable.Set(c, "_windowTransform", window.transform);
+			SceneTable.Set(c, "_messageText", Child(window, "_messageText", typeof(Text)).GetComponent<Text>());
+			c.GetComponentInChildren<Text>().text = "ポーズ中";
+			GameObject buttons1 = Child(window, "_buttonRoot1");
+			Label(buttons1, "ContinueButton", "続ける");
+			Label(buttons1, "RetireButton", "帰宅する");
+			GameObject buttons2 = Child(window, "_buttonRoot2");
+			Label(buttons2, "YesButton", "はい");
+			Label(buttons2, "NoButton", "いいえ");
+			buttons2.SetActive(false);
+			SceneTable.Set(c, "_buttonRoot1", buttons1);
+			SceneTable.Set(c, "_buttonRoot2", buttons2);
+			return go;
+		};
+		// コンティニュー: ジュエルを 1 つ使う前と後の数
+		EngineHost.Prefabs["Menu/Prefab/ContinueWindow"] = () => {
+			GameObject go = Create("ContinueWindow", typeof(ContinueWindowController));
+			ContinueWindowController c = go.GetComponent<ContinueWindowController>();
+			GameObject window = Child(go, "_windowTransform");
+			SceneTable.Set(c, "_windowTransform", window.transform);
+			Label(window, "Message", "ジュエルを1個使ってコンティニューしますか？");
+			SceneTable.Set(c, "_jewelBeforeText", Child(window, "_jewelBeforeText", typeof(Text)).GetComponent<Text>());
+			SceneTable.Set(c, "_jewelAfterText", Child(window, "_jewelAfterText", typeof(Text)).GetComponent<Text>());
+			Label(window, "YesButton", "はい");
+			Label(window, "NoButton", "いいえ");
+			return go;
+		};
 		EngineHost.Prefabs["Ingame/ScorePopUp"] = () => {
 			GameObject go = Create("ScorePopUp", typeof(ScorePopUp));
 			ScorePopUp p = go.GetComponent<ScorePopUp>();

@@ -157,4 +157,32 @@ public static class StageScenes
 		SceneTable.Set(climax, "bgRender", new[] { Add(climax.transform, "bg0", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(), Add(climax.transform, "bg1", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>() });
 		Add(null, "StoryBossEncount/Story", typeof(Story));
 	}
+
+	//-----------------------------------------------------------------
+	// OSR_ResultScreen: 領収書 (スコア、ボーナス率、デン、所持デン)、報酬動画のボタン、閉じる
+	//-----------------------------------------------------------------
+	public static void ResultScreen()
+	{
+		Transform result = Add(null, "Canvas/ResultScreen", typeof(ResultScreenController)).transform;
+		ResultScreenController c = result.GetComponent<ResultScreenController>();
+		foreach (string field in new[] { "Coins", "Rate", "Num", "Text", "Money" })
+			SceneTable.Set(c, field, Add(result, "Receipt/" + field, typeof(Text)).GetComponent<Text>());
+		SceneTable.Set(c, "Receipt", Add(result, "Receipt", typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+		SceneTable.Set(c, "anim", Add(result, "Receipt", typeof(Animation)).GetComponent<Animation>());
+		GameObject best = Add(result, "Receipt/Best");
+		Add(best.transform, "Text", typeof(Text)).GetComponent<Text>().text = "BEST";
+		best.SetActive(false);
+		SceneTable.Set(c, "Best", best);
+		GameObject mileage = Add(result, "Receipt/MileageIcon");
+		mileage.SetActive(false);
+		SceneTable.Set(c, "MileageIcon", mileage);
+		GameObject video = Add(result, "RewardVideoButton", typeof(Button));
+		Add(video.transform, "Text", typeof(Text)).GetComponent<Text>().text = "動画を見て報酬をもらう";
+		SceneTable.Set(c, "RewardVideoButton", video);
+		GameObject rankUp = Add(result, "RankUp", typeof(RankUpController));
+		rankUp.SetActive(false);
+		SceneTable.Set(c, "RankUp", rankUp.GetComponent<RankUpController>());
+		Add(result, "ExitButton/Text", typeof(Text)).GetComponent<Text>().text = "閉じる";
+		Add(null, "Chartboost", typeof(SetChartBoost));
+	}
 }

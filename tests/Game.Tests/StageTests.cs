@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using Net;
+using UnityEngine;
+using Xunit;
+
+// ステージ: ホームの出撃から、インゲーム、結果、ホームへ (サーバーのスタンドインと本物の通信)
+public class StageTests
+{
+	// 新しいプレイヤーでホームへ (チュートリアルとログインボーナスを閉じる)
+	static void Home()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:30", "call:UIDialogListController.OnPressedButtonOK", "frames:30");
+	}
+
+	// ホームの出撃ボタンからインゲームへ (はじめてなので遊び方が出る)
+	static void StartStage()
+	{
+		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:120");
+		Assert.Equal("OSR_Ingame", EngineHost.LoadedScene);
+	}
+
+	// 遊び方を閉じて、難易度のカウントダウンが終わるまで (自機は normal の的に重なっている)
+	static void CloseTutorialAndChoose(params string[] moves)
+	{
+		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:90");
+		TestEnv.Steps(moves);
+		TestEnv.Steps("frames:400");
+	}
+
+	// 指でドラッグする: 1 フレームに dy ピクセル動かす (自機は 0.02 倍動く)
+	static string[] Drag(int dx, int dy)
+	{
+		return new[] { "touch:100,100", "frames:1", "move:" + (100 + dx) + "," + (100 + dy), "frames:1", "release", "frames:1" };
+	}
+
+	static Vector3 PlayerPos {
+		get { return GameObject.Find("Player").transform.localPosition; }
+	}
+
+	// 画面のスコア (数字の絵を並べたもの)
+	static string ScreenScore()
+	{
+		return string.Concat(Host.Dump().Split('\n').Where(l => l.StartsWith("image: Game Canvas/Ingame_Stage_Info/ingame_num/num")).Select(l => l.Substring(l.LastIndexOf(' ') + 1)));
+	}
+
+	[Fact]
+	public void StartFromHomeSpendsStaminaAndShowsTheTutorialOnce()
+	{
+		Home();
+		StartStage();
+		Assert.Equal(4, DD_UserData.GetUserData().stamina_now);
+		Assert.Contains("TutorialWindow(Clone)/Text: チュートリアル", Host.Dump());
+		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:90");
+		Assert.True(TutorialWindowController.GetTutorialFlag(TutorialWindowController.TutorialKind.Game));
+		Assert.Contains("Game Canvas/IngameUI/DifficultyUI/countDown: 5", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void FlyingIntoATargetChoosesTheDifficultyAndThePlayResumes()
+	{
+		Home();
+		StartStage();
+		// 右へ 4 (200 ピクセル) 飛んで hard の的へ
+		CloseTutorialAndChoose(Drag(200, 0));
+		Assert.Equal("hard", ActorManager.Instance.selectedDifficulty);
+		Assert.Equal(EventManager.GameEvent.NONE, EventManager.lastEvent);
+		Assert.Equal(-1f, PlayerPos.x, 2);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ShootingEnemiesDropsCoinsThatRaiseTheScore()
+	{
+		Home();
+		StartStage();
+		CloseTutorialAndChoose();
+		// 敵の通り道 (y = 1.5) へ上がる
+		TestEnv.Steps(Drag(0, 75));
+		Assert.Equal(1.5f, PlayerPos.y, 2);
+		TestEnv.Steps("frames:600");
+		int score = Stage_Result_Data.noOfCoinsCollected;
+		Assert.True(score > 0);
+		Assert.True(Stage_Result_Data.noOfEnemiesKilled > 0);
+		Assert.Equal(score.ToString(), ScreenScore());
+		TestEnv.Steps("frames:600");
+		Assert.True(Stage_Result_Data.noOfCoinsCollected > score);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void RetireEndsOnTheResultWithTheServersRewardAndHomeShowsTheBalance()
+	{
+		Home();
+		StartStage();
+		CloseTutorialAndChoose(Drag(0, 75));
+		TestEnv.Steps("frames:600", "call:IngameUIManager.OnPressedButtonPause", "frames:30");
+		Assert.Contains("PauseWindow(Clone)/_windowTransform/_buttonRoot1/RetireButton/Text: 帰宅する", Host.Dump());
+		Assert.True(EventManager.IsEventPause);
+		// 続ける: ゲームに戻る
+		TestEnv.Steps("call:PauseWindowController.OnClickContinue", "frames:30");
+		Assert.False(EventManager.IsEventPause);
+		TestEnv.Steps("call:IngameUIManager.OnPressedButtonPause", "frames:30", "call:PauseWindowController.OnClickRetire", "frames:5", "call:PauseWindowController.OnClickYes", "frames:300");
+		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
+		int score = Stage_Result_Data.noOfCoinsCollected;
+		Assert.True(score > 0);
+		TestEnv.Steps("frames:60", "call:ResultScreenController.CountSkip", "frames:10");
+		string screen = Host.Dump();
+		Assert.Contains("Canvas/ResultScreen/Receipt/Coins: " + score, screen);
+		// デン = スコア (新しいプレイヤーはボーナス 0)。所持デンは 3500 から
+		Assert.Contains("Canvas/ResultScreen/Receipt/Num: " + score, screen);
+		Assert.Contains("Canvas/ResultScreen/Receipt/Money: " + (3500 + score), screen);
+		// 閉じる: 1 回目は広告、2 回目でホームへ
+		TestEnv.Steps("call:ResultScreenController.OnPressedButtonExit", "frames:30", "call:ResultScreenController.OnPressedButtonExit", "frames:300");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		screen = Host.Dump();
+		Assert.Contains("UserStausWindow/DenText: " + (3500 + score), screen);
+		Assert.Contains("UserStausWindow/StaminaText: 4", screen);
+		Assert.Empty(EngineHost.Errors);
+	}
+}
