@@ -91,15 +91,15 @@ public static class StageScenes
 		actor.equippedGun = player_guns.playerGun_Type.player_gun_straight_level1;
 		Add(null, "EnemyManager");
 
-		// 難易度の的 (名前が難易度になる)。自機ははじめ normal に重なっていて、右へ飛んで hard、veryhard に入る
+		// 難易度の的 (名前が難易度になる): 画面を縦に 3 つに分けた帯。自機ははじめ normal の帯にいて、右へ飛んで hard、veryhard に入る
 		Transform targets = Add(null, "Difficulty").transform;
 		string[] names = { "normal", "hard", "veryhard" };
 		var renderers = new System.Collections.Generic.List<SpriteRenderer>();
 		for (int i = 0; i < names.Length; i++) {
 			GameObject target = Add(targets, names[i], typeof(SpriteRenderer), typeof(BoxCollider));
 			target.tag = "Difficulty";
-			target.transform.localPosition = new Vector3(-5f + 4f * i, 0f, 0f);
-			target.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+			target.transform.localPosition = new Vector3(-4.7f + 4.7f * i, 0.4f, 0f);
+			target.GetComponent<BoxCollider>().size = new Vector3(4.6f, 7.4f, 1f);
 			target.GetComponent<BoxCollider>().isTrigger = true;
 			Add(target.transform, "courseText");
 			renderers.Add(target.GetComponent<SpriteRenderer>());

@@ -45,6 +45,36 @@ public class StageTests
 		return string.Concat(Host.Dump().Split('\n').Where(l => l.StartsWith("image: Game Canvas/Ingame_Stage_Info/ingame_num/num")).Select(l => l.Substring(l.LastIndexOf(' ') + 1)));
 	}
 
+	// cond が成り立つまでフレームを進める (max フレームまで)
+	static bool RunUntil(Func<bool> cond, int max)
+	{
+		for (int i = 0; i < max; i += 30) {
+			if (cond()) return true;
+			Host.Step("frames:30");
+		}
+		return cond();
+	}
+
+	static bool ContinueWindowOpen()
+	{
+		return UnityEngine.Object.FindObjectOfType<ContinueWindowController>() != null;
+	}
+
+	// veryhard の帯 (右端) を選び、敵の通り道 (y = 1.5) で撃たれ続ける
+	static void StandInTheEnemiesWay()
+	{
+		CloseTutorialAndChoose(Drag(600, 75));
+		Assert.Equal("veryhard", ActorManager.Instance.selectedDifficulty);
+	}
+
+	// サーバーのユーザーの記録を書き換える (テストの前提)
+	static void SetServerUser(string key, long value)
+	{
+		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		user["usr"][key] = value;
+		Host.Server.Users.Save(user);
+	}
+
 	[Fact]
 	public void StartFromHomeSpendsStaminaAndShowsTheTutorialOnce()
 	{
@@ -118,6 +148,48 @@ public class StageTests
 		screen = Host.Dump();
 		Assert.Contains("UserStausWindow/DenText: " + (3500 + score), screen);
 		Assert.Contains("UserStausWindow/StaminaText: 4", screen);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void DeathOffersOneContinueForAJewelThenTheGameEndsOnTheResult()
+	{
+		Home();
+		StartStage();
+		StandInTheEnemiesWay();
+		Assert.True(RunUntil(ContinueWindowOpen, 6000));
+		string screen = Host.Dump();
+		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelBeforeText: 30", screen);
+		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelAfterText: 29", screen);
+		TestEnv.Steps("call:ContinueWindowController.OnClickYes", "frames:60");
+		Assert.Equal(29, DD_UserData.GetUserData().jewel);
+		Assert.Equal(EventManager.GameEvent.Player_Respawn, EventManager.lastEvent);
+		Assert.False(ActorManager.Instance.player.IsDead());
+		// 2 回目の死: コンティニューは無く、ゲームオーバーから結果へ
+		Assert.True(RunUntil(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 9000));
+		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void NoStaminaKeepsThePlayerHomeAndNoJewelMeansNoContinue()
+	{
+		Home();
+		SetServerUser("stamina_now", 0);
+		SetServerUser("jewel_free", 0);
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickStartButton", "frames:120");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Contains("UserStausWindow/StaminaText: 0", Host.Dump());
+
+		SetServerUser("stamina_now", 1);
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		StartStage();
+		Assert.Equal(0, DD_UserData.GetUserData().stamina_now);
+		StandInTheEnemiesWay();
+		Assert.True(RunUntil(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 6000));
+		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 	}
 }
