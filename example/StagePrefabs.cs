@@ -177,6 +177,19 @@ public static class StagePrefabs
 			string name = n;
 			EngineHost.Prefabs["playerGun/" + name] = () => PlayerGunPrefab(name);
 		}
+		// 必殺技のレーザー (ストレートのとき): 光、胴、先の絵と、ビームの当たり判定 (敵の弾を消す)
+		EngineHost.Prefabs["playerGun/player_gun_laser"] = () => {
+			GameObject go = Create("player_gun_laser", typeof(Muzzle_PlayerLaser));
+			go.transform.localPosition = new Vector3(0.8f, 0f, 0f);
+			go.GetComponent<Muzzle_PlayerLaser>().defaultLaserData = new Muzzle_PlayerLaser.PlayerLaserData();
+			Child(go, "particlesBlue").SetActive(false);
+			foreach (string part in new[] { "pllazer_root1", "pllazer_body", "pllazer_top" }) Child(go, part, typeof(SpriteRenderer));
+			GameObject beam = Child(go, "collider", typeof(BoxCollider), typeof(Muzzle_PlayerLaser_collider));
+			beam.GetComponent<BoxCollider>().isTrigger = true;
+			beam.GetComponent<BoxCollider>().center = new Vector3(7.5f, 0f, 0f);
+			beam.GetComponent<BoxCollider>().size = new Vector3(15f, 1f, 1f);
+			return go;
+		};
 		foreach (string n in Enum.GetNames(typeof(bullet_assets.assetType)).Where(b => b != "NONE")) {
 			string name = n;
 			EngineHost.Prefabs["Bullet/" + name] = () => BulletPrefab(name);

@@ -192,4 +192,53 @@ public class StageTests
 		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	static float Gauge(string path)
+	{
+		return GameObject.Find("Game Canvas/" + path + "/health").GetComponent<UnityEngine.UI.Image>().fillAmount;
+	}
+
+	[Fact]
+	public void PickedUpItemsChangeTheGunHealAndFillTheSpecialGaugeThenTheSpecialFires()
+	{
+		Home();
+		StartStage();
+		// normal の帯のまま、右端で敵の通り道に出る (落ちたアイテムが流れてくる)
+		CloseTutorialAndChoose();
+		TestEnv.Steps(Drag(700, 75));
+		ActorPlayer player = ActorManager.Instance.player;
+		// 1 つ目はトランクス: ストレートからワイドへ
+		Assert.True(RunUntil(() => Stage_Result_Data.noOfItemsCollected >= 1, 3000));
+		Assert.Equal(player_guns.playerGun_Type.player_gun_wide_level1, player.equippedGun);
+		Assert.Equal("player_gun_wide_level1(Clone)", player.mainGun.name);
+		// 体力回復、ブリーフ (ストレートへ)、必殺技ゲージ +50%
+		Assert.True(RunUntil(() => Stage_Result_Data.noOfItemsCollected >= 4, 3000));
+		Assert.Equal(player_guns.playerGun_Type.player_gun_straight_level1, player.equippedGun);
+		Assert.True(Gauge("Gauge_Special_Health") >= 0.5f);
+		Assert.True(GameObject.Find("Game Canvas/IngameUI/ButtonSpecial").GetComponent<UnityEngine.UI.Button>().interactable);
+		// 必殺技: ストレートなのでレーザー
+		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:70");
+		Assert.Equal(1, Stage_Result_Data.noOfUseBomb);
+		Assert.True(ActorManager.Instance.IsShootingPlayerLaser());
+		Assert.True(Gauge("Gauge_Special_Health") < 0.5f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void LowHealthStartsClimaxModeWhereKillsComboAndTheGaugeFills()
+	{
+		Home();
+		StartStage();
+		StandInTheEnemiesWay();
+		ActorPlayer player = ActorManager.Instance.player;
+		Assert.True(RunUntil(() => player.IsClimaxMode, 4000));
+		Assert.Contains("image: Game Canvas/Player_UI/face: CLIMAX", Host.Dump());
+		// 満タンになったら全力の必殺技
+		Assert.True(RunUntil(() => Gauge("Gauge_Special_Health") >= 0.99f || player.IsDead(), 1500));
+		Assert.False(player.IsDead());
+		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:120");
+		Assert.Equal(1, Stage_Result_Data.noOfUseMaxBomb);
+		Assert.True(RunUntil(() => Stage_Result_Data.noOfMaxClimaxCombo > 0, 1500));
+		Assert.Empty(EngineHost.Errors);
+	}
 }
