@@ -96,7 +96,9 @@ public static class Host
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
-		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		// GameObject の引数 (ボタンが自分を渡すもの) は階層のパスで指す
+		Type param = value == null ? null : m.GetParameters()[0].ParameterType;
+		object[] args = value == null ? null : new[] { param == typeof(GameObject) ? GameObject.Find(value) : Convert.ChangeType(value, param, CultureInfo.InvariantCulture) };
 		try {
 			m.Invoke(obj, args);
 		} catch (TargetInvocationException e) {

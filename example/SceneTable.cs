@@ -39,7 +39,17 @@ public static class SceneTable
 	public static void BuildSystem()
 	{
 		Add("MainSystem", typeof(MainSystem), typeof(PushNotificationRegisterer), typeof(UserData));
-		Add("SystemManager", typeof(SystemManager));
+		GameObject system = Add("SystemManager", typeof(SystemManager));
+		// 出撃するフレンドの確認ダイアログ: 人数 (0〜2 人) ごとの箱に顔の絵
+		SystemUIDialog dialog = Add(system.transform, "gSystemDialog", typeof(SystemUIDialog)).GetComponent<SystemUIDialog>();
+		Set(system.GetComponent<SystemManager>(), "gSystemDialog", dialog);
+		dialog.gDialogOption = Add(dialog.transform, "gDialogOption", typeof(UIDialogOptionController)).GetComponent<UIDialogOptionController>();
+		for (int n = 0; n <= 2; n++) {
+			Add(dialog.gDialogOption.transform, "gImageBox/Box" + n);
+			for (int i = 0; i < n; i++) Add(dialog.gDialogOption.transform, "gImageBox/Box" + n + "/Icon" + i + "/Image", typeof(UnityEngine.UI.Image));
+		}
+		dialog.gDialogOption.gImageBox = dialog.gDialogOption.transform.Find("gImageBox").gameObject;
+		Label(dialog.gDialogOption.transform, "Message", "このメンバーで出撃しますか？");
 		Add("SoundManager", typeof(SoundManager));
 		Add("SceneManager", typeof(SceneManager));
 		Add("AssetBundleManager", typeof(AssetBundleManager));
@@ -84,6 +94,7 @@ public static class SceneTable
 		// ステージ
 		EngineHost.Scenes["OSR_Ingame"] = StageScenes.Ingame;
 		EngineHost.Scenes["OSR_ResultScreen"] = StageScenes.ResultScreen;
+		EngineHost.Scenes["OSR_OptionSelect"] = StageScenes.OptionSelect;
 
 		// ボス、エンディング
 	}

@@ -190,6 +190,26 @@ public static class StagePrefabs
 			beam.GetComponent<BoxCollider>().size = new Vector3(15f, 1f, 1f);
 			return go;
 		};
+		// 応援キャラ: 自機の後を付いて飛び、弾の種類 (マスターデータの shot_type) の銃で撃つ
+		foreach (ActorOption.option_character o in Enum.GetValues(typeof(ActorOption.option_character)).Cast<ActorOption.option_character>().Where(o => o != ActorOption.option_character.NONE)) {
+			ActorOption.option_character option = o;
+			EngineHost.Prefabs["option/" + option] = () => {
+				GameObject go = Create(option.ToString(), typeof(SpriteRenderer), typeof(ActorOption));
+				Trigger(go, 0.4f);
+				var sd = Net.DBManager.Instance.GetSD(Net.DBManager.SDDef.OptionChara) as Net.SD_OptionChara;
+				Net.SD_OptionChara.OptionStatus status = sd != null ? sd.GetStatus((Defines.FriendID)option) : null;
+				go.GetComponent<ActorOption>().optionData = new ActorOption.OptionData {
+					characterName = option.ToString(),
+					weaponName = status != null ? (ActorOption.option_Weapon)status.shot_type : ActorOption.option_Weapon.NORMAL,
+					supportType = status != null ? (ActorOption.OptionSkill)status.support_type : ActorOption.OptionSkill.ShotAtk_PercentUp,
+					supportAdd = status != null ? status.support_val : 0f };
+				return go;
+			};
+		}
+		EngineHost.Prefabs["optionGun/NORMAL"] = () => Gun("NORMAL", bullet_assets.assetType.op_bullet, 0f, 10f, 0.4f);
+		EngineHost.Prefabs["optionGun/VSHOT"] = () => Gun("VSHOT", bullet_assets.assetType.op_bullet, 0f, 10f, 0.5f, 2, 20f);
+		EngineHost.Prefabs["optionGun/THREE_WAY"] = () => Gun("THREE_WAY", bullet_assets.assetType.op_bullet, 0f, 10f, 0.6f, 3, 30f);
+		EngineHost.Prefabs["optionGun/DORAN_GUN"] = () => Gun("DORAN_GUN", bullet_assets.assetType.op_bullet, 0f, 14f, 0.2f);
 		foreach (string n in Enum.GetNames(typeof(bullet_assets.assetType)).Where(b => b != "NONE")) {
 			string name = n;
 			EngineHost.Prefabs["Bullet/" + name] = () => BulletPrefab(name);

@@ -241,4 +241,40 @@ public class StageTests
 		Assert.True(RunUntil(() => Stage_Result_Data.noOfMaxClimaxCombo > 0, 1500));
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void WithBuddiesHomeGoesToOptionSelectAndTheTwoPickedFlyAndShootBesideThePlayer()
+	{
+		Home();
+		// フレンドが 2 人いるプレイヤー (サーバーの記録)
+		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		foreach (int f in new[] { 0, 1 }) user["hipfriend"][((int)Defines.FriendId2CharaNo(f)).ToString("D3")] = 1;
+		Host.Server.Users.Save(user);
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickStartButton", "frames:60");
+		Assert.Equal("OSR_OptionSelect", EngineHost.LoadedScene);
+		TestEnv.Steps("call:OptionSelectController.OnPressedSignUpListButton", "frames:10");
+		FriendListContainer[] rows = UnityEngine.Object.FindObjectsOfType<FriendListContainer>();
+		Assert.Equal(2, rows.Length);
+		// 2 人目を押すと確認のダイアログ
+		OptionSelectController select = UnityEngine.Object.FindObjectOfType<OptionSelectController>();
+		foreach (FriendListContainer row in rows) select.OnClickFriend(row.gameObject);
+		Assert.Contains("gDialogOption/Message/Text: このメンバーで出撃しますか？", Host.Dump());
+		TestEnv.Steps("call:UIDialogOptionController.OnPressedButtonYes", "frames:120");
+		Assert.Equal("OSR_Ingame", EngineHost.LoadedScene);
+		Assert.Equal(4, DD_UserData.GetUserData().stamina_now);
+		Assert.Equal(ActorOption.option_character.option_0, OptionSelectController.selectOption1);
+		Assert.Equal(ActorOption.option_character.option_1, OptionSelectController.selectOption2);
+		CloseTutorialAndChoose();
+		ActorOption[] options = UnityEngine.Object.FindObjectsOfType<ActorOption>();
+		Assert.Equal(2, options.Length);
+		// ゆっくり上へ (25 フレームで 1.5): 応援キャラは自機の通った跡を遅れて付いてくる
+		TestEnv.Steps("touch:100,100", "frames:1");
+		for (int i = 1; i <= 25; i++) TestEnv.Steps("move:100," + (100 + 3 * i), "frames:1");
+		TestEnv.Steps("release", "frames:60");
+		Assert.Equal(1.5f, PlayerPos.y, 2);
+		Assert.Contains(options, o => o.transform.localPosition.y > 0.1f && o.transform.localPosition.y < 1.5f);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Bullet>(), b => b.bulletAsset == bullet_assets.assetType.op_bullet);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
