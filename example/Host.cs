@@ -96,13 +96,29 @@ public static class Host
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
-		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		Type argType = value == null ? null : m.GetParameters()[0].ParameterType;
+		object[] args = value == null ? null : new[] { argType == typeof(GameObject) ? FindArg(value) : Convert.ChangeType(value, argType, CultureInfo.InvariantCulture) };
 		try {
 			m.Invoke(obj, args);
 		} catch (TargetInvocationException e) {
 			// Unity と同じく、ボタンの処理の例外は記録して続ける
 			EngineHost.LogException(e.InnerException);
 		}
+	}
+
+	// GameObject の引数 (リストの行を渡すボタン): 階層のパス。同じ名前が並ぶときは末尾の [i] で i 番目 (0 から)
+	static GameObject FindArg(string path)
+	{
+		int index = 0;
+		if (path.EndsWith("]")) {
+			int b = path.LastIndexOf('[');
+			index = int.Parse(path.Substring(b + 1, path.Length - b - 2), CultureInfo.InvariantCulture);
+			path = path.Substring(0, b);
+		}
+		GameObject first = GameObject.Find(path);
+		if (first == null) throw new ArgumentException("no object at " + path);
+		if (first.transform.parent == null) return first;
+		return first.transform.parent.Cast<Transform>().Where(c => c.name == first.name && c.gameObject.activeInHierarchy).ElementAt(index).gameObject;
 	}
 
 	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL

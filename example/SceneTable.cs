@@ -78,6 +78,34 @@ public static class SceneTable
 		// その他のメニュー
 
 		// クラブとショップ
+		EngineHost.Scenes["OSR_ClubMenu"] = () => {
+			Transform club = Add("Canvas/ClubMenu", typeof(ClubMenuController)).transform;
+			Add(club, "UserStausWindow", typeof(UserStatusWindowController));
+			// 部屋の男 (ホームと同じアニメーションする画像)
+			Image_Animation man = Add(club, "manObject", typeof(Image_Animation)).GetComponent<Image_Animation>();
+			Set(man, "targetImage", man.GetComponent<UnityEngine.UI.Image>());
+			Set(club.GetComponent<ClubMenuController>(), "manObject", man.GetComponent<UnityEngine.UI.Image>());
+			// 動画広告のテレビ: 見られるときに光る
+			Add(club, "TV", typeof(UnityEngine.UI.Button));
+			Add(club, "TV/Shine", typeof(Image_FlashingEffect));
+		};
+		EngineHost.Scenes["OSR_AgeConfirmationMenu"] = () => Add("Canvas/AgeConfirmationMenu", typeof(AgeConfirmationMenuController));
+		EngineHost.Scenes["OSR_JewelMEnu"] = () => {
+			Transform menu = Add("JewelMenuCanvas", typeof(JewelMenuController)).transform;
+			Add(menu, "UserStausWindow", typeof(UserStatusWindowController));
+			// 商品の行 (Instantiate の元)
+			GameObject item = Add(menu, "Item", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(JewelListContainer));
+			item.SetActive(false);
+			Set(menu.GetComponent<JewelMenuController>(), "Item", item);
+		};
+		EngineHost.Scenes["OSR_TicketMenu"] = () => {
+			Transform menu = Add("Canvas/TicketMenu", typeof(TicketMenuController)).transform;
+			Add(menu, "UserStausWindow", typeof(UserStatusWindowController));
+			// チケットの行 (Instantiate の元)
+			GameObject item = Add(menu, "Item", typeof(UnityEngine.UI.Button), typeof(TicketContainer));
+			item.SetActive(false);
+			Set(menu.GetComponent<TicketMenuController>(), "Item", item);
+		};
 
 		// 友だち、FaceHipBook、ランキング
 

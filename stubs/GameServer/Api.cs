@@ -59,6 +59,10 @@ namespace GameServer
 				// ホームとその他のメニュー
 
 				// クラブとショップ
+				{ "hlstm", HealStaminaByJewel },
+				{ "ad", AdReward },
+				{ "pay", Pay },
+				{ "milg", Mileage },
 
 				// 友だち、FaceHipBook、ランキング
 
@@ -137,6 +141,7 @@ namespace GameServer
 			JsonObject user = c.User;
 			if (Str(c.Req["ptkn"]) != null) user["ptkn"] = Str(c.Req["ptkn"]);
 			HealStamina(user, c.Now);
+			NewMonth(user, c.Now);
 
 			var lbonus = new JsonArray();
 			var presents = new JsonObject();

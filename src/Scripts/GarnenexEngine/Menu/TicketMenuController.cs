@@ -77,6 +77,11 @@ public class TicketMenuController : MonoBehaviour
     /// </summary>
     private void CreateList()
     {
+        //作り直すときは前の行を消す
+        foreach (Transform old in Scroll.transform.FindChild("Content"))
+        {
+            Destroy(old.gameObject);
+        }
         for (int i = 0; i < 4; i++)
         {
             //レイアウト生成

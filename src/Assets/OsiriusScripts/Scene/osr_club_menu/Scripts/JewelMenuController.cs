@@ -72,6 +72,10 @@ public class JewelMenuController : MonoBehaviour
 	/// </summary>
 	private	void	CreateList()
 	{
+		// 作り直すときは前の行を消す
+		foreach (Transform old in Scroll.transform.FindChild ("Content")) {
+			Object.Destroy (old.gameObject);
+		}
 		for (int i = 0; i < 7; i++) {
 			var item = (GameObject)Object.Instantiate (Item);
 			item.transform.SetParent (Scroll.transform.FindChild ("Content"));

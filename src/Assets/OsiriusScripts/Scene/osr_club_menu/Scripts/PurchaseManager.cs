@@ -46,9 +46,13 @@ public class PurchaseManager {
 		Instance.callBack -= _callBack;
 	}
 
-	// 未消費の購入を問い合わせる (ストアに残っている購入は無い)
+	// 未消費の購入を問い合わせる: ストアが払ったのにサーバーへ届かなかった購入 (pay の失敗) をもう一度送る
 	public static void startQueryInventory()
 	{
+		foreach (AppStore.Order order in AppStore.Owned())
+		{
+			SendPay(order, (ok) => {});
+		}
 	}
 
 	// _id: SD_PaymentJewel の番号
@@ -59,27 +63,37 @@ public class PurchaseManager {
 			Instance.Result(PurchaseResult.DO_NOT_SUPPORTED, 0, _productId);
 			return;
 		}
-		AppStore.Purchase(_productId, (paid, receipt, error) => {
-			if (!paid)
+		AppStore.Purchase(_productId, (order, error) => {
+			if (order == null)
 			{
 				Instance.Result(error == "cancelled" ? PurchaseResult.PURCHASE_REQUEST_CANCEL : PurchaseResult.PURCHASE_REQUEST_ERROR, 0, error);
 				return;
 			}
-			ApiPay api = new ApiPay();
-			ApiPay.RequestData data = new ApiPay.RequestData();
-			data.transactionId = System.Guid.NewGuid().ToString("N");
-			data.productId = _productId;
-			data.receipt = receipt;
-			api.requestData = data;
-			api.RequestAsync((result, dbBase, userData) => {
-				if (result != NetLib.Enum.ResponseCode.Success || dbBase.ReturnResponse.serverDetailCode != 0)
+			SendPay(order, (ok) => {
+				if (!ok)
 				{
-					Instance.Result(PurchaseResult.PURCHASE_CONSUME_ERROR, 0, result.ToString());
+					Instance.Result(PurchaseResult.PURCHASE_CONSUME_ERROR, 0, string.Empty);
 					return;
 				}
 				SD_PaymentJewel payment = DBManager.Instance.GetSD(DBManager.SDDef.PaymentJewel) as SD_PaymentJewel;
 				Instance.Result(PurchaseResult.PURCHASE_COMPLETE, payment.GetParam(_id).jewel, string.Empty);
 			});
+		});
+	}
+
+	// レシートを ApiPay でサーバーへ送り、受け取られたら購入を消費する (失敗した購入はストアに残る)
+	private static void SendPay(AppStore.Order _order, System.Action<bool> _done)
+	{
+		ApiPay api = new ApiPay();
+		ApiPay.RequestData data = new ApiPay.RequestData();
+		data.transactionId = _order.OrderId;
+		data.productId = _order.ProductId;
+		data.receipt = _order.Receipt;
+		api.requestData = data;
+		api.RequestAsync((result, dbBase, userData) => {
+			bool ok = result == NetLib.Enum.ResponseCode.Success && dbBase.ReturnResponse.serverDetailCode == 0;
+			if (ok) AppStore.Consume(_order.OrderId);
+			_done(ok);
 		});
 	}
 
