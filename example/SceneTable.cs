@@ -69,7 +69,7 @@ public static class SceneTable
 			Label(title, "Buttons/InheritingButton", "データ引き継ぎ");
 			Label(title, "Buttons/AdcropsButton", "おすすめアプリ");
 			Label(title, "Buttons/Version", "キャッシュクリア");
-			Add("Chartboost", typeof(SetChartBoost));
+			StageScenes.Chartboost();
 		};
 		EngineHost.Scenes["OSR_HomeMenu"] = () => {
 			Transform home = Add("Canvas/HomeMenu", typeof(HomeMenuController)).transform;

@@ -183,7 +183,13 @@ public static class StageScenes
 		rankUp.SetActive(false);
 		SceneTable.Set(c, "RankUp", rankUp.GetComponent<RankUpController>());
 		Add(result, "ExitButton/Text", typeof(Text)).GetComponent<Text>().text = "閉じる";
-		Add(null, "Chartboost", typeof(SetChartBoost));
+		Chartboost();
+	}
+
+	// Chartboost SDK のオブジェクト "Chartboost" (ゲームの SetChartBoost が載る): SDK と同じく 1 つだけで、シーンを越えて残る
+	public static void Chartboost()
+	{
+		if (GameObject.Find("Chartboost") == null) UnityEngine.Object.DontDestroyOnLoad(Add(null, "Chartboost", typeof(SetChartBoost)));
 	}
 
 	//-----------------------------------------------------------------

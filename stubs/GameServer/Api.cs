@@ -69,6 +69,7 @@ namespace GameServer
 				// ステージ
 				{ "btlst", BattleStart },
 				{ "btlctn", BattleContinue },
+				{ "adreq", AdRequest },
 			};
 		}
 

@@ -44,5 +44,19 @@ namespace GameServer
 			c.Res["dd_UserBattleInfo"] = BattleInfoBlock(c.User);
 			return OK;
 		}
+	
+		//-----------------------------------------------------------------
+		// adreq: 報酬動画を見せる前の受付。この動画の印 ad_id を新しく出してユーザーの記録に置く
+		// (見終わった ad は、その SHA-256 を ad_id として送ってくる)
+		//-----------------------------------------------------------------
+		int AdRequest(Request c)
+		{
+			string id = NewSecret();
+			c.User["ad_req"] = id;
+			c.Res["ad_id"] = id;
+			c.Res["dd_usr"] = UsrBlock(c.User);
+			c.Res["dd_presents"] = c.User["presents"].DeepClone();
+			return OK;
+		}
 	}
 }

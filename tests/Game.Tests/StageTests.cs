@@ -277,4 +277,34 @@ public class StageTests
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Bullet>(), b => b.bulletAsset == bullet_assets.assetType.op_bullet);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void ResultVideoGivesAPresentAndLeavingShowsTheInterstitialFirst()
+	{
+		Home();
+		StartStage();
+		CloseTutorialAndChoose();
+		TestEnv.Steps("call:IngameUIManager.OnPressedButtonPause", "frames:30", "call:PauseWindowController.OnClickRetire", "frames:5", "call:PauseWindowController.OnClickYes", "frames:300");
+		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
+		Assert.Contains("Canvas/ResultScreen/RewardVideoButton/Text: 動画を見て報酬をもらう", Host.Dump());
+		int presents = Host.Server.Users.Load(DD_UserData.GetUserData().user_id)["presents"].AsArray().Count;
+		// 報酬動画 (Chartboost): 見る前に adreq、見終わって ad。報酬はプレゼントボックスへ
+		TestEnv.Steps("call:ResultScreenController.OnClickChartBoost", "frames:120");
+		Assert.Contains("報酬をもらいました。", Host.Dump());
+		Assert.DoesNotContain("RewardVideoButton", Host.Dump());
+		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		Assert.Equal(presents + 1, user["presents"].AsArray().Count);
+		Assert.False(string.IsNullOrEmpty((string)user["ad_req"]));
+		// 閉じる: 1 回目はインタースティシャル広告 (nend) だけ
+		int shown = 0;
+		EventHandler<NendUnityPlugin.AD.NendAdInterstitialShowEventArgs> count = (o, e) => shown++;
+		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdShown += count;
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:ResultScreenController.OnPressedButtonExit", "frames:30");
+		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdShown -= count;
+		Assert.Equal(1, shown);
+		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
+		TestEnv.Steps("call:ResultScreenController.OnPressedButtonExit", "frames:300");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
