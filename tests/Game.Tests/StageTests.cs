@@ -89,12 +89,12 @@ public class StageTests
 	}
 
 	[Fact]
-	public void FlyingIntoATargetChoosesTheDifficultyAndThePlayResumes()
+	public void TiltingIntoATargetChoosesTheDifficultyAndThePlayResumes()
 	{
 		Home();
 		StartStage();
-		// 右へ 4 (200 ピクセル) 飛んで hard の的へ
-		CloseTutorialAndChoose(Drag(200, 0));
+		// 端末を右へ傾けて (1 フレームに 5 ピクセル) 40 フレーム: 右へ 4 飛んで hard の帯へ
+		CloseTutorialAndChoose("tilt:0.5,0", "frames:40", "tilt:0,0");
 		Assert.Equal("hard", ActorManager.Instance.selectedDifficulty);
 		Assert.Equal(EventManager.GameEvent.NONE, EventManager.lastEvent);
 		Assert.Equal(-1f, PlayerPos.x, 2);
