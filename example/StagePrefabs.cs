@@ -55,7 +55,13 @@ public static class StagePrefabs
 		return go;
 	}
 
-	// 雑魚のジェネレーター: 名前の敵を 4 体、0.6 秒おきに。名前の下側 (Low, Down, Bottom) は低い経路
+	// 3 種に 1 種の敵がアイテムを運ぶ (倒すと落とす)
+	static bool Drops(ActorManager.enemyAsset kind)
+	{
+		return (int)kind % 3 == 2;
+	}
+
+	// 雑魚のジェネレーター: 名前の敵を 4 体、0.6 秒おきに (アイテムを運ぶ敵は 1 体だけ)。名前の下側 (Low, Down, Bottom) は低い経路
 	static GameObject GeneratorPrefab(string name)
 	{
 		GameObject go = Create(name, typeof(EnemyGenerator));
@@ -67,11 +73,11 @@ public static class StagePrefabs
 		gen.equippedEnemyGun = enemy_guns.enemyGun_Type.Fwd_1Way;
 		bool low = name.EndsWith("Low") || name.EndsWith("Down") || name.EndsWith("Bottom");
 		enemy_paths.enemyPath_Type path = low ? enemy_paths.enemyPath_Type.path_enemy_02_straight_Low : enemy_paths.enemyPath_Type.path_enemy_02_straight_High;
-		gen.generatorData = Enumerable.Range(0, 4).Select(i => new EnemyGenerator.EnemyGeneratorData { delay = i == 0 ? 0f : 0.6f, selectedPath = path }).ToArray();
+		gen.generatorData = Enumerable.Range(0, Drops(gen.selectedEnemy) ? 1 : 4).Select(i => new EnemyGenerator.EnemyGeneratorData { delay = i == 0 ? 0f : 0.6f, selectedPath = path }).ToArray();
 		return go;
 	}
 
-	// 敵: 根に当たり判定 (トリガー)、銃を持つ手、絵。3 種に 1 種がアイテムを落とす。enemy_24 はボーナスの敵
+	// 敵: 根に当たり判定 (トリガー)、銃を持つ手、絵。enemy_24 はボーナスの敵
 	static GameObject EnemyPrefab(string name)
 	{
 		ActorManager.enemyAsset kind = (ActorManager.enemyAsset)Enum.Parse(typeof(ActorManager.enemyAsset), name);
@@ -80,7 +86,7 @@ public static class StagePrefabs
 		Child(go, "hand").transform.localPosition = new Vector3(-0.6f, 0f, 0f);
 		Child(go, "body", typeof(SpriteRenderer));
 		ActorEnemy enemy = go.GetComponent<ActorEnemy>();
-		enemy.defaultEnemyData = new ActorEnemy.EnemyData { isDropItem = (int)kind % 3 == 2 };
+		enemy.defaultEnemyData = new ActorEnemy.EnemyData { isDropItem = Drops(kind) };
 		return go;
 	}
 

@@ -10,8 +10,19 @@ public class StageTests
 	// 新しいプレイヤーでホームへ (チュートリアルとログインボーナスを閉じる)
 	static void Home()
 	{
+		FreshProcess();
 		LoginTests.FirstLogin("おしり太郎");
 		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:30", "call:UIDialogListController.OnPressedButtonOK", "frames:30");
+	}
+
+	// テストは 1 つのプロセスで続けて走るので、アプリを立ち上げ直したときに空になる静的な値を空にする
+	// (前のテストで選んだ応援キャラ、前のテストのタイトルの SetChartBoost が受けていた Chartboost の知らせ)
+	static void FreshProcess()
+	{
+		OptionSelectController.selectOption1 = ActorOption.option_character.NONE;
+		OptionSelectController.selectOption2 = ActorOption.option_character.NONE;
+		foreach (var f in typeof(ChartboostSDK.Chartboost).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 	}
 
 	// ホームの出撃ボタンからインゲームへ (はじめてなので遊び方が出る)
@@ -65,6 +76,21 @@ public class StageTests
 	{
 		CloseTutorialAndChoose(Drag(600, 75));
 		Assert.Equal("veryhard", ActorManager.Instance.selectedDifficulty);
+	}
+
+	// 敵の弾に当たりに行きながら cond まで進める (当たると 1 秒は無敵なので、その間に次の弾を探す)
+	static bool TakeHits(Func<bool> cond, int max)
+	{
+		return RunUntil(() => {
+			if (cond()) return true;
+			if (!EventManager.IsEventPause) {
+				Bullet shot = UnityEngine.Object.FindObjectsOfType<Bullet>()
+					.Where(b => b.currentBulletData.bulletType == Bullet.BULLET_TYPE.ENEMY && Mathf.Abs(b.transform.localPosition.x) < 6.5f && Mathf.Abs(b.transform.localPosition.y) < 3f)
+					.OrderBy(b => (b.transform.localPosition - PlayerPos).sqrMagnitude).FirstOrDefault();
+				if (shot != null) MoveTo(shot.transform.localPosition);
+			}
+			return cond();
+		}, max);
 	}
 
 	// サーバーのユーザーの記録を書き換える (テストの前提)
@@ -157,7 +183,8 @@ public class StageTests
 		Home();
 		StartStage();
 		StandInTheEnemiesWay();
-		Assert.True(RunUntil(ContinueWindowOpen, 6000));
+		Assert.True(TakeHits(ContinueWindowOpen, 6000));
+		TestEnv.Steps("frames:30");
 		string screen = Host.Dump();
 		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelBeforeText: 30", screen);
 		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelAfterText: 29", screen);
@@ -165,8 +192,9 @@ public class StageTests
 		Assert.Equal(29, DD_UserData.GetUserData().jewel);
 		Assert.Equal(EventManager.GameEvent.Player_Respawn, EventManager.lastEvent);
 		Assert.False(ActorManager.Instance.player.IsDead());
+		Assert.False(ContinueWindowOpen());
 		// 2 回目の死: コンティニューは無く、ゲームオーバーから結果へ
-		Assert.True(RunUntil(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 9000));
+		Assert.True(TakeHits(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 9000));
 		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -188,7 +216,7 @@ public class StageTests
 		StartStage();
 		Assert.Equal(0, DD_UserData.GetUserData().stamina_now);
 		StandInTheEnemiesWay();
-		Assert.True(RunUntil(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 6000));
+		Assert.True(TakeHits(() => ContinueWindowOpen() || EngineHost.LoadedScene == "OSR_ResultScreen", 6000));
 		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -198,28 +226,53 @@ public class StageTests
 		return GameObject.Find("Game Canvas/" + path + "/health").GetComponent<UnityEngine.UI.Image>().fillAmount;
 	}
 
+	// 指で自機を pos へ (1 フレームで動く)
+	static void MoveTo(Vector3 pos)
+	{
+		Vector3 d = (pos - PlayerPos) / 0.02f;
+		TestEnv.Steps("touch:100,100", "frames:1", "move:" + (100 + (int)Math.Round(d.x)) + "," + (100 + (int)Math.Round(d.y)), "frames:1", "release", "frames:1");
+	}
+
+	// 落ちたアイテム type が自機の動ける所へ流れてくるまで待ち (ブリーフとトランクスは 5 秒で入れ替わる)、取りに行って元の場所へ戻る
+	static void PickUp(PickupManager.PickupItem_Type type)
+	{
+		Vector3 home = PlayerPos;
+		int before = Stage_Result_Data.noOfItemsCollected;
+		PickupItem item = null;
+		Assert.True(RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType<PickupItem>().FirstOrDefault(p => p.itemType == type && p.transform.localPosition.x < 6.5f)) != null, 3000));
+		MoveTo(item.transform.localPosition);
+		Assert.Equal(before + 1, Stage_Result_Data.noOfItemsCollected);
+		MoveTo(home);
+	}
+
 	[Fact]
-	public void PickedUpItemsChangeTheGunHealAndFillTheSpecialGaugeThenTheSpecialFires()
+	public void PickedUpItemsChangeAndLevelUpTheGunHealAndFillTheSpecialGaugeThenTheBombFires()
 	{
 		Home();
 		StartStage();
-		// normal の帯のまま、右端で敵の通り道に出る (落ちたアイテムが流れてくる)
-		CloseTutorialAndChoose();
-		TestEnv.Steps(Drag(700, 75));
+		CloseTutorialAndChoose(Drag(0, 75));
 		ActorPlayer player = ActorManager.Instance.player;
-		// 1 つ目はトランクス: ストレートからワイドへ
-		Assert.True(RunUntil(() => Stage_Result_Data.noOfItemsCollected >= 1, 3000));
+		// トランクス: ストレートからワイドへ
+		PickUp(PickupManager.PickupItem_Type.trunks);
 		Assert.Equal(player_guns.playerGun_Type.player_gun_wide_level1, player.equippedGun);
 		Assert.Equal("player_gun_wide_level1(Clone)", player.mainGun.name);
-		// 体力回復、ブリーフ (ストレートへ)、必殺技ゲージ +50%
-		Assert.True(RunUntil(() => Stage_Result_Data.noOfItemsCollected >= 4, 3000));
-		Assert.Equal(player_guns.playerGun_Type.player_gun_straight_level1, player.equippedGun);
+		// 体力: 回復のお知らせが出る
+		PickUp(PickupManager.PickupItem_Type.healthUp);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<ItemPopUpMessage>(), m => m.GetComponent<SpriteRenderer>().sprite.name == "healthUp");
+		// ワイドのままトランクス (ブリーフが入れ替わったもの): 銃のレベルが上がる
+		PickUp(PickupManager.PickupItem_Type.trunks);
+		TestEnv.Steps("frames:1");
+		Assert.Equal(player_guns.playerGun_Type.player_gun_wide_level2, player.equippedGun);
+		// 必殺技ゲージ +50%: 必殺技のボタンが押せる
+		PickUp(PickupManager.PickupItem_Type.bombUp);
 		Assert.True(Gauge("Gauge_Special_Health") >= 0.5f);
 		Assert.True(GameObject.Find("Game Canvas/IngameUI/ButtonSpecial").GetComponent<UnityEngine.UI.Button>().interactable);
-		// 必殺技: ストレートなのでレーザー
-		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:70");
+		// 必殺技: ワイドなのでボム (画面の敵すべてに当たる)
+		int kills = Stage_Result_Data.noOfEnemiesKilled;
+		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:120");
 		Assert.Equal(1, Stage_Result_Data.noOfUseBomb);
-		Assert.True(ActorManager.Instance.IsShootingPlayerLaser());
+		Assert.False(ActorManager.Instance.IsShootingPlayerLaser());
+		Assert.True(Stage_Result_Data.noOfEnemiesKilled > kills);
 		Assert.True(Gauge("Gauge_Special_Health") < 0.5f);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -231,13 +284,19 @@ public class StageTests
 		StartStage();
 		StandInTheEnemiesWay();
 		ActorPlayer player = ActorManager.Instance.player;
-		Assert.True(RunUntil(() => player.IsClimaxMode, 4000));
+		Assert.True(TakeHits(() => player.IsClimaxMode, 6000));
 		Assert.Contains("image: Game Canvas/Player_UI/face: CLIMAX", Host.Dump());
-		// 満タンになったら全力の必殺技
+		// 画面の下で弾を避けている間に必殺技ゲージがたまる
+		MoveTo(new Vector3(7f, -3.25f, 0f));
 		Assert.True(RunUntil(() => Gauge("Gauge_Special_Health") >= 0.99f || player.IsDead(), 1500));
-		Assert.False(player.IsDead());
+		Assert.True(player.IsClimaxMode);
+		// 満タンで敵の通り道へ出て全力の必殺技。ストレートなのでレーザー (敵の弾も消える)
+		MoveTo(new Vector3(7f, 1.5f, 0f));
 		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:120");
 		Assert.Equal(1, Stage_Result_Data.noOfUseMaxBomb);
+		Assert.False(player.IsWideShot());
+		Assert.True(ActorManager.Instance.IsShootingPlayerLaser());
+		// クライマックス中に倒すとコンボになる
 		Assert.True(RunUntil(() => Stage_Result_Data.noOfMaxClimaxCombo > 0, 1500));
 		Assert.Empty(EngineHost.Errors);
 	}
