@@ -1,4 +1,4 @@
-// ホストの役: 手順 (frames, call, text, touch, move, release, tilt, dump) と画面のダンプ
+// ホストの役: 手順 (frames, call, text, slider, touch, move, release, tilt, dump) と画面のダンプ
 using System;
 using System.Globalization;
 using System.Linq;
@@ -49,6 +49,14 @@ public static class Host
 				GameObject go = GameObject.Find(arg.Substring(0, eq));
 				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
 				go.GetComponent<InputField>().text = arg.Substring(eq + 1);
+				break;
+			}
+		case "slider": {
+				// スライダーを動かす (シーンの onValueChanged の処理は call: で呼ぶ)
+				int eq = arg.IndexOf('=');
+				GameObject go = GameObject.Find(arg.Substring(0, eq));
+				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				go.GetComponent<Slider>().value = float.Parse(arg.Substring(eq + 1), CultureInfo.InvariantCulture);
 				break;
 			}
 		case "touch":
@@ -105,13 +113,15 @@ public static class Host
 		}
 	}
 
-	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL
+	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、スライダーの値、鳴っている音、開いた URL
 	public static string Dump()
 	{
 		var sb = new StringBuilder();
 		sb.Append("scene: ").Append(EngineHost.LoadedScene).Append('\n');
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (!string.IsNullOrEmpty(t.text)) sb.Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n")).Append('\n');
+		foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+			sb.Append("slider: ").Append(PathOf(s.transform)).Append(": ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (a.isPlaying && a.clip != null) sb.Append("audio: ").Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');

@@ -76,6 +76,118 @@ public static class SceneTable
 		EngineHost.Scenes["OSR_OpeningStory"] = () => Add("Canvas/OpeningStory", typeof(OpeningStoryController));
 
 		// その他のメニュー
+		EngineHost.Scenes["OSR_OtherMenu"] = () => {
+			OtherMenuController menu = Add("Canvas/OtherMenu", typeof(OtherMenuController)).GetComponent<OtherMenuController>();
+			// ボタンの一覧。審査用 (AppCheck) の一覧には友だち招待とシリアルコードが無い
+			string[] buttons = { "InfoButton=お知らせ", "HelpButton=ヘルプ", "SettingButton=設定", "InhertingButton=機種変更", "HistoryButton=購入履歴",
+				"IntroduceButton=友だち招待", "SerialButton=シリアルコード", "AgreementButton=利用規約", "FundButton=資金決済法に基づく表示",
+				"TradeButton=特定商取引法に基づく表記", "StaffRollButton=スタッフクレジット", "TitleBackButton=タイトルへ戻る" };
+			foreach (string list in new[] { "ListNormal", "ListApl" }) {
+				Set(menu, list, Add(menu.transform, list));
+				foreach (string b in buttons) {
+					string[] p = b.Split('=');
+					if (list == "ListNormal" || !(p[0] == "IntroduceButton" || p[0] == "SerialButton")) Label(menu.transform, list + "/" + p[0], p[1]);
+				}
+			}
+			Label(menu.transform, "BackButton", "戻る");
+		};
+		EngineHost.Scenes["OSR_HelpMenu"] = () => {
+			HelpMenuController help = Add("Canvas/HelpMenu", typeof(HelpMenuController)).GetComponent<HelpMenuController>();
+			// 一覧 4 つ (メイン、ハグクラブ、ゲームの遊び方、その他)。はじめはメイン。友だち招待とシリアルコードの項目は「その他」にある
+			string[] names = { "MainList", "HipClubList", "HowToPlayList", "OtherList" };
+			var lists = new GameObject[names.Length];
+			for (int i = 0; i < names.Length; i++) {
+				lists[i] = Add(help.transform, names[i], typeof(UnityEngine.UI.ScrollRect));
+				lists[i].SetActive(i == 0);
+			}
+			Set(help, "ListArray", lists);
+			Set(help, "InvButton", Add(lists[3].transform, "FriendInviteButton"));
+			Set(help, "SCodeButton", Add(lists[3].transform, "SerialCodeButton"));
+			// 説明文の窓 (項目を選ぶまで隠れている)
+			GameObject text = Add(help.transform, "HelpText", typeof(UnityEngine.UI.ScrollRect));
+			Set(help, "helpTextObj", text);
+			Set(help, "_helpText", Add(text.transform, "Text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			text.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_NoticeMenu"] = () => {
+			NoticeMenuController notice = Add("Canvas/NoticeMenu", typeof(NoticeMenuController)).GetComponent<NoticeMenuController>();
+			UnityEngine.UI.Text title = Add(notice.transform, "Title", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+			title.text = "お知らせ一覧";
+			Set(notice, "_titleText", title);
+			// 一覧: ListContent はお知らせ 1 行の元 (複製が同じ親に並ぶ)。お知らせが無ければ _noneText が出る
+			GameObject list = Add(notice.transform, "TextWindowList", typeof(UnityEngine.UI.ScrollRect));
+			Set(notice, "TextWindowList", list);
+			GameObject content = Add(list.transform, "ListContent", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Text));
+			content.SetActive(false);
+			Set(notice, "ListContent", content);
+			UnityEngine.UI.Text none = Add(list.transform, "NoneText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+			none.text = "お知らせはありません";
+			none.gameObject.SetActive(false);
+			Set(notice, "_noneText", none);
+			// 本文
+			GameObject detail = Add(notice.transform, "TextWindowDetail", typeof(UnityEngine.UI.ScrollRect));
+			Set(notice, "TextWindowDetail", detail);
+			Set(notice, "_fullText", Add(detail.transform, "FullText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+		};
+		EngineHost.Scenes["OSR_SettingMenu"] = () => Add("Canvas/SettingMenu", typeof(SettingMenuController));
+		EngineHost.Scenes["OSR_PasswordIssue"] = () => {
+			PasswordIssueController issue = Add("Canvas/PasswordIssue", typeof(PasswordIssueController)).GetComponent<PasswordIssueController>();
+			Label(issue.transform, "LoginButton", "Facebookログイン");
+			Label(issue.transform, "InheritButton", "データ引き継ぎ");
+			Set(issue, "LoginButton", issue.transform.Find("LoginButton").gameObject);
+			Set(issue, "InheritButton", issue.transform.Find("InheritButton").gameObject);
+		};
+		EngineHost.Scenes["OSR_HistoryMenu"] = () => Add("Canvas/HistoryMenu", typeof(HistoryMenuController));
+		EngineHost.Scenes["OSR_OtherList"] = () => {
+			OtherListController texts = Add("Canvas/OtherList", typeof(OtherListController)).GetComponent<OtherListController>();
+			// 利用規約、資金決済法、特商法の窓。選ばれた 1 つが出る
+			foreach (string w in new[] { "Agreement", "Fund", "Trade" }) {
+				GameObject go = Add(texts.transform, w);
+				go.SetActive(false);
+				Set(texts, w, go);
+			}
+		};
+		EngineHost.Scenes["OSR_IntroduceMenu"] = () => {
+			IntroduceMenuController intro = Add("Canvas/IntroduceMenu", typeof(IntroduceMenuController)).GetComponent<IntroduceMenuController>();
+			// はじめの画面 (自分の招待ID と招待のボタン)、招待IDの入力、入力できたときの画面
+			GameObject top = Add(intro.transform, "TopMenu"), input = Add(intro.transform, "InputMenu"), ok = Add(intro.transform, "OKMenu");
+			Set(intro, "TopMenu", top);
+			Set(intro, "InputMenu", input);
+			Set(intro, "OKMenu", ok);
+			Set(intro, "MyID", Add(top.transform, "MyID", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Label(top.transform, "InputButton", "招待IDを入力する");
+			Label(top.transform, "FbButton", "Facebookで招待");
+			Label(top.transform, "TwitterButton", "Twitterで招待");
+			Set(intro, "InputText", Add(input.transform, "InputText", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>());
+			Set(intro, "EndInputButton", Add(input.transform, "EndInputButton", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>());
+			Label(input.transform, "EndInputButton", "決定");
+			Label(ok.transform, "Message", "招待IDの入力が完了しました。");
+			input.SetActive(false);
+			ok.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_SerialMenu"] = () => {
+			SerialMenuController serial = Add("Canvas/SerialMenu", typeof(SerialMenuController)).GetComponent<SerialMenuController>();
+			// 入力の画面と、特典 (アイコンと数) を見せる画面
+			GameObject input = Add(serial.transform, "InputMenu"), ok = Add(serial.transform, "OKMenu");
+			Set(serial, "InputMenu", input);
+			Set(serial, "OKMenu", ok);
+			Set(serial, "InputText", Add(input.transform, "InputText", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>());
+			Set(serial, "EndInputButton", Add(input.transform, "EndInputButton", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>());
+			Label(input.transform, "EndInputButton", "決定");
+			foreach (string icon in new[] { "DenIcon", "JewelIcon", "CardIcon", "MileageIcon" }) Set(serial, icon, Add(ok.transform, icon));
+			Label(ok.transform, "DenIcon", "デン");
+			Label(ok.transform, "JewelIcon", "オシリダス");
+			Set(serial, "RewardText", Add(ok.transform, "RewardText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Set(serial, "SuccessText", Add(ok.transform, "SuccessText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			ok.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_CreditMenu"] = () => {
+			CreditMenuController credit = Add("Canvas/CreditMenu", typeof(CreditMenuController)).GetComponent<CreditMenuController>();
+			// スタッフの名前の行の元 (複製が同じ親に並ぶ)
+			GameObject content = Add(credit.transform, "Content");
+			Set(credit, "ContentRectTransform", content.GetComponent<RectTransform>());
+			Set(credit, "TextBaseObj", Add(content.transform, "TextBase", typeof(UnityEngine.UI.Text)));
+		};
 
 		// クラブとショップ
 

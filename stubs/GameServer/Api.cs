@@ -58,6 +58,10 @@ namespace GameServer
 
 				// ホームとその他のメニュー
 
+				{ "nchg", ChangeName },
+				{ "invite", Invite },
+				{ "scod", SerialCode },
+
 				// クラブとショップ
 
 				// 友だち、FaceHipBook、ランキング
