@@ -76,11 +76,11 @@ public class OtherMenuTests
 	public void HelpButtonShowsItsTitleAndOpensItsExplanation()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		EngineHost.Scenes["OSR_Test"] = () => {
+		EngineHost.Scenes["OSR_TestHelpButton"] = () => {
 			GameObject button = SceneTable.Add(null, "TestScreen/HelpButton", typeof(HelpButtonController));
 			SceneTable.Set(button.GetComponent<HelpButtonController>(), "_mode", HelpButtonController.HelpMode.Mission);
 		};
-		SceneManager.NextScene("OSR_Test");
+		SceneManager.NextScene("OSR_TestHelpButton");
 		TestEnv.Steps("frames:10");
 		Assert.Contains("TestScreen/HelpButton/_titleText: ミッションとは", Host.Dump());
 		TestEnv.Steps("call:HelpButtonController.OnClickHelpButton", "frames:5");
