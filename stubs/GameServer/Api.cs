@@ -63,6 +63,10 @@ namespace GameServer
 				{ "scod", SerialCode },
 
 				// クラブとショップ
+				{ "hlstm", HealStaminaByJewel },
+				{ "ad", AdReward },
+				{ "pay", Pay },
+				{ "milg", Mileage },
 
 				// 友だち、FaceHipBook、ランキング
 
@@ -141,6 +145,7 @@ namespace GameServer
 			JsonObject user = c.User;
 			if (Str(c.Req["ptkn"]) != null) user["ptkn"] = Str(c.Req["ptkn"]);
 			HealStamina(user, c.Now);
+			NewMonth(user, c.Now);
 
 			var lbonus = new JsonArray();
 			var presents = new JsonObject();
