@@ -32,6 +32,24 @@ public static class Host
 		Frame();
 	}
 
+	// 例の起動: 前にログインした端末 (uinf がある) では、アプリと同じくタイトルからログインしてから SCENE へ進む
+	public static void StartAsPlayer(string scene)
+	{
+		if (scene == SceneManager.TITLE_SCENE || !Cryptosystem.ExistData("uinf")) {
+			Start(scene);
+			return;
+		}
+		Start(SceneManager.TITLE_SCENE);
+		Call("MenuTitleController.OnSkipIntroButton");
+		Step("frames:10");
+		Call("MenuTitleController.OnPressedButtonStart");
+		for (int i = 0; i < 3000 && EngineHost.LoadedScene == SceneManager.TITLE_SCENE; i++) Frame();
+		if (EngineHost.LoadedScene != scene) {
+			EngineHost.LoadScene(scene);
+			Frame();
+		}
+	}
+
 	public static void Step(string step)
 	{
 		int colon = step.IndexOf(':');

@@ -20,10 +20,17 @@ public static class PrefabTable
 		};
 		EngineHost.Prefabs["Menu/Prefab/NoticeWindow"] = () => {
 			GameObject window = EngineHost.Create("NoticeWindow", null, typeof(NoticeWindowController));
+			NoticeWindowController notice = window.GetComponent<NoticeWindowController>();
+			// 窓はプレハブそのもの (開くとホームの下に付き、閉じると壊れる)。一覧と詳細の部品はそれぞれの窓の下
+			SceneTable.Set(notice, "WindowTransform", window.transform);
+			SceneTable.SetChild(notice, window.transform, "SelectWindow", "DetailWindow");
+			SceneTable.SetChild(notice, window.transform.Find("SelectWindow"), "SelectScrollbar", "SelectScrollRect", "SelectScrollRoot", "NoneText");
+			SceneTable.SetChild(notice, window.transform.Find("DetailWindow"), "DetailScrollbar", "DetailScrollRect", "DetailScrollRoot", "DetailDate", "DetailBannerImage", "DetailTextBox");
+			SceneTable.SetChild(notice, window.transform.Find("DetailWindow/DetailTextBox"), "DetailTitle", "DetailMainText");
 			// お知らせ一覧の 1 行 (Instantiate の元)
-			GameObject content = EngineHost.Create("ListContent", window.transform, typeof(NoticeListContent));
+			GameObject content = SceneTable.Add(window.transform, "SelectWindow/SelectScrollRoot/ListContent", typeof(NoticeListContent));
 			content.SetActive(false);
-			SceneTable.Set(window.GetComponent<NoticeWindowController>(), "ListContent", content);
+			SceneTable.Set(notice, "ListContent", content);
 			return window;
 		};
 

@@ -29,6 +29,16 @@ public static class SceneTable
 		c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
 	}
 
+	// フィールドが指す部品を parent の下にフィールドの名前で作って入れる (GameObject、Transform、エンジンの部品)
+	public static void SetChild(Component c, Transform parent, params string[] fields)
+	{
+		foreach (string field in fields) {
+			Type type = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).FieldType;
+			GameObject go = Add(parent, field);
+			Set(c, field, type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.GetComponent(type));
+		}
+	}
+
 	// ボタンの文字 (シーンファイルにある表示)
 	static void Label(Transform root, string path, string text)
 	{
@@ -63,7 +73,22 @@ public static class SceneTable
 		};
 		EngineHost.Scenes["OSR_HomeMenu"] = () => {
 			Transform home = Add("Canvas/HomeMenu", typeof(HomeMenuController)).transform;
-			Add(home, "UserStausWindow", typeof(UserStatusWindowController));
+			HomeMenuController menu = home.GetComponent<HomeMenuController>();
+			// 回復までの時間 (分と秒) は TimeRoot の下: スタミナが満タンなら隠れる
+			UserStatusWindowController status = Add(home, "UserStausWindow", typeof(UserStatusWindowController)).GetComponent<UserStatusWindowController>();
+			SetChild(status, status.transform, "TimeRoot");
+			SetChild(status, status.transform.Find("TimeRoot"), "StaminaMinute", "StaminaSec");
+			// ボタン (ButtonSet): スタートとメニュー。お知らせのボタンに未読の印
+			Set(menu, "ButtonSet", Add(home, "Menu"));
+			SetChild(menu, home.Find("Menu"), "StartButton");
+			SetChild(menu, Add(home, "Menu/NoticeButton").transform, "NoticeIcon");
+			Label(home, "Menu/NoticeButton/NoticeIcon", "NEW");
+			// Tips の窓、イベントのステージ選択、イベントのバナーははじめ隠れている
+			Set(menu, "TipsWindow", Add(home, "TipsWindow", typeof(TipsController)).GetComponent<TipsController>());
+			Set(menu, "StageSelect", Add(home, "StageSelect", typeof(StageSelectController)).GetComponent<StageSelectController>());
+			SetChild(menu, home, "EventBanner");
+			foreach (string hidden in new[] { "TipsWindow", "StageSelect", "EventBanner" }) home.Find(hidden).gameObject.SetActive(false);
+			Add("CommunityBridge", typeof(CommunityBridge));
 			// 部屋の背景: 男と女はアニメーションする画像
 			HomeBGController bg = Add(home, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
 			Set(home.GetComponent<HomeMenuController>(), "BGController", bg);

@@ -57,6 +57,7 @@ public class NoticeWindowController : MonoBehaviour
 
   private IEnumerator Start()
   {
+    UserData.LoadNoticeCheckData();
     this.SelectWindow.SetActive(false);
     this.DetailWindow.SetActive(false);
 
