@@ -104,6 +104,23 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void BackAtHomeOnANewDayTheDailyLoginGivesThatDaysBonus()
+	{
+		FirstHome();
+		// 日付が変わってから、ほかの画面からホームへ戻る
+		SetClock(DateTime.Now.AddDays(1));
+		SceneManager.NextScene("OSR_HomeMenu");
+		TestEnv.Steps("frames:120");
+		string screen = Host.Dump();
+		Assert.Contains("gDialogList/gTitle: ログインボーナス", screen);
+		Assert.Contains("gText(Clone): " + "1000".PadLeft(12), screen);
+		Assert.Contains("UserStausWindow/DenText: 4500", screen);
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:60");
+		Assert.DoesNotContain("gTitle:", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void InviteBonusIsShownAtTheNextLogin()
 	{
 		FirstHome();
