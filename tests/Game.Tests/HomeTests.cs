@@ -260,7 +260,7 @@ public class HomeTests
 		// スタミナを使い切った
 		EditUser(u => {
 			u["usr"]["stamina_now"] = 0;
-			u["usr"]["stamina_lastheal_time"] = Host.Server.Clock().ToString(GameServer.Api.DateFormat);
+			u["usr"]["stamina_lastheal_time"] = Host.Server.Clock().ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
 		});
 		LoginAgain();
 		CloseWindows();
