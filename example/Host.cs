@@ -96,13 +96,24 @@ public static class Host
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
-		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		Type argType = value == null ? null : m.GetParameters()[0].ParameterType;
+		object[] args = value == null ? null : new[] { argType == typeof(GameObject) ? FindArg(value) : Convert.ChangeType(value, argType, CultureInfo.InvariantCulture) };
 		try {
 			m.Invoke(obj, args);
 		} catch (TargetInvocationException e) {
 			// Unity と同じく、ボタンの処理の例外は記録して続ける
 			EngineHost.LogException(e.InnerException);
 		}
+	}
+
+	// GameObject の引数 (一覧の行のボタンが自分を渡す): 階層のパス。同じパスの行が並ぶときは "パス#N" で N 番目 (0 から)
+	static GameObject FindArg(string value)
+	{
+		int hash = value.LastIndexOf('#');
+		GameObject go = hash < 0 ? GameObject.Find(value)
+			: UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => PathOf(t) == value.Substring(0, hash)).Select(t => t.gameObject).ElementAtOrDefault(int.Parse(value.Substring(hash + 1)));
+		if (go == null) throw new ArgumentException("no object at " + value);
+		return go;
 	}
 
 	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL

@@ -31,6 +31,28 @@ public static class PrefabTable
 
 		// クラブとショップ
 
+		// ガシャの演出 (PackMenuController.GashaAnim): 腕の絵は期待度 0..2 と振る左右 3..4、パックはノーマルとレア
+		EngineHost.Prefabs["Menu/Prefab/GashaAnim"] = () => {
+			GameObject anim = EngineHost.Create("GashaAnim", null, typeof(GashaAnimController));
+			GashaAnimController controller = anim.GetComponent<GashaAnimController>();
+			var arms = new Sprite[5];
+			for (int i = 0; i < arms.Length; i++) arms[i] = Resources.Load<Sprite>("Menu/Gasha/arm" + i);
+			SceneTable.Set(controller, "ArmSprite", arms);
+			SceneTable.Set(controller, "Pack", new[] { Resources.Load<GameObject>("Menu/Prefab/PackNormal"), Resources.Load<GameObject>("Menu/Prefab/PackRare") });
+			SceneTable.Set(controller, "PackAnimStartPos", new[] { 400, 500, 600 });
+			SceneTable.Set(controller, "Card", Resources.Load<GameObject>("Menu/Prefab/GashaCard"));
+			return anim;
+		};
+		// 出てくるカード 1 枚: 表 (Card) と NEW の印
+		EngineHost.Prefabs["Menu/Prefab/GashaCard"] = () => {
+			GameObject card = EngineHost.Create("GashaCard", null, typeof(GashaAnimCard));
+			EngineHost.Create("Card", card.transform, typeof(UnityEngine.UI.Image));
+			EngineHost.Create("New", card.transform, typeof(UnityEngine.UI.Image));
+			return card;
+		};
+		// カード詳細の Facebook 投稿 (SnsContributionWindowController.Open)
+		Add("Menu/Prefab/SnsContributionWindow", typeof(SnsContributionWindowController));
+
 		// 友だち、FaceHipBook、ランキング
 
 		// ステージ

@@ -60,6 +60,12 @@ namespace GameServer
 
 				// クラブとショップ
 
+				{ "gacha", Gacha },
+				{ "pwup", PowerUp },
+				{ "pbget", GetPresentBox },
+				{ "missl", MissionList },
+				{ "missg", MissionGetReward },
+
 				// 友だち、FaceHipBook、ランキング
 
 				// ステージ
