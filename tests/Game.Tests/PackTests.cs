@@ -262,6 +262,8 @@ public class PackTests
 		Assert.Contains(Dialog + "gTitle: 報酬を獲得しました。", screen);
 		Assert.Contains(Dialog + "gContent/gText(Clone): 1個", screen);
 		Assert.Contains("Canvas/MissionMenu/UserStausWindow/JewelText: 31", screen);
+		// 通信は終わっている (「通信中」は消えている)
+		Assert.False(SystemManager.Instance.gSystemConnecting.gameObject.activeSelf);
 		// 次は「パワーアップ5回」で、まだ受け取れない
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:30");
 		screen = Host.Dump();
@@ -313,22 +315,18 @@ public class PackTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		EditServerRecord(user => {
-			user["card"]["240"] = 1;
-			user["card_total"]["240"] = 1;
+			user["card"]["001"] = 1;
+			user["card_total"]["001"] = 1;
 		});
 		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
-		// パパ (ウルトラレア) は 14 ページ目の最後: 239 = 13 × 18 + 5
-		CardHolderController.OpenHolderPage = 0;
-		CardDetailMenuController.OpenCardNo = 239;
-		SceneManager.NextScene("OSR_CardDetailMenu");
-		TestEnv.Steps("frames:120");
-		Assert.Contains("Canvas/CardDetailMenu/CardBackName: パパ", Host.Dump());
+		TestEnv.Steps("call:CardHolderController.OnClickCard:0", "frames:120");
+		Assert.Contains("Canvas/CardDetailMenu/CardBackName: おしり前マン", Host.Dump());
 		TestEnv.Steps("call:CardDetailMenuController.OnClickFacebookButton", "frames:30");
 		string screen = Host.Dump();
 		Assert.Contains("Facebookに投稿", screen);
-		Assert.Contains("カードNo.240『パパ』", screen);
+		Assert.Contains("カードNo.001『おしり前マン』", screen);
 		TestEnv.Steps("call:SnsContributionWindowController.OnClickContributionButton", "frames:60");
 		Assert.Contains("投稿が完了しました。", Host.Dump());
 		Assert.Null(Object.FindObjectOfType<SnsContributionWindowController>());

@@ -218,7 +218,7 @@ public class MissionMenuController : MonoBehaviour {
         SystemManager.Instance.gSystemConnecting.EnableDisplay(true);
         apiGetReward.RequestAsync((result, dbBase, useData) =>
         {
-            SystemManager.Instance.gSystemConnecting.EnableDisplay(true);
+            SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
             string str = "";
             str=container.Num.ToString();
             str += (container.Kind==1?"デン":"個");
