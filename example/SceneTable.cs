@@ -115,6 +115,7 @@ public static class SceneTable
 			item.SetActive(false);
 			Set(box.GetComponent<PresentBoxMenuController>(), "Item", item);
 			Label(box, "LumpSunButton", "一括受け取り");
+			Set(box.GetComponent<PresentBoxMenuController>(), "LumpSunButton", box.Find("LumpSunButton").gameObject);
 		};
 		EngineHost.Scenes["OSR_MissionMenu"] = () => {
 			Transform mission = Add("Canvas/MissionMenu", typeof(MissionMenuController)).transform;
@@ -152,6 +153,7 @@ public static class SceneTable
 			for (int i = 0; i < faces.Length; i++) faces[i] = Resources.Load<Sprite>("Menu/Face/face_" + (i + 1).ToString("00"));
 			Set(controller, "FaceSpriteArray", faces);
 			Label(detail, "FacebookButton", "Facebook");
+			Set(controller, "FacebookButton", detail.Find("FacebookButton").gameObject);
 			Label(detail, "TwitterButton", "Twitter");
 		};
 

@@ -295,6 +295,8 @@ public class PackTests
 		screen = Host.Dump();
 		Assert.Contains("Canvas/CardDetailMenu/CardBackNo: No.1", screen);
 		Assert.Contains("Canvas/CardDetailMenu/CardBackName: おしり前マン", screen);
+		// Facebook にログインしていないので Facebook のボタンは押せない
+		Assert.False(GameObject.Find("Canvas/CardDetailMenu/FacebookButton").GetComponent<UnityEngine.UI.Button>().enabled);
 
 		// ツイートの URL
 		TestEnv.Steps("call:CardDetailMenuController.OnClickTwitterButton", "frames:10");
