@@ -167,15 +167,18 @@ public class PackTests
 	}
 
 	[Fact]
-	public void PowerUpIsRefusedWhenTheDailyCountIsUsedOrTheLevelCapIsReached()
+	public void PowerUpIsRefusedWithoutEnoughDenWhenTheDailyCountIsUsedOrTheLevelCapIsReached()
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		EditServerRecord(user => {
 			user["usr"]["powerup_cnt"] = 0;
-			user["usr"]["money"] = 99999;
+			user["usr"]["money"] = 700;
 		});
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickPowerUpButton", "frames:120");
+		// 700 デンでは 750 デンのショットは押せず、600 デンのドＭゲージは押せる
+		Assert.False(GameObject.Find(PowerUpShot).GetComponent<UnityEngine.UI.Button>().enabled);
+		Assert.True(GameObject.Find("Canvas/PowerUp/Menu/Scroll/Content/DMGauge").GetComponent<UnityEngine.UI.Button>().enabled);
 		TestEnv.Steps("call:PowerUpController.OnClickItem:" + PowerUpShot, "frames:10");
 		Assert.Contains("本日のパワーアップ回数がなくなりました。", Host.Dump());
 		Assert.DoesNotContain("パワーアップしますか？", Host.Dump());
@@ -192,7 +195,7 @@ public class PackTests
 	}
 
 	[Fact]
-	public void PresentBoxClaimsOnePresentThenAllTheRest()
+	public void PresentBoxClaimsOnePresent()
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		TestEnv.Steps("call:HomeMenuController.OnClickPresentBoxButton", "frames:120");
@@ -206,10 +209,17 @@ public class PackTests
 		Assert.Contains("Canvas/PresentBoxMenu/UserStausWindow/JewelText: 80", screen);
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:30");
 		Assert.DoesNotContain("オシリダスをどうぞ", Host.Dump());
+		Assert.Equal(2, ((Net.DD_UserPresentBox)Net.DBManager.Instance.GetDD(Net.DBManager.DDDef.UserPresentBox)).GetPresentCount());
+		Assert.Empty(EngineHost.Errors);
+	}
 
-		TestEnv.Steps("call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
-		screen = Host.Dump();
-		Assert.Contains("プレゼントを2件受け取りました。", screen);
+	[Fact]
+	public void PresentBoxClaimsAllPresentsAtOnce()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		TestEnv.Steps("call:HomeMenuController.OnClickPresentBoxButton", "frames:120", "call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
+		string screen = Host.Dump();
+		Assert.Contains("プレゼントを3件受け取りました。", screen);
 		Assert.Contains("Canvas/PresentBoxMenu/UserStausWindow/DenText: 8500", screen);
 		Assert.Contains("Canvas/PresentBoxMenu/UserStausWindow/JewelText: 90", screen);
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:30");
