@@ -13,12 +13,12 @@ public class PackTests
 	// ログインしたプレイヤーの、サーバーにある記録を書き換える
 	static void EditServerRecord(System.Action<JsonObject> edit)
 	{
-		JsonObject user = Host.Server.Users.Load(Net_UserId());
+		JsonObject user = Host.Server.Users.Load(UserId());
 		edit(user);
 		Host.Server.Users.Save(user);
 	}
 
-	static string Net_UserId()
+	static string UserId()
 	{
 		return Net.DD_UserData.GetUserData().user_id;
 	}
