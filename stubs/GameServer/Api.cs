@@ -68,6 +68,12 @@ namespace GameServer
 				{ "pay", Pay },
 				{ "milg", Mileage },
 
+				{ "gacha", Gacha },
+				{ "pwup", PowerUp },
+				{ "pbget", GetPresentBox },
+				{ "missl", MissionList },
+				{ "missg", MissionGetReward },
+
 				// 友だち、FaceHipBook、ランキング
 
 				// ステージ
