@@ -1,4 +1,4 @@
-// ホストの役: 手順 (frames, call, text, touch, move, release, tilt, dump) と画面のダンプ
+// ホストの役: 手順 (frames, call, text, slider, touch, move, release, tilt, dump) と画面のダンプ
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,6 +32,24 @@ public static class Host
 		Frame();
 	}
 
+	// 例の起動: 前にログインした端末 (uinf がある) では、アプリと同じくタイトルからログインしてから SCENE へ進む
+	public static void StartAsPlayer(string scene)
+	{
+		if (scene == SceneManager.TITLE_SCENE || !Cryptosystem.ExistData("uinf")) {
+			Start(scene);
+			return;
+		}
+		Start(SceneManager.TITLE_SCENE);
+		Call("MenuTitleController.OnSkipIntroButton");
+		Step("frames:10");
+		Call("MenuTitleController.OnPressedButtonStart");
+		for (int i = 0; i < 3000 && EngineHost.LoadedScene == SceneManager.TITLE_SCENE; i++) Frame();
+		if (EngineHost.LoadedScene != scene) {
+			EngineHost.LoadScene(scene);
+			Frame();
+		}
+	}
+
 	public static void Step(string step)
 	{
 		int colon = step.IndexOf(':');
@@ -49,6 +67,14 @@ public static class Host
 				GameObject go = GameObject.Find(arg.Substring(0, eq));
 				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
 				go.GetComponent<InputField>().text = arg.Substring(eq + 1);
+				break;
+			}
+		case "slider": {
+				// スライダーを動かす (シーンの onValueChanged の処理は call: で呼ぶ)
+				int eq = arg.IndexOf('=');
+				GameObject go = GameObject.Find(arg.Substring(0, eq));
+				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				go.GetComponent<Slider>().value = float.Parse(arg.Substring(eq + 1), CultureInfo.InvariantCulture);
 				break;
 			}
 		case "touch":
@@ -121,7 +147,7 @@ public static class Host
 		return first.transform.parent.Cast<Transform>().Where(c => c.name == first.name && c.gameObject.activeInHierarchy).ElementAt(index).gameObject;
 	}
 
-	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL
+	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、スライダーの値、鳴っている音、開いた URL
 	public static string Dump()
 	{
 		var sb = new StringBuilder();
@@ -131,6 +157,8 @@ public static class Host
 		// コードが選んだ絵 (数字の絵など)。空のプレースホルダーの絵 (オブジェクトの名前) は出さない
 		foreach (Image img in UnityEngine.Object.FindObjectsOfType<Image>())
 			if (img.sprite != null && img.sprite.name != "" && img.sprite.name != img.name) sb.Append("image: ").Append(PathOf(img.transform)).Append(": ").Append(img.sprite.name).Append('\n');
+		foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+			sb.Append("slider: ").Append(PathOf(s.transform)).Append(": ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (a.isPlaying && a.clip != null) sb.Append("audio: ").Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');

@@ -20,16 +20,45 @@ public static class PrefabTable
 		};
 		EngineHost.Prefabs["Menu/Prefab/NoticeWindow"] = () => {
 			GameObject window = EngineHost.Create("NoticeWindow", null, typeof(NoticeWindowController));
+			NoticeWindowController notice = window.GetComponent<NoticeWindowController>();
+			// 窓はプレハブそのもの (開くとホームの下に付き、閉じると壊れる)。一覧と詳細の部品はそれぞれの窓の下
+			SceneTable.Set(notice, "WindowTransform", window.transform);
+			SceneTable.SetChild(notice, window.transform, "SelectWindow", "DetailWindow");
+			SceneTable.SetChild(notice, window.transform.Find("SelectWindow"), "SelectScrollbar", "SelectScrollRect", "SelectScrollRoot", "NoneText");
+			SceneTable.SetChild(notice, window.transform.Find("DetailWindow"), "DetailScrollbar", "DetailScrollRect", "DetailScrollRoot", "DetailDate", "DetailBannerImage", "DetailTextBox");
+			SceneTable.SetChild(notice, window.transform.Find("DetailWindow/DetailTextBox"), "DetailTitle", "DetailMainText");
 			// お知らせ一覧の 1 行 (Instantiate の元)
-			GameObject content = EngineHost.Create("ListContent", window.transform, typeof(NoticeListContent));
+			GameObject content = SceneTable.Add(window.transform, "SelectWindow/SelectScrollRoot/ListContent", typeof(NoticeListContent));
 			content.SetActive(false);
-			SceneTable.Set(window.GetComponent<NoticeWindowController>(), "ListContent", content);
+			SceneTable.Set(notice, "ListContent", content);
 			return window;
 		};
 
 		// その他のメニュー
 
 		// クラブとショップ
+
+		// ガシャの演出 (PackMenuController.GashaAnim): 腕の絵は期待度 0..2 と振る左右 3..4、パックはノーマルとレア
+		EngineHost.Prefabs["Menu/Prefab/GashaAnim"] = () => {
+			GameObject anim = EngineHost.Create("GashaAnim", null, typeof(GashaAnimController));
+			GashaAnimController controller = anim.GetComponent<GashaAnimController>();
+			var arms = new Sprite[5];
+			for (int i = 0; i < arms.Length; i++) arms[i] = Resources.Load<Sprite>("Menu/Gasha/arm" + i);
+			SceneTable.Set(controller, "ArmSprite", arms);
+			SceneTable.Set(controller, "Pack", new[] { Resources.Load<GameObject>("Menu/Prefab/PackNormal"), Resources.Load<GameObject>("Menu/Prefab/PackRare") });
+			SceneTable.Set(controller, "PackAnimStartPos", new[] { 400, 500, 600 });
+			SceneTable.Set(controller, "Card", Resources.Load<GameObject>("Menu/Prefab/GashaCard"));
+			return anim;
+		};
+		// 出てくるカード 1 枚: 表 (Card) と NEW の印
+		EngineHost.Prefabs["Menu/Prefab/GashaCard"] = () => {
+			GameObject card = EngineHost.Create("GashaCard", null, typeof(GashaAnimCard));
+			EngineHost.Create("Card", card.transform, typeof(UnityEngine.UI.Image));
+			EngineHost.Create("New", card.transform, typeof(UnityEngine.UI.Image));
+			return card;
+		};
+		// カード詳細の Facebook 投稿 (SnsContributionWindowController.Open)
+		Add("Menu/Prefab/SnsContributionWindow", typeof(SnsContributionWindowController));
 
 		// 友だち、FaceHipBook、ランキング
 

@@ -58,11 +58,21 @@ namespace GameServer
 
 				// ホームとその他のメニュー
 
+				{ "nchg", ChangeName },
+				{ "invite", Invite },
+				{ "scod", SerialCode },
+
 				// クラブとショップ
 				{ "hlstm", HealStaminaByJewel },
 				{ "ad", AdReward },
 				{ "pay", Pay },
 				{ "milg", Mileage },
+
+				{ "gacha", Gacha },
+				{ "pwup", PowerUp },
+				{ "pbget", GetPresentBox },
+				{ "missl", MissionList },
+				{ "missg", MissionGetReward },
 
 				// 友だち、FaceHipBook、ランキング
 
