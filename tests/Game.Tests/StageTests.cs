@@ -150,6 +150,10 @@ public class StageTests
 	public void RetireEndsOnTheResultWithTheServersRewardAndHomeShowsTheBalance()
 	{
 		Home();
+		// マイレージチケットが効いている (ボーナス +50%)
+		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		user["usr"]["mileage_ticket_time"] = DateTime.Now.AddDays(1).ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
+		Host.Server.Users.Save(user);
 		StartStage();
 		CloseTutorialAndChoose(Drag(0, 75));
 		TestEnv.Steps("frames:600", "call:IngameUIManager.OnPressedButtonPause", "frames:30");
@@ -165,14 +169,17 @@ public class StageTests
 		TestEnv.Steps("frames:60", "call:ResultScreenController.CountSkip", "frames:10");
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/ResultScreen/Receipt/Coins: " + score, screen);
-		// デン = スコア (新しいプレイヤーはボーナス 0)。所持デンは 3500 から
-		Assert.Contains("Canvas/ResultScreen/Receipt/Num: " + score, screen);
-		Assert.Contains("Canvas/ResultScreen/Receipt/Money: " + (3500 + score), screen);
+		// デン = スコア × (1 + ボーナス率 50%)。所持デンは 3500 から
+		int money = score * 15000 / 10000;
+		Assert.Contains("Canvas/ResultScreen/Receipt/Rate: 50.00", screen);
+		Assert.NotNull(GameObject.Find("Canvas/ResultScreen/Receipt/MileageIcon"));
+		Assert.Contains("Canvas/ResultScreen/Receipt/Num: " + money, screen);
+		Assert.Contains("Canvas/ResultScreen/Receipt/Money: " + (3500 + money), screen);
 		// 閉じる: 1 回目は広告、2 回目でホームへ
 		TestEnv.Steps("call:ResultScreenController.OnPressedButtonExit", "frames:30", "call:ResultScreenController.OnPressedButtonExit", "frames:300");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		screen = Host.Dump();
-		Assert.Contains("UserStausWindow/DenText: " + (3500 + score), screen);
+		Assert.Contains("UserStausWindow/DenText: " + (3500 + money), screen);
 		Assert.Contains("UserStausWindow/StaminaText: 4", screen);
 		Assert.Empty(EngineHost.Errors);
 	}

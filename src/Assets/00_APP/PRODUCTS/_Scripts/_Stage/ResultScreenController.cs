@@ -171,7 +171,7 @@ public class ResultScreenController : MonoBehaviour
 		coin = Stage_Result_Data.noOfCoinsCollected;
 		ud = Net.DD_UserData.GetUserData(); //基本ローカルに保存したものであるので、それ程時間はかからないと仮定。
 		money = ud.money; // ローカルに保存したデンを取ってくる。
-		rate = api.returnData.bonusSum + api.returnData.mileageBonus;
+		rate = api.returnData.bonusSum;
 		Proviso = Wording[UnityEngine.Random.Range(0, 20)];
 		isMileage = api.returnData.mileageBonus >= 0.01f;
 		isBest = price > old_hscore;
