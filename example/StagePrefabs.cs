@@ -30,7 +30,7 @@ public static class StagePrefabs
 		return Enumerable.Range(0, 10).Select(i => Resources.Load<Sprite>(folder + "/" + i)).ToArray();
 	}
 
-	// 各月のステージ: 雑魚のジェネレーターを 2 秒おきに。最後の 2 つはボスのもの (ボスの前の一群とボス)
+	// 各月のステージ: 雑魚のジェネレーターを 4 秒おきに。最後の 2 つはボスのもの (ボスの前の一群とボス)
 	static readonly enemy_generator.enemyGenerator_Type[] s_Bosses = {
 		enemy_generator.enemyGenerator_Type.gen_boss_a, enemy_generator.enemyGenerator_Type.gen_boss_b, enemy_generator.enemyGenerator_Type.gen_boss_c,
 		enemy_generator.enemyGenerator_Type.gen_boss_d, enemy_generator.enemyGenerator_Type.gen_boss_e, enemy_generator.enemyGenerator_Type.gen_boss_f,
@@ -43,13 +43,15 @@ public static class StagePrefabs
 		int month = 1;
 		var m = System.Text.RegularExpressions.Regex.Match(name, @"_(\d+)_");
 		if (m.Success) month = int.Parse(m.Groups[1].Value);
-		enemy_generator.enemyGenerator_Type[] small = Enum.GetValues(typeof(enemy_generator.enemyGenerator_Type)).Cast<enemy_generator.enemyGenerator_Type>()
-			.Where(g => g.ToString().StartsWith("gen_enemy_")).ToArray();
+		enemy_generator.enemyGenerator_Type[] all = Enum.GetValues(typeof(enemy_generator.enemyGenerator_Type)).Cast<enemy_generator.enemyGenerator_Type>().ToArray();
+		enemy_generator.enemyGenerator_Type[] small = all.Where(g => g.ToString().StartsWith("gen_enemy_") && !g.ToString().StartsWith("gen_enemy_24")).ToArray();
+		enemy_generator.enemyGenerator_Type[] bonus = all.Where(g => g.ToString().StartsWith("gen_enemy_24")).ToArray();
 		var list = new System.Collections.Generic.List<Stage.StageData>();
-		// 月ごとに 2 種類ずつずらして 6 群
-		for (int i = 0; i < 6; i++)
-			list.Add(new Stage.StageData { startDelay = i == 0 ? 1f : 4f, generator = small[((month - 1) * 2 + i) % small.Length] });
-		list.Add(new Stage.StageData { startDelay = 4f, generator = small[((month - 1) * 2 + 6) % small.Length] });
+		// 月ごとに 3 種類ずつずらした雑魚の 6 群、その間にボーナスの敵
+		for (int i = 0; i < 6; i++) {
+			list.Add(new Stage.StageData { startDelay = i == 0 ? 1f : 4f, generator = small[((month - 1) * 3 + i) % small.Length] });
+			if (i == 2) list.Add(new Stage.StageData { startDelay = 2f, generator = bonus[(month - 1) % bonus.Length] });
+		}
 		list.Add(new Stage.StageData { startDelay = 4f, generator = s_Bosses[(month - 1) % s_Bosses.Length] });
 		go.GetComponent<Stage>().stageData = list.ToArray();
 		return go;

@@ -274,10 +274,12 @@ public class StageTests
 		PickUp(PickupManager.PickupItem_Type.bombUp);
 		Assert.True(Gauge("Gauge_Special_Health") >= 0.5f);
 		Assert.True(GameObject.Find("Game Canvas/IngameUI/ButtonSpecial").GetComponent<UnityEngine.UI.Button>().interactable);
-		// 必殺技: ワイドなのでボム (画面の敵すべてに当たる)
+		// 必殺技: ワイドなのでボム (画面の敵すべてに当たる)。ステージの切り替わりの間は押せないので、敵が出ているときに
+		Assert.True(RunUntil(() => !EventManager.IsEventPause && !EventManager.IsEventDisableButtons && UnityEngine.Object.FindObjectsOfType<ActorEnemy>().Length > 0, 3000));
 		int kills = Stage_Result_Data.noOfEnemiesKilled;
 		TestEnv.Steps("call:Ingame_PlayerUI.OnPressedButtonSpecial", "frames:120");
-		Assert.Equal(1, Stage_Result_Data.noOfUseBomb);
+		// ゲージが満タンなら全力のボム
+		Assert.Equal(1, Stage_Result_Data.noOfUseBomb + Stage_Result_Data.noOfUseMaxBomb);
 		Assert.False(ActorManager.Instance.IsShootingPlayerLaser());
 		Assert.True(Stage_Result_Data.noOfEnemiesKilled > kills);
 		Assert.True(Gauge("Gauge_Special_Health") < 0.5f);
