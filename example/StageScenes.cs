@@ -149,8 +149,13 @@ public static class StageScenes
 		ComboCounterController combo = Add(canvas, "ComboCounter", typeof(ComboCounterController)).GetComponent<ComboCounterController>();
 		SceneTable.Set(combo, "numSprite", Sprites("Ingame/ComboNum", 10));
 		SceneTable.Set(combo, "numImage", Enumerable.Range(0, 3).Select(i => Add(combo.transform, "num/num" + i, typeof(Image)).GetComponent<Image>()).ToArray());
-		Add(canvas, "Cutin_Warning", typeof(Cutin_Warning));
-		Add(canvas, "Cutin_StageClear", typeof(Cutin_StageClear));
+		// カットイン (本体の文字は出ている間だけダンプに出る)
+		Cutin_Warning warning = Add(canvas, "Cutin_Warning", typeof(Cutin_Warning)).GetComponent<Cutin_Warning>();
+		SceneTable.Set(warning, "cutinRoot", Add(warning.transform, "cutinRoot"));
+		Add(warning.transform, "cutinRoot/Text", typeof(Text)).GetComponent<Text>().text = "WARNING";
+		Cutin_StageClear clear = Add(canvas, "Cutin_StageClear", typeof(Cutin_StageClear)).GetComponent<Cutin_StageClear>();
+		SceneTable.Set(clear, "cutinRoot", Add(clear.transform, "cutinRoot").transform);
+		Add(clear.transform, "cutinRoot/Text", typeof(Text)).GetComponent<Text>().text = "STAGE CLEAR";
 		Add(canvas, "IngamePopUp", typeof(IngamePopUp));
 
 		ClimaxBgController climax = Add(null, "ClimaxBg", typeof(ClimaxBgController)).GetComponent<ClimaxBgController>();
