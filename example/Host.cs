@@ -1,4 +1,4 @@
-// ホストの役: 手順 (frames, call, text, touch, move, release, tilt, dump) と画面のダンプ
+// ホストの役: 手順 (frames, call, text, slider, touch, move, release, tilt, dump) と画面のダンプ
 using System;
 using System.Globalization;
 using System.Linq;
@@ -32,6 +32,24 @@ public static class Host
 		Frame();
 	}
 
+	// 例の起動: 前にログインした端末 (uinf がある) では、アプリと同じくタイトルからログインしてから SCENE へ進む
+	public static void StartAsPlayer(string scene)
+	{
+		if (scene == SceneManager.TITLE_SCENE || !Cryptosystem.ExistData("uinf")) {
+			Start(scene);
+			return;
+		}
+		Start(SceneManager.TITLE_SCENE);
+		Call("MenuTitleController.OnSkipIntroButton");
+		Step("frames:10");
+		Call("MenuTitleController.OnPressedButtonStart");
+		for (int i = 0; i < 3000 && EngineHost.LoadedScene == SceneManager.TITLE_SCENE; i++) Frame();
+		if (EngineHost.LoadedScene != scene) {
+			EngineHost.LoadScene(scene);
+			Frame();
+		}
+	}
+
 	public static void Step(string step)
 	{
 		int colon = step.IndexOf(':');
@@ -49,6 +67,14 @@ public static class Host
 				GameObject go = GameObject.Find(arg.Substring(0, eq));
 				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
 				go.GetComponent<InputField>().text = arg.Substring(eq + 1);
+				break;
+			}
+		case "slider": {
+				// スライダーを動かす (シーンの onValueChanged の処理は call: で呼ぶ)
+				int eq = arg.IndexOf('=');
+				GameObject go = GameObject.Find(arg.Substring(0, eq));
+				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				go.GetComponent<Slider>().value = float.Parse(arg.Substring(eq + 1), CultureInfo.InvariantCulture);
 				break;
 			}
 		case "touch":
@@ -96,7 +122,8 @@ public static class Host
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
-		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		Type argType = value == null ? null : m.GetParameters()[0].ParameterType;
+		object[] args = value == null ? null : new[] { argType == typeof(GameObject) ? FindArg(value) : Convert.ChangeType(value, argType, CultureInfo.InvariantCulture) };
 		try {
 			m.Invoke(obj, args);
 		} catch (TargetInvocationException e) {
@@ -105,7 +132,22 @@ public static class Host
 		}
 	}
 
-	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、鳴っている音、開いた URL
+	// GameObject の引数 (リストの行を渡すボタン): 階層のパス。同じ名前が並ぶときは末尾の [i] で i 番目 (0 から)
+	static GameObject FindArg(string path)
+	{
+		int index = 0;
+		if (path.EndsWith("]")) {
+			int b = path.LastIndexOf('[');
+			index = int.Parse(path.Substring(b + 1, path.Length - b - 2), CultureInfo.InvariantCulture);
+			path = path.Substring(0, b);
+		}
+		GameObject first = GameObject.Find(path);
+		if (first == null) throw new ArgumentException("no object at " + path);
+		if (first.transform.parent == null) return first;
+		return first.transform.parent.Cast<Transform>().Where(c => c.name == first.name && c.gameObject.activeInHierarchy).ElementAt(index).gameObject;
+	}
+
+	// 画面: シーン名、アクティブな Text すべて (階層のパス: 文字)、スライダーの値、鳴っている音、開いた URL
 	public static string Dump()
 	{
 		var sb = new StringBuilder();
@@ -115,6 +157,8 @@ public static class Host
 		// コードが選んだ絵 (数字の絵など)。空のプレースホルダーの絵 (オブジェクトの名前) は出さない
 		foreach (Image img in UnityEngine.Object.FindObjectsOfType<Image>())
 			if (img.sprite != null && img.sprite.name != "" && img.sprite.name != img.name) sb.Append("image: ").Append(PathOf(img.transform)).Append(": ").Append(img.sprite.name).Append('\n');
+		foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+			sb.Append("slider: ").Append(PathOf(s.transform)).Append(": ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (a.isPlaying && a.clip != null) sb.Append("audio: ").Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		foreach (string url in EngineHost.OpenedUrls) sb.Append("OpenURL: ").Append(url).Append('\n');

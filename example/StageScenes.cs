@@ -91,15 +91,15 @@ public static class StageScenes
 		actor.equippedGun = player_guns.playerGun_Type.player_gun_straight_level1;
 		Add(null, "EnemyManager");
 
-		// 難易度の的 (名前が難易度になる)。自機ははじめ normal に重なっていて、右へ飛んで hard、veryhard に入る
+		// 難易度の的 (名前が難易度になる): 画面を縦に 3 つに分けた帯。自機ははじめ normal の帯にいて、右へ飛んで hard、veryhard に入る
 		Transform targets = Add(null, "Difficulty").transform;
 		string[] names = { "normal", "hard", "veryhard" };
 		var renderers = new System.Collections.Generic.List<SpriteRenderer>();
 		for (int i = 0; i < names.Length; i++) {
 			GameObject target = Add(targets, names[i], typeof(SpriteRenderer), typeof(BoxCollider));
 			target.tag = "Difficulty";
-			target.transform.localPosition = new Vector3(-5f + 4f * i, 0f, 0f);
-			target.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+			target.transform.localPosition = new Vector3(-4.7f + 4.7f * i, 0.4f, 0f);
+			target.GetComponent<BoxCollider>().size = new Vector3(4.6f, 7.4f, 1f);
 			target.GetComponent<BoxCollider>().isTrigger = true;
 			Add(target.transform, "courseText");
 			renderers.Add(target.GetComponent<SpriteRenderer>());
@@ -149,12 +149,99 @@ public static class StageScenes
 		ComboCounterController combo = Add(canvas, "ComboCounter", typeof(ComboCounterController)).GetComponent<ComboCounterController>();
 		SceneTable.Set(combo, "numSprite", Sprites("Ingame/ComboNum", 10));
 		SceneTable.Set(combo, "numImage", Enumerable.Range(0, 3).Select(i => Add(combo.transform, "num/num" + i, typeof(Image)).GetComponent<Image>()).ToArray());
-		Add(canvas, "Cutin_Warning", typeof(Cutin_Warning));
-		Add(canvas, "Cutin_StageClear", typeof(Cutin_StageClear));
+		// カットイン (本体の文字は出ている間だけダンプに出る)
+		Cutin_Warning warning = Add(canvas, "Cutin_Warning", typeof(Cutin_Warning)).GetComponent<Cutin_Warning>();
+		SceneTable.Set(warning, "cutinRoot", Add(warning.transform, "cutinRoot"));
+		Add(warning.transform, "cutinRoot/Text", typeof(Text)).GetComponent<Text>().text = "WARNING";
+		Cutin_StageClear clear = Add(canvas, "Cutin_StageClear", typeof(Cutin_StageClear)).GetComponent<Cutin_StageClear>();
+		SceneTable.Set(clear, "cutinRoot", Add(clear.transform, "cutinRoot").transform);
+		Add(clear.transform, "cutinRoot/Text", typeof(Text)).GetComponent<Text>().text = "STAGE CLEAR";
 		Add(canvas, "IngamePopUp", typeof(IngamePopUp));
 
 		ClimaxBgController climax = Add(null, "ClimaxBg", typeof(ClimaxBgController)).GetComponent<ClimaxBgController>();
 		SceneTable.Set(climax, "bgRender", new[] { Add(climax.transform, "bg0", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(), Add(climax.transform, "bg1", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>() });
 		Add(null, "StoryBossEncount/Story", typeof(Story));
+	}
+
+	//-----------------------------------------------------------------
+	// OSR_ResultScreen: 領収書 (スコア、ボーナス率、デン、所持デン)、報酬動画のボタン、閉じる
+	//-----------------------------------------------------------------
+	public static void ResultScreen()
+	{
+		Transform result = Add(null, "Canvas/ResultScreen", typeof(ResultScreenController)).transform;
+		ResultScreenController c = result.GetComponent<ResultScreenController>();
+		foreach (string field in new[] { "Coins", "Rate", "Num", "Text", "Money" })
+			SceneTable.Set(c, field, Add(result, "Receipt/" + field, typeof(Text)).GetComponent<Text>());
+		SceneTable.Set(c, "Receipt", Add(result, "Receipt", typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+		SceneTable.Set(c, "anim", Add(result, "Receipt", typeof(Animation)).GetComponent<Animation>());
+		GameObject best = Add(result, "Receipt/Best");
+		Add(best.transform, "Text", typeof(Text)).GetComponent<Text>().text = "BEST";
+		best.SetActive(false);
+		SceneTable.Set(c, "Best", best);
+		GameObject mileage = Add(result, "Receipt/MileageIcon");
+		mileage.SetActive(false);
+		SceneTable.Set(c, "MileageIcon", mileage);
+		GameObject video = Add(result, "RewardVideoButton", typeof(Button));
+		Add(video.transform, "Text", typeof(Text)).GetComponent<Text>().text = "動画を見て報酬をもらう";
+		SceneTable.Set(c, "RewardVideoButton", video);
+		GameObject rankUp = Add(result, "RankUp", typeof(RankUpController));
+		rankUp.SetActive(false);
+		SceneTable.Set(c, "RankUp", rankUp.GetComponent<RankUpController>());
+		Add(result, "ExitButton/Text", typeof(Text)).GetComponent<Text>().text = "閉じる";
+		Chartboost();
+	}
+
+	// Chartboost SDK のオブジェクト "Chartboost" (ゲームの SetChartBoost が載る): SDK と同じく 1 つだけで、シーンを越えて残る
+	public static void Chartboost()
+	{
+		if (GameObject.Find("Chartboost") == null) UnityEngine.Object.DontDestroyOnLoad(Add(null, "Chartboost", typeof(SetChartBoost)));
+	}
+
+	//-----------------------------------------------------------------
+	// OSR_OptionSelect: 出撃に連れていくフレンド (応援キャラ) を 2 人まで選ぶ。
+	// マイページ (主人公のプロフィールとコメント) と、フレンドの一覧 (Content に Item を並べる)
+	//-----------------------------------------------------------------
+	public static void OptionSelect()
+	{
+		Transform root = Add(null, "Canvas/OptionSelect", typeof(OptionSelectController)).transform;
+		OptionSelectController c = root.GetComponent<OptionSelectController>();
+
+		// フェイスヒップブックの文章 (シーンにあるデータ): [0] は主人公、返信はフレンドごと
+		FHBManager fhb = Add(root, "FHBManager", typeof(FHBManager)).GetComponent<FHBManager>();
+		int friends = (int)Defines.FriendID.Max;
+		var profiles = new FHBManager.Profile[friends + 1];
+		profiles[0] = new FHBManager.Profile { name = "おしり前マン", age = "??歳", mater = "おしり前学園", favorite = "悪い人退治", things = "", hip = "前", introduction = "世田谷区の平和を守る。" };
+		for (int i = 1; i <= friends; i++) profiles[i] = new FHBManager.Profile { name = ((Defines.FriendID)(i - 1)).ToString() };
+		SceneTable.Set(fhb, "profile", profiles);
+		SceneTable.Set(fhb, "coment", Enumerable.Range(0, 6).Select(k => new FHBManager.Coment {
+			title = Enumerable.Range(1, 10).Select(n => "今日のおしり前 " + n).ToArray(),
+			coment = Enumerable.Range(1, 10).Select(n => "今日も悪い人を退治した。").ToArray() }).ToArray());
+		Func<bool, FHBManager.Replay[]> replies = good => Enumerable.Range(0, friends).Select(i => new FHBManager.Replay {
+			id = i, name = ((Defines.FriendID)i).ToString(),
+			title = Enumerable.Range(0, 10).Select(n => good ? "さすがおしり前さん！" : "いいね！").ToArray(),
+			coment = Enumerable.Range(0, 10).Select(n => "").ToArray() }).ToArray();
+		SceneTable.Set(fhb, "replay", replies(false));
+		SceneTable.Set(fhb, "replayGood", replies(true));
+		SceneTable.Set(c, "manager", fhb);
+
+		foreach (string field in new[] { "Name", "Age", "Mater", "Favorite", "Hip", "SelfIntroduction", "Title", "Coment" })
+			SceneTable.Set(c, field, Add(root, "MyPage/" + field, typeof(Text)).GetComponent<Text>());
+		SceneTable.Set(c, "MyPage", root.Find("MyPage").gameObject);
+		GameObject signUp = Add(root, "SignUpList");
+		signUp.SetActive(false);
+		SceneTable.Set(c, "SignUpList", signUp);
+		SceneTable.Set(c, "List", Add(signUp.transform, "List"));
+		SceneTable.Set(c, "Content", Add(signUp.transform, "List/Content"));
+
+		// 一覧の 1 行 (Instantiate の元): 名前、返信、能力と弾のアイコン
+		GameObject item = Add(root, "Item", typeof(Image), typeof(Button));
+		item.SetActive(false);
+		FriendListContainer row = item.AddComponent<FriendListContainer>();
+		SceneTable.Set(row, "ShotIconSprite", Sprites("Menu/FHB/ShotIcon", Enum.GetNames(typeof(ActorOption.option_Weapon))));
+		SceneTable.Set(c, "Item", item);
+
+		SceneTable.Add(root, "MyPage/SignUpListButton/Text", typeof(Text)).GetComponent<Text>().text = "フレンドを選ぶ";
+		SceneTable.Add(root, "StartButton/Text", typeof(Text)).GetComponent<Text>().text = "出撃";
+		SceneTable.Add(root, "CloseButton/Text", typeof(Text)).GetComponent<Text>().text = "×";
 	}
 }
