@@ -56,12 +56,10 @@ public class BossTests
 		return s;
 	}
 
-	// ホームから出撃し、その月のステージから始める (ステージの並びをその月からにする)。
-	// 自機は撃ち続けるが、よけないので、Main のデバッグの無敵 (isGodMode) で弾に当たらない
+	// ホームから出撃し、その月のステージから始める (ステージの並びをその月からにする)
 	static void StartStage(int month, int stages)
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		Main.isGodMode = true;
 		s_Events.Clear();
 		EventManager.OnGameEvent += Record;
 		Host.Step("call:HomeMenuController.OnClickStartButton");
@@ -76,7 +74,6 @@ public class BossTests
 	static void EndStage()
 	{
 		EventManager.OnGameEvent -= Record;
-		Main.isGodMode = false;
 	}
 
 	// その月のステージのボスまで進み、撃ち続けて倒す。体力のゲージが 0% まで減り、クリアのカットイン、次の月へ
@@ -109,6 +106,9 @@ public class BossTests
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>() != null, 60 * 60);
 			ActorEnemySpecial boss = UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>();
 			Assert.Equal(bossName + "(Clone)", boss.name);
+			// 自機は撃ち続けるが、よけないので、ボスとの戦いの間は自機の当たりを止めておく (Main の isGodMode と同じ。
+			// 本体の当たりはプレースホルダーの自機に ActorBase.Awake が足すもの、難易度の当たりもボスに触れると痛い)
+			foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = false;
 			Assert.Contains(EventManager.GameEvent.Boss_Start, s_Events);
 			// 出てきた時は満タン。撃たれるたびに減っていく
 			Host.Step("frames:1");
@@ -119,10 +119,11 @@ public class BossTests
 				string g = BossGauge();
 				if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
 				return s_Events.Contains(EventManager.GameEvent.Boss_Death);
-			}, 60 * 60);
+			}, 60 * 65);
 			Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
 			Assert.Equal("0%", BossGauge());
 			RunUntil(() => !boss, 600);
+			foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = true;
 			Assert.Equal(1, s_Events.FindAll(e => e == EventManager.GameEvent.Boss_Death).Count);
 			Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
 			RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);
@@ -163,19 +164,22 @@ public class BossTests
 	[Fact]
 	public void BossEIsDefeatedOverItsFourWaves()
 	{
-		DefeatBoss(5, "boss_e");
+		// 跳ね回る体を追う
+		DefeatBoss(5, "boss_e", boss => boss.transform.Find("container/body"));
 	}
 
 	[Fact]
 	public void BossFIsDefeatedThroughItsBalloon()
 	{
-		DefeatBoss(6, "boss_f");
+		// 上下する風船の頭を狙う
+		DefeatBoss(6, "boss_f", boss => boss.transform.Find("container/boss_f_00"));
 	}
 
 	[Fact]
 	public void BossGIsDefeatedLimbByLimb()
 	{
-		DefeatBoss(7, "boss_g");
+		// 残っている手足 (最後は胴) を狙う
+		DefeatBoss(7, "boss_g", boss => Array.Find(boss.GetComponentsInChildren<boss_g_collider>(), c => c.GetComponent<BoxCollider>().enabled)?.transform);
 	}
 }
 

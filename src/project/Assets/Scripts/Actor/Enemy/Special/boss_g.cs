@@ -386,13 +386,8 @@ public class boss_g : ActorEnemySpecial
 			if (isHitThisFrame_00 == false)
 			{
 				isHitThisFrame_00 = true;
-				AddDamage(damage);
+				AddDamage(damage);	// 倒れたら AddDamage が Die を呼ぶ
 			}
-			
-			if (IsDead())
-		    {
-		        Die();
-		    }
 		}
 		else
 		{
@@ -629,11 +624,7 @@ public class boss_g : ActorEnemySpecial
 		// ラストはダメージが全部行くように
 		if (isFinalPart)
 		{
-			AddDamage(damage);
-			if (IsDead())
-		    {
-		        Die();
-		    }
+			AddDamage(damage);	// 倒れたら AddDamage が Die を呼ぶ
 		}
 		else
 		{
