@@ -15,8 +15,27 @@ public class BossTests
 		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);
 		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:200",
 			"call:UserPolicyWindowController.OnClickYes", "frames:60",
-			"text:NameInputWindow(Clone)/_inputField=おしり太郎", "call:NameInputWindowController.OnClickEndInput", "frames:900");
-		Assert.Equal("OSR_OpeningStory", EngineHost.LoadedScene);
+			"text:NameInputWindow(Clone)/_inputField=おしり太郎", "call:NameInputWindowController.OnClickEndInput");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_OpeningStory", 900);
+	}
+
+	// ログインでオープニングを見た後、ホームのイベントのステージへ: もう一度見るか聞かれ、見てからそのステージへ
+	[Fact]
+	public void EventStageOpeningStoryPlaysAndGoesOnToTheEventStage()
+	{
+		FirstLoginDuringEvent();
+		RunUntil(() => EngineHost.LoadedScene == "OSR_HomeMenu", 120);
+		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:10", "call:HomeMenuController.OnClickSpecialStage");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_IngameOpeningStory", 300);
+		Host.Step("frames:5");
+		Assert.Contains("オープニングムービーを再生しますか？", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_Ingame", 60);
+		Host.Step("frames:10");
+		Assert.True(Stage_Result_Data.IsEvent);
+		Assert.Equal(10, Stage_Result_Data.EventID);
+		Assert.Equal(Stage_Data.EventStage_1_April, StageManager.Instance.CurrentStage);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
