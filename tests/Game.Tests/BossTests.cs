@@ -38,21 +38,6 @@ public class BossTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	[Fact]
-	public void FirstEndingPlaysTheMovieAndShowsOnePicture()
-	{
-		LoginTests.FirstLogin("おしり太郎");
-		SceneManager.NextScene("OSR_Ending", true, false);
-		Host.Step("frames:10");
-		Assert.Equal("OSR_EndingImage", EngineHost.LoadedScene);
-		Host.Step("frames:200");
-		EndingImage image = UnityEngine.Object.FindObjectOfType<EndingImage>();
-		Assert.True(image.endingCharaImages[0].activeSelf);
-		Assert.False(image.endingCharaImages[1].activeSelf);
-		Assert.True(image.BlackBG.color.a <= 0f);
-		Assert.Empty(EngineHost.Errors);
-	}
-
 	// 起きたゲームのイベント (EventManager.OnGameEvent)
 	static readonly List<EventManager.GameEvent> s_Events = new List<EventManager.GameEvent>();
 	static void Record(EventManager.GameEvent e)
@@ -117,42 +102,76 @@ public class BossTests
 		Host.Step("move:300," + s_FingerY.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
+	// ボスが出るまで進み、撃ち続けて倒す。体力のゲージが満タンから 0% まで減り、Boss_Death は 1 度、ボスは消える
+	static void FightBoss(string bossName, Func<ActorEnemySpecial, Transform> target)
+	{
+		s_Touching = false;
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>() != null, 60 * 60);
+		ActorEnemySpecial boss = UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>();
+		Assert.Equal(bossName + "(Clone)", boss.name);
+		Assert.Contains(EventManager.GameEvent.Boss_Start, s_Events);
+		// 自機は撃ち続けるが、よけないので、ボスとの戦いの間は自機の当たりを止めておく (Main の isGodMode と同じ。
+		// 本体の当たりはプレースホルダーの自機に ActorBase.Awake が足すもの、難易度の当たりもボスに触れると痛い)
+		foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = false;
+		// 出てきた時は満タン。撃たれるたびに減っていく
+		Host.Step("frames:1");
+		Assert.True(int.Parse(BossGauge().TrimEnd('%')) >= 95, BossGauge());
+		var gauges = new List<int>();
+		RunUntil(() => {
+			if (target != null) Aim(boss ? target(boss) : null);
+			string g = BossGauge();
+			if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
+			return s_Events.Contains(EventManager.GameEvent.Boss_Death);
+		}, 60 * 65);
+		Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
+		Assert.Equal("0%", BossGauge());
+		RunUntil(() => !boss, 600);
+		if (s_Touching) Host.Step("release");
+		foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = true;
+		Assert.Equal(1, s_Events.FindAll(e => e == EventManager.GameEvent.Boss_Death).Count);
+		Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
+		// 2 秒後にステージクリアのカットイン (ジングル)
+		RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);
+		Assert.Contains("audio: SoundManager: OSRM_BGM_9_JINGLE_2", Host.Dump());
+	}
+
+	// その月のステージのボスを倒し、クリアのカットインの後は次の月のステージ
 	static void DefeatBoss(int month, string bossName, Func<ActorEnemySpecial, Transform> target = null)
 	{
 		StartStage(month, 2);
-		s_Touching = false;
 		try {
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>() != null, 60 * 60);
-			ActorEnemySpecial boss = UnityEngine.Object.FindObjectOfType<ActorEnemySpecial>();
-			Assert.Equal(bossName + "(Clone)", boss.name);
-			// 自機は撃ち続けるが、よけないので、ボスとの戦いの間は自機の当たりを止めておく (Main の isGodMode と同じ。
-			// 本体の当たりはプレースホルダーの自機に ActorBase.Awake が足すもの、難易度の当たりもボスに触れると痛い)
-			foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = false;
-			Assert.Contains(EventManager.GameEvent.Boss_Start, s_Events);
-			// 出てきた時は満タン。撃たれるたびに減っていく
-			Host.Step("frames:1");
-			Assert.True(int.Parse(BossGauge().TrimEnd('%')) >= 95, BossGauge());
-			var gauges = new List<int>();
-			RunUntil(() => {
-				if (target != null) Aim(boss ? target(boss) : null);
-				string g = BossGauge();
-				if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
-				return s_Events.Contains(EventManager.GameEvent.Boss_Death);
-			}, 60 * 65);
-			Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
-			Assert.Equal("0%", BossGauge());
-			RunUntil(() => !boss, 600);
-			foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = true;
-			Assert.Equal(1, s_Events.FindAll(e => e == EventManager.GameEvent.Boss_Death).Count);
-			Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
-			RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);
-			Assert.Contains("audio: SoundManager: OSRM_BGM_9_JINGLE_2", Host.Dump());
+			FightBoss(bossName, target);
 			// 次の月のステージ (月の絵は 1 月が 0)
 			RunUntil(() => Host.Dump().Contains("Ingame_Stage_Info/monthImage: " + (month + 3) % 12 + "\n"), 60 * 10);
 			Assert.Empty(EngineHost.Errors);
 		} finally {
 			EndStage();
 		}
+	}
+
+	// 最後のステージ (3 月) のボスを倒すと、カットインの後はエンディング: はじめてなのでムービー、エンディングの絵が 1 枚、
+	// タップで結果の画面へ
+	[Fact]
+	public void LastStageLeadsThroughTheEndingsToTheResult()
+	{
+		StartStage(12, 1);
+		try {
+			FightBoss("boss_e", boss => boss.transform.Find("container/body"));
+			RunUntil(() => EngineHost.LoadedScene == "OSR_Ending", 60 * 5);
+			Assert.Contains(EventManager.GameEvent.Ingame_Clear, s_Events);
+		} finally {
+			EndStage();
+		}
+		RunUntil(() => EngineHost.LoadedScene == "OSR_EndingImage", 60);
+		Host.Step("frames:200");
+		EndingImage image = UnityEngine.Object.FindObjectOfType<EndingImage>();
+		Assert.True(image.endingCharaImages[0].activeSelf);
+		Assert.False(image.endingCharaImages[1].activeSelf);
+		Assert.True(image.BlackBG.color.a <= 0f);
+		Host.Step("call:EndingImage.OnTouchAllWindow");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_ResultScreen", 60 * 3);
+		Host.Step("frames:120");
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
