@@ -149,6 +149,43 @@ public class BossTests
 		}
 	}
 
+	// イベントの最後のステージ (3 月) でボスが出ると、ボスのストーリーのページ (Story/StoryBossEncount/Event<id>/Option0) を
+	// 1 枚ずつめくり、閉じるとボスとの戦いが始まる
+	[Fact]
+	public void EventFinalStageShowsTheBossStoryPagesBeforeTheFight()
+	{
+		FirstLoginDuringEvent();
+		RunUntil(() => EngineHost.LoadedScene == "OSR_HomeMenu", 120);
+		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:10", "call:HomeMenuController.OnClickSpecialStage");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_IngameOpeningStory", 300);
+		TestEnv.Steps("frames:5", "call:UIDialogListController.OnPressedButtonNo");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_Ingame", 60);
+		SceneTable.Set(StageManager.Instance, "eventStageList", new[] { Stage_Data.EventStage_12_March });
+		s_Events.Clear();
+		EventManager.OnGameEvent += Record;
+		try {
+			TestEnv.Steps("frames:300", "call:TutorialWindowController.OnPressedCloseButton");
+			RunUntil(() => s_Events.Contains(EventManager.GameEvent.Story_BossEncount), 60 * 60);
+			Assert.Equal(EventManager.GameEvent.Story_BossEncount, EventManager.lastEvent);
+			Assert.Contains("audio: SoundManager: OSRM_BGM_8_BOSS", Host.Dump());
+			foreach (string page in new[] { "1", "2", "3" }) {
+				Host.Step("frames:30");
+				Assert.Contains("StoryBossEncount/Story/StoryObjects/Pages/page" + page + ": " + page, Host.Dump());
+				Host.Step("call:Story.OnTouch");
+			}
+			// 最後のページの「閉じる」はストーリーを閉じ、止まっていたゲームを戻す
+			Host.Step("call:StageManager.OnCloseStory");
+			Host.Step("frames:30");
+			Assert.DoesNotContain("StoryObjects/Pages/page", Host.Dump());
+			Assert.Equal(EventManager.GameEvent.NONE, EventManager.lastEvent);
+			Assert.False(StageManager.Instance.IsPlayingStory);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<boss_e>());
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			EndStage();
+		}
+	}
+
 	// 最後のステージ (3 月) のボスを倒すと、カットインの後はエンディング: はじめてなのでムービー、エンディングの絵が 1 枚、
 	// タップで結果の画面へ
 	[Fact]
