@@ -38,6 +38,23 @@ public class BossTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// 体験版: 結果の画面を閉じるとデモのエンディング。フェードインの後、タップでタイトルへ
+	[Fact]
+	public void DemoEndingFollowsTheResultAndReturnsToTheTitle()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		MainSystem.Instance.IS_DEMO = true;
+		SceneManager.NextScene("OSR_ResultScreen", true);
+		TestEnv.Steps("frames:300", "call:ResultScreenController.OnPressedButtonExit");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_EndingDemo", 60);
+		Host.Step("frames:200");
+		EndingDemo demo = UnityEngine.Object.FindObjectOfType<EndingDemo>();
+		Assert.True(demo.BlackBG.color.a <= 0f);
+		Host.Step("call:EndingDemo.OnTouchAllWindow");
+		RunUntil(() => EngineHost.LoadedScene == "OSR_MenuTitle", 60 * 3);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// 起きたゲームのイベント (EventManager.OnGameEvent)
 	static readonly List<EventManager.GameEvent> s_Events = new List<EventManager.GameEvent>();
 	static void Record(EventManager.GameEvent e)
