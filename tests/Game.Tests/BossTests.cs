@@ -166,6 +166,36 @@ public class BossTests
 		}
 	}
 
+	// 倒せないまま 60 秒たつと、ボスは右へ去る (Boss_Escape: コインも撃破数も無し)。それでもステージはクリア
+	[Fact]
+	public void BossEscapesAfterItsTimeAndTheStageStillClears()
+	{
+		StartStage(1, 2);
+		s_Touching = false;
+		try {
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<Boss_a>() != null, 60 * 60);
+			Boss_a boss = UnityEngine.Object.FindObjectOfType<Boss_a>();
+			int kills = Stage_Result_Data.noOfEnemiesKilled;
+			foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = false;
+			// 自機は画面の下の端へ (弾はボスの下を抜ける)
+			var bottom = new GameObject("bottom").transform;
+			bottom.position = new Vector3(-5f, -3f, 0f);
+			RunUntil(() => {
+				Aim(bottom);
+				return s_Events.Contains(EventManager.GameEvent.Boss_Escape);
+			}, 60 * 80);
+			Host.Step("frames:1");
+			Assert.False(boss);
+			Assert.False(ActorManager.Instance.isBossAlive);
+			Assert.DoesNotContain(EventManager.GameEvent.Boss_Death, s_Events);
+			Assert.Equal(kills, Stage_Result_Data.noOfEnemiesKilled);
+			RunUntil(() => s_Events.Contains(EventManager.GameEvent.Stage_Clear), 60 * 3);
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			EndStage();
+		}
+	}
+
 	// イベントの最後のステージ (3 月) でボスが出ると、ボスのストーリーのページ (Story/StoryBossEncount/Event<id>/Option0) を
 	// 1 枚ずつめくり、閉じるとボスとの戦いが始まる
 	[Fact]
