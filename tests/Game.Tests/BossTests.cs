@@ -57,9 +57,11 @@ public class BossTests
 
 	// 起きたゲームのイベント (EventManager.OnGameEvent)
 	static readonly List<EventManager.GameEvent> s_Events = new List<EventManager.GameEvent>();
+	static int s_KillsAtBossDeath;
 	static void Record(EventManager.GameEvent e)
 	{
 		s_Events.Add(e);
+		if (e == EventManager.GameEvent.Boss_Death) s_KillsAtBossDeath = Stage_Result_Data.noOfEnemiesKilled;
 	}
 
 	static void RunUntil(Func<bool> done, int maxFrames, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
@@ -146,6 +148,8 @@ public class BossTests
 		if (s_Touching) Host.Step("release");
 		foreach (Collider c in ActorManager.Instance.player.GetComponentsInChildren<Collider>()) c.enabled = true;
 		Assert.Equal(1, s_Events.FindAll(e => e == EventManager.GameEvent.Boss_Death).Count);
+		// 消えたボスは撃破数に 1 度だけ数える
+		Assert.Equal(s_KillsAtBossDeath + 1, Stage_Result_Data.noOfEnemiesKilled);
 		Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
 		// 2 秒後にステージクリアのカットイン (ジングル)
 		RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);

@@ -499,12 +499,7 @@ public class boss_e : ActorEnemySpecial
 
     public override void UpdateDying()
     {
-        base.UpdateDying();
-
-        if (dyingCounter >= 1f)
-        {
-            ActorManager.Instance.DestroyEnemySpecial(this);
-        }
+        base.UpdateDying();	// 消すのは ActorEnemySpecial.UpdateDying
     }
 
     // 頻繁に更新

@@ -58,12 +58,7 @@ public class boss_d : ActorEnemySpecial
 
     public override void UpdateDying()
     {
-        base.UpdateDying();
-
-        if (dyingCounter >= 1f)
-        {
-            ActorManager.Instance.DestroyEnemySpecial(this);
-        }
+        base.UpdateDying();	// 消すのは ActorEnemySpecial.UpdateDying
     }
 
     public override void Update()
@@ -95,6 +90,7 @@ public class boss_d : ActorEnemySpecial
     public override void Respawn()
     {
         SetParam();
+        speed = defaultEnemyData.speed;	// 撤退 (UpdateBossEscape) の速さ
         health = defaultEnemyData.health + (defaultEnemyData.health_lvUp * ActorManager.Instance.enemyLevel);
         maxHealth = health;
 
