@@ -358,6 +358,7 @@ public static class SceneTable
 			var pictures = new System.Collections.Generic.List<GameObject>();
 			for (int i = 1; i <= 5; i++) {
 				pictures.Add(Add(image, "EndingChara" + i, typeof(UnityEngine.UI.Image)));
+				pictures[i - 1].GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Ending/ending_" + i);
 				pictures[i - 1].SetActive(false);
 			}
 			image.GetComponent<EndingImage>().endingCharaImages = pictures;

@@ -153,6 +153,7 @@ public class BossTests
 		Assert.DoesNotContain(EventManager.GameEvent.Boss_Escape, s_Events);
 		// 2 秒後にステージクリアのカットイン (ジングル)
 		RunUntil(() => Cutin_StageClear.Instance.currentState == Cutin_StageClear.Cutin_State.Stay, 60 * 5);
+		Assert.Contains("Cutin_StageClear/cutinRoot/Text: STAGE CLEAR", Host.Dump());
 		Assert.Contains("audio: SoundManager: OSRM_BGM_9_JINGLE_2", Host.Dump());
 	}
 
@@ -252,10 +253,9 @@ public class BossTests
 		}
 		RunUntil(() => EngineHost.LoadedScene == "OSR_EndingImage", 60);
 		Host.Step("frames:200");
-		EndingImage image = UnityEngine.Object.FindObjectOfType<EndingImage>();
-		Assert.True(image.endingCharaImages[0].activeSelf);
-		Assert.False(image.endingCharaImages[1].activeSelf);
-		Assert.True(image.BlackBG.color.a <= 0f);
+		Assert.Contains("image: Canvas/EndingImage/EndingChara1: ending_1", Host.Dump());
+		Assert.DoesNotContain("ending_2", Host.Dump());
+		Assert.True(UnityEngine.Object.FindObjectOfType<EndingImage>().BlackBG.color.a <= 0f);
 		Host.Step("call:EndingImage.OnTouchAllWindow");
 		RunUntil(() => EngineHost.LoadedScene == "OSR_ResultScreen", 60 * 3);
 		Host.Step("frames:120");
