@@ -341,7 +341,7 @@ public class HomeTests
 		Assert.DoesNotContain("StageSelect", Host.Dump());
 		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:5");
 		BlankIfMissing("OSR_OptionSelectOpeningStory");
-		TestEnv.Steps("call:HomeMenuController.OnClickSpecialStage", "frames:5");
+		TestEnv.Steps("call:HomeMenuController.OnClickSpecialStage", "frames:1");
 		Assert.Equal("OSR_OptionSelectOpeningStory", EngineHost.LoadedScene);
 		Assert.True(Stage_Result_Data.IsEvent);
 		Assert.Equal(10, Stage_Result_Data.EventID);
