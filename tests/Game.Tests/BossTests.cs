@@ -142,6 +142,8 @@ public class BossTests
 			if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
 			return s_Events.Contains(EventManager.GameEvent.Boss_Death);
 		}, 60 * 65);
+		// 倒れている間は Boss_Death のまま (自機は撃たず、撃たれない)
+		Assert.Equal(EventManager.GameEvent.Boss_Death, EventManager.lastEvent);
 		Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
 		Assert.Equal("0%", BossGauge());
 		RunUntil(() => !boss, 600);

@@ -35,6 +35,8 @@ public class boss_c_head_exploder : MonoBehaviour
                 {
                     redFaceCounter = 0;
                     sprite.color = Color.white;
+                    // 頭の爆発の待ちを解く (最後の頭なら StartDead が Boss_Death にするので、その前に)
+                    EventManager.ResetEvent();
                     Boss_c_head headEl = GetComponent<Boss_c_head>();
                     if (headEl)
                     {
@@ -45,7 +47,6 @@ public class boss_c_head_exploder : MonoBehaviour
                     // ゴゴゴ発光
                     EffectManager.Instance.Create(EFFECT_ASSET_TYPE.shockWave, transform.position, transform.eulerAngles);
 
-                    EventManager.ResetEvent();
                     enabled = false;
                 }
                 else
