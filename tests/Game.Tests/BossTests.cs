@@ -38,6 +38,32 @@ public class BossTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// 応援キャラ (ヒップフレンド) がいれば、イベントのステージは選択画面の前のオープニングから。
+	// まだ見ていないので聞かずにムービーを流し (見た印を残し)、応援キャラの選択へ
+	[Fact]
+	public void OptionSelectOpeningStoryPlaysUnseenAndGoesOnToOptionSelect()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		user["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1;
+		Host.Server.Users.Save(user);
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);
+		NetLib.Util.LocalServerTimeDiff = new DateTime(2016, 3, 5, 12, 0, 0) - DateTime.Now;
+		try {
+			TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:10", "call:HomeMenuController.OnClickSpecialStage", "frames:1");
+			Assert.Equal("OSR_OptionSelectOpeningStory", EngineHost.LoadedScene);
+			Assert.False(Cryptosystem.ExistData("p_e_sbakabon"));
+			RunUntil(() => EngineHost.LoadedScene == "OSR_OptionSelect", 60);
+			Assert.DoesNotContain("オープニングムービーを再生しますか？", Host.Dump());
+			Assert.True(Cryptosystem.ExistData("p_e_sbakabon"));
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			NetLib.Util.LocalServerTimeDiff = TimeSpan.Zero;
+		}
+	}
+
 	// 体験版: 結果の画面を閉じるとデモのエンディング。フェードインの後、タップでタイトルへ
 	[Fact]
 	public void DemoEndingFollowsTheResultAndReturnsToTheTitle()
