@@ -64,6 +64,33 @@ public class BossTests
 		}
 	}
 
+	// イベントのクリア: ムービーは無く、キャラの絵が左右から入り、タップで結果の画面へ
+	[Fact]
+	public void EventEndingShowsTheCharactersAndGoesToTheResultOnTap()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		Stage_Result_Data.IsEvent = true;
+		Stage_Result_Data.EventID = 10;
+		try {
+			SceneManager.NextScene("OSR_Ending", true, false);
+			Host.Step("frames:10");
+			Assert.Equal("OSR_Ending", EngineHost.LoadedScene);
+			Transform chara = GameObject.Find("Canvas/Ending/EventCharaImages").transform;
+			Assert.True(chara.Find("LeftChara").localPosition.x < -300f);
+			Host.Step("frames:180");
+			Assert.Equal(0f, chara.Find("LeftChara").localPosition.x, 2);
+			Assert.Equal(0f, chara.Find("RightChara").localPosition.x, 2);
+			Assert.Equal(1f, chara.Find("TextImage").localScale.x, 2);
+			Assert.False(chara.Find("LeftChara/ed_chr_02").gameObject.activeSelf);
+			Host.Step("call:EndingMenuController.OnTouchAllWindow");
+			RunUntil(() => EngineHost.LoadedScene == "OSR_ResultScreen", 60 * 3);
+			Assert.Empty(EngineHost.Errors);
+		} finally {
+			Stage_Result_Data.IsEvent = false;
+			Stage_Result_Data.EventID = 0;
+		}
+	}
+
 	// 体験版: 結果の画面を閉じるとデモのエンディング。フェードインの後、タップでタイトルへ
 	[Fact]
 	public void DemoEndingFollowsTheResultAndReturnsToTheTitle()
