@@ -96,7 +96,9 @@ public static class Host
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (value == null ? 0 : 1));
 		if (m == null) throw new ArgumentException("no method " + target);
-		object[] args = value == null ? null : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		Type argType = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
+		// GameObject の引数は階層のパスで探す (ボタンの onClick が行のオブジェクトを渡すとき)
+		object[] args = value == null ? null : new[] { argType == typeof(GameObject) ? GameObject.Find(value) : Convert.ChangeType(value, argType, CultureInfo.InvariantCulture) };
 		try {
 			m.Invoke(obj, args);
 		} catch (TargetInvocationException e) {

@@ -32,6 +32,15 @@ public static class PrefabTable
 		// クラブとショップ
 
 		// 友だち、FaceHipBook、ランキング
+		EngineHost.Prefabs["Menu/Prefab/SnsContributionWindow"] = () => {
+			GameObject window = EngineHost.Create("SnsContributionWindow", null, typeof(SnsContributionWindowController));
+			// 投稿する文は入力欄の文字の Text
+			GameObject field = EngineHost.Create("ContributionField", window.transform, typeof(UnityEngine.UI.InputField));
+			GameObject text = EngineHost.Create("Text", field.transform, typeof(UnityEngine.UI.Text));
+			SceneTable.Set(window.GetComponent<SnsContributionWindowController>(), "ContributionField", field.GetComponent<UnityEngine.UI.InputField>());
+			SceneTable.Set(window.GetComponent<SnsContributionWindowController>(), "ContributionText", text.GetComponent<UnityEngine.UI.Text>());
+			return window;
+		};
 
 		// ステージ
 

@@ -1,5 +1,6 @@
 // シーン表: シーン名ごとに、ルートのオブジェクトとそこに載るプロジェクトのコンポーネント (シーンファイルの代わり)
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class SceneTable
@@ -80,6 +81,71 @@ public static class SceneTable
 		// クラブとショップ
 
 		// 友だち、FaceHipBook、ランキング
+		// FaceHipBook のデータ (シーンのデータ): 呼び手が引く長さの空の項目。プロフィールは [0] 主人公と [1～15] フレンド、
+		// 主人公のコメントは囚人 6 人 (UserData.LastPowerUp) に 10 件、返信はフレンド 15 人 (id = FriendID) に UserData.friendComent の 3 件
+		FHBManager FHB(Transform parent)
+		{
+			FHBManager fhb = Add(parent, "FHBManager", typeof(FHBManager)).GetComponent<FHBManager>();
+			Set(fhb, "profile", Blank<FHBManager.Profile>(16, 0));
+			Set(fhb, "coment", Blank<FHBManager.Coment>(6, 10));
+			foreach (string field in new[] { "replay", "replayGood" }) {
+				FHBManager.Replay[] replay = Blank<FHBManager.Replay>(15, 3);
+				for (int i = 0; i < replay.Length; i++) replay[i].id = i;
+				Set(fhb, field, replay);
+			}
+			return fhb;
+		}
+		// シリアライズされたクラスの空の項目 n 個: 文字列は "" (Unity の読み込みと同じ)、文字列の配列は len 個の ""
+		T[] Blank<T>(int n, int len) where T : new()
+		{
+			var items = new T[n];
+			for (int i = 0; i < n; i++) {
+				items[i] = new T();
+				foreach (var f in typeof(T).GetFields()) {
+					if (f.FieldType == typeof(string)) f.SetValue(items[i], "");
+					if (f.FieldType == typeof(string[])) f.SetValue(items[i], Enumerable.Repeat("", len).ToArray());
+				}
+			}
+			return items;
+		}
+		EngineHost.Scenes["OSR_FaceHipBook"] = () => {
+			Transform page = Add("Canvas/FaceHipBook", typeof(FaceHipBookController)).transform;
+			Set(page.GetComponent<FaceHipBookController>(), "manager", FHB(page));
+		};
+		EngineHost.Scenes["OSR_FHBMyInfoMenu"] = () => {
+			Transform page = Add("Canvas/FHBMyInfoMenu", typeof(FHBMyInfoMenuController)).transform;
+			Set(page.GetComponent<FHBMyInfoMenuController>(), "manager", FHB(page));
+		};
+		EngineHost.Scenes["OSR_FHBSignUpListMenu"] = () => {
+			Transform page = Add("Canvas/FHBSignUpListMenu", typeof(FHBSignUpListMenuController)).transform;
+			Set(page.GetComponent<FHBSignUpListMenuController>(), "manager", FHB(page));
+			// フレンド 1 人の行 (Instantiate の元)
+			GameObject item = Add(page, "Item", typeof(FHBFriendContainer));
+			item.SetActive(false);
+			Set(page.GetComponent<FHBSignUpListMenuController>(), "Item", item);
+		};
+		EngineHost.Scenes["OSR_FHBFriendPageMenu"] = () => {
+			Transform page = Add("Canvas/FHBFriendPageMenu", typeof(FHBFriendPageMenuController)).transform;
+			Set(page.GetComponent<FHBFriendPageMenuController>(), "manager", FHB(page));
+		};
+		EngineHost.Scenes["OSR_FriendEvent"] = () => Add("Canvas/FriendEvent", typeof(FriendEventMenuController));
+		EngineHost.Scenes["OSR_FriendMenu"] = () => {
+			Transform menu = Add("Canvas/FriendMenu", typeof(FriendMenuController)).transform;
+			// 交換できるときのしるし
+			Label(menu, "Ok", "OK");
+			Set(menu.GetComponent<FriendMenuController>(), "Ok", menu.Find("Ok").gameObject);
+		};
+		EngineHost.Scenes["OSR_TradeMenu"] = () => {
+			Transform menu = Add("Canvas/TradeMenu", typeof(TradeMenuController)).transform;
+			// レア度ごとの行 (コモン～ウルトラレア) の枚数
+			var num = new UnityEngine.UI.Text[5];
+			for (int i = 0; i < num.Length; i++) num[i] = Add(menu, "TradeList/Card" + i + "/Num", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+			Set(menu.GetComponent<TradeMenuController>(), "CardNum", num);
+			GameObject dialog = Add(menu, "TradeDialog", typeof(UIDialogTradeController));
+			dialog.SetActive(false);
+			Set(menu.GetComponent<TradeMenuController>(), "tradeDialog", dialog.GetComponent<UIDialogTradeController>());
+		};
+		EngineHost.Scenes["OSR_RankingMenu"] = () => Add("Canvas/RankingMenu", typeof(RankingMenuController));
 
 		// ステージ
 

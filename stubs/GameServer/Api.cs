@@ -61,6 +61,12 @@ namespace GameServer
 				// クラブとショップ
 
 				// 友だち、FaceHipBook、ランキング
+				{ "hipf", HipFriend },
+				{ "tralst", TradeList },
+				{ "trade", Trade },
+				{ "wrank", WorldRanking },
+				{ "fbsfr", FacebookSetFriend },
+				{ "fsclst", FriendRanking },
 
 				// ステージ
 			};
@@ -336,6 +342,7 @@ namespace GameServer
 			long addMoney = Int(req["chk_bn"]) != 0 ? 0 : score * (10000 + sum) / 10000;
 			AddMoney(user, addMoney);
 			usr["hscore_money"] = Math.Max(Int(usr["hscore_money"]), addMoney);
+			RecordEventScore(user, addMoney, c.Now);
 			usr["hscore_clearstg"] = Math.Max(Int(usr["hscore_clearstg"]), stage);
 			usr["play_cnt"] = Int(usr["play_cnt"]) + 1;
 			usr["dying_combo_max"] = Math.Max(Int(usr["dying_combo_max"]), Int(req["dcom_max"]));

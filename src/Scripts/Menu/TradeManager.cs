@@ -12,6 +12,7 @@ public class TradeManager : MonoBehaviour
 		public int friend;	// フレンドID (Defines.FriendID)
 		public int rariry;	// レア度 (Defines.CardRarity)
 		public int num;		// 交換に必要な枚数
+		public int no;		// 交換所の行 (ApiTrade の trno)
 
 		public TradeSetting(int _friend, int _rariry, int _num)
 		{
@@ -49,6 +50,7 @@ public class TradeManager : MonoBehaviour
 					if ((int)Defines.FriendId2CharaNo(friend) == data.charNo && tradeSettings[id] == null)
 					{
 						tradeSettings[id] = new TradeSetting(friend, data.rare, data.cardNum);
+						tradeSettings[id].no = i;
 					}
 				}
 			}

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using Net;
 using System.Collections.Generic;
+using System.Linq;
 
 public class FHBMyInfoMenuController : MonoBehaviour 
 {
@@ -81,11 +82,11 @@ public class FHBMyInfoMenuController : MonoBehaviour
       if (user_trade_param.tradeCountList.Length > 0)
       {
         int i = 1;
-        foreach (int currentTradeNum in user_trade_param.tradeCountList)
+        foreach (int currentTradeNum in user_trade_param.tradeCountList.Skip(1))
         {
           if (st.GetTradeData(i) == null)
             break;
-          int friendKey = (int)Defines.CharaNo2FriendId(st.GetTradeData(i).charNo) + 1;
+          int friendKey = (int)Defines.CharaNo2FriendId(st.GetTradeData(i).charNo);
           if (!tradeNums.ContainsKey(friendKey))
           {
             tradeNums[friendKey] = currentTradeNum;

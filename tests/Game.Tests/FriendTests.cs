@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using Net;
+using UnityEngine;
+using Xunit;
+
+// 友だち (フレンドの加入、フレンドメニュー、交換)、FaceHipBook、ランキング、SNS の投稿
+public class FriendTests
+{
+	// ログインしたプレイヤーの記録をサーバーで書き換えてから、もう一度ログインしてホームへ
+	static void ChangePlayer(Action<JsonObject> change)
+	{
+		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		change(user);
+		Host.Server.Users.Save(user);
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+	}
+
+	// おしり前ビリジアン (FriendID 0、キャラ 2) がフレンドで、そのコモンのカード (002) を cards 枚持つ
+	static void ViridianFriend(JsonObject user, int cards)
+	{
+		user["hipfriend"]["002"] = 1;
+		user["card"]["002"] = cards;
+	}
+
+	static void GoTo(string scene)
+	{
+		SceneManager.NextScene(scene);
+		Host.Step("frames:60");
+		Assert.Equal(scene, EngineHost.LoadedScene);
+	}
+
+	[Fact]
+	public void FaceHipBookShowsMyPageMyStatsTheFriendListAndAFriendsPage()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		ChangePlayer(u => {
+			ViridianFriend(u, 0);
+			u["hipfriend"]["003"] = 1;
+			// ビリジアンとの交換 2 回 (交換所の行 1)
+			u["trade"]["tn001"] = 2;
+		});
+		TestEnv.Steps("call:HomeMenuController.OnClickFaceHipBookButton", "frames:60");
+		Assert.Equal("OSR_FaceHipBook", EngineHost.LoadedScene);
+
+		TestEnv.Steps("call:FaceHipBookController.OnClickMyInfoButton", "frames:60");
+		string screen = Host.Dump();
+		Assert.Contains("Canvas/FHBMyInfoMenu/PlayerName: おしり太郎", screen);
+		Assert.Contains("Canvas/FHBMyInfoMenu/TotalLogin: 1日", screen);
+		// いちばんの友だちがいる (名前はシーンのデータで空)
+		Assert.DoesNotContain("BestFriendName: なし", screen);
+		Assert.NotNull(DBManager.Instance.GetDD(DBManager.DDDef.UserTrade));
+
+		TestEnv.Steps("call:FHBMyInfoMenuController.OnClickHomeButton", "frames:60", "call:FaceHipBookController.OnClickSignUpButton", "frames:60");
+		Assert.Equal("OSR_FHBSignUpListMenu", EngineHost.LoadedScene);
+		var items = UnityEngine.Object.FindObjectsOfType<FHBFriendContainer>();
+		Assert.Equal(new[] { 0, 1 }, Array.ConvertAll(items, i => i.ID));
+
+		TestEnv.Steps("call:FHBSignUpListMenuController.OnClickFriendItem:Canvas/FHBSignUpListMenu/Scroll/Content/Item(Clone)", "frames:60");
+		Assert.Equal("OSR_FHBFriendPageMenu", EngineHost.LoadedScene);
+		Assert.Equal(0, FHBFriendPageMenuController.selIndex);
+		TestEnv.Steps("call:FHBFriendPageMenuController.OnClickCloseButton", "frames:60");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void NewFriendJoinsWhenThePlayerHoldsFiveOfItsCards()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		// クラブのシーン (OSR_ClubMenu) はまだ無いので、加入の後に戻る先として空のシーンを置く
+		EngineHost.Scenes["OSR_ClubMenu"] = () => SceneTable.Add(null, "ClubMenu");
+		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		user["card"]["002"] = 3;
+		user["card"]["049"] = 2;
+		Host.Server.Users.Save(user);
+
+		FriendEventMenuController.FriendID = 0;
+		GoTo("OSR_FriendEvent");
+		Assert.Contains("Canvas/FriendEvent/Name: おしり前ビリジアン", Host.Dump());
+		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "call:FriendEventMenuController.OnClickNextButton", "frames:10",
+			"call:FriendEventMenuController.OnClickNextButton");
+		Assert.Contains("Canvas/FriendEvent/Message: おしり前ビリジアンがおしり前フレンドになった！", Host.Dump());
+		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "frames:120");
+
+		Assert.Equal("OSR_ClubMenu", EngineHost.LoadedScene);
+		Assert.True(((DD_UserHipFriend)DBManager.Instance.GetDD(DBManager.DDDef.UserHipFriend)).IsFriend(2));
+		Assert.True(UserData.Instance.friendGood[0]);
+		Assert.Equal(1, (int)Host.Server.Users.Load(DD_UserData.GetUserData().user_id)["hipfriend"]["002"]);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void FriendMenuShowsTheTradeBadgeAndTheTradeGivesCardsForAHigherLevelCap()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		ChangePlayer(u => ViridianFriend(u, 12));
+		GoTo("OSR_FriendMenu");
+		TestEnv.Steps("frames:300");
+		string screen = Host.Dump();
+		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", screen);
+		Assert.Contains("Canvas/FriendMenu/Text: おまえ、カードおしりダス、オレに、くれる。", screen);
+		Assert.Contains("Canvas/FriendMenu/Ok/Text: OK", screen);
+
+		TestEnv.Steps("call:FriendMenuController.OnClickPresentButton", "frames:60");
+		Assert.Equal("OSR_TradeMenu", EngineHost.LoadedScene);
+		Assert.Contains("Canvas/TradeMenu/TradeList/Card0/Num: 12/10", Host.Dump());
+		TestEnv.Steps("call:TradeMenuController.OnClickTradeButton:0", "frames:1");
+		screen = Host.Dump();
+		Assert.Contains("Canvas/TradeMenu/TradeDialog/PresentName: ビリジアン", screen);
+		Assert.Contains("Canvas/TradeMenu/TradeDialog/PresentNum: ×10", screen);
+		Assert.Contains("Canvas/TradeMenu/TradeDialog/TradeName: ショット攻撃力のレベル上限1アップ", screen);
+
+		TestEnv.Steps("call:UIDialogTradeController.OnPressedButtonYes", "frames:10");
+		screen = Host.Dump();
+		Assert.DoesNotContain("TradeDialog", screen);
+		Assert.Contains("Canvas/TradeMenu/TradeList/Card0/Num: 2/10", screen);
+		Assert.Contains("gDialogList/gTitle: プレゼントしました。", screen);
+		Assert.Contains(": ショット攻撃力のレベル上限:\n", screen);
+		Assert.Contains(": 10 → 11\n", screen);
+		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		Assert.Equal(2, (int)user["card"]["002"]);
+		Assert.Equal(11, (int)user["usr"]["lv_shot_max"]);
+		Assert.Equal(1, (int)user["trade"]["tn001"]);
+
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "call:TradeMenuController.OnClickBackButton", "frames:300");
+		Assert.Equal("OSR_FriendMenu", EngineHost.LoadedScene);
+		Assert.DoesNotContain("Ok/Text: OK", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TradeWithTooFewCardsIsRefusedBeforeAskingTheServer()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		ChangePlayer(u => ViridianFriend(u, 12));
+		TradeMenuController.selID = 0;
+		GoTo("OSR_TradeMenu");
+		Assert.Contains("Canvas/TradeMenu/TradeList/Card1/Num: 0/8", Host.Dump());
+		TestEnv.Steps("call:TradeMenuController.OnClickTradeButton:1", "frames:10");
+		string screen = Host.Dump();
+		Assert.Contains("カードおしりダスが足りません。", screen);
+		Assert.DoesNotContain("TradeDialog", screen);
+		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		Assert.Equal(0, (int)user["trade"].AsObject().Count);
+		Assert.Equal(10, (int)user["usr"]["lv_shot_max"]);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void RankingShowsWorldEventAndFriendBoardsWithThePlayerInThem()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		// もう 1 人のプレイヤーと、イベント「バカボンのパパ襲来！」の期間に遊んだ記録
+		JsonObject other = Host.Server.Users.Load(DD_UserData.GetUserData().user_id).DeepClone().AsObject();
+		other["uid"] = "200001";
+		other["usr"]["name"] = "おしり花子";
+		other["usr"]["play_cnt"] = 3;
+		other["usr"]["hscore_money"] = 5000;
+		other["board"] = new JsonObject { ["1"] = 800 };
+		Host.Server.Users.Save(other);
+		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
+		ChangePlayer(u => {
+			u["usr"]["play_cnt"] = 1;
+			u["usr"]["hscore_money"] = 1200;
+			u["board"] = new JsonObject { ["1"] = 1200 };
+		});
+		// イベントの期間 (時刻はサーバーの答えで合わせる)
+		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);
+
+		TestEnv.Steps("call:HomeMenuController.OnClickRankingButton", "frames:60");
+		Assert.Equal("OSR_RankingMenu", EngineHost.LoadedScene);
+		string screen = Host.Dump();
+		Assert.Contains("Canvas/RankingMenu/Serif: 約1時間ごとに更新！", screen);
+		Assert.Contains("Canvas/RankingMenu/WorldScroll/Content/Item(Clone)/Name: おしり花子\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Den: 5000デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/WorldScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Rank: 2\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Equal(2, DD_UserData.GetUserData().world_rank_max);
+
+		TestEnv.Steps("call:RankingMenuController.OnClickEventTab", "frames:1");
+		screen = Host.Dump();
+		Assert.Contains("Canvas/RankingMenu/EventScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/EventScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/EventScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/EventScroll/Content/Item(Clone)/Name: おしり花子", screen);
+
+		// 友だちのランキングは Facebook の自分だけ (スタンドインに友だちはいない)
+		TestEnv.Steps("call:RankingMenuController.OnClickFriendTab", "frames:1");
+		screen = Host.Dump();
+		Assert.Contains("Canvas/RankingMenu/Serif: リアルタイムで更新！", screen);
+		Assert.Contains("Canvas/RankingMenu/FriendScroll/Content/Item(Clone)/Name: " + UserData.Instance.FacebookName + "\nCanvas/RankingMenu/FriendScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/FriendScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Equal(FacebookAndroid.LocalUserName, UserData.Instance.FacebookName);
+
+		TestEnv.Steps("call:RankingMenuController.OnClickWorldTab", "call:RankingMenuController.OnClickMyRankButton", "frames:10");
+		Assert.Contains("WorldScroll/Content/Item(Clone)/Name: おしり太郎", Host.Dump());
+		TestEnv.Steps("call:RankingMenuController.OnClickBackButton", "frames:60");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void MyRankWithoutAScoreShowsThatItIsNotCountedYet()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		TestEnv.Steps("call:HomeMenuController.OnClickRankingButton", "frames:60", "call:RankingMenuController.OnClickMyRankButton", "frames:10");
+		Assert.Contains("スコアが未集計です。", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10");
+		Assert.DoesNotContain("スコアが未集計です。", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void SnsWindowPostsToFacebookAndOpensTheTweetUrl()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
+		var answers = new List<SystemUIDialog.BUTTON>();
+		SnsContributionWindowController.Open(SnsContributionWindowController.TYPE.FACEBOOK, "おしり前マンで遊んだ", true, b => answers.Add(b));
+		Host.Step("frames:30");
+		Assert.Contains("SnsContributionWindow(Clone)/TitleText: Facebookに投稿", Host.Dump());
+		TestEnv.Steps("text:SnsContributionWindow(Clone)/ContributionField=ハイスコア！", "call:SnsContributionWindowController.OnClickContributionButton", "frames:30");
+		// 投稿の権限をもらってから投稿する
+		Assert.Equal(new[] { SystemUIDialog.BUTTON.YES }, answers);
+		Assert.Contains("publish_actions", FacebookAndroid.getSessionPermissions());
+		Assert.DoesNotContain("SnsContributionWindow", Host.Dump());
+
+		SnsContributionWindowController.Open(SnsContributionWindowController.TYPE.TWITTER, "おしり前マン #osirius", false, b => answers.Add(b));
+		TestEnv.Steps("frames:30", "call:SnsContributionWindowController.OnClickContributionButton", "frames:30");
+		Assert.Contains("OpenURL: http://twitter.com/intent/tweet?text=%E3%81%8A%E3%81%97%E3%82%8A%E5%89%8D%E3%83%9E%E3%83%B3+%23osirius", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
+	}
+}
