@@ -145,7 +145,16 @@ public static class SceneTable
 			dialog.SetActive(false);
 			Set(menu.GetComponent<TradeMenuController>(), "tradeDialog", dialog.GetComponent<UIDialogTradeController>());
 		};
-		EngineHost.Scenes["OSR_RankingMenu"] = () => Add("Canvas/RankingMenu", typeof(RankingMenuController));
+		EngineHost.Scenes["OSR_RankingMenu"] = () => {
+			Transform menu = Add("Canvas/RankingMenu", typeof(RankingMenuController)).transform;
+			// タブ (世界、友だち、イベント) ごとに、その中にランキングのスクロール
+			foreach (string tab in new[] { "World", "Friend", "Event" }) {
+				Set(menu.GetComponent<RankingMenuController>(), tab, Add(menu, tab));
+				Set(menu.GetComponent<RankingMenuController>(), tab + "Scroll", Add(menu, tab + "/" + tab + "Scroll", typeof(UnityEngine.UI.ScrollRect)));
+			}
+			// Facebook にログインしていないときの案内
+			Set(menu.GetComponent<RankingMenuController>(), "FriendText", Add(menu, "Friend/FriendText"));
+		};
 
 		// ステージ
 

@@ -175,20 +175,21 @@ public class FriendTests
 		Assert.Equal("OSR_RankingMenu", EngineHost.LoadedScene);
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/RankingMenu/Serif: 約1時間ごとに更新！", screen);
-		Assert.Contains("Canvas/RankingMenu/WorldScroll/Content/Item(Clone)/Name: おしり花子\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Den: 5000デン\n", screen);
-		Assert.Contains("Canvas/RankingMenu/WorldScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Rank: 2\nCanvas/RankingMenu/WorldScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Name: おしり花子\nCanvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Den: 5000デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Rank: 2\nCanvas/RankingMenu/World/WorldScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
 		Assert.Equal(2, DD_UserData.GetUserData().world_rank_max);
 
 		TestEnv.Steps("call:RankingMenuController.OnClickEventTab", "frames:1");
 		screen = Host.Dump();
-		Assert.Contains("Canvas/RankingMenu/EventScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/EventScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/EventScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
-		Assert.Contains("Canvas/RankingMenu/EventScroll/Content/Item(Clone)/Name: おしり花子", screen);
+		Assert.Contains("Canvas/RankingMenu/Event/EventScroll/Content/Item(Clone)/Name: おしり太郎\nCanvas/RankingMenu/Event/EventScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/Event/EventScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/Event/EventScroll/Content/Item(Clone)/Name: おしり花子", screen);
+		Assert.DoesNotContain("World/WorldScroll", screen);
 
 		// 友だちのランキングは Facebook の自分だけ (スタンドインに友だちはいない)
 		TestEnv.Steps("call:RankingMenuController.OnClickFriendTab", "frames:1");
 		screen = Host.Dump();
 		Assert.Contains("Canvas/RankingMenu/Serif: リアルタイムで更新！", screen);
-		Assert.Contains("Canvas/RankingMenu/FriendScroll/Content/Item(Clone)/Name: " + UserData.Instance.FacebookName + "\nCanvas/RankingMenu/FriendScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/FriendScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
+		Assert.Contains("Canvas/RankingMenu/Friend/FriendScroll/Content/Item(Clone)/Name: " + UserData.Instance.FacebookName + "\nCanvas/RankingMenu/Friend/FriendScroll/Content/Item(Clone)/Rank: 1\nCanvas/RankingMenu/Friend/FriendScroll/Content/Item(Clone)/Den: 1200デン\n", screen);
 		Assert.Equal(FacebookAndroid.LocalUserName, UserData.Instance.FacebookName);
 
 		TestEnv.Steps("call:RankingMenuController.OnClickWorldTab", "call:RankingMenuController.OnClickMyRankButton", "frames:10");
