@@ -80,6 +80,7 @@ public class FriendTests
 
 		FriendEventMenuController.FriendID = 0;
 		GoTo("OSR_FriendEvent");
+		TestEnv.Steps("frames:120");
 		Assert.Contains("Canvas/FriendEvent/Name: おしり前ビリジアン", Host.Dump());
 		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "call:FriendEventMenuController.OnClickNextButton", "frames:10",
 			"call:FriendEventMenuController.OnClickNextButton");
@@ -97,13 +98,23 @@ public class FriendTests
 	public void FriendMenuShowsTheTradeBadgeAndTheTradeGivesCardsForAHigherLevelCap()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		ChangePlayer(u => ViridianFriend(u, 12));
+		ChangePlayer(u => {
+			ViridianFriend(u, 12);
+			u["hipfriend"]["003"] = 1;
+		});
 		GoTo("OSR_FriendMenu");
 		TestEnv.Steps("frames:300");
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", screen);
 		Assert.Contains("Canvas/FriendMenu/Text: おまえ、カードおしりダス、オレに、くれる。", screen);
 		Assert.Contains("Canvas/FriendMenu/Ok/Text: OK", screen);
+		// 矢印で次のフレンド (カードが無いので交換のしるしは出ない)、戻る (立ち絵のアニメーションの終わりは AnimationEnd)
+		TestEnv.Steps("call:FriendMenuController.AnimationRight", "frames:1", "call:FriendMenuController.AnimationEnd", "frames:300");
+		screen = Host.Dump();
+		Assert.Contains("Canvas/FriendMenu/Name: おしり前オーシャンブルー", screen);
+		Assert.DoesNotContain("Ok/Text: OK", screen);
+		TestEnv.Steps("call:FriendMenuController.AnimationLeft", "frames:1", "call:FriendMenuController.AnimationEnd", "frames:300");
+		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", Host.Dump());
 
 		TestEnv.Steps("call:FriendMenuController.OnClickPresentButton", "frames:60");
 		Assert.Equal("OSR_TradeMenu", EngineHost.LoadedScene);
