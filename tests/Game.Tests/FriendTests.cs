@@ -43,6 +43,8 @@ public class FriendTests
 			// ビリジアンとの交換 2 回 (交換所の行 1)
 			u["trade"]["tn001"] = 2;
 		});
+		// 起動したばかりのアプリには交換回数が無い (DBManager はプロセスに 1 つなので、前のテストの分を消す)
+		DBManager.Instance.SetDD(DBManager.DDDef.UserTrade, null);
 		TestEnv.Steps("call:HomeMenuController.OnClickFaceHipBookButton", "frames:60");
 		Assert.Equal("OSR_FaceHipBook", EngineHost.LoadedScene);
 
