@@ -30,6 +30,16 @@ public static class SceneTable
 		c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
 	}
 
+	// フィールドが指す部品を parent の下にフィールドの名前で作って入れる (GameObject、Transform、エンジンの部品)
+	public static void SetChild(Component c, Transform parent, params string[] fields)
+	{
+		foreach (string field in fields) {
+			Type type = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).FieldType;
+			GameObject go = Add(parent, field);
+			Set(c, field, type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.GetComponent(type));
+		}
+	}
+
 	// ボタンの文字 (シーンファイルにある表示)
 	static void Label(Transform root, string path, string text)
 	{
@@ -64,7 +74,22 @@ public static class SceneTable
 		};
 		EngineHost.Scenes["OSR_HomeMenu"] = () => {
 			Transform home = Add("Canvas/HomeMenu", typeof(HomeMenuController)).transform;
-			Add(home, "UserStausWindow", typeof(UserStatusWindowController));
+			HomeMenuController menu = home.GetComponent<HomeMenuController>();
+			// 回復までの時間 (分と秒) は TimeRoot の下: スタミナが満タンなら隠れる
+			UserStatusWindowController status = Add(home, "UserStausWindow", typeof(UserStatusWindowController)).GetComponent<UserStatusWindowController>();
+			SetChild(status, status.transform, "TimeRoot");
+			SetChild(status, status.transform.Find("TimeRoot"), "StaminaMinute", "StaminaSec");
+			// ボタン (ButtonSet): スタートとメニュー。お知らせのボタンに未読の印
+			Set(menu, "ButtonSet", Add(home, "Menu"));
+			SetChild(menu, home.Find("Menu"), "StartButton");
+			SetChild(menu, Add(home, "Menu/NoticeButton").transform, "NoticeIcon");
+			Label(home, "Menu/NoticeButton/NoticeIcon", "NEW");
+			// Tips の窓、イベントのステージ選択、イベントのバナーははじめ隠れている
+			Set(menu, "TipsWindow", Add(home, "TipsWindow", typeof(TipsController)).GetComponent<TipsController>());
+			Set(menu, "StageSelect", Add(home, "StageSelect", typeof(StageSelectController)).GetComponent<StageSelectController>());
+			SetChild(menu, home, "EventBanner");
+			foreach (string hidden in new[] { "TipsWindow", "StageSelect", "EventBanner" }) home.Find(hidden).gameObject.SetActive(false);
+			Add("CommunityBridge", typeof(CommunityBridge));
 			// 部屋の背景: 男と女はアニメーションする画像
 			HomeBGController bg = Add(home, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
 			Set(home.GetComponent<HomeMenuController>(), "BGController", bg);
@@ -77,8 +102,226 @@ public static class SceneTable
 		EngineHost.Scenes["OSR_OpeningStory"] = () => Add("Canvas/OpeningStory", typeof(OpeningStoryController));
 
 		// その他のメニュー
+		EngineHost.Scenes["OSR_OtherMenu"] = () => {
+			OtherMenuController menu = Add("Canvas/OtherMenu", typeof(OtherMenuController)).GetComponent<OtherMenuController>();
+			// ボタンの一覧。審査用 (AppCheck) の一覧には友だち招待とシリアルコードが無い
+			string[] buttons = { "InfoButton=お知らせ", "HelpButton=ヘルプ", "SettingButton=設定", "InhertingButton=機種変更", "HistoryButton=購入履歴",
+				"IntroduceButton=友だち招待", "SerialButton=シリアルコード", "AgreementButton=利用規約", "FundButton=資金決済法に基づく表示",
+				"TradeButton=特定商取引法に基づく表記", "StaffRollButton=スタッフクレジット", "TitleBackButton=タイトルへ戻る" };
+			foreach (string list in new[] { "ListNormal", "ListApl" }) {
+				Set(menu, list, Add(menu.transform, list));
+				foreach (string b in buttons) {
+					string[] p = b.Split('=');
+					if (list == "ListNormal" || !(p[0] == "IntroduceButton" || p[0] == "SerialButton")) Label(menu.transform, list + "/" + p[0], p[1]);
+				}
+			}
+			Label(menu.transform, "BackButton", "戻る");
+		};
+		EngineHost.Scenes["OSR_HelpMenu"] = () => {
+			HelpMenuController help = Add("Canvas/HelpMenu", typeof(HelpMenuController)).GetComponent<HelpMenuController>();
+			// 一覧 4 つ (メイン、ハグクラブ、ゲームの遊び方、その他)。はじめはメイン。友だち招待とシリアルコードの項目は「その他」にある
+			string[] names = { "MainList", "HipClubList", "HowToPlayList", "OtherList" };
+			var lists = new GameObject[names.Length];
+			for (int i = 0; i < names.Length; i++) {
+				lists[i] = Add(help.transform, names[i], typeof(UnityEngine.UI.ScrollRect));
+				lists[i].SetActive(i == 0);
+			}
+			Set(help, "ListArray", lists);
+			Set(help, "InvButton", Add(lists[3].transform, "FriendInviteButton"));
+			Set(help, "SCodeButton", Add(lists[3].transform, "SerialCodeButton"));
+			// 説明文の窓 (項目を選ぶまで隠れている)
+			GameObject text = Add(help.transform, "HelpText", typeof(UnityEngine.UI.ScrollRect));
+			Set(help, "helpTextObj", text);
+			Set(help, "_helpText", Add(text.transform, "Text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			text.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_NoticeMenu"] = () => {
+			NoticeMenuController notice = Add("Canvas/NoticeMenu", typeof(NoticeMenuController)).GetComponent<NoticeMenuController>();
+			UnityEngine.UI.Text title = Add(notice.transform, "Title", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+			title.text = "お知らせ一覧";
+			Set(notice, "_titleText", title);
+			// 一覧: ListContent はお知らせ 1 行の元 (複製が同じ親に並ぶ)。お知らせが無ければ _noneText が出る
+			GameObject list = Add(notice.transform, "TextWindowList", typeof(UnityEngine.UI.ScrollRect));
+			Set(notice, "TextWindowList", list);
+			GameObject content = Add(list.transform, "ListContent", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Text));
+			content.SetActive(false);
+			Set(notice, "ListContent", content);
+			UnityEngine.UI.Text none = Add(list.transform, "NoneText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+			none.text = "お知らせはありません";
+			none.gameObject.SetActive(false);
+			Set(notice, "_noneText", none);
+			// 本文
+			GameObject detail = Add(notice.transform, "TextWindowDetail", typeof(UnityEngine.UI.ScrollRect));
+			Set(notice, "TextWindowDetail", detail);
+			Set(notice, "_fullText", Add(detail.transform, "FullText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+		};
+		EngineHost.Scenes["OSR_SettingMenu"] = () => Add("Canvas/SettingMenu", typeof(SettingMenuController));
+		EngineHost.Scenes["OSR_PasswordIssue"] = () => {
+			PasswordIssueController issue = Add("Canvas/PasswordIssue", typeof(PasswordIssueController)).GetComponent<PasswordIssueController>();
+			Label(issue.transform, "LoginButton", "Facebookログイン");
+			Label(issue.transform, "InheritButton", "データ引き継ぎ");
+			Set(issue, "LoginButton", issue.transform.Find("LoginButton").gameObject);
+			Set(issue, "InheritButton", issue.transform.Find("InheritButton").gameObject);
+		};
+		EngineHost.Scenes["OSR_HistoryMenu"] = () => Add("Canvas/HistoryMenu", typeof(HistoryMenuController));
+		EngineHost.Scenes["OSR_OtherList"] = () => {
+			OtherListController texts = Add("Canvas/OtherList", typeof(OtherListController)).GetComponent<OtherListController>();
+			// 利用規約、資金決済法、特商法の窓。選ばれた 1 つが出る
+			foreach (string w in new[] { "Agreement", "Fund", "Trade" }) {
+				GameObject go = Add(texts.transform, w);
+				go.SetActive(false);
+				Set(texts, w, go);
+			}
+		};
+		EngineHost.Scenes["OSR_IntroduceMenu"] = () => {
+			IntroduceMenuController intro = Add("Canvas/IntroduceMenu", typeof(IntroduceMenuController)).GetComponent<IntroduceMenuController>();
+			// はじめの画面 (自分の招待ID と招待のボタン)、招待IDの入力、入力できたときの画面
+			GameObject top = Add(intro.transform, "TopMenu"), input = Add(intro.transform, "InputMenu"), ok = Add(intro.transform, "OKMenu");
+			Set(intro, "TopMenu", top);
+			Set(intro, "InputMenu", input);
+			Set(intro, "OKMenu", ok);
+			Set(intro, "MyID", Add(top.transform, "MyID", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Label(top.transform, "InputButton", "招待IDを入力する");
+			Label(top.transform, "FbButton", "Facebookで招待");
+			Label(top.transform, "TwitterButton", "Twitterで招待");
+			Set(intro, "InputText", Add(input.transform, "InputText", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>());
+			Set(intro, "EndInputButton", Add(input.transform, "EndInputButton", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>());
+			Label(input.transform, "EndInputButton", "決定");
+			Label(ok.transform, "Message", "招待IDの入力が完了しました。");
+			input.SetActive(false);
+			ok.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_SerialMenu"] = () => {
+			SerialMenuController serial = Add("Canvas/SerialMenu", typeof(SerialMenuController)).GetComponent<SerialMenuController>();
+			// 入力の画面と、特典 (アイコンと数) を見せる画面
+			GameObject input = Add(serial.transform, "InputMenu"), ok = Add(serial.transform, "OKMenu");
+			Set(serial, "InputMenu", input);
+			Set(serial, "OKMenu", ok);
+			Set(serial, "InputText", Add(input.transform, "InputText", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>());
+			Set(serial, "EndInputButton", Add(input.transform, "EndInputButton", typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>());
+			Label(input.transform, "EndInputButton", "決定");
+			foreach (string icon in new[] { "DenIcon", "JewelIcon", "CardIcon", "MileageIcon" }) Set(serial, icon, Add(ok.transform, icon));
+			Label(ok.transform, "DenIcon", "デン");
+			Label(ok.transform, "JewelIcon", "オシリダス");
+			Set(serial, "RewardText", Add(ok.transform, "RewardText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			Set(serial, "SuccessText", Add(ok.transform, "SuccessText", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+			ok.SetActive(false);
+		};
+		EngineHost.Scenes["OSR_CreditMenu"] = () => {
+			CreditMenuController credit = Add("Canvas/CreditMenu", typeof(CreditMenuController)).GetComponent<CreditMenuController>();
+			// スタッフの名前の行の元 (複製が同じ親に並ぶ)
+			GameObject content = Add(credit.transform, "Content");
+			Set(credit, "ContentRectTransform", content.GetComponent<RectTransform>());
+			Set(credit, "TextBaseObj", Add(content.transform, "TextBase", typeof(UnityEngine.UI.Text)));
+		};
 
 		// クラブとショップ
+		EngineHost.Scenes["OSR_ClubMenu"] = () => {
+			Transform club = Add("Canvas/ClubMenu", typeof(ClubMenuController)).transform;
+			Add(club, "UserStausWindow", typeof(UserStatusWindowController));
+			// 部屋の男 (ホームと同じアニメーションする画像)
+			Image_Animation man = Add(club, "manObject", typeof(Image_Animation)).GetComponent<Image_Animation>();
+			Set(man, "targetImage", man.GetComponent<UnityEngine.UI.Image>());
+			Set(club.GetComponent<ClubMenuController>(), "manObject", man.GetComponent<UnityEngine.UI.Image>());
+			// 動画広告のテレビ: 見られるときに光る
+			Add(club, "TV", typeof(UnityEngine.UI.Button));
+			Add(club, "TV/Shine", typeof(Image_FlashingEffect));
+		};
+		EngineHost.Scenes["OSR_AgeConfirmationMenu"] = () => Add("Canvas/AgeConfirmationMenu", typeof(AgeConfirmationMenuController));
+		EngineHost.Scenes["OSR_JewelMEnu"] = () => {
+			Transform menu = Add("JewelMenuCanvas", typeof(JewelMenuController)).transform;
+			Add(menu, "UserStausWindow", typeof(UserStatusWindowController));
+			// 商品の行 (Instantiate の元)
+			GameObject item = Add(menu, "Item", typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(JewelListContainer));
+			item.SetActive(false);
+			Set(menu.GetComponent<JewelMenuController>(), "Item", item);
+		};
+		EngineHost.Scenes["OSR_TicketMenu"] = () => {
+			Transform menu = Add("Canvas/TicketMenu", typeof(TicketMenuController)).transform;
+			Add(menu, "UserStausWindow", typeof(UserStatusWindowController));
+			// チケットの行 (Instantiate の元)
+			GameObject item = Add(menu, "Item", typeof(UnityEngine.UI.Button), typeof(TicketContainer));
+			item.SetActive(false);
+			Set(menu.GetComponent<TicketMenuController>(), "Item", item);
+		};
+
+		// カードパック: ガシャの演出はプレハブ、カードの表示の順番は CardManager (Start で一覧を作る)
+		EngineHost.Scenes["OSR_PackMenu"] = () => {
+			Transform pack = Add("Canvas/PackMenu", typeof(PackMenuController), typeof(CardManager)).transform;
+			Add(pack, "UserStausWindow", typeof(UserStatusWindowController));
+			Set(pack.GetComponent<PackMenuController>(), "GashaAnim", Resources.Load<GameObject>("Menu/Prefab/GashaAnim"));
+			Set(pack.GetComponent<PackMenuController>(), "manager", pack.GetComponent<CardManager>());
+			Label(pack, "NormalRateButton", "封入率");
+			Label(pack, "RareRateButton", "封入率");
+		};
+		EngineHost.Scenes["OSR_PowerUp"] = () => {
+			Transform powerUp = Add("Canvas/PowerUp", typeof(PowerUpController)).transform;
+			Add(powerUp, "UserStausWindow", typeof(UserStatusWindowController));
+			PowerUpController controller = powerUp.GetComponent<PowerUpController>();
+			// 並びは SHOT, GAUGE, RECOVER, MGAUGE, DEN
+			string[] items = { "Shot", "LifeGauge", "LifeRecovery", "DMGauge", "GetDen" };
+			var list = new GameObject[items.Length];
+			for (int i = 0; i < items.Length; i++) list[i] = Add(powerUp, "Menu/Scroll/Content/" + items[i], typeof(PowerUpContainer), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
+			Set(controller, "ListItem", list);
+			Set(controller, "Icon", new[] { "shot", "life_gauge_max", "life_recover", "m_gauge_recover", "den_bonus" });
+			Set(controller, "Menu", powerUp.Find("Menu").gameObject);
+			HomeBGController bg = Add(powerUp, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
+			Set(controller, "BGController", bg);
+			foreach (string field in new[] { "ManObj", "womanObj" }) {
+				Image_Animation anim = Add(bg.transform, field, typeof(Image_Animation)).GetComponent<Image_Animation>();
+				Set(anim, "targetImage", anim.GetComponent<UnityEngine.UI.Image>());
+				Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
+			}
+		};
+		EngineHost.Scenes["OSR_PresentBoxMenu"] = () => {
+			Transform box = Add("Canvas/PresentBoxMenu", typeof(PresentBoxMenuController)).transform;
+			Add(box, "UserStausWindow", typeof(UserStatusWindowController));
+			// 一覧の 1 行 (Instantiate の元)
+			GameObject item = Add(box, "Item", typeof(PresentBoxListContainer));
+			item.SetActive(false);
+			Set(box.GetComponent<PresentBoxMenuController>(), "Item", item);
+			Label(box, "LumpSunButton", "一括受け取り");
+			Set(box.GetComponent<PresentBoxMenuController>(), "LumpSunButton", box.Find("LumpSunButton").gameObject);
+		};
+		EngineHost.Scenes["OSR_MissionMenu"] = () => {
+			Transform mission = Add("Canvas/MissionMenu", typeof(MissionMenuController)).transform;
+			Add(mission, "UserStausWindow", typeof(UserStatusWindowController));
+			// 一覧の 1 行 (Instantiate の元)。Settled は報酬を受け取れる印
+			GameObject item = Add(mission, "Item", typeof(MissionListContainer), typeof(UnityEngine.UI.Button));
+			Label(item.transform, "Settled", "達成");
+			Set(item.GetComponent<MissionListContainer>(), "Settled", item.transform.Find("Settled").gameObject);
+			item.SetActive(false);
+			Set(mission.GetComponent<MissionMenuController>(), "Item", item);
+		};
+		EngineHost.Scenes["OSR_CardHolderMenu"] = () => {
+			Transform holder = Add("Canvas/CardHolderMenu", typeof(CardHolderController)).transform;
+			CardHolderController controller = holder.GetComponent<CardHolderController>();
+			// カード 1 枚 (Instantiate の元): 子の 0 番目が枚数
+			GameObject card = Add(holder, "CardBase", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
+			Add(card.transform, "Num", typeof(UnityEngine.UI.Text));
+			card.SetActive(false);
+			Set(controller, "CardBase", card);
+			// 前、今、次のページ
+			Set(controller, "CardListArray", new[] { Add(holder, "MoveObject/Prev").transform, Add(holder, "MoveObject/Current").transform, Add(holder, "MoveObject/Next").transform });
+			Set(controller, "MoveObject", holder.Find("MoveObject").gameObject);
+		};
+		EngineHost.Scenes["OSR_CardDetailMenu"] = () => {
+			Transform detail = Add("Canvas/CardDetailMenu", typeof(CardDetailMenuController)).transform;
+			CardDetailMenuController controller = detail.GetComponent<CardDetailMenuController>();
+			// 前、今、次のカードの表
+			string[] fronts = { "Prev", "Current", "Next" };
+			var images = new UnityEngine.UI.Image[fronts.Length];
+			for (int i = 0; i < fronts.Length; i++) images[i] = Add(detail, "Animation/" + fronts[i], typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+			Set(controller, "CardFrontImage", images);
+			Set(controller, "Animation", detail.Find("Animation").gameObject);
+			// キャラクターの顔 (char_no 1..48)
+			var faces = new Sprite[48];
+			for (int i = 0; i < faces.Length; i++) faces[i] = Resources.Load<Sprite>("Menu/Face/face_" + (i + 1).ToString("00"));
+			Set(controller, "FaceSpriteArray", faces);
+			Label(detail, "FacebookButton", "Facebook");
+			Set(controller, "FacebookButton", detail.Find("FacebookButton").gameObject);
+			Label(detail, "TwitterButton", "Twitter");
+		};
 
 		// 友だち、FaceHipBook、ランキング
 		// FaceHipBook のデータ (シーンのデータ): 呼び手が引く長さの空の項目。プロフィールは [0] 主人公と [1～15] フレンド、

@@ -58,7 +58,21 @@ namespace GameServer
 
 				// ホームとその他のメニュー
 
+				{ "nchg", ChangeName },
+				{ "invite", Invite },
+				{ "scod", SerialCode },
+
 				// クラブとショップ
+				{ "hlstm", HealStaminaByJewel },
+				{ "ad", AdReward },
+				{ "pay", Pay },
+				{ "milg", Mileage },
+
+				{ "gacha", Gacha },
+				{ "pwup", PowerUp },
+				{ "pbget", GetPresentBox },
+				{ "missl", MissionList },
+				{ "missg", MissionGetReward },
 
 				// 友だち、FaceHipBook、ランキング
 				{ "hipf", HipFriend },
@@ -143,6 +157,7 @@ namespace GameServer
 			JsonObject user = c.User;
 			if (Str(c.Req["ptkn"]) != null) user["ptkn"] = Str(c.Req["ptkn"]);
 			HealStamina(user, c.Now);
+			NewMonth(user, c.Now);
 
 			var lbonus = new JsonArray();
 			var presents = new JsonObject();

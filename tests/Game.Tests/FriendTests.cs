@@ -26,13 +26,6 @@ public class FriendTests
 		user["card"]["002"] = cards;
 	}
 
-	static void GoTo(string scene)
-	{
-		SceneManager.NextScene(scene);
-		Host.Step("frames:60");
-		Assert.Equal(scene, EngineHost.LoadedScene);
-	}
-
 	[Fact]
 	public void FaceHipBookShowsMyPageMyStatsTheFriendListAndAFriendsPage()
 	{
@@ -70,18 +63,16 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void NewFriendJoinsWhenThePlayerHoldsFiveOfItsCards()
+	public void NewFriendJoinsAtTheClubWhenThePlayerHoldsFiveOfItsCards()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		// クラブのシーン (OSR_ClubMenu) はまだ無いので、加入の後に戻る先として空のシーンを置く
-		EngineHost.Scenes["OSR_ClubMenu"] = () => SceneTable.Add(null, "ClubMenu");
-		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		user["card"]["002"] = 3;
-		user["card"]["049"] = 2;
-		Host.Server.Users.Save(user);
-
-		FriendEventMenuController.FriendID = 0;
-		GoTo("OSR_FriendEvent");
+		ChangePlayer(u => {
+			u["card"]["002"] = 3;
+			u["card"]["050"] = 2;
+		});
+		TestEnv.Steps("call:HomeMenuController.OnClickClubButton", "frames:60");
+		Assert.Equal("OSR_FriendEvent", EngineHost.LoadedScene);
+		Assert.Equal(0, FriendEventMenuController.FriendID);
 		TestEnv.Steps("frames:120");
 		Assert.Contains("Canvas/FriendEvent/Name: おしり前ビリジアン", Host.Dump());
 		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "call:FriendEventMenuController.OnClickNextButton", "frames:10",
@@ -104,8 +95,8 @@ public class FriendTests
 			ViridianFriend(u, 12);
 			u["hipfriend"]["003"] = 1;
 		});
-		GoTo("OSR_FriendMenu");
-		TestEnv.Steps("frames:300");
+		TestEnv.Steps("call:HomeMenuController.OnClickClubButton", "frames:60", "call:ClubMenuController.OnClickFriendButton", "frames:300");
+		Assert.Equal("OSR_FriendMenu", EngineHost.LoadedScene);
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", screen);
 		Assert.Contains("Canvas/FriendMenu/Text: おまえ、カードおしりダス、オレに、くれる。", screen);
@@ -150,8 +141,9 @@ public class FriendTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		ChangePlayer(u => ViridianFriend(u, 12));
-		TradeMenuController.selID = 0;
-		GoTo("OSR_TradeMenu");
+		TestEnv.Steps("call:HomeMenuController.OnClickClubButton", "frames:60", "call:ClubMenuController.OnClickFriendButton", "frames:300",
+			"call:FriendMenuController.OnClickPresentButton", "frames:60");
+		Assert.Equal("OSR_TradeMenu", EngineHost.LoadedScene);
 		Assert.Contains("Canvas/TradeMenu/TradeList/Card1/Num: 0/8", Host.Dump());
 		TestEnv.Steps("call:TradeMenuController.OnClickTradeButton:1", "frames:10");
 		string screen = Host.Dump();
