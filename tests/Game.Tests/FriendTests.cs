@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using Net;
 using UnityEngine;
@@ -215,24 +214,18 @@ public class FriendTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// Facebook への投稿はカード詳細のテスト (PackTests) が通る。ここでは書き直した文が投稿に届くこと (Twitter の窓)
 	[Fact]
-	public void SnsWindowPostsToFacebookAndOpensTheTweetUrl()
+	public void SnsWindowPostsTheEditedTextToTheTweetUrl()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
-		var answers = new List<SystemUIDialog.BUTTON>();
-		SnsContributionWindowController.Open(SnsContributionWindowController.TYPE.FACEBOOK, "おしり前マンで遊んだ", true, b => answers.Add(b));
+		SnsContributionWindowController.Open(SnsContributionWindowController.TYPE.TWITTER, "おしり前マン", true, null);
 		Host.Step("frames:30");
-		Assert.Contains("SnsContributionWindow(Clone)/TitleText: Facebookに投稿", Host.Dump());
-		TestEnv.Steps("text:SnsContributionWindow(Clone)/ContributionField=ハイスコア！", "call:SnsContributionWindowController.OnClickContributionButton", "frames:30");
-		// 投稿の権限をもらってから投稿する
-		Assert.Equal(new[] { SystemUIDialog.BUTTON.YES }, answers);
-		Assert.Contains("publish_actions", FacebookAndroid.getSessionPermissions());
-		Assert.DoesNotContain("SnsContributionWindow", Host.Dump());
-
-		SnsContributionWindowController.Open(SnsContributionWindowController.TYPE.TWITTER, "おしり前マン #osirius", false, b => answers.Add(b));
-		TestEnv.Steps("frames:30", "call:SnsContributionWindowController.OnClickContributionButton", "frames:30");
-		Assert.Contains("OpenURL: http://twitter.com/intent/tweet?text=%E3%81%8A%E3%81%97%E3%82%8A%E5%89%8D%E3%83%9E%E3%83%B3+%23osirius", Host.Dump());
+		Assert.Contains("SnsContributionWindow(Clone)/TitleText: Twitterに投稿", Host.Dump());
+		Assert.Contains("SnsContributionWindow(Clone)/ContributionField/Text: おしり前マン", Host.Dump());
+		TestEnv.Steps("text:SnsContributionWindow(Clone)/ContributionField=ハイスコア！ #osirius", "call:SnsContributionWindowController.OnClickContributionButton", "frames:30");
+		Assert.Contains("OpenURL: http://twitter.com/intent/tweet?text=%E3%83%8F%E3%82%A4%E3%82%B9%E3%82%B3%E3%82%A2%EF%BC%81+%23osirius", Host.Dump());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<SnsContributionWindowController>());
 		Assert.Empty(EngineHost.Errors);
 	}
 }
