@@ -59,9 +59,9 @@ public static class PrefabTable
 		};
 
 		// 友だち、FaceHipBook、ランキング
+		// SNS の投稿の窓 (カード詳細、招待、リザルトの SnsContributionWindowController.Open)。投稿する文は入力欄の文字の Text
 		EngineHost.Prefabs["Menu/Prefab/SnsContributionWindow"] = () => {
 			GameObject window = EngineHost.Create("SnsContributionWindow", null, typeof(SnsContributionWindowController));
-			// SNS の投稿の窓 (カード詳細、招待、リザルトの SnsContributionWindowController.Open)。投稿する文は入力欄の文字の Text
 			GameObject field = EngineHost.Create("ContributionField", window.transform, typeof(UnityEngine.UI.InputField));
 			GameObject text = EngineHost.Create("Text", field.transform, typeof(UnityEngine.UI.Text));
 			SceneTable.Set(window.GetComponent<SnsContributionWindowController>(), "ContributionField", field.GetComponent<UnityEngine.UI.InputField>());
