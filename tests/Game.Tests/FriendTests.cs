@@ -53,9 +53,9 @@ public class FriendTests
 		var items = UnityEngine.Object.FindObjectsOfType<FHBFriendContainer>();
 		Assert.Equal(new[] { 0, 1 }, Array.ConvertAll(items, i => i.ID));
 
-		TestEnv.Steps("call:FHBSignUpListMenuController.OnClickFriendItem:Canvas/FHBSignUpListMenu/Scroll/Content/Item(Clone)", "frames:60");
+		TestEnv.Steps("call:FHBSignUpListMenuController.OnClickFriendItem:Canvas/FHBSignUpListMenu/Scroll/Content/Item(Clone)[1]", "frames:60");
 		Assert.Equal("OSR_FHBFriendPageMenu", EngineHost.LoadedScene);
-		Assert.Equal(0, FHBFriendPageMenuController.selIndex);
+		Assert.Equal(1, FHBFriendPageMenuController.selIndex);
 		TestEnv.Steps("call:FHBFriendPageMenuController.OnClickCloseButton", "frames:60");
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
