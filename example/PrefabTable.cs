@@ -70,6 +70,7 @@ public static class PrefabTable
 		};
 
 		// ステージ
+		StagePrefabs.Register();
 
 		// ボス、エンディング
 	}

@@ -83,6 +83,9 @@ namespace GameServer
 				{ "fsclst", FriendRanking },
 
 				// ステージ
+				{ "btlst", BattleStart },
+				{ "btlctn", BattleContinue },
+				{ "adreq", AdRequest },
 			};
 		}
 
