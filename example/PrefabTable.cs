@@ -57,10 +57,17 @@ public static class PrefabTable
 			EngineHost.Create("New", card.transform, typeof(UnityEngine.UI.Image));
 			return card;
 		};
-		// カード詳細の Facebook 投稿 (SnsContributionWindowController.Open)
-		Add("Menu/Prefab/SnsContributionWindow", typeof(SnsContributionWindowController));
 
 		// 友だち、FaceHipBook、ランキング
+		// SNS の投稿の窓 (カード詳細、招待、リザルトの SnsContributionWindowController.Open)。投稿する文は入力欄の文字の Text
+		EngineHost.Prefabs["Menu/Prefab/SnsContributionWindow"] = () => {
+			GameObject window = EngineHost.Create("SnsContributionWindow", null, typeof(SnsContributionWindowController));
+			GameObject field = EngineHost.Create("ContributionField", window.transform, typeof(UnityEngine.UI.InputField));
+			GameObject text = EngineHost.Create("Text", field.transform, typeof(UnityEngine.UI.Text));
+			SceneTable.Set(window.GetComponent<SnsContributionWindowController>(), "ContributionField", field.GetComponent<UnityEngine.UI.InputField>());
+			SceneTable.Set(window.GetComponent<SnsContributionWindowController>(), "ContributionText", text.GetComponent<UnityEngine.UI.Text>());
+			return window;
+		};
 
 		// ステージ
 		StagePrefabs.Register();
