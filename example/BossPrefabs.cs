@@ -10,7 +10,6 @@ public static class BossPrefabs
 {
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-
 	static GameObject Root(string name, params Type[] components)
 	{
 		var go = new GameObject(name);
@@ -54,21 +53,6 @@ public static class BossPrefabs
 		return a;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		Type t = target.GetType();
-		FieldInfo f = null;
-		for (; f == null && t != null; t = t.BaseType) f = t.GetField(field, Fields | BindingFlags.DeclaredOnly);
-		f.SetValue(target, value);
-	}
-
-	static Sprite[] Sprites(string name, int count)
-	{
-		var list = new Sprite[count];
-		for (int i = 0; i < count; i++) list[i] = Resources.Load<Sprite>("Boss/" + name + "_" + i);
-		return list;
-	}
-
 	// ジェネレーターのプレハブ: ボスのプレハブ (Resources の外のアセット。ここでは enemySpecial/ の下に置く) を参照する
 	static void Generator(enemy_generator.enemyGenerator_Type type, string bossName, Func<GameObject> boss, Vector3 startPos)
 	{
@@ -97,11 +81,15 @@ public static class BossPrefabs
 		Generator(enemy_generator.enemyGenerator_Type.gen_boss_f, "boss_f", BossF, Vector3.zero);
 		Generator(enemy_generator.enemyGenerator_Type.gen_boss_g, "boss_g", BossG, new Vector3(8f, 0f, 0f));
 
-		RegisterForeground();
+		// Boss_c の前を横切る影 (boss_c_sprites.foreGroundBossC)
+		EngineHost.Prefabs["enemySpecial/boss_c_foreground"] = () => {
+			GameObject fg = EngineHost.Create("boss_c_foreground", null, typeof(SpriteRenderer), typeof(boss_c_foreground));
+			fg.transform.localPosition = new Vector3(-13f, 0f, -1f);
+			return fg;
+		};
 		// 目や口から出るレーザー (Muzzle_EnemyLaser)。光の帯の当たりは自機の弾を消す
 		EngineHost.Prefabs["enemyGun/enemy_gun_laser"] = () => {
 			GameObject laser = EngineHost.Create("enemy_gun_laser", null, typeof(Muzzle_EnemyLaser));
-			laser.GetComponent<Muzzle_EnemyLaser>().defaultLaserData = new Muzzle_EnemyLaser.PlayerLaserData();
 			SceneTable.Add(laser.transform, "enlazer_root", typeof(SpriteRenderer));
 			GameObject body = SceneTable.Add(laser.transform, "beam/enlazer_body", typeof(SpriteRenderer), typeof(Muzzle_EnemyLaser_collider));
 			Trigger<BoxCollider>(body, new Vector3(1f, 0.3f, 1f));
@@ -116,26 +104,15 @@ public static class BossPrefabs
 			}
 	}
 
-	// ボスの銃: 名前の Easy / Normal / Hard で間隔が詰まる。Multiway・Spread は扇、RotateWay は回りながら、Death は全方向
+	// ボスの銃 (ステージの銃と同じ作り): 名前の Easy / Normal / Hard で間隔が詰まる。Multiway・Spread は扇、RotateWay は回りながら、Death は全方向
 	static GameObject Gun(string name)
 	{
-		GameObject g = EngineHost.Create(name, null, typeof(Muzzle_Shot));
-		Muzzle_Shot m = g.GetComponent<Muzzle_Shot>();
 		int level = name.Contains("_Hard_") ? 2 : name.Contains("_Normal_") ? 1 : 0;
-		m.bullet = bullet_assets.assetType.enbullet1_s;
-		m.MuzzleRotateType = Muzzle_Shot.angleType.turnWithActor;
-		m.degreesAngle = 180f;
-		m.shotSpeed = 4f;
-		m.reloadSpeed = 2.5f - 0.5f * level;
-		if (name.Contains("way") || name.Contains("Way") || name.Contains("Spread")) {
-			m.noOfWay = 3 + level;
-			m.multiWayAngle = 40f;
-		}
-		if (name.Contains("Rotate")) m.turnAfterShot = 12f;
-		if (name.Contains("Death")) {
-			m.noOfWay = 8;
-			m.multiWayAngle = 315f;
-		}
+		bool spread = name.Contains("way") || name.Contains("Way") || name.Contains("Spread");
+		int ways = name.Contains("Death") ? 8 : spread ? 3 + level : 1;
+		float wayAngle = name.Contains("Death") ? 315f : spread ? 40f : 0f;
+		GameObject g = StagePrefabs.Gun(name, bullet_assets.assetType.enbullet1_s, 180f, 4f, 2.5f - 0.5f * level, ways, wayAngle);
+		if (name.Contains("Rotate")) g.GetComponent<Muzzle_Shot>().turnAfterShot = 12f;
 		return g;
 	}
 
@@ -207,13 +184,13 @@ public static class BossPrefabs
 		// 社員 (窓から飛び出す)
 		GameObject employee = EngineHost.Create("employee", null, typeof(SpriteRenderer), typeof(boss_b_employee));
 		Trigger<SphereCollider>(employee, new Vector3(0.6f, 0.6f, 0.6f), false);
-		Set(employee.GetComponent<boss_b_employee>(), "health_lvUp", 1f);
+		SceneTable.Set(employee.GetComponent<boss_b_employee>(), "health_lvUp", 1f);
 
 		Boss_b b = boss.GetComponent<Boss_b>();
-		Set(b, "employee", employee);
+		SceneTable.Set(b, "employee", employee);
 		Type respawn = typeof(Boss_b).GetField("employeeRespawnTime", Fields).FieldType.GetElementType();
-		Set(b, "employeeRespawnTime", MakeArray(respawn, Make(respawn, "min", 2.5f, "max", 4f), Make(respawn, "min", 2f, "max", 3f), Make(respawn, "min", 1.5f, "max", 2.5f)));
-		Set(b, "lowHealthFlash", flashes);
+		SceneTable.Set(b, "employeeRespawnTime", MakeArray(respawn, Make(respawn, "min", 2.5f, "max", 4f), Make(respawn, "min", 2f, "max", 3f), Make(respawn, "min", 1.5f, "max", 2.5f)));
+		SceneTable.Set(b, "lowHealthFlash", flashes);
 		b.defaultEnemyData = new ActorEnemySpecial.EnemyBossData();
 		return boss;
 	}
@@ -310,8 +287,8 @@ public static class BossPrefabs
 		GameObject container = Part(boss, "container");
 		GameObject head = At(Part(container, "boss_f_00", typeof(SpriteRenderer), typeof(boss_f_balloon), typeof(boss_f_balloon_collider)), 0f, 1f);
 		Trigger<SphereCollider>(head, new Vector3(2.5f, 2.5f, 2.5f));
-		Set(head.GetComponent<boss_f_balloon>(), "balloon_sprites", Sprites("boss_f_balloon", 3));
-		Set(head.GetComponent<boss_f_balloon_collider>(), "isHead", true);
+		SceneTable.Set(head.GetComponent<boss_f_balloon>(), "balloon_sprites", StageScenes.Sprites("Boss/boss_f_balloon", 3));
+		SceneTable.Set(head.GetComponent<boss_f_balloon_collider>(), "isHead", true);
 		Part(container, "boss_f_01", typeof(SpriteRenderer));
 		GameObject bodyHit = At(Part(container, "body_collider", typeof(boss_f_balloon_collider)), 0f, -1f);
 		Trigger<BoxCollider>(bodyHit, new Vector3(1.2f, 1.5f, 1f));
@@ -325,7 +302,7 @@ public static class BossPrefabs
 			Trigger<SphereCollider>(Part(granny, "collider_sphere", typeof(boss_f_grandma_collider)), new Vector3(0.8f, 0.8f, 0.8f));
 		}
 		boss_f f = boss.GetComponent<boss_f>();
-		foreach (string level in new[] { "EasySetting", "NormalSetting", "HardSetting" }) Set(f, level, new boss_f.BossFSetting());
+		foreach (string level in new[] { "EasySetting", "NormalSetting", "HardSetting" }) SceneTable.Set(f, level, new boss_f.BossFSetting());
 		f.defaultEnemyData = new ActorEnemySpecial.EnemyBossData();
 		return boss;
 	}
@@ -342,7 +319,7 @@ public static class BossPrefabs
 		foreach (var (path, x, y) in new[] { ("head_container/head", 0f, 1.8f), ("shoulder_l_container/shoulder_l", -0.9f, 1f), ("shoulder_r_container/shoulder_r", 0.9f, 1f), ("breast_l_container/breast_l", -0.5f, 0.2f), ("breast_r_container/breast_r", 0.5f, 0.2f) }) {
 			GameObject core = At(Part(container, path, typeof(SpriteRenderer), typeof(boss_g_collider), typeof(boss_g_bodyWobble)), x, y);
 			core.GetComponent<boss_g_collider>().partType = boss_g.boss_g_parts.g_00;
-			Set(core.GetComponent<boss_g_collider>(), "supportPart", true);
+			SceneTable.Set(core.GetComponent<boss_g_collider>(), "supportPart", true);
 			Trigger<BoxCollider>(core, new Vector3(1f, 1f, 1f), false);
 			if (path.StartsWith("breast")) Part(core, "hand", typeof(boss_g_pumpAction));
 		}
@@ -362,28 +339,17 @@ public static class BossPrefabs
 	public static void IngameObjects()
 	{
 		boss_b_sprites b = SceneTable.Add(null, "BossSprites/boss_b_sprites", typeof(boss_b_sprites)).GetComponent<boss_b_sprites>();
-		b.rotarblade = Sprites("boss_b_rotarblade", 4);
-		b.glassWindow = Sprites("boss_b_glassWindow", 4);
+		b.rotarblade = StageScenes.Sprites("Boss/boss_b_rotarblade", 4);
+		b.glassWindow = StageScenes.Sprites("Boss/boss_b_glassWindow", 4);
 		boss_c_sprites c = SceneTable.Add(null, "BossSprites/boss_c_sprites", typeof(boss_c_sprites)).GetComponent<boss_c_sprites>();
 		c.foreGroundBossC = Resources.Load<GameObject>("enemySpecial/boss_c_foreground");
-		c.head_01 = Sprites("boss_c_head_01", 2);
-		c.head_02 = Sprites("boss_c_head_02", 2);
-		c.head_03 = Sprites("boss_c_head_03", 2);
-		c.head_04 = Sprites("boss_c_head_04", 2);
+		c.head_01 = StageScenes.Sprites("Boss/boss_c_head_01", 2);
+		c.head_02 = StageScenes.Sprites("Boss/boss_c_head_02", 2);
+		c.head_03 = StageScenes.Sprites("Boss/boss_c_head_03", 2);
+		c.head_04 = StageScenes.Sprites("Boss/boss_c_head_04", 2);
 		boss_e_sprites e = SceneTable.Add(null, "BossSprites/boss_e_sprites", typeof(boss_e_sprites)).GetComponent<boss_e_sprites>();
-		e.head = Sprites("boss_e_head", 2);
-		e.body = Sprites("boss_e_body", 4);
-		e.shadow = Sprites("boss_e_shadow", 6);
-
-	}
-
-	// Boss_c の前を横切る影 (boss_c_sprites.foreGroundBossC)
-	static void RegisterForeground()
-	{
-		EngineHost.Prefabs["enemySpecial/boss_c_foreground"] = () => {
-			GameObject fg = EngineHost.Create("boss_c_foreground", null, typeof(SpriteRenderer), typeof(boss_c_foreground));
-			fg.transform.localPosition = new Vector3(-13f, 0f, -1f);
-			return fg;
-		};
+		e.head = StageScenes.Sprites("Boss/boss_e_head", 2);
+		e.body = StageScenes.Sprites("Boss/boss_e_body", 4);
+		e.shadow = StageScenes.Sprites("Boss/boss_e_shadow", 6);
 	}
 }
