@@ -195,8 +195,11 @@ public class BossTests
 			if (g.Length > 1) gauges.Add(int.Parse(g.TrimEnd('%')));
 			return s_Events.Contains(EventManager.GameEvent.Boss_Death);
 		}, 60 * 65);
-		// 倒れている間は Boss_Death のまま (自機は撃たず、撃たれない)
+		// 倒れている間は Boss_Death のまま (自機は撃たず、撃たれない)。ボスのいた所にコインと得点
 		Assert.Equal(EventManager.GameEvent.Boss_Death, EventManager.lastEvent);
+		Host.Step("frames:1");
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PickupCoin>());
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<ScorePopUp>());
 		Assert.True(gauges.Count > 60 && gauges.TrueForAll(g => g <= 100) && gauges.Distinct().Count() > 5, string.Join(",", gauges.Distinct()));
 		Assert.Equal("0%", BossGauge());
 		RunUntil(() => !boss, 600);
