@@ -115,7 +115,7 @@ public static class StageScenes
 		Add(canvas, "Player_UI/special_ok");
 		Transform boss = Add(canvas, "Gauge_Boss_Health", typeof(Ingame_BossUI)).transform;
 		Add(boss, "health", typeof(Image));
-		for (int i = 0; i < 4; i++) Add(boss, "ingame_num/num" + i, typeof(Image));	// "100%"
+		for (int i = 0; i < 4; i++) Add(boss, "ingame_num/num" + i, typeof(Image));
 		boss.Find("ingame_num").gameObject.AddComponent<Ingame_PercentNum>();
 		Add(canvas, "Gauge_Stage/health", typeof(Image));
 
