@@ -104,7 +104,7 @@ public static class StagePrefabs
 		return go;
 	}
 
-	static GameObject Gun(string name, bullet_assets.assetType bullet, float angle, float speed, float reload, int ways = 1, float wayAngle = 0f)
+	internal static GameObject Gun(string name, bullet_assets.assetType bullet, float angle, float speed, float reload, int ways = 1, float wayAngle = 0f)
 	{
 		GameObject go = Create(name, typeof(Muzzle_Shot));
 		Muzzle_Shot gun = go.GetComponent<Muzzle_Shot>();

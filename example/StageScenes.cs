@@ -11,7 +11,7 @@ public static class StageScenes
 		return SceneTable.Add(root, path, components);
 	}
 
-	static Sprite[] Sprites(string folder, int count)
+	internal static Sprite[] Sprites(string folder, int count)
 	{
 		return Enumerable.Range(0, count).Select(i => Resources.Load<Sprite>(folder + "/" + i)).ToArray();
 	}

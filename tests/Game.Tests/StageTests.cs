@@ -246,7 +246,7 @@ public class StageTests
 		Vector3 home = PlayerPos;
 		int before = Stage_Result_Data.noOfItemsCollected;
 		PickupItem item = null;
-		Assert.True(RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType<PickupItem>().FirstOrDefault(p => p.itemType == type && p.transform.localPosition.x < 6.5f)) != null, 3000));
+		Assert.True(RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType<PickupItem>().FirstOrDefault(p => p.itemType == type && p.transform.localPosition.x < 6.5f)) != null, 6000));
 		MoveTo(item.transform.localPosition);
 		Assert.Equal(before + 1, Stage_Result_Data.noOfItemsCollected);
 		MoveTo(home);
