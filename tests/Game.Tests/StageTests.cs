@@ -111,6 +111,16 @@ public class StageTests
 		TestEnv.Steps("call:TutorialWindowController.OnPressedCloseButton", "frames:90");
 		Assert.True(TutorialWindowController.GetTutorialFlag(TutorialWindowController.TutorialKind.Game));
 		Assert.Contains("Game Canvas/IngameUI/DifficultyUI/countDown: 5", Host.Dump());
+		// 帰宅してもう一度出撃: 遊び方はもう出ず、すぐに難易度を選ぶ
+		TestEnv.Steps("frames:400", "call:IngameUIManager.OnPressedButtonPause", "frames:30", "call:PauseWindowController.OnClickRetire", "frames:5", "call:PauseWindowController.OnClickYes", "frames:300",
+			"call:ResultScreenController.CountSkip", "frames:10", "call:ResultScreenController.OnPressedButtonExit", "frames:30", "call:ResultScreenController.OnPressedButtonExit", "frames:300",
+			"call:TutorialWindowController.OnPressedCloseButton", "frames:30");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		StartStage();
+		Assert.Equal(3, DD_UserData.GetUserData().stamina_now);
+		string screen = Host.Dump();
+		Assert.DoesNotContain("TutorialWindow", screen);
+		Assert.Contains("Game Canvas/IngameUI/DifficultyUI/countDown: ", screen);
 		Assert.Empty(EngineHost.Errors);
 	}
 
