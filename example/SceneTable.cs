@@ -46,6 +46,12 @@ public static class SceneTable
 		Add(root, path + "/Text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>().text = text;
 	}
 
+	// 「?」ボタン: 画面ごとの説明 (_mode) の見出しを出し、押すと説明を開く
+	public static void HelpButton(Transform root, HelpButtonController.HelpMode mode)
+	{
+		Set(Add(root, "HelpButton", typeof(HelpButtonController)).GetComponent<HelpButtonController>(), "_mode", mode);
+	}
+
 	// 最初のシーンが持ち、DontDestroyOnLoad で残り続けるシステムのオブジェクト
 	public static void BuildSystem()
 	{
@@ -253,6 +259,7 @@ public static class SceneTable
 			GameObject item = Add(menu, "Item", typeof(UnityEngine.UI.Button), typeof(TicketContainer));
 			item.SetActive(false);
 			Set(menu.GetComponent<TicketMenuController>(), "Item", item);
+			HelpButton(menu, HelpButtonController.HelpMode.BuyMileage);
 		};
 
 		// カードパック: ガシャの演出はプレハブ、カードの表示の順番は CardManager (Start で一覧を作る)
@@ -263,6 +270,7 @@ public static class SceneTable
 			Set(pack.GetComponent<PackMenuController>(), "manager", pack.GetComponent<CardManager>());
 			Label(pack, "NormalRateButton", "封入率");
 			Label(pack, "RareRateButton", "封入率");
+			HelpButton(pack, HelpButtonController.HelpMode.BuyCard);
 		};
 		EngineHost.Scenes["OSR_PowerUp"] = () => {
 			Transform powerUp = Add("Canvas/PowerUp", typeof(PowerUpController)).transform;
@@ -302,6 +310,7 @@ public static class SceneTable
 			Set(item.GetComponent<MissionListContainer>(), "Settled", item.transform.Find("Settled").gameObject);
 			item.SetActive(false);
 			Set(mission.GetComponent<MissionMenuController>(), "Item", item);
+			HelpButton(mission, HelpButtonController.HelpMode.Mission);
 		};
 		EngineHost.Scenes["OSR_CardHolderMenu"] = () => {
 			Transform holder = Add("Canvas/CardHolderMenu", typeof(CardHolderController)).transform;

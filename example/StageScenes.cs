@@ -170,6 +170,7 @@ public static class StageScenes
 	{
 		Transform result = Add(null, "Canvas/ResultScreen", typeof(ResultScreenController)).transform;
 		ResultScreenController c = result.GetComponent<ResultScreenController>();
+		SceneTable.HelpButton(result, HelpButtonController.HelpMode.Result);
 		foreach (string field in new[] { "Coins", "Rate", "Num", "Text", "Money" })
 			SceneTable.Set(c, field, Add(result, "Receipt/" + field, typeof(Text)).GetComponent<Text>());
 		SceneTable.Set(c, "Receipt", Add(result, "Receipt", typeof(CanvasGroup)).GetComponent<CanvasGroup>());

@@ -76,13 +76,9 @@ public class OtherMenuTests
 	public void HelpButtonShowsItsTitleAndOpensItsExplanation()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		EngineHost.Scenes["OSR_TestHelpButton"] = () => {
-			GameObject button = SceneTable.Add(null, "TestScreen/HelpButton", typeof(HelpButtonController));
-			SceneTable.Set(button.GetComponent<HelpButtonController>(), "_mode", HelpButtonController.HelpMode.Mission);
-		};
-		SceneManager.NextScene("OSR_TestHelpButton");
-		TestEnv.Steps("frames:10");
-		Assert.Contains("TestScreen/HelpButton/_titleText: ミッションとは", Host.Dump());
+		SceneManager.NextScene("OSR_MissionMenu");
+		TestEnv.Steps("frames:120");
+		Assert.Contains("MissionMenu/HelpButton/_titleText: ミッションとは", Host.Dump());
 		TestEnv.Steps("call:HelpButtonController.OnClickHelpButton", "frames:5");
 		Assert.Contains("gText(Clone): 条件を満たすと報酬がもらえます。", Host.Dump());
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:5");
