@@ -19,6 +19,12 @@ public static class Host
 	{
 		if (Server == null) {
 			Server = new GameServer.Server();
+			// GAME_SERVER_TIME: サーバーの時計をその日時から進める (イベントの期間を試すとき)
+			string time = Environment.GetEnvironmentVariable("GAME_SERVER_TIME");
+			if (!string.IsNullOrEmpty(time)) {
+				TimeSpan offset = DateTime.Parse(time, CultureInfo.InvariantCulture) - DateTime.Now;
+				Server.Clock = () => DateTime.Now + offset;
+			}
 			Server.Start();
 		}
 		EngineHost.Reset();

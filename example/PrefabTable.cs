@@ -34,10 +34,7 @@ public static class PrefabTable
 			return window;
 		};
 
-		// その他のメニュー
-
 		// クラブとショップ
-
 		// ガシャの演出 (PackMenuController.GashaAnim): 腕の絵は期待度 0..2 と振る左右 3..4、パックはノーマルとレア
 		EngineHost.Prefabs["Menu/Prefab/GashaAnim"] = () => {
 			GameObject anim = EngineHost.Create("GashaAnim", null, typeof(GashaAnimController));

@@ -56,8 +56,7 @@ namespace GameServer
 				{ "plist", PresentList },
 				{ "tutf", Tutorial },
 
-				// ホームとその他のメニュー
-
+				// その他のメニュー
 				{ "nchg", ChangeName },
 				{ "invite", Invite },
 				{ "scod", SerialCode },
