@@ -174,7 +174,11 @@ public static class StageScenes
 		foreach (string field in new[] { "Coins", "Rate", "Num", "Text", "Money" })
 			SceneTable.Set(c, field, Add(result, "Receipt/" + field, typeof(Text)).GetComponent<Text>());
 		SceneTable.Set(c, "Receipt", Add(result, "Receipt", typeof(CanvasGroup)).GetComponent<CanvasGroup>());
-		SceneTable.Set(c, "anim", Add(result, "Receipt", typeof(Animation)).GetComponent<Animation>());
+		// 領収書が出るアニメーション (AlphaAnimation): 終わりのイベントで testTypeWrite が金額を打ち出していく
+		Animation anim = result.gameObject.AddComponent<Animation>();
+		anim.clip = new AnimationClip { name = "AlphaAnimation" };
+		anim.clip.AddEvent(new AnimationEvent { time = 1f, functionName = "testTypeWrite" });
+		SceneTable.Set(c, "anim", anim);
 		GameObject best = Add(result, "Receipt/Best");
 		Add(best.transform, "Text", typeof(Text)).GetComponent<Text>().text = "BEST";
 		best.SetActive(false);

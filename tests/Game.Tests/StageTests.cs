@@ -176,7 +176,8 @@ public class StageTests
 		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		int score = Stage_Result_Data.noOfCoinsCollected;
 		Assert.True(score > 0);
-		TestEnv.Steps("frames:60", "call:ResultScreenController.CountSkip", "frames:10");
+		// 領収書のアニメーションのあと、金額が 1 文字ずつ打ち出される
+		TestEnv.Steps("frames:900");
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/ResultScreen/Receipt/Coins: " + score, screen);
 		// デン = スコア × (1 + ボーナス率 50%)。所持デンは 3500 から

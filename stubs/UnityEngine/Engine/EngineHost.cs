@@ -152,6 +152,7 @@ namespace UnityEngine
 			Physics.Step();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed) Messages.Send(mb, "Update");
+			Animation.Step();
 			foreach (MonoBehaviour mb in Behaviours()) {
 				foreach (Coroutine co in mb.m_Coroutines.ToArray())
 					if (!mb.m_Destroyed && co.Ready(false)) co.Step();
@@ -305,6 +306,7 @@ namespace UnityEngine
 			s_Objects.Clear();
 			s_Destroys.Clear();
 			s_PendingScene = null;
+			Animation.s_Running.Clear();
 			LoadedScene = null;
 			OpenedUrls.Clear();
 			Errors.Clear();
