@@ -46,6 +46,18 @@ public static class SceneTable
 		Add(root, path + "/Text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>().text = text;
 	}
 
+	// 部屋の背景 (ホームとパワーアップ): 男と女はアニメーションする画像
+	static HomeBGController HomeBG(Transform root)
+	{
+		HomeBGController bg = Add(root, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
+		foreach (string field in new[] { "ManObj", "womanObj" }) {
+			Image_Animation anim = Add(bg.transform, field, typeof(Image_Animation)).GetComponent<Image_Animation>();
+			Set(anim, "targetImage", anim.GetComponent<UnityEngine.UI.Image>());
+			Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
+		}
+		return bg;
+	}
+
 	// 「?」ボタン: 画面ごとの説明 (_mode) の見出しを出し、押すと説明を開く
 	public static void HelpButton(Transform root, HelpButtonController.HelpMode mode)
 	{
@@ -106,14 +118,7 @@ public static class SceneTable
 			SetChild(menu, home, "EventBanner");
 			foreach (string hidden in new[] { "TipsWindow", "StageSelect", "EventBanner" }) home.Find(hidden).gameObject.SetActive(false);
 			Add("CommunityBridge", typeof(CommunityBridge));
-			// 部屋の背景: 男と女はアニメーションする画像
-			HomeBGController bg = Add(home, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
-			Set(home.GetComponent<HomeMenuController>(), "BGController", bg);
-			foreach (string field in new[] { "ManObj", "womanObj" }) {
-				Image_Animation anim = Add(bg.transform, field, typeof(Image_Animation)).GetComponent<Image_Animation>();
-				Set(anim, "targetImage", anim.GetComponent<UnityEngine.UI.Image>());
-				Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
-			}
+			Set(home.GetComponent<HomeMenuController>(), "BGController", HomeBG(home));
 		};
 		EngineHost.Scenes["OSR_OpeningStory"] = () => OpeningStory("OSR_HomeMenu");
 
@@ -283,13 +288,7 @@ public static class SceneTable
 			Set(controller, "ListItem", list);
 			Set(controller, "Icon", new[] { "shot", "life_gauge_max", "life_recover", "m_gauge_recover", "den_bonus" });
 			Set(controller, "Menu", powerUp.Find("Menu").gameObject);
-			HomeBGController bg = Add(powerUp, "BG", typeof(HomeBGController)).GetComponent<HomeBGController>();
-			Set(controller, "BGController", bg);
-			foreach (string field in new[] { "ManObj", "womanObj" }) {
-				Image_Animation anim = Add(bg.transform, field, typeof(Image_Animation)).GetComponent<Image_Animation>();
-				Set(anim, "targetImage", anim.GetComponent<UnityEngine.UI.Image>());
-				Set(bg, field, anim.GetComponent<UnityEngine.UI.Image>());
-			}
+			Set(controller, "BGController", HomeBG(powerUp));
 		};
 		EngineHost.Scenes["OSR_PresentBoxMenu"] = () => {
 			Transform box = Add("Canvas/PresentBoxMenu", typeof(PresentBoxMenuController)).transform;
