@@ -44,9 +44,7 @@ public class BossTests
 	public void OptionSelectOpeningStoryPlaysUnseenAndGoesOnToOptionSelect()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		user["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1;
-		Host.Server.Users.Save(user);
+		TestEnv.EditPlayer(user => user["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1);
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
 		Host.Server.Clock = () => new DateTime(2016, 3, 5, 12, 0, 0);

@@ -10,12 +10,8 @@ public class FriendTests
 	// ログインしたプレイヤーの記録をサーバーで書き換えてから、もう一度ログインしてホームへ
 	static void ChangePlayer(Action<JsonObject> change)
 	{
-		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		change(user);
-		Host.Server.Users.Save(user);
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
-		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+		TestEnv.EditPlayer(change);
+		LoginTests.LoginAgain();
 	}
 
 	// おしり前ビリジアン (FriendID 0、キャラ 2) がフレンドで、そのコモンのカード (002) を cards 枚持つ
@@ -82,7 +78,7 @@ public class FriendTests
 		Assert.Equal("OSR_ClubMenu", EngineHost.LoadedScene);
 		Assert.True(((DD_UserHipFriend)DBManager.Instance.GetDD(DBManager.DDDef.UserHipFriend)).IsFriend(2));
 		Assert.True(UserData.Instance.friendGood[0]);
-		Assert.Equal(1, (int)Host.Server.Users.Load(DD_UserData.GetUserData().user_id)["hipfriend"]["002"]);
+		Assert.Equal(1, (int)TestEnv.Player()["hipfriend"]["002"]);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -124,7 +120,7 @@ public class FriendTests
 		Assert.Contains("gDialogList/gTitle: プレゼントしました。", screen);
 		Assert.Contains(": ショット攻撃力のレベル上限:\n", screen);
 		Assert.Contains(": 10 → 11\n", screen);
-		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		JsonObject user = TestEnv.Player();
 		Assert.Equal(2, (int)user["card"]["002"]);
 		Assert.Equal(11, (int)user["usr"]["lv_shot_max"]);
 		Assert.Equal(1, (int)user["trade"]["tn001"]);
@@ -148,7 +144,7 @@ public class FriendTests
 		string screen = Host.Dump();
 		Assert.Contains("カードおしりダスが足りません。", screen);
 		Assert.DoesNotContain("TradeDialog", screen);
-		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		JsonObject user = TestEnv.Player();
 		Assert.Equal(0, (int)user["trade"].AsObject().Count);
 		Assert.Equal(10, (int)user["usr"]["lv_shot_max"]);
 		Assert.Empty(EngineHost.Errors);
@@ -159,7 +155,7 @@ public class FriendTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		// もう 1 人のプレイヤーと、イベント「バカボンのパパ襲来！」の期間に遊んだ記録
-		JsonObject other = Host.Server.Users.Load(DD_UserData.GetUserData().user_id).DeepClone().AsObject();
+		JsonObject other = TestEnv.Player().DeepClone().AsObject();
 		other["uid"] = "200001";
 		other["usr"]["name"] = "おしり花子";
 		other["usr"]["play_cnt"] = 3;

@@ -33,21 +33,6 @@ public class HomeTests
 	}
 
 	// アプリを立ち上げ直してログインし、ホームへ
-	static void LoginAgain()
-	{
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
-		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
-	}
-
-	// サーバーにあるこのプレイヤーの記録を変える (ほかのプレイヤーやほかの画面がしたこと)
-	static void EditUser(Action<JsonObject> edit)
-	{
-		JsonObject user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		edit(user);
-		Host.Server.Users.Save(user);
-	}
-
 	// 端末とサーバーの時計を合わせて進める
 	static void SetClock(DateTime now)
 	{
@@ -125,8 +110,8 @@ public class HomeTests
 	{
 		FirstHome();
 		// ほかのプレイヤーがこのプレイヤーの招待コードを入力した
-		EditUser(u => u["invite_jewel"] = 2);
-		LoginAgain();
+		TestEnv.EditPlayer(u => u["invite_jewel"] = 2);
+		LoginTests.LoginAgain();
 		TestEnv.Steps("frames:60", "call:NoticeWindowController.OnClickBack", "frames:60");
 		string screen = Host.Dump();
 		Assert.Contains("gDialogList/gTitle: 招待ボーナス", screen);
@@ -142,7 +127,7 @@ public class HomeTests
 		FirstHome();
 		// 前のプレイの結果が送れずに残っている
 		UserData.SaveScore(1200, 1, 0, -1, -1, 3, 5);
-		LoginAgain();
+		LoginTests.LoginAgain();
 		TestEnv.Steps("frames:60", "call:NoticeWindowController.OnClickBack", "frames:60");
 		Assert.Contains("gText(Clone): 未送信のプレイデータがあります。", Host.Dump());
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:60");
@@ -161,7 +146,7 @@ public class HomeTests
 	{
 		FirstHome();
 		UserData.SaveScore(1200, 0, 0, -1, -1, 3, 5);
-		LoginAgain();
+		LoginTests.LoginAgain();
 		TestEnv.Steps("frames:60", "call:NoticeWindowController.OnClickBack", "frames:60");
 		Host.Server.Stop();
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:60");
@@ -196,7 +181,7 @@ public class HomeTests
 
 		// 次の起動 (新しいプロセス): 自動で開くお知らせで残りの一つを読むと、未読は無くなる
 		NewProcess();
-		LoginAgain();
+		LoginTests.LoginAgain();
 		TestEnv.Steps("frames:60");
 		UnityEngine.Object.FindObjectsOfType<NoticeListContent>()[1].OnClick();
 		TestEnv.Steps("frames:10");
@@ -258,11 +243,11 @@ public class HomeTests
 	{
 		FirstHome();
 		// スタミナを使い切った
-		EditUser(u => {
+		TestEnv.EditPlayer(u => {
 			u["usr"]["stamina_now"] = 0;
 			u["usr"]["stamina_lastheal_time"] = Host.Server.Clock().ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
 		});
-		LoginAgain();
+		LoginTests.LoginAgain();
 		CloseWindows();
 		string screen = Host.Dump();
 		Assert.Contains("UserStausWindow/StaminaText: 0\n", screen);
@@ -313,8 +298,8 @@ public class HomeTests
 	public void StartWithAHipFriendGoesToTheOptionSelect()
 	{
 		FirstHome();
-		EditUser(u => u["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1);
-		LoginAgain();
+		TestEnv.EditPlayer(u => u["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1);
+		LoginTests.LoginAgain();
 		CloseWindows();
 		BlankIfMissing("OSR_OptionSelect");
 		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:5");
@@ -327,8 +312,8 @@ public class HomeTests
 	public void StartDuringAnEventOffersTheEventStage()
 	{
 		FirstHome();
-		EditUser(u => u["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1);
-		LoginAgain();
+		TestEnv.EditPlayer(u => u["hipfriend"][((int)Defines.FriendId2CharaNo(0)).ToString("D3")] = 1);
+		LoginTests.LoginAgain();
 		CloseWindows();
 		SetClock(DuringEvent);
 		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:5");

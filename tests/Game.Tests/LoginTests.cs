@@ -29,6 +29,14 @@ public class LoginTests
 	}
 
 	// 同じ端末でアプリを立ち上げ直す (データフォルダとサーバーはそのまま)
+	// 立ち上げ直してログインし、ホームへ
+	public static void LoginAgain()
+	{
+		Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600");
+		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
+	}
+
 	public static void Restart()
 	{
 		Host.Start("OSR_MenuTitle");

@@ -10,19 +10,6 @@ public class PackTests
 	const string PowerUpShot = "Canvas/PowerUp/Menu/Scroll/Content/Shot";
 	const string PresentItem = "Canvas/PresentBoxMenu/Scroll/Content/Item(Clone)";
 
-	// ログインしたプレイヤーの、サーバーにある記録を書き換える
-	static void EditServerRecord(System.Action<JsonObject> edit)
-	{
-		JsonObject user = Host.Server.Users.Load(UserId());
-		edit(user);
-		Host.Server.Users.Save(user);
-	}
-
-	static string UserId()
-	{
-		return Net.DD_UserData.GetUserData().user_id;
-	}
-
 	// クラブの「カード」ボタン (ClubMenuController.OnClickCardButton) と同じ移り方
 	static void OpenPackMenu()
 	{
@@ -99,7 +86,7 @@ public class PackTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		// どのカードも持てる上限 (10 枚) まで持っている
-		EditServerRecord(user => {
+		TestEnv.EditPlayer(user => {
 			JsonObject card = user["card"].AsObject();
 			for (int n = 1; n <= 240; n++) card[n.ToString("D3")] = 10;
 		});
@@ -170,7 +157,7 @@ public class PackTests
 	public void PowerUpIsRefusedWithoutEnoughDenWhenTheDailyCountIsUsedOrTheLevelCapIsReached()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		EditServerRecord(user => {
+		TestEnv.EditPlayer(user => {
 			user["usr"]["powerup_cnt"] = 0;
 			user["usr"]["money"] = 700;
 		});
@@ -184,7 +171,7 @@ public class PackTests
 		Assert.DoesNotContain("パワーアップしますか？", Host.Dump());
 
 		// 次の日: 回数は戻るが、ショットのレベルは上限 (lv_shot_max) に達している
-		EditServerRecord(user => user["usr"]["lv_shot"] = user["usr"]["lv_shot_max"].GetValue<long>());
+		TestEnv.EditPlayer(user => user["usr"]["lv_shot"] = user["usr"]["lv_shot_max"].GetValue<long>());
 		Host.Server.Clock = () => System.DateTime.Now.AddDays(1);
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickPowerUpButton", "frames:120");
@@ -233,7 +220,7 @@ public class PackTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		// ジュエルが上限 (9999) の近く: 50 と 10 のジュエルは受け取れない
-		EditServerRecord(user => user["usr"]["jewel_free"] = 9995);
+		TestEnv.EditPlayer(user => user["usr"]["jewel_free"] = 9995);
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickPresentBoxButton", "frames:120");
 		TestEnv.Steps("call:PresentBoxMenuController.OnClickPresentItem:" + PresentItem + "[1]", "frames:30");
@@ -287,7 +274,7 @@ public class PackTests
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		// おしり前マン (コモン、No.1) を 2 枚とパパ (ウルトラレア、No.240) を 1 枚持っている
-		EditServerRecord(user => {
+		TestEnv.EditPlayer(user => {
 			user["card"]["001"] = 2;
 			user["card_total"]["001"] = 2;
 			user["card"]["240"] = 1;
@@ -326,7 +313,7 @@ public class PackTests
 	public void CardDetailPostsToFacebookWhenSignedIn()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		EditServerRecord(user => {
+		TestEnv.EditPlayer(user => {
 			user["card"]["001"] = 1;
 			user["card_total"]["001"] = 1;
 		});

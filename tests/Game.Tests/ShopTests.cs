@@ -22,17 +22,10 @@ public class ShopTests
 	// サーバーにあるプレイヤーの記録を書き換えて、もう一度ログインしてクラブへ
 	static void ChangePlayerAndLogIn(Action<JsonObject> change)
 	{
-		JsonObject user = ServerUser();
-		change(user["usr"].AsObject());
-		Host.Server.Users.Save(user);
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickClubButton", "frames:60");
+		TestEnv.EditPlayer(user => change(user["usr"].AsObject()));
+		LoginTests.LoginAgain();
+		TestEnv.Steps("call:HomeMenuController.OnClickClubButton", "frames:60");
 		Assert.Equal("OSR_ClubMenu", EngineHost.LoadedScene);
-	}
-
-	static JsonObject ServerUser()
-	{
-		return Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
 	}
 
 	// 年齢の選択からジュエルの画面へ
@@ -99,14 +92,14 @@ public class ShopTests
 	public void ClubRewardedVideoSendsAdAndPutsTheRewardInThePresentBox()
 	{
 		ToClub();
-		int presents = ServerUser()["presents"].AsArray().Count;
+		int presents = TestEnv.Player()["presents"].AsArray().Count;
 		TestEnv.Steps("frames:60");
 		Assert.True(GameObject.Find("TV/Shine").activeSelf);
 		TestEnv.Steps("call:ClubMenuController.OnTVButton", "frames:10");
 		Assert.Contains("gText(Clone): 広告動画を表示しますか？", Host.Dump());
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:10");
 		Assert.Contains("gText(Clone): 報酬をもらいました。", Host.Dump());
-		JsonArray box = ServerUser()["presents"].AsArray();
+		JsonArray box = TestEnv.Player()["presents"].AsArray();
 		Assert.Equal(presents + 1, box.Count);
 		Assert.Equal("動画広告を見た報酬", (string)box[box.Count - 1]["desc"]);
 		Assert.Equal(presents + 1, ((DD_UserPresentBox)DBManager.Instance.GetDD(DBManager.DDDef.UserPresentBox)).GetPresentCount());
@@ -151,7 +144,7 @@ public class ShopTests
 		string screen = Host.Dump();
 		Assert.Contains("UserStausWindow/JewelText: 30", screen);
 		Assert.Equal(7, screen.Split('\n').Count(l => l.Contains("Item(Clone)/Name:")));
-		Assert.Equal(0L, GameServer.Api.Int(ServerUser()["usr"]["monthbuy_jewel"]));
+		Assert.Equal(0L, GameServer.Api.Int(TestEnv.Player()["usr"]["monthbuy_jewel"]));
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -166,7 +159,7 @@ public class ShopTests
 		Assert.Contains("gDialogList/gTitle: 購入完了しました。", screen);
 		Assert.Contains("gText(Clone): 30→36", screen);
 		Assert.Contains("UserStausWindow/JewelText: 36", screen);
-		Assert.Equal(600L, GameServer.Api.Int(ServerUser()["usr"]["monthbuy_jewel"]));
+		Assert.Equal(600L, GameServer.Api.Int(TestEnv.Player()["usr"]["monthbuy_jewel"]));
 		Assert.Empty(AppStore.Owned());
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10");
 		Assert.Equal(600, DD_UserData.GetUserData().storeMonthBillingAmount);
@@ -186,7 +179,7 @@ public class ShopTests
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10");
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.Single(AppStore.Owned());
-		Assert.Equal(30L, GameServer.Api.Int(ServerUser()["usr"]["jewel_free"]) + GameServer.Api.Int(ServerUser()["usr"]["jewel_charge"]));
+		Assert.Equal(30L, GameServer.Api.Int(TestEnv.Player()["usr"]["jewel_free"]) + GameServer.Api.Int(TestEnv.Player()["usr"]["jewel_charge"]));
 
 		Host.Server.Master.Rules["maintenance"] = false;
 		LoginTests.Restart();
@@ -194,7 +187,7 @@ public class ShopTests
 		Assert.Equal("OSR_HomeMenu", EngineHost.LoadedScene);
 		Assert.Contains("UserStausWindow/JewelText: 43", Host.Dump());
 		Assert.Empty(AppStore.Owned());
-		Assert.Equal(1200L, GameServer.Api.Int(ServerUser()["usr"]["monthbuy_jewel"]));
+		Assert.Equal(1200L, GameServer.Api.Int(TestEnv.Player()["usr"]["monthbuy_jewel"]));
 	}
 
 	[Fact]

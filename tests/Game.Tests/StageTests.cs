@@ -96,9 +96,7 @@ public class StageTests
 	// サーバーのユーザーの記録を書き換える (テストの前提)
 	static void SetServerUser(string key, long value)
 	{
-		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		user["usr"][key] = value;
-		Host.Server.Users.Save(user);
+		TestEnv.EditPlayer(user => user["usr"][key] = value);
 	}
 
 	[Fact]
@@ -161,9 +159,7 @@ public class StageTests
 	{
 		Home();
 		// マイレージチケットが効いている (ボーナス +50%)
-		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		user["usr"]["mileage_ticket_time"] = DateTime.Now.AddDays(1).ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
-		Host.Server.Users.Save(user);
+		TestEnv.EditPlayer(user => user["usr"]["mileage_ticket_time"] = DateTime.Now.AddDays(1).ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture));
 		StartStage();
 		CloseTutorialAndChoose(Drag(0, 75));
 		TestEnv.Steps("frames:600", "call:IngameUIManager.OnPressedButtonPause", "frames:30");
@@ -326,9 +322,9 @@ public class StageTests
 	{
 		Home();
 		// フレンドが 2 人いるプレイヤー (サーバーの記録)
-		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
-		foreach (int f in new[] { 0, 1 }) user["hipfriend"][((int)Defines.FriendId2CharaNo(f)).ToString("D3")] = 1;
-		Host.Server.Users.Save(user);
+		TestEnv.EditPlayer(user => {
+			foreach (int f in new[] { 0, 1 }) user["hipfriend"][((int)Defines.FriendId2CharaNo(f)).ToString("D3")] = 1;
+		});
 		LoginTests.Restart();
 		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickStartButton", "frames:60");
 		Assert.Equal("OSR_OptionSelect", EngineHost.LoadedScene);
@@ -366,12 +362,12 @@ public class StageTests
 		TestEnv.Steps("call:IngameUIManager.OnPressedButtonPause", "frames:30", "call:PauseWindowController.OnClickRetire", "frames:5", "call:PauseWindowController.OnClickYes", "frames:300");
 		Assert.Equal("OSR_ResultScreen", EngineHost.LoadedScene);
 		Assert.Contains("Canvas/ResultScreen/RewardVideoButton/Text: 動画を見て報酬をもらう", Host.Dump());
-		int presents = Host.Server.Users.Load(DD_UserData.GetUserData().user_id)["presents"].AsArray().Count;
+		int presents = TestEnv.Player()["presents"].AsArray().Count;
 		// 報酬動画 (Chartboost): 見る前に adreq、見終わって ad。報酬はプレゼントボックスへ
 		TestEnv.Steps("call:ResultScreenController.OnClickChartBoost", "frames:120");
 		Assert.Contains("報酬をもらいました。", Host.Dump());
 		Assert.DoesNotContain("RewardVideoButton", Host.Dump());
-		var user = Host.Server.Users.Load(DD_UserData.GetUserData().user_id);
+		var user = TestEnv.Player();
 		Assert.Equal(presents + 1, user["presents"].AsArray().Count);
 		Assert.False(string.IsNullOrEmpty((string)user["ad_req"]));
 		// 閉じる: 1 回目はインタースティシャル広告 (nend) だけ

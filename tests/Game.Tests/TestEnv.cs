@@ -1,6 +1,7 @@
 // テストの共通: エンジンの状態は静的なので並列に走らせない。データフォルダはプロセスごとに新しく作る
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +37,20 @@ static class TestEnv
 	{
 		RegisterEmpty();
 		Start("OSR_Test");
+	}
+
+	// ログインしているプレイヤーの、サーバーにある記録
+	public static JsonObject Player()
+	{
+		return Host.Server.Users.Load(Net.DD_UserData.GetUserData().user_id);
+	}
+
+	// その記録を書き換える (ほかの画面やほかのプレイヤーがしたこと、テストの前提)
+	public static void EditPlayer(Action<JsonObject> edit)
+	{
+		JsonObject user = Player();
+		edit(user);
+		Host.Server.Users.Save(user);
 	}
 
 	public static void Steps(params string[] steps)
