@@ -1,4 +1,4 @@
-// ホストの役: 手順 (frames, call, text, slider, touch, move, release, tilt, dump) と画面のダンプ
+// ホストの役: 手順 (frames, call, text, slider, drag, touch, move, release, tilt, dump) と画面のダンプ
 using System;
 using System.Globalization;
 using System.Linq;
@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 public static class Host
 {
@@ -81,6 +82,18 @@ public static class Host
 				GameObject go = GameObject.Find(arg.Substring(0, eq));
 				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
 				go.GetComponent<Slider>().value = float.Parse(arg.Substring(eq + 1), CultureInfo.InvariantCulture);
+				break;
+			}
+		case "drag": {
+				// Unity の EventSystem のドラッグ: その場所のオブジェクトのハンドラーに、始め、その長さのドラッグ、終わりを 1 フレームの中で送る
+				int eq = arg.IndexOf('=');
+				GameObject go = GameObject.Find(arg.Substring(0, eq));
+				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				var ped = new PointerEventData(null);
+				foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(ped);
+				ped.position = ped.delta = ParseVector(arg.Substring(eq + 1));
+				foreach (IDragHandler h in go.GetComponents<IDragHandler>()) h.OnDrag(ped);
+				foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(ped);
 				break;
 			}
 		case "touch":

@@ -7,7 +7,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		if (args.Length == 0) {
-			Console.Error.WriteLine("usage: dotnet run --project example -- SCENE [frames:N | call:Type.Method[:arg] | text:Path=value | slider:Path=value | touch:x,y | move:x,y | release | tilt:x,y | dump] ...");
+			Console.Error.WriteLine("usage: dotnet run --project example -- SCENE [frames:N | call:Type.Method[:arg] | text:Path=value | slider:Path=value | drag:Path=dx,dy | touch:x,y | move:x,y | release | tilt:x,y | dump] ...");
 			return 2;
 		}
 		Host.StartAsPlayer(args[0]);

@@ -64,6 +64,43 @@ public static class SceneTable
 		Set(Add(root, "HelpButton", typeof(HelpButtonController)).GetComponent<HelpButtonController>(), "_mode", mode);
 	}
 
+	// 左右のドラッグでページをめくる (Swap): root の functionLeft / functionRight のメソッドを呼ぶ
+	static void Swap(Transform root, string functionLeft, string functionRight)
+	{
+		Swap swap = root.gameObject.AddComponent<Swap>();
+		swap.script = root.gameObject;
+		swap.functionLeft = functionLeft;
+		swap.functionRight = functionRight;
+	}
+
+	// FaceHipBook のデータ (シーンのデータ。FaceHipBook の画面と応援キャラの選択): 呼び手が引く長さの空の項目。プロフィールは [0] 主人公と [1～15] フレンド、
+	// 主人公のコメントは囚人 6 人 (UserData.LastPowerUp) に 10 件、返信はフレンド 15 人 (id = FriendID) に UserData.friendComent の 3 件
+	public static FHBManager FHB(Transform parent)
+	{
+		FHBManager fhb = Add(parent, "FHBManager", typeof(FHBManager)).GetComponent<FHBManager>();
+		Set(fhb, "profile", Blank<FHBManager.Profile>(16, 0));
+		Set(fhb, "coment", Blank<FHBManager.Coment>(6, 10));
+		foreach (string field in new[] { "replay", "replayGood" }) {
+			FHBManager.Replay[] replay = Blank<FHBManager.Replay>(15, 3);
+			for (int i = 0; i < replay.Length; i++) replay[i].id = i;
+			Set(fhb, field, replay);
+		}
+		return fhb;
+	}
+	// シリアライズされたクラスの空の項目 n 個: 文字列は "" (Unity の読み込みと同じ)、文字列の配列は len 個の ""
+	static T[] Blank<T>(int n, int len) where T : new()
+	{
+		var items = new T[n];
+		for (int i = 0; i < n; i++) {
+			items[i] = new T();
+			foreach (var f in typeof(T).GetFields()) {
+				if (f.FieldType == typeof(string)) f.SetValue(items[i], "");
+				if (f.FieldType == typeof(string[])) f.SetValue(items[i], Enumerable.Repeat("", len).ToArray());
+			}
+		}
+		return items;
+	}
+
 	// 最初のシーンが持ち、DontDestroyOnLoad で残り続けるシステムのオブジェクト
 	public static void BuildSystem()
 	{
@@ -322,6 +359,7 @@ public static class SceneTable
 			// 前、今、次のページ
 			Set(controller, "CardListArray", new[] { Add(holder, "MoveObject/Prev").transform, Add(holder, "MoveObject/Current").transform, Add(holder, "MoveObject/Next").transform });
 			Set(controller, "MoveObject", holder.Find("MoveObject").gameObject);
+			Swap(holder, "AnimationLeft", "AnimationRight");
 		};
 		EngineHost.Scenes["OSR_CardDetailMenu"] = () => {
 			Transform detail = Add("Canvas/CardDetailMenu", typeof(CardDetailMenuController)).transform;
@@ -332,6 +370,7 @@ public static class SceneTable
 			for (int i = 0; i < fronts.Length; i++) images[i] = Add(detail, "Animation/" + fronts[i], typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
 			Set(controller, "CardFrontImage", images);
 			Set(controller, "Animation", detail.Find("Animation").gameObject);
+			Swap(detail, "MoveLeft", "MoveRight");
 			// キャラクターの顔 (char_no 1..48)
 			var faces = new Sprite[48];
 			for (int i = 0; i < faces.Length; i++) faces[i] = Resources.Load<Sprite>("Menu/Face/face_" + (i + 1).ToString("00"));
@@ -342,33 +381,6 @@ public static class SceneTable
 		};
 
 		// 友だち、FaceHipBook、ランキング
-		// FaceHipBook のデータ (シーンのデータ): 呼び手が引く長さの空の項目。プロフィールは [0] 主人公と [1～15] フレンド、
-		// 主人公のコメントは囚人 6 人 (UserData.LastPowerUp) に 10 件、返信はフレンド 15 人 (id = FriendID) に UserData.friendComent の 3 件
-		FHBManager FHB(Transform parent)
-		{
-			FHBManager fhb = Add(parent, "FHBManager", typeof(FHBManager)).GetComponent<FHBManager>();
-			Set(fhb, "profile", Blank<FHBManager.Profile>(16, 0));
-			Set(fhb, "coment", Blank<FHBManager.Coment>(6, 10));
-			foreach (string field in new[] { "replay", "replayGood" }) {
-				FHBManager.Replay[] replay = Blank<FHBManager.Replay>(15, 3);
-				for (int i = 0; i < replay.Length; i++) replay[i].id = i;
-				Set(fhb, field, replay);
-			}
-			return fhb;
-		}
-		// シリアライズされたクラスの空の項目 n 個: 文字列は "" (Unity の読み込みと同じ)、文字列の配列は len 個の ""
-		T[] Blank<T>(int n, int len) where T : new()
-		{
-			var items = new T[n];
-			for (int i = 0; i < n; i++) {
-				items[i] = new T();
-				foreach (var f in typeof(T).GetFields()) {
-					if (f.FieldType == typeof(string)) f.SetValue(items[i], "");
-					if (f.FieldType == typeof(string[])) f.SetValue(items[i], Enumerable.Repeat("", len).ToArray());
-				}
-			}
-			return items;
-		}
 		EngineHost.Scenes["OSR_FaceHipBook"] = () => {
 			Transform page = Add("Canvas/FaceHipBook", typeof(FaceHipBookController)).transform;
 			Set(page.GetComponent<FaceHipBookController>(), "manager", FHB(page));
@@ -395,6 +407,7 @@ public static class SceneTable
 			// 交換できるときのしるし
 			Label(menu, "Ok", "OK");
 			Set(menu.GetComponent<FriendMenuController>(), "Ok", menu.Find("Ok").gameObject);
+			Swap(menu, "AnimationLeft", "AnimationRight");
 		};
 		EngineHost.Scenes["OSR_TradeMenu"] = () => {
 			Transform menu = Add("Canvas/TradeMenu", typeof(TradeMenuController)).transform;

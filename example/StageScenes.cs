@@ -211,23 +211,8 @@ public static class StageScenes
 		Transform root = Add(null, "Canvas/OptionSelect", typeof(OptionSelectController)).transform;
 		OptionSelectController c = root.GetComponent<OptionSelectController>();
 
-		// フェイスヒップブックの文章 (シーンにあるデータ): [0] は主人公、返信はフレンドごと
-		FHBManager fhb = Add(root, "FHBManager", typeof(FHBManager)).GetComponent<FHBManager>();
-		int friends = (int)Defines.FriendID.Max;
-		var profiles = new FHBManager.Profile[friends + 1];
-		profiles[0] = new FHBManager.Profile { name = "おしり前マン", age = "??歳", mater = "おしり前学園", favorite = "悪い人退治", things = "", hip = "前", introduction = "世田谷区の平和を守る。" };
-		for (int i = 1; i <= friends; i++) profiles[i] = new FHBManager.Profile { name = ((Defines.FriendID)(i - 1)).ToString() };
-		SceneTable.Set(fhb, "profile", profiles);
-		SceneTable.Set(fhb, "coment", Enumerable.Range(0, 6).Select(k => new FHBManager.Coment {
-			title = Enumerable.Range(1, 10).Select(n => "今日のおしり前 " + n).ToArray(),
-			coment = Enumerable.Range(1, 10).Select(n => "今日も悪い人を退治した。").ToArray() }).ToArray());
-		Func<bool, FHBManager.Replay[]> replies = good => Enumerable.Range(0, friends).Select(i => new FHBManager.Replay {
-			id = i, name = ((Defines.FriendID)i).ToString(),
-			title = Enumerable.Range(0, 10).Select(n => good ? "さすがおしり前さん！" : "いいね！").ToArray(),
-			coment = Enumerable.Range(0, 10).Select(n => "").ToArray() }).ToArray();
-		SceneTable.Set(fhb, "replay", replies(false));
-		SceneTable.Set(fhb, "replayGood", replies(true));
-		SceneTable.Set(c, "manager", fhb);
+		// フェイスヒップブックの文章 (シーンにあるデータ): FaceHipBook の画面と同じ空のデータ
+		SceneTable.Set(c, "manager", SceneTable.FHB(root));
 
 		foreach (string field in new[] { "Name", "Age", "Mater", "Favorite", "Hip", "SelfIntroduction", "Title", "Coment" })
 			SceneTable.Set(c, field, Add(root, "MyPage/" + field, typeof(Text)).GetComponent<Text>());

@@ -306,6 +306,33 @@ public class PackTests
 
 		TestEnv.Steps("call:CardDetailMenuController.OnClickBackButton", "frames:120");
 		Assert.Equal("OSR_CardHolderMenu", EngineHost.LoadedScene);
+		// 右へのドラッグで前のページ: 1 ページ目の前は最後のページ (No.240)
+		TestEnv.Steps("drag:Canvas/CardHolderMenu=300,0", "frames:60");
+		screen = Host.Dump();
+		Assert.Contains("Canvas/CardHolderMenu/Page: ページ:14/14", screen);
+		Assert.Contains("Canvas/CardHolderMenu/MoveObject/Current/CardBase(Clone)/Num: 1", screen);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void CardDetailTurnsToTheNextOwnedCardWithADragAndGoesBackToItsPage()
+	{
+		LoginTests.FirstLogin("おしり太郎");
+		TestEnv.EditPlayer(user => {
+			foreach (string no in new[] { "007", "030" }) {
+				user["card"][no] = 1;
+				user["card_total"][no] = 1;
+			}
+		});
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
+		TestEnv.Steps("call:CardHolderController.OnClickCard:6", "frames:120");
+		Assert.Contains("Canvas/CardDetailMenu/CardBackNo: No.7", Host.Dump());
+		// 左へのドラッグで次に持っているカード。戻るとそのカードのページ
+		TestEnv.Steps("drag:Canvas/CardDetailMenu=-300,0", "frames:60");
+		Assert.Contains("Canvas/CardDetailMenu/CardBackNo: No.30", Host.Dump());
+		TestEnv.Steps("call:CardDetailMenuController.OnClickBackButton", "frames:120");
+		Assert.Contains("Canvas/CardHolderMenu/Page: ページ:02/14", Host.Dump());
 		Assert.Empty(EngineHost.Errors);
 	}
 

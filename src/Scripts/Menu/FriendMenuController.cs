@@ -153,7 +153,7 @@ public class FriendMenuController : MonoBehaviour {
 	}
 
 
-	public void AnimationRight()
+	void AnimationRight()
 	{
 		index += 1;
 		if(index > maxIndex - 1) index = 0;
@@ -167,7 +167,7 @@ public class FriendMenuController : MonoBehaviour {
 		gameObject.GetComponent<Animation>().PlayQueued("StandUpRight");		
 	}
 
-	public void AnimationLeft()
+	void AnimationLeft()
 	{
 		index -= 1;
 		if(index < 0) index = maxIndex - 1;
