@@ -269,19 +269,25 @@ public class PackTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// カード (番号と枚数) を持つプレイヤーでログインし直し、アルバムを開く
+	static void OpenAlbumWith(params (string no, int num)[] cards)
+	{
+		TestEnv.EditPlayer(user => {
+			foreach (var card in cards) {
+				user["card"][card.no] = card.num;
+				user["card_total"][card.no] = card.num;
+			}
+		});
+		LoginTests.Restart();
+		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
+	}
+
 	[Fact]
 	public void CardHolderShowsOwnedCardsAndTheDetailSharesThem()
 	{
 		LoginTests.FirstLogin("おしり太郎");
 		// おしり前マン (コモン、No.1) を 2 枚とパパ (ウルトラレア、No.240) を 1 枚持っている
-		TestEnv.EditPlayer(user => {
-			user["card"]["001"] = 2;
-			user["card_total"]["001"] = 2;
-			user["card"]["240"] = 1;
-			user["card_total"]["240"] = 1;
-		});
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
+		OpenAlbumWith(("001", 2), ("240", 1));
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/CardHolderMenu/Collection: 獲得種類数:002/240", screen);
 		Assert.Contains("Canvas/CardHolderMenu/Page: ページ:01/14", screen);
@@ -318,14 +324,7 @@ public class PackTests
 	public void CardDetailTurnsToTheNextOwnedCardWithADragAndGoesBackToItsPage()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		TestEnv.EditPlayer(user => {
-			foreach (string no in new[] { "007", "030" }) {
-				user["card"][no] = 1;
-				user["card_total"][no] = 1;
-			}
-		});
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
+		OpenAlbumWith(("007", 1), ("030", 1));
 		TestEnv.Steps("call:CardHolderController.OnClickCard:6", "frames:120");
 		Assert.Contains("Canvas/CardDetailMenu/CardBackNo: No.7", Host.Dump());
 		// 左へのドラッグで次に持っているカード。戻るとそのカードのページ
@@ -340,13 +339,8 @@ public class PackTests
 	public void CardDetailPostsToFacebookWhenSignedIn()
 	{
 		LoginTests.FirstLogin("おしり太郎");
-		TestEnv.EditPlayer(user => {
-			user["card"]["001"] = 1;
-			user["card_total"]["001"] = 1;
-		});
 		FacebookAndroid.loginWithReadPermissions(new[] { "public_profile" });
-		LoginTests.Restart();
-		TestEnv.Steps("call:MenuTitleController.OnPressedButtonStart", "frames:600", "call:HomeMenuController.OnClickCardHolderButton", "frames:120");
+		OpenAlbumWith(("001", 1));
 		TestEnv.Steps("call:CardHolderController.OnClickCard:0", "frames:120");
 		Assert.Contains("Canvas/CardDetailMenu/CardBackName: おしり前マン", Host.Dump());
 		TestEnv.Steps("call:CardDetailMenuController.OnClickFacebookButton", "frames:30");
