@@ -70,28 +70,25 @@ public static class Host
 			Call(arg);
 			break;
 		case "text": {
-				int eq = arg.IndexOf('=');
-				GameObject go = GameObject.Find(arg.Substring(0, eq));
-				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
-				go.GetComponent<InputField>().text = arg.Substring(eq + 1);
+				string value;
+				GameObject go = FindTarget(arg, out value);
+				go.GetComponent<InputField>().text = value;
 				break;
 			}
 		case "slider": {
 				// スライダーを動かす (シーンの onValueChanged の処理は call: で呼ぶ)
-				int eq = arg.IndexOf('=');
-				GameObject go = GameObject.Find(arg.Substring(0, eq));
-				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
-				go.GetComponent<Slider>().value = float.Parse(arg.Substring(eq + 1), CultureInfo.InvariantCulture);
+				string value;
+				GameObject go = FindTarget(arg, out value);
+				go.GetComponent<Slider>().value = float.Parse(value, CultureInfo.InvariantCulture);
 				break;
 			}
 		case "drag": {
 				// Unity の EventSystem のドラッグ: その場所のオブジェクトのハンドラーに、始め、その長さのドラッグ、終わりを 1 フレームの中で送る
-				int eq = arg.IndexOf('=');
-				GameObject go = GameObject.Find(arg.Substring(0, eq));
-				if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+				string value;
+				GameObject go = FindTarget(arg, out value);
 				var ped = new PointerEventData(null);
 				foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(ped);
-				ped.position = ped.delta = ParseVector(arg.Substring(eq + 1));
+				ped.position = ped.delta = ParseVector(value);
 				foreach (IDragHandler h in go.GetComponents<IDragHandler>()) h.OnDrag(ped);
 				foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(ped);
 				break;
@@ -118,6 +115,16 @@ public static class Host
 	{
 		Input.SetTouch(s_Touch);
 		EngineHost.Frame();
+	}
+
+	// Path=value の手順: 階層のパスで見つけたオブジェクトと = の後ろ
+	static GameObject FindTarget(string arg, out string value)
+	{
+		int eq = arg.IndexOf('=');
+		GameObject go = GameObject.Find(arg.Substring(0, eq));
+		if (go == null) throw new ArgumentException("no object at " + arg.Substring(0, eq));
+		value = arg.Substring(eq + 1);
+		return go;
 	}
 
 	static Vector2 ParseVector(string s)
