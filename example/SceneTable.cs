@@ -73,6 +73,17 @@ public static class SceneTable
 		swap.functionRight = functionRight;
 	}
 
+	// 名前付きのアニメーション (シーンのアニメーション): どのクリップも length 秒の終わりのイベントで AnimationEnd を呼ぶ
+	static void Clips(Transform root, float length, params string[] names)
+	{
+		Animation anim = root.gameObject.AddComponent<Animation>();
+		foreach (string name in names) {
+			AnimationClip clip = new AnimationClip { name = name };
+			clip.AddEvent(new AnimationEvent { time = length, functionName = "AnimationEnd" });
+			anim.AddClip(clip, name);
+		}
+	}
+
 	// FaceHipBook のデータ (シーンのデータ。FaceHipBook の画面と応援キャラの選択): 呼び手が引く長さの空の項目。プロフィールは [0] 主人公と [1～15] フレンド、
 	// 主人公のコメントは囚人 6 人 (UserData.LastPowerUp) に 10 件、返信はフレンド 15 人 (id = FriendID) に UserData.friendComent の 3 件
 	public static FHBManager FHB(Transform parent)
@@ -326,6 +337,8 @@ public static class SceneTable
 			Set(controller, "Icon", new[] { "shot", "life_gauge_max", "life_recover", "m_gauge_recover", "den_bonus" });
 			Set(controller, "Menu", powerUp.Find("Menu").gameObject);
 			Set(controller, "BGController", HomeBG(powerUp));
+			// パワーアップの演出 (LevelUp が流し、AnimationSkip が止める)
+			Clips(powerUp, 3f, "PowerUpAnimation");
 		};
 		EngineHost.Scenes["OSR_PresentBoxMenu"] = () => {
 			Transform box = Add("Canvas/PresentBoxMenu", typeof(PresentBoxMenuController)).transform;
@@ -408,6 +421,8 @@ public static class SceneTable
 			Label(menu, "Ok", "OK");
 			Set(menu.GetComponent<FriendMenuController>(), "Ok", menu.Find("Ok").gameObject);
 			Swap(menu, "AnimationLeft", "AnimationRight");
+			// 立ち絵が入れ替わるアニメーション
+			Clips(menu, 1f, "StandUpRight", "StandUpLeft");
 		};
 		EngineHost.Scenes["OSR_TradeMenu"] = () => {
 			Transform menu = Add("Canvas/TradeMenu", typeof(TradeMenuController)).transform;

@@ -96,12 +96,12 @@ public class FriendTests
 		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", screen);
 		Assert.Contains("Canvas/FriendMenu/Text: おまえ、カードおしりダス、オレに、くれる。", screen);
 		Assert.Contains("Canvas/FriendMenu/Ok/Text: OK", screen);
-		// 右へのドラッグで次のフレンド (カードが無いので交換のしるしは出ない)、左で戻る (立ち絵のアニメーションの終わりは AnimationEnd)
-		TestEnv.Steps("drag:Canvas/FriendMenu=300,0", "frames:1", "call:FriendMenuController.AnimationEnd", "frames:300");
+		// 右へのドラッグで次のフレンド (カードが無いので交換のしるしは出ない)、左で戻る (立ち絵のアニメーションの終わりのイベントが AnimationEnd)
+		TestEnv.Steps("drag:Canvas/FriendMenu=300,0", "frames:300");
 		screen = Host.Dump();
 		Assert.Contains("Canvas/FriendMenu/Name: おしり前オーシャンブルー", screen);
 		Assert.DoesNotContain("Ok/Text: OK", screen);
-		TestEnv.Steps("drag:Canvas/FriendMenu=-300,0", "frames:1", "call:FriendMenuController.AnimationEnd", "frames:300");
+		TestEnv.Steps("drag:Canvas/FriendMenu=-300,0", "frames:300");
 		Assert.Contains("Canvas/FriendMenu/Name: おしり前ビリジアン", Host.Dump());
 
 		TestEnv.Steps("call:FriendMenuController.OnClickPresentButton", "frames:60");

@@ -140,7 +140,8 @@ public class PackTests
 		Assert.Contains("Canvas/PowerUp/Status/Times/Num: 5", Host.Dump());
 		TestEnv.Steps("call:PowerUpController.OnClickItem:" + PowerUpShot, "frames:10");
 		Assert.Contains(Dialog + "gTitle: パワーアップしますか？", Host.Dump());
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:60", "call:PowerUpController.AnimationSkip", "frames:10");
+		// 演出 (PowerUpAnimation) の終わりのイベントで結果が出る
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:240");
 		string screen = Host.Dump();
 		Assert.Contains(Dialog + "gTitle: パワーアップしました。", screen);
 		Assert.Contains(Dialog + "gContent/gText(Clone): 10 → 11", screen);
@@ -150,6 +151,12 @@ public class PackTests
 		Assert.Contains(PowerUpShot + "/DenText: 1500", screen);
 		Assert.Equal(1, Net.DD_UserData.GetUserData().levelShot);
 		Assert.Equal((int)PowerUpController.PowerUpKind.SHOT, UserData.Instance.LastPowerUp);
+		// 演出を飛ばすと結果はすぐ出て、止めた演出の終わりでもう一度は出ない
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:PowerUpController.OnClickItem:" + PowerUpShot, "frames:10");
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:60", "call:PowerUpController.AnimationSkip", "frames:10");
+		Assert.Contains(Dialog + "gContent/gText(Clone): 11 → 12", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:240");
+		Assert.DoesNotContain("パワーアップしました。", Host.Dump());
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -1,4 +1,4 @@
-// UnityEngine スタンドイン: Animation (絵は何も動かさず、再生中のクリップ名を覚え、既定のクリップのイベントをゲームの時間で呼ぶ)、
+// UnityEngine スタンドイン: Animation (絵は何も動かさず、再生中のクリップ名を覚え、そのクリップのイベントをゲームの時間で呼ぶ)、
 // AnimationState、AnimationClip、AnimationEvent
 using System.Collections;
 using System.Collections.Generic;
@@ -10,45 +10,67 @@ namespace UnityEngine
 		// 再生中のクリップ名 ("" は既定のクリップ、null は止まっている)
 		internal string m_Playing;
 		float m_Time;
+		// 名前付きのクリップ (シーンのアニメーション。シーン表が AddClip で付ける)
+		readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
 
-		// イベントのある既定のクリップを再生中のもの (EngineHost.Frame が進める)
+		// イベントのあるクリップを再生中のもの (EngineHost.Frame が進める)
 		internal static readonly List<Animation> s_Running = new List<Animation>();
 
 		// 既定のクリップ (シーンのアニメーション。シーン表がイベントを付ける)
 		public AnimationClip clip { get; set; }
 
+		// 再生中のクリップ (止まっているか、その名前のクリップが無ければ null)
+		AnimationClip Playing {
+			get {
+				if (m_Playing == "") return clip;
+				AnimationClip c;
+				return m_Playing != null && m_Clips.TryGetValue(m_Playing, out c) ? c : null;
+			}
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			m_Clips[newName] = clip;
+		}
+
 		public bool Play()
 		{
-			m_Playing = "";
-			m_Time = 0f;
-			if (clip != null && clip.m_Events.Count > 0 && !s_Running.Contains(this)) s_Running.Add(this);
+			Run("");
 			return true;
 		}
 
-		// 既定のクリップの時間を進め、過ぎたイベントの関数をこのオブジェクトのスクリプトで呼ぶ (IEnumerator ならコルーチン)
+		void Run(string name)
+		{
+			m_Playing = name;
+			m_Time = 0f;
+			if (Playing != null && Playing.m_Events.Count > 0 && !s_Running.Contains(this)) s_Running.Add(this);
+		}
+
+		// 再生中のクリップの時間を進め、過ぎたイベントの関数をこのオブジェクトのスクリプトで呼ぶ (IEnumerator ならコルーチン)
 		internal static void Step()
 		{
 			foreach (Animation a in s_Running.ToArray()) {
-				if (!a || a.m_Playing != "" || !a.gameObject.activeInHierarchy) {
+				AnimationClip clip = a ? a.Playing : null;
+				if (clip == null || !a.gameObject.activeInHierarchy) {
 					s_Running.Remove(a);
 					continue;
 				}
 				float from = a.m_Time;
 				a.m_Time += Time.deltaTime;
-				foreach (AnimationEvent e in a.clip.m_Events)
+				foreach (AnimationEvent e in clip.m_Events)
 					if (e.time > from && e.time <= a.m_Time)
 						foreach (MonoBehaviour mb in a.gameObject.GetComponents<MonoBehaviour>()) {
 							IEnumerator routine = Messages.Call(mb, e.functionName, null) as IEnumerator;
 							if (routine != null) mb.StartCoroutine(routine);
 						}
-				if (a.m_Time >= a.clip.m_Events[a.clip.m_Events.Count - 1].time) s_Running.Remove(a);
+				if (a.m_Time >= clip.m_Events[clip.m_Events.Count - 1].time) s_Running.Remove(a);
 			}
 		}
 
-		// 前のクリップが終わるのを待たずに (時間の進む中身が無いので) すぐ再生中にする
+		// 前のクリップが終わるのを待たずに (時間の進む中身が無いので) すぐ初めから再生する
 		public AnimationState PlayQueued(string animation)
 		{
-			m_Playing = animation;
+			Run(animation);
 			return new AnimationState(animation);
 		}
 
