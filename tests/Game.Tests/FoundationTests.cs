@@ -16,8 +16,7 @@ public class FoundationTests
 		byte[] enc = Util.EncryptByte(key, iv, plain);
 		Assert.NotEqual(plain, enc.Take(plain.Length).ToArray());
 		byte[] dec = Util.DecryptByte(key, iv, enc);
-		Assert.Equal(plain, dec.Take(plain.Length).ToArray());
-		Assert.All(dec.Skip(plain.Length), b => Assert.Equal(0, b));
+		Assert.Equal(plain, dec);
 	}
 
 	[Fact]
@@ -48,6 +47,19 @@ public class FoundationTests
 		var broken = new SD_LoginBonus();
 		broken.Decode("not json");
 		Assert.False(broken.isLoaded);
+
+		// サーバーから表を落とす (ReqManager): 終わりの知らせの中で次の表を頼んでも、それも届く
+		TestEnv.StartEmpty();
+		var bonus = new SD_LoginBonus();
+		var tips = new SD_TipsText();
+		bool done = false;
+		ReqManager.Instance.AddLoadQueue(new ReqSD(bonus));
+		ReqManager.Instance.Begin(1, u => {
+			ReqManager.Instance.AddLoadQueue(new ReqSD(tips));
+			ReqManager.Instance.Begin(1, u2 => done = true);
+		});
+		Host.Step("frames:10");
+		Assert.True(bonus.isLoaded && tips.isLoaded && done);
 	}
 
 	[Fact]

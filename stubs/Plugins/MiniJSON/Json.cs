@@ -15,7 +15,7 @@ namespace MiniJSON
 		{
 			if (json == null) return null;
 			try {
-				// MiniJSON と同じく最初の値だけを読み、後ろ (DecryptByte が残す \0 など) は見ない
+				// MiniJSON と同じく最初の値だけを読み、後ろは見ない
 				var reader = new Utf8JsonReader(Encoding.UTF8.GetBytes(json));
 				using (JsonDocument doc = JsonDocument.ParseValue(ref reader)) return ToObject(doc.RootElement);
 			} catch (JsonException) {

@@ -105,14 +105,16 @@ namespace NetLib
 			
 			if( _jobQueue.Count == 0 && _jobActive.Count == 0 )
 			{
-				// all done.
+				// all done. 終わりの知らせの中から次の Begin ができるように、呼ぶ前に空ける
+				_beginCount = 0;
 				if( _delegateEnd != null )
 				{
-					_delegateEnd( _delegateUserData );
+					DelegateQueueEnd delegateEnd = _delegateEnd;
+					object delegateUserData = _delegateUserData;
 					_delegateEnd = null;
 					_delegateUserData = null;
+					delegateEnd( delegateUserData );
 				}
-				_beginCount = 0;
 			}
 		}
 	}

@@ -49,10 +49,12 @@ namespace NetLib
 			ICryptoTransform decryptor = encAlgorithm.CreateDecryptor(prm_key,prm_iv);
 			byte[] readfrombyte = new byte[encryptedByte.Length];
 			MemoryStream msDec = new MemoryStream(encryptedByte);
+			int n = 0;
 			using (CryptoStream csDec = new CryptoStream(msDec, decryptor, CryptoStreamMode.Read))
 			{
-				for( int n = 0, r; ( r = csDec.Read( readfrombyte, n, readfrombyte.Length - n ) ) > 0; n += r ) {}	// .NET の CryptoStream は一度に全部を返さない
+				for( int r; ( r = csDec.Read( readfrombyte, n, readfrombyte.Length - n ) ) > 0; n += r ) {}	// .NET の CryptoStream は一度に全部を返さない
 			}
+			Array.Resize( ref readfrombyte, n );	// パディングを除いた平文の長さにする
 			return readfrombyte;
 		} 
 	}
