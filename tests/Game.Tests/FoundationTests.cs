@@ -78,6 +78,12 @@ public class FoundationTests
 		SceneManagerStep("OSR_MenuTitle");
 		Assert.True(system == MainSystem.Instance);
 		Assert.NotNull(GameObject.Find("Canvas/MenuTitle"));
+		// MainSystem を持つシーンが来ても、その二つ目は Awake で消え、残る方がコルーチンを回す
+		EngineHost.Scenes["OSR_Test"] = () => SceneTable.Add(null, "MainSystem", typeof(MainSystem));
+		SceneManagerStep("OSR_Test");
+		Host.Step("frames:1");
+		Assert.NotNull(MainSystem.SetCoroutine(Enumerable.Empty<object>().GetEnumerator()));
+		Assert.True(system == MainSystem.Instance);
 	}
 
 	static void SceneManagerStep(string scene)

@@ -120,7 +120,7 @@ public class MainSystem : MonoBehaviour {
 	void OnDisable(){}
     
     void OnDestroy(){
-		_instance = null;
+		if (_instance == this) _instance = null;
 	} 
 	
 	/*
