@@ -135,6 +135,7 @@ public class HomeTests
 		Assert.Contains("gText(Clone): プレイデータの送信が完了しました。", screen);
 		// 3500 デン + スコア 1200 (ボム 1 回で 1% のボーナス)
 		Assert.Contains("UserStausWindow/DenText: 4712", screen);
+		Assert.Equal(5, DD_UserData.GetUserData().dyingComboMax);
 		Assert.False(UserData.IsExistScoreData());
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:60");
 		Assert.DoesNotContain("gTitle:", Host.Dump());

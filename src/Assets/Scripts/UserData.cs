@@ -577,6 +577,7 @@ public class UserData : MonoBehaviour
 		returnData.op1		= opchktemp;
 		returnData.op2		= opchktempm;
 		returnData.stage	= stageChkIp;
+		returnData.combo	= checkCombo;
 
 		return true;
 	}
