@@ -199,6 +199,10 @@ public class HomeTests
 	{
 		FirstHome();
 		Assert.True(GameObject.Find("Canvas/HomeMenu/EventBanner").activeSelf);
+		// アセットバンドルの一覧に無い名前の絵は、null を受け取る
+		int calls = 0;
+		AssetBundleManager.LoadAssetStart("banner_s_none", ab => { Assert.Null(ab); calls++; });
+		Assert.Equal(1, calls);
 		TestEnv.Steps("call:HomeMenuController.OnClickBanner", "frames:10");
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/HomeMenu/NoticeWindow(Clone)/DetailWindow/DetailDate: 2016/01/01", screen);

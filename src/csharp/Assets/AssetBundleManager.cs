@@ -303,7 +303,7 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 					if( retryCnt >= RetryNum - 1 )
 					{
 						yield return Instance.StartCoroutine( ErrorHandling() );
-						retryCnt = 0;	// ここからカウントし直し
+						retryCnt = -1;	// ここからカウントし直し (continue で 0 になる)
 					}
 	
 					continue;
@@ -343,8 +343,6 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 	//--------------------------------------
 	static IEnumerator LoadAsset( string _assetPath , Action<AssetBundle> _callBack , bool _unload=true )
 	{
-		string loadPath = CreateLoadPath( _assetPath );
-
 		// Cachingシステムが始動するまで待機
 		while(Caching.ready == false)
 			yield return null;
@@ -360,6 +358,8 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 			}
 			yield break;
 		}
+
+		string loadPath = CreateLoadPath( _assetPath );
 
 		// アセットバンドル読みに出しを、リトライ付きで行う
 		for( int retryCnt = 0 ; retryCnt < RetryNum ; retryCnt++  )
@@ -380,7 +380,7 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 					if( retryCnt >= RetryNum - 1 )
 					{
 						yield return Instance.StartCoroutine( ErrorHandling() );
-						retryCnt = 0;	// ここからカウントし直し
+						retryCnt = -1;	// ここからカウントし直し (continue で 0 になる)
 					}
 	
 					continue;
