@@ -16,13 +16,11 @@ public class StageTests
 	}
 
 	// テストは 1 つのプロセスで続けて走るので、アプリを立ち上げ直したときに空になる静的な値を空にする
-	// (前のテストで選んだ応援キャラ、前のテストのタイトルの SetChartBoost が受けていた Chartboost の知らせ)
+	// (前のテストで選んだ応援キャラ)
 	static void FreshProcess()
 	{
 		OptionSelectController.selectOption1 = ActorOption.option_character.NONE;
 		OptionSelectController.selectOption2 = ActorOption.option_character.NONE;
-		foreach (var f in typeof(ChartboostSDK.Chartboost).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 	}
 
 	// ホームの出撃ボタンからインゲームへ (はじめてなので遊び方が出る)
@@ -357,6 +355,8 @@ public class StageTests
 	public void ResultVideoGivesAPresentAndLeavingShowsTheInterstitialFirst()
 	{
 		Home();
+		// タイトルの Chartboost のオブジェクトは消え、結果の画面が新しく置く
+		UnityEngine.Object.Destroy(GameObject.Find("Chartboost"));
 		StartStage();
 		CloseTutorialAndChoose();
 		TestEnv.Steps("call:IngameUIManager.OnPressedButtonPause", "frames:30", "call:PauseWindowController.OnClickRetire", "frames:5", "call:PauseWindowController.OnClickYes", "frames:300");

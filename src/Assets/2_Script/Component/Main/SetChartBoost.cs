@@ -34,6 +34,19 @@ public class SetChartBoost : MonoBehaviour
         ChartboostSDK.Chartboost.didDisplayRewardedVideo += didDisplayRewardedVideo;
     }
 
+    // SDK の知らせは静的なので、壊れたあとに届かないよう外す
+    void OnDestroy()
+    {
+        ChartboostSDK.Chartboost.didFailToLoadRewardedVideo -= didFailToLoadRewardedVideo;
+        ChartboostSDK.Chartboost.didDismissRewardedVideo -= didDismissRewardedVideo;
+        ChartboostSDK.Chartboost.didCloseRewardedVideo -= didCloseRewardedVideo;
+        ChartboostSDK.Chartboost.didClickRewardedVideo -= didClickRewardedVideo;
+        ChartboostSDK.Chartboost.didCacheRewardedVideo -= didCacheRewardedVideo;
+        ChartboostSDK.Chartboost.shouldDisplayRewardedVideo -= shouldDisplayRewardedVideo;
+        ChartboostSDK.Chartboost.didCompleteRewardedVideo -= didCompleteRewardedVideo;
+        ChartboostSDK.Chartboost.didDisplayRewardedVideo -= didDisplayRewardedVideo;
+    }
+
 	/// <summary>
 	/// ChartboostSDKの設定
 	/// </summary>
