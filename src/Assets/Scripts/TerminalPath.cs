@@ -17,7 +17,10 @@ public class TerminalPath
 		get
 		{
 			var path = Application.persistentDataPath;
-			path = FilesDir;
+			if( Application.platform == RuntimePlatform.Android )
+			{
+				path = FilesDir;
+			}
 			return path;
 		}
 	}
@@ -71,7 +74,7 @@ public class TerminalPath
 				using( var clsUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ) {
 					using( var objActivity = clsUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity")){
 						using( var objFilesDir = objActivity.Call<AndroidJavaObject>("getExternalFilesDir",default(string)) ) {
-							_ExternalFilesDir = objFilesDir.Call<string>("getCanonicalPath");
+							if( objFilesDir != null ) _ExternalFilesDir = objFilesDir.Call<string>("getCanonicalPath");	// 外部ストレージが無ければ null
 						}
 					}
 				}
@@ -89,7 +92,7 @@ public class TerminalPath
 				using( var clsUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ) {
 					using( var objActivity = clsUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity")){
 						using( var objFilesDir = objActivity.Call<AndroidJavaObject>("getExternalCacheDir") ) {
-							_ExternalCacheDir = objFilesDir.Call<string>("getCanonicalPath");
+							if( objFilesDir != null ) _ExternalCacheDir = objFilesDir.Call<string>("getCanonicalPath");	// 外部ストレージが無ければ null
 						}
 					}
 				}

@@ -1,4 +1,4 @@
-// UnityEngine スタンドイン: Application (URL を開く、シーンの読み込み、保存先のパス)、SystemInfo、Debug
+// UnityEngine スタンドイン: Application (URL を開く、シーンの読み込み、機種、保存先のパス)、RuntimePlatform、SystemInfo、Debug
 using System;
 using System.IO;
 
@@ -21,6 +21,11 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
+		// ゲームの動く機種: Android
+		public static RuntimePlatform platform {
+			get { return RuntimePlatform.Android; }
+		}
+
 		public static string persistentDataPath {
 			get { return EngineHost.DataPath; }
 		}
@@ -41,6 +46,11 @@ namespace UnityEngine
 				return Path.Combine(res != null ? Path.GetDirectoryName(res) : EngineHost.DataPath, "StreamingAssets");
 			}
 		}
+	}
+
+	public enum RuntimePlatform
+	{
+		Android,
 	}
 
 	public static class SystemInfo
