@@ -22,12 +22,10 @@ public class loading_assets : MonoBehaviour {
 			timer -= animSpeed;			
 			frame += animDir;
 			if ( frame == loadingAssets.Length ) {
-				frame--;
-				frame--;
+				frame = Mathf.Max( frame - 2, 0 );	// 絵が 1 枚なら 0 のまま
 				animDir = -1;
 			} else if ( frame == -1 ) {
-				frame++;
-				frame++;
+				frame = Mathf.Min( frame + 2, loadingAssets.Length - 1 );
 				animDir = 1;
 			}
 			sprite.sprite = loadingAssets[frame];

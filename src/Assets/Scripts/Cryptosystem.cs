@@ -117,7 +117,7 @@ public class Cryptosystem {
             }
         }catch(Exception e){
             Debug.LogError(e);
-            return string.Empty;
+            throw;	// 壊れたデータは LoadData の失敗にする
         }
     }
 }

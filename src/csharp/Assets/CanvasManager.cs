@@ -41,7 +41,7 @@ public class CanvasManager : MonoBehaviour
         {
             canvasArray[i].gameObject.SetActive(false);
 
-            canvasTable.Add(canvasArray[i].gameObject.name, canvasArray[i].gameObject);
+            canvasTable[canvasArray[i].gameObject.name] = canvasArray[i].gameObject;	// 同じ名前なら後のもの
         }
 
 		Boot();

@@ -85,10 +85,7 @@ public class UIDialogListController : MonoBehaviour
             this.dispTextPosition(pos, text);
         }
         this.gContent.sizeDelta = new Vector2(525.0f, 35 * count);
-        if (this.gList.sizeDelta.y >= this.gContent.sizeDelta.y) 
-        {
-            this.gScrollBar.gameObject.SetActive(false);
-        }
+        this.gScrollBar.gameObject.SetActive(this.gList.sizeDelta.y < this.gContent.sizeDelta.y);
         this.gList.GetComponent<ScrollRect>().verticalNormalizedPosition = 1;
     }
     
@@ -158,6 +155,7 @@ public class UIDialogListController : MonoBehaviour
         catch
         {
             callBack = null;
+            throw;
         }
     }
     public void OnPressedButtonNo()
@@ -174,6 +172,7 @@ public class UIDialogListController : MonoBehaviour
         catch
         {
             callBack = null;
+            throw;
         }
     }
     public void OnPressedButtonOK()
@@ -190,6 +189,7 @@ public class UIDialogListController : MonoBehaviour
         catch
         {
             callBack = null;
+            throw;
         }
     }
 }

@@ -53,9 +53,9 @@ namespace NetLib
 		{
 			if (_state == State.Request) {
 				// There is already a running Request.
-				if( _dbNetWaitDelegate != null )
+				if( requestCallback != null )
 				{
-					_dbNetWaitDelegate( NetLib.Enum.ResponseCode.ErrNowUpdate, this , userData );
+					requestCallback( NetLib.Enum.ResponseCode.ErrNowUpdate, this , userData );
 				}
 				return;
 			}
@@ -163,6 +163,7 @@ namespace NetLib
 							currentKeyNum++;
 							if( currentKeyNum >= NetEnv.API_AES_KEYNUM )
 							{
+								_data = null;	// どの鍵でも復号できなかった
 								break;
 							}
 						}
