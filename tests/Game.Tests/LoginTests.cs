@@ -108,6 +108,23 @@ public class LoginTests
 	[Fact]
 	public void RefusedRequestShowsItsDialogAndReturnsToTheTitle()
 	{
+		// はじめてのログインも、断られれば通信中の表示を消してタイトルへ (通信エラーで「いいえ」でも)
+		TestEnv.Start("OSR_MenuTitle");
+		StartAndConsent();
+		Host.Server.Master.Rules["maintenance"] = true;
+		EnterName("おしり太郎");
+		Assert.Contains("gDialogList/gTitle: サーバーメンテナンス中", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.False(SystemManager.Instance.gSystemConnecting.gameObject.activeSelf);
+		Host.Server.Master.Rules["maintenance"] = false;
+		StartAndConsent();
+		Host.Server.Stop();
+		EnterName("おしり太郎");
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.False(SystemManager.Instance.gSystemConnecting.gameObject.activeSelf);
+
 		FirstLogin("おしり太郎");
 		Host.Server.Master.Rules["maintenance"] = true;
 		Restart();

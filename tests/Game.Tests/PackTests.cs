@@ -186,6 +186,16 @@ public class PackTests
 		TestEnv.Steps("call:PowerUpController.OnClickItem:" + PowerUpShot, "frames:10");
 		Assert.Contains("レベル上限に達しているためパワーアップできません。", Host.Dump());
 		Assert.DoesNotContain("パワーアップしますか？", Host.Dump());
+
+		// ほかの端末でデンを使っていた: サーバーが断り、レベルアップの演出も記録もしない
+		int comments = UserData.Instance.MyComentIndex[(int)PowerUpController.PowerUpKind.MGAUGE];
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:10", "call:PowerUpController.OnClickItem:Canvas/PowerUp/Menu/Scroll/Content/DMGauge", "frames:10");
+		TestEnv.EditPlayer(user => user["usr"]["money"] = 0);
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:30");
+		Assert.Contains("gDialogList/gTitle: 原因不明のエラー", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.Equal(comments, UserData.Instance.MyComentIndex[(int)PowerUpController.PowerUpKind.MGAUGE]);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

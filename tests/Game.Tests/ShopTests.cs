@@ -81,6 +81,14 @@ public class ShopTests
 	public void ClubRefusesToHealWithoutJewels()
 	{
 		ToClub();
+		// ほかの端末でジュエルを使い切っていた: サーバーが断り、回復したとは出ない
+		ChangePlayerAndLogIn(usr => usr["stamina_now"] = 2);
+		TestEnv.EditPlayer(user => user["usr"]["jewel_free"] = 0);
+		TestEnv.Steps("call:ClubMenuController.OnClickStaminaButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:10");
+		Assert.Contains("gDialogList/gTitle: 原因不明のエラー", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.DoesNotContain("回復しました。", Host.Dump());
+
 		ChangePlayerAndLogIn(usr => { usr["stamina_now"] = 2; usr["jewel_free"] = 0; });
 		TestEnv.Steps("call:ClubMenuController.OnClickStaminaButton", "frames:10");
 		string screen = Host.Dump();
@@ -104,6 +112,15 @@ public class ShopTests
 		Assert.Equal("動画広告を見た報酬", (string)box[box.Count - 1]["desc"]);
 		Assert.Equal(presents + 1, ((DD_UserPresentBox)DBManager.Instance.GetDD(DBManager.DDDef.UserPresentBox)).GetPresentCount());
 		Assert.Empty(EngineHost.Errors);
+
+		// 報酬を送れずに「いいえ」: 報酬をもらったとは出ない
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:70", "call:ClubMenuController.OnTVButton", "frames:10");
+		Host.Server.Stop();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:10");
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.DoesNotContain("報酬をもらいました。", Host.Dump());
 	}
 
 	[Fact]

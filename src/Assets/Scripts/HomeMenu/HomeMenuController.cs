@@ -396,13 +396,16 @@ public class HomeMenuController : MonoBehaviour {
 						delegate(NetLib.Enum.ResponseCode result, ReqBase dbBase, object userData) {
 							if (result == NetLib.Enum.ResponseCode.Success) {
 								UserData.DeleteScoreData ();
-								end = true;
 							}
+							end = true;
 						}
 						, null
 					);
 					while (!end) {
 						yield return null;
+					}
+					if (UserData.IsExistScoreData ()) {
+						yield break;	// 送れなかった: データは残し、次のホームでまた確かめる
 					}
 					end = false;
 					SystemManager.Instance.gSystemDialog.OpenDialog ("Window01",

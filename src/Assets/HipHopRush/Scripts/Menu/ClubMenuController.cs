@@ -214,7 +214,7 @@ public class ClubMenuController : MonoBehaviour
 			SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
 			Debug.Log("==OSR RequestAdCallBack() serverDetailCode=" + dbBase.ReturnResponse.serverDetailCode);
 
-            if (dbBase.ReturnResponse.serverDetailCode == 0)
+            if (res == NetLib.Enum.ResponseCode.Success && dbBase.ReturnResponse.serverDetailCode == 0)
 			{
 				Debug.Log("==OSR RequestAdCallBack() SUCCESS");
 				SystemManager.Instance.gSystemDialog.OpenDialog("Window01",
@@ -306,6 +306,7 @@ public class ClubMenuController : MonoBehaviour
                     req.RequestAsync(new NetLib.ReqBase.DelegateRequest((NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, System.Object userData) =>
                     {
                         SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+                        if (result != NetLib.Enum.ResponseCode.Success || dbBase.ReturnResponse.serverDetailCode != 0) return;	// 回復できなかった
                         SystemManager.Instance.gSystemDialog.OpenDialog("Window01",
                             SystemUIDialog.TYPE.OK,
                             SystemUIDialog.POSITION.MIDDLE_CENTER,

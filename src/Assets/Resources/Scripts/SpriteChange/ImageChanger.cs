@@ -35,7 +35,7 @@ public class ImageChanger : MonoBehaviour
 			SpriteState	base_spriteState = btn.spriteState;
 			spriteState.disabledSprite = spriteHolder.GetSprite( base_spriteState.disabledSprite ); 
 			spriteState.highlightedSprite = spriteHolder.GetSprite( base_spriteState.highlightedSprite );
-			spriteState.pressedSprite = spriteHolder.GetSprite( base_spriteState.pressedSprite.name );		// ボタン情報から押下時画像のファイル名を取得して検索・取得
+			spriteState.pressedSprite = spriteHolder.GetSprite( base_spriteState.pressedSprite );		// ボタン情報の押下時画像の名前で検索・取得 (無ければそのまま)
 
 			btn.spriteState = spriteState;
 		}

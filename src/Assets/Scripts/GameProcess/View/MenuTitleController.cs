@@ -779,6 +779,7 @@ public class MenuTitleController : MonoBehaviour
             switch (dbBase.ReturnResponse.serverDetailCode)
             {
                 case (int)Define.ResponseCode.OK:
+                    if (result != NetLib.Enum.ResponseCode.Success) goto default;	// 通信エラー (det は 0 のまま)
                     UserData.Instance.LastLoginTime = NetLib.Util.NowTime;
                     if (NetLib.NetEnv.CurrentServerType == NetLib.NetEnv.ServerType.AppCheck)
                     {
@@ -797,12 +798,18 @@ public class MenuTitleController : MonoBehaviour
                     SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
                     end = true;
                     break;
+                default:
+                    // 通信やサーバーのエラー: 名前の入力をやめてタイトルへ (スタートからやり直せる)
+                    SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+                    nameInputCancel = true;
+                    end = true;
+                    break;
             }
         });
 
         while (!end) yield return null;
 
-        if (!nameInputOk)
+        if (!nameInputOk && !nameInputCancel)
         {
             end = false; 
             SystemManager.Instance.gSystemDialog.OpenDialog("Window01", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.NONE,

@@ -239,7 +239,9 @@ public class PowerUpController : MonoBehaviour {
                 api.RequestPowerUpNo = (int)kind;
                 api.RequestAsync(delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, object useData) {
                     SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
-                    LevelUp();
+                    if (result == NetLib.Enum.ResponseCode.Success && dbBase.ReturnResponse.serverDetailCode == 0) {
+                        LevelUp();
+                    }
                 }
                 );
                 break;
