@@ -11,8 +11,8 @@ public class Image_EnlargeWobbleEffect : MonoBehaviour {
 	void Update () {
 		wobble = wobble + wobble_speed * Time.deltaTime;
 
-		if (wobble > 180) {
-			wobble = wobble - 180;
+		if (wobble > Mathf.PI * 2) {
+			wobble = wobble - Mathf.PI * 2;
 		}
 
 		transform.localScale = new Vector3 (startSize + Mathf.Sin (wobble) * wobble_size, startSize + Mathf.Sin (wobble) * wobble_size, startSize);

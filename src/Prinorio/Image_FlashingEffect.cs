@@ -14,8 +14,8 @@ public class Image_FlashingEffect : MonoBehaviour {
 
 	void Update () {
 		flash = flash + flash_speed * Time.deltaTime;
-		if (flash > 180f) {
-			flash = flash - 180f;
+		if (flash > Mathf.PI * 2f) {
+			flash = flash - Mathf.PI * 2f;
 		}
 		
 		var alpha = 0.5f + Mathf.Cos(flash) * 0.5f;

@@ -14,8 +14,8 @@ public class Image_RotateWobbleEffectZ : MonoBehaviour {
 
 		wobble = wobble + wobble_speed * Time.deltaTime;
 		
-		if (wobble > 180) {
-			wobble = wobble - 180;
+		if (wobble > Mathf.PI * 2) {
+			wobble = wobble - Mathf.PI * 2;
 		}
 		
 		transform.localEulerAngles = new Vector3 (0, 0, Mathf.Cos (wobble) * wobble_size);

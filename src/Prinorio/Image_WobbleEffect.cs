@@ -14,8 +14,8 @@ public class Image_WobbleEffect : MonoBehaviour {
 		}	
 
 		wobble = wobble + wobble_speed * Time.deltaTime;
-		if (wobble > 180f) {
-			wobble = wobble - 180f;
+		if (wobble > Mathf.PI * 2f) {
+			wobble = wobble - Mathf.PI * 2f;
 		}
 		
 		transform.localScale = new Vector3 (startSize.x + Mathf.Sin (wobble) * wobble_size, startSize.y + Mathf.Cos (wobble) * wobble_size, startSize.z);

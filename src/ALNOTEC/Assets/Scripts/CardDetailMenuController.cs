@@ -54,7 +54,7 @@ public class CardDetailMenuController : MonoBehaviour
         DispCardKind = card.BromideNum - 1;
         for (int i = 0; i < DispCardKind; i++)
         {
-            SD_BromideList.BromideData bromideData = card.GetBromideData(i);
+            SD_BromideList.BromideData bromideData = card.GetBromideData(i + 1);
             if (DispCardChar < bromideData.charNo)
             {
                 DispCardChar = bromideData.charNo;

@@ -108,6 +108,7 @@ public class HelpMenuController : MonoBehaviour {
 			helpTextObj.GetComponent<ScrollRect>().StopMovement();
 			TextScrollbar.gameObject.SetActive( true );
 		} else {
+			helpTextObj.GetComponent<ScrollRect>().enabled = false;
 			TextScrollbar.gameObject.SetActive( false );
 		}
 

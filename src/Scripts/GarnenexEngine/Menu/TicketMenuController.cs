@@ -109,10 +109,12 @@ public class TicketMenuController : MonoBehaviour
         if (Scroll.verticalNormalizedPosition < 0.002f)
         {
             ArrowDown.SetActive(false);
+            ArrowUp.SetActive(true);
         }
         else if (Scroll.verticalNormalizedPosition > 0.998f)
         {
             ArrowUp.SetActive(false);
+            ArrowDown.SetActive(true);
         }
         else
         {

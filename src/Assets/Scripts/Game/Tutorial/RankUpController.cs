@@ -250,6 +250,7 @@ public class RankUpController : MonoBehaviour
 
         float s = 1.2f;
 
+        ImageRadiation1.transform.parent.gameObject.SetActive(true);
         ImageRadiation1.transform.localScale = new Vector3(s, s, 1f);
         ImageRadiation2.transform.localScale = new Vector3(s, s, 1f);
 
@@ -291,5 +292,6 @@ public class RankUpController : MonoBehaviour
         {
             FaceImage[index].sprite = Sprite.Create(textureWWW.texture, new Rect(0, 0, 50, 50), Vector2.zero);
         }
+        textureWWW.Dispose();
     }
 }

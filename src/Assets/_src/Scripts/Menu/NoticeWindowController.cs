@@ -145,7 +145,7 @@ public class NoticeWindowController : MonoBehaviour
     var cr = AssetBundleManager.LoadAssetStart(_file, (ab) => { 
       Texture2D tex = ab.mainAsset as Texture2D;
       Sprite s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector3(0.5f, 0.5f));
-      spriteDic.Add(_file, s);
+      spriteDic[_file] = s;
     }, true);
     yield return cr;
   }

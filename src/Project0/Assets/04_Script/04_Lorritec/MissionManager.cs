@@ -94,7 +94,7 @@ public class MissionManager : MonoBehaviour {
             new MissionSetting(45, "25回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 44, 25),
             new MissionSetting(46, "30回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 45, 30),
             new MissionSetting(47, "35回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 46, 35),
-            new MissionSetting(48, "40回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 47, 4),
+            new MissionSetting(48, "40回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 47, 40),
             new MissionSetting(49, "45回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 48, 45),
             new MissionSetting(50, "50回パワーアップ浣腸を打つ", 1, MissionSetting.Kind.JEWEL, MissionSetting.Category.POWERUP, 49, 50),
     };

@@ -190,11 +190,13 @@ public class MissionMenuController : MonoBehaviour {
         if (Scroll.verticalNormalizedPosition < 0.002f)
         {
             ArrowDown.SetActive(false);
+            ArrowUp.SetActive(true);
         }
         //一番上までスクロールしたか調べて矢印を消す
         else if (Scroll.verticalNormalizedPosition > 0.998f)
         {
             ArrowUp.SetActive(false);
+            ArrowDown.SetActive(true);
         }
         else
         {

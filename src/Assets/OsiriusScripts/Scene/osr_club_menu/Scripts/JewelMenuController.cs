@@ -122,8 +122,10 @@ public class JewelMenuController : MonoBehaviour
     {
 		if (Scroll.verticalNormalizedPosition < 0.002f) {
 			ArrowDown.SetActive (false);
+			ArrowUp.SetActive (true);
 		} else if (Scroll.verticalNormalizedPosition > 0.998f) {
 			ArrowUp.SetActive (false);
+			ArrowDown.SetActive (true);
 		} else {
 			ArrowUp.SetActive (true);
 			ArrowDown.SetActive (true);

@@ -128,7 +128,7 @@ public class PowerUpController : MonoBehaviour {
         price = level < UserData.Instance.POWERUPMAX ? pParam.use_money[level] : 0;
         max   = Param.levelMoneyBonusMax;
         isOpen    = (level + 1) <= max;
-        isBuy = price <= myMoney && level <= UserData.Instance.POWERUPMAX;
+        isBuy = price <= myMoney && level < UserData.Instance.POWERUPMAX;
         item = ListItem[(int)PowerUpKind.DEN].GetComponent<PowerUpContainer>();
         item.Initialize( Name[4] + Up, price, Icon[4], PowerUpKind.DEN, (level+1), isOpen);
         ListItem[(int)PowerUpKind.DEN].GetComponent<Button>().enabled = isBuy;
@@ -187,10 +187,12 @@ public class PowerUpController : MonoBehaviour {
     public void ArrowActive() {            
         if(scroll.verticalNormalizedPosition < 0.002f) {
             ArrowDown.SetActive(false);
+            ArrowUp.SetActive(true);
             return;
         }
         else if(scroll.verticalNormalizedPosition > 0.998f) {
             ArrowUp.SetActive(false);
+            ArrowDown.SetActive(true);
             return;
         }
         ArrowUp.SetActive(true);

@@ -87,11 +87,13 @@ public class PresentBoxMenuController : MonoBehaviour {
         if (Scroll.verticalNormalizedPosition < 0.002f)
         {
             ArrowDown.SetActive(false);
+            ArrowUp.SetActive(true);
             return;
         }
         else if(Scroll.verticalNormalizedPosition > 0.998f)
         {
             ArrowUp.SetActive(false);
+            ArrowDown.SetActive(true);
             return;
         }
         ArrowUp.SetActive(true);
