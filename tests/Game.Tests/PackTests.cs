@@ -112,6 +112,12 @@ public class PackTests
 		Assert.False(pack.Find("NormalTen").GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.True(pack.Find("RareOne").GetComponent<UnityEngine.UI.Button>().interactable);
 		Assert.False(pack.Find("RareTen").GetComponent<UnityEngine.UI.Button>().interactable);
+		// ほかの端末でデンを使っていた: サーバーが断り、演出は始まらない
+		TestEnv.EditPlayer(user => user["usr"]["money"] = 0);
+		TestEnv.Steps("call:PackMenuController.OnClickNormalOneButton", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:30");
+		Assert.Contains(Dialog + "gTitle: 原因不明のエラー", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -215,12 +221,27 @@ public class PackTests
 		Assert.DoesNotContain("オシリダスをどうぞ", Host.Dump());
 		Assert.Equal(2, ((Net.DD_UserPresentBox)Net.DBManager.Instance.GetDD(Net.DBManager.DDDef.UserPresentBox)).GetPresentCount());
 		Assert.Empty(EngineHost.Errors);
+		// 通信エラーで「いいえ」: 受け取ったとは出ない
+		Host.Server.Stop();
+		TestEnv.Steps("call:PresentBoxMenuController.OnClickPresentItem:" + PresentItem, "frames:30");
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.DoesNotContain("受け取りました", Host.Dump());
 	}
 
 	[Fact]
 	public void PresentBoxClaimsAllPresentsAtOnce()
 	{
 		LoginTests.FirstLogin("おしり太郎");
+		// 通信エラーで「いいえ」: 受け取ったとは出ない
+		TestEnv.Steps("call:HomeMenuController.OnClickPresentBoxButton", "frames:120");
+		Host.Server.Stop();
+		TestEnv.Steps("call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.DoesNotContain("受け取りました", Host.Dump());
+
+		LoginTests.LoginAgain();
 		TestEnv.Steps("call:HomeMenuController.OnClickPresentBoxButton", "frames:120", "call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
 		string screen = Host.Dump();
 		Assert.Contains("プレゼントを3件受け取りました。", screen);

@@ -112,6 +112,7 @@ public class PresentBoxMenuController : MonoBehaviour {
             api.AddGetPresent(data.Id, data.IsIndividual);
             api.RequestAsync(delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase reqBase, object userData) {
                 SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+                if (result != NetLib.Enum.ResponseCode.Success || reqBase.ReturnResponse.serverDetailCode != 0) return;	// 受け取れなかった
                 SystemManager.Instance.gSystemDialog.OpenDialog("Window01", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, "プレゼントを受け取りました", string.Empty, delegate(SystemUIDialog.BUTTON button) {
                         SoundManager.PlaySEWithSeNo(SeNo._01_NEXT);
                         CreateScene();
@@ -184,6 +185,7 @@ public class PresentBoxMenuController : MonoBehaviour {
                 errorMessage += isLimit ? limitIndex + "件のプレゼントは所持上限を超えるため、受け取れませんでした。" : string.Empty;
             }
                 SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+                if (result != NetLib.Enum.ResponseCode.Success || reqBase.ReturnResponse.serverDetailCode != 0) return;	// 受け取れなかった
                 SystemManager.Instance.gSystemDialog.OpenDialog("Window01", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, errorMessage, string.Empty, delegate(SystemUIDialog.BUTTON button) {
                     SoundManager.PlaySEWithSeNo(SeNo._01_NEXT);
                     CreateScene();

@@ -282,6 +282,7 @@ public class PackMenuController : MonoBehaviour {
 
 				// 通信中表示 オフ
 				SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+				if (result != NetLib.Enum.ResponseCode.Success || dbBase.ReturnResponse.serverDetailCode != 0) return;	// 買えなかった
 
 				// パック初期設定
 				SetPackState();
