@@ -266,6 +266,15 @@ public class HomeTests
 		screen = Host.Dump();
 		Assert.Contains("UserStausWindow/StaminaText: 5\n", screen);
 		Assert.DoesNotContain("StaminaMinute", screen);
+		// ほかの端末でスタミナを使い切っていた: サーバーが断り、ステージへは進まない
+		TestEnv.EditPlayer(u => {
+			u["usr"]["stamina_now"] = 0;
+			u["usr"]["stamina_lastheal_time"] = Host.Server.Clock().ToString(GameServer.Api.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
+		});
+		TestEnv.Steps("call:HomeMenuController.OnClickStartButton", "frames:30");
+		Assert.Contains("gDialogList/gTitle: 原因不明のエラー", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -263,5 +263,12 @@ public class ShopTests
 		TestEnv.Steps("call:ClubMenuController.OnClickTicketButton", "frames:10");
 		UnityEngine.UI.Button[] rows = GameObject.Find("Scroll/Content").transform.Cast<Transform>().Select(t => t.GetComponent<UnityEngine.UI.Button>()).ToArray();
 		Assert.Equal(new[] { true, true, true, false }, rows.Select(b => b.interactable).ToArray());
+		// ほかの端末でジュエルを使い切っていた: サーバーが断り、購入完了とは出ない
+		TestEnv.EditPlayer(user => user["usr"]["jewel_free"] = 0);
+		TestEnv.Steps("call:TicketMenuController.OnClickTicketItem:Content/Item(Clone)[1]", "frames:10", "call:UIDialogListController.OnPressedButtonYes", "frames:10");
+		Assert.Contains("gDialogList/gTitle: 原因不明のエラー", Host.Dump());
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:120");
+		Assert.DoesNotContain("購入完了しました。", Host.Dump());
+		Assert.Empty(EngineHost.Errors);
 	}
 }

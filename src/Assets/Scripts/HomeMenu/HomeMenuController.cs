@@ -501,6 +501,10 @@ public class HomeMenuController : MonoBehaviour {
 				battleStart.RequestQuestNo = 0;
 			}
 			battleStart.RequestAsync (delegate(NetLib.Enum.ResponseCode result, ReqBase dbBase, object userData) {
+				if (result != NetLib.Enum.ResponseCode.Success || dbBase.ReturnResponse.serverDetailCode != 0) {
+					SystemManager.DispNowLoading (false);	// 始められなかった
+					return;
+				}
 				DispTips = true;
 				if (specialStage && Stage_Result_Data.EventID > 0) {
 					SceneManager.NextScene ("OSR_IngameOpeningStory", true, false);

@@ -155,6 +155,7 @@ public class TicketMenuController : MonoBehaviour
                 new Net.ApiMileage { RequestMileageNo = index }.RequestAsync((result, dbBase, userData) =>
                   {
                       SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
+                      if (result != NetLib.Enum.ResponseCode.Success || dbBase.ReturnResponse.serverDetailCode != 0) return;	// 買えなかった
                       Data = (DD_UserData)DBManager.Instance.GetDD(DBManager.DDDef.UserData);
                       DispWindow();
                       //アイテムリスト作成
