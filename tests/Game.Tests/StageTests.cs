@@ -202,8 +202,10 @@ public class StageTests
 		string screen = Host.Dump();
 		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelBeforeText: 30", screen);
 		Assert.Contains("ContinueWindow(Clone)/_windowTransform/_jewelAfterText: 29", screen);
-		TestEnv.Steps("call:ContinueWindowController.OnClickYes", "frames:60");
+		// 閉じていく間にもう一度押しても、コンティニューは 1 回だけ
+		TestEnv.Steps("call:ContinueWindowController.OnClickYes", "frames:5", "call:ContinueWindowController.OnClickYes", "frames:60");
 		Assert.Equal(29, DD_UserData.GetUserData().jewel);
+		Assert.DoesNotContain("gSystemDialog", Host.Dump());
 		Assert.Equal(EventManager.GameEvent.Player_Respawn, EventManager.lastEvent);
 		Assert.False(ActorManager.Instance.player.IsDead());
 		Assert.False(ContinueWindowOpen());

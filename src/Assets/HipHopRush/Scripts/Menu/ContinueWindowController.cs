@@ -94,6 +94,7 @@ public class ContinueWindowController : MonoBehaviour
 	//--------------------------------------
 	public void OnClickYes()
 	{
+		if (nowState == State.Out) return;	// 閉じている間は押しても何もしない
 		if (callback != null)
 		{
 			callback(SystemUIDialog.BUTTON.YES);
@@ -107,6 +108,7 @@ public class ContinueWindowController : MonoBehaviour
 	
 	public void OnClickNo()
 	{
+		if (nowState == State.Out) return;	// 閉じている間は押しても何もしない
 		if (callback != null)
 		{
 			callback(SystemUIDialog.BUTTON.NO);
