@@ -446,6 +446,7 @@ public class ActorEnemy : ActorBase {
                             case ActorPath.MoveFinalEvent.REPEAT:
                                 nextPos = startPos;
                                 pathPointer = 0;
+                                reachedPoint = false;
                                 pathTimer = movePath.pathData[pathPointer].eventTime;
                                 isPathShoot = movePath.pathData[pathPointer].isShoot;
                                 TriggerWeapons(isPathShoot);

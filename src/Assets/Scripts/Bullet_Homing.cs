@@ -157,4 +157,16 @@ public class Bullet_Homing : Bullet
             }
         }
     }
+
+    // レーザーは重なっている間、毎フレーム当たる (入った時は OnTriggerEnter)
+    public void OnTriggerStay(Collider other)
+    {
+        if (EventManager.IsEventPause) return;
+
+        var laser = other.GetComponentInParent<Muzzle_PlayerLaser>();
+        if (laser)
+        {
+            AddDamage(laser.damage * Time.deltaTime);
+        }
+    }
 }

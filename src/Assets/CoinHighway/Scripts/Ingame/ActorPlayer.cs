@@ -37,7 +37,7 @@ public class ActorPlayer:ActorBase
 		}   
 		public void SwitchGun()
 		{
-				if(mainGun.gameObject)
+				if(mainGun)
 				{
 						GameObject.Destroy(mainGun.gameObject);
 						mainGun=null;
@@ -78,7 +78,7 @@ public class ActorPlayer:ActorBase
 		}   
 		public void NextGunLevel()
 		{
-				if(mainGun.gameObject)
+				if(mainGun)
 				{
 						GameObject.Destroy(mainGun.gameObject);
 						mainGun=null;
@@ -119,7 +119,7 @@ public class ActorPlayer:ActorBase
 		public void SetGunLevel(int level)
 		{
 				if(isDisableGun)return;
-				if(mainGun.gameObject)
+				if(mainGun)
 				{
 						GameObject.Destroy(mainGun.gameObject);
 						mainGun=null;
@@ -314,6 +314,7 @@ public class ActorPlayer:ActorBase
 		playerBody.transform.localEulerAngles=Vector3.zero;
 		TriggerWeapons(true);
 		wasHitTimer = invincibleTime;		
+		dyingEffect=false;
 	}
 	float regenTimer=0;
 	void UpdateRegen()
@@ -426,7 +427,7 @@ public class ActorPlayer:ActorBase
 				if (trail.Count == 0) {
 						trail.Add (transform.localPosition);
 				} else {
-						if (Main.IsNearlyVector (MyTransform.localPosition, trail [trail.Count - 1], 0.02f)) {
+						if (Main.IsNearlyVector (MyTransform.localPosition, trail [0], 0.02f)) {
 								return;
 						}
 						trail.Insert (0, MyTransform.localPosition);

@@ -225,8 +225,8 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 		}
 
 		alphaCounter += ALPHA_POW_FRAME_SPEED * Time.deltaTime;
-		if( alphaCounter > 180 ){
-			alphaCounter -= 180;
+		if( alphaCounter > Mathf.PI * 2 ){
+			alphaCounter -= Mathf.PI * 2;
 		}
 		alphaFlash = 0.975f + ( Mathf.Sin( alphaCounter )*0.05f );
 

@@ -702,7 +702,7 @@ public class ActorManager : MonoBehaviour
       Net.SD_BromideList sdBromideList = Net.DBManager.Instance.GetSD(Net.DBManager.SDDef.BromideList) as Net.SD_BromideList;
 
       int eventBonus = 0;
-      if(Stage_Result_Data.IsEvent)
+      if(Stage_Result_Data.IsEvent && ddUserCard != null)
       {
         if (OptionSelectController.selectOption1 == ActorOption.option_character.option_12_doran ||
             OptionSelectController.selectOption2 == ActorOption.option_character.option_12_doran ||
