@@ -313,7 +313,7 @@ public class Main : MonoBehaviour
 	/// </summary>
 	public static bool IsNearlyVector(Vector3 p1, Vector3 p2, float range = 0.01f)
 	{
-		if ((p1 - p2).sqrMagnitude < range){ return true; }
+		if ((p1 - p2).sqrMagnitude < range * range){ return true; }
 		return false;
 	}
 

@@ -30,7 +30,7 @@ public class ScorePopUpBonus : ScorePopUpBase
 		}
 
 		int scoreNum = 6;
-		for (int i = 0; i < ScoreRenderer.Length; ++i)
+		for (int i = 0; i < ScoreRenderer.Length - 1; ++i)
 		{
 			if (num[i] == 0)
 			{

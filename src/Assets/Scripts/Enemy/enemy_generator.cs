@@ -83,7 +83,8 @@ public class enemy_generator : MonoBehaviour {
 	
 	public GameObject GetEnemyGenerator(GameObject parent, enemyGenerator_Type generatorType, generator_level level)
 	{
-		var g = Instantiate(Resources.Load("enemyGenerator/" + generatorType.ToString())) as GameObject; 
+		var res = Resources.Load("enemyGenerator/" + generatorType.ToString());
+		var g = res ? Instantiate(res) as GameObject : null;
 		if(g) {
 			g.transform.parent = parent.transform;
 			return g;

@@ -375,7 +375,7 @@ public class StageManager : MonoBehaviour {
 		Debug.Log ("SpawnStageData");
 
 		while(!BackgroundBase.Instance && IngamePopUp.Instance.isPopupPlaying){
-			yield break;
+			yield return null;
 		}
 
 

@@ -31,7 +31,7 @@ public class Stage_Result_Data : MonoBehaviour {
 	public static void EnemyKill()
 	{
 		noOfEnemiesKilled ++;
-		if (!StageManager.Instance.levelSetting_Disable && noOfEnemiesKilled % 10 == 9) {
+		if (!StageManager.Instance.levelSetting_Disable && noOfEnemiesKilled % 10 == 0) {
 			ActorManager.Instance.AddEnemyLevel(StageManager.Instance.levelSetting_10kills);
 		}
 	}

@@ -80,6 +80,7 @@ public class PauseWindowController : MonoBehaviour {
 	/// </summary>
 	public void OnClickContinue()
 	{
+		if( nowState == State.Out ) return;	// 閉じている間は押しても何もしない
 		if( callback != null ) callback( SystemUIDialog.BUTTON.NO );	// 帰らないボタンを押した扱いで呼ぶ
 
 		SoundManager.PlaySEWithSeNo( SeNo._02_CANCEL );		// SE再生
@@ -107,6 +108,7 @@ public class PauseWindowController : MonoBehaviour {
 	/// </summary>
 	public void OnClickYes()
 	{
+		if( nowState == State.Out ) return;	// 閉じている間は押しても何もしない
 		if( callback != null ) callback( SystemUIDialog.BUTTON.YES );	// 帰るボタンを押した扱いで呼ぶ
 
 		SoundManager.PlaySEWithSeNo( SeNo._01_NEXT );		// SE再生
@@ -121,6 +123,7 @@ public class PauseWindowController : MonoBehaviour {
 	/// </summary>
 	public void OnClickNo()
 	{
+		if( nowState == State.Out ) return;	// 閉じている間は押しても何もしない
 		if( callback != null ) callback( SystemUIDialog.BUTTON.NO );	// 帰らないボタンを押した扱いで呼ぶ
 
 		SoundManager.PlaySEWithSeNo( SeNo._02_CANCEL );		// SE再生

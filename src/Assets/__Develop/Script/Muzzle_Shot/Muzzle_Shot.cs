@@ -240,7 +240,6 @@ public class Muzzle_Shot : MuzzleBase {
 					if ( isCreateBullet ) {
 						BulletManager.Instance.Create( bullet, transform.position, guardAngle, ( angleOffset + _currentTurnAngle + degreesAngle ), shotSpeed, gameObject.name, bulletDamage );
 					}
-					_currentTurnAngle += turnAfterShot; // 方向修正
 					
 					// １ルーチンに１エフェクト
 					if( boxCounter == 0 && isCreateBullet ) {
@@ -248,6 +247,7 @@ public class Muzzle_Shot : MuzzleBase {
 					}
 					
 				}
+				_currentTurnAngle += turnAfterShot; // 方向修正
 				
 				if( noOfRounds > 0 ) {
 					noOfRounds--;

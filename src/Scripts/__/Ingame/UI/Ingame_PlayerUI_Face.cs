@@ -60,13 +60,17 @@ public class Ingame_PlayerUI_Face : MonoBehaviour
 		{
 			case faceState.BOMB:
 			case faceState.BOMB_FULL:
-				if(ActorManager.Instance.player.IsClimaxMode)
+				timeOut -= Time.deltaTime;
+				if(timeOut <= 0)
 				{
-					Set(faceState.CLIMAX, 0.5f);
-				}
-				else
-				{
-					Set(faceState.NORMAL, 0.5f);
+					if(ActorManager.Instance.player.IsClimaxMode)
+					{
+						Set(faceState.CLIMAX, 0.5f);
+					}
+					else
+					{
+						Set(faceState.NORMAL, 0.5f);
+					}
 				}
 				break;
 			case faceState.HURT:

@@ -355,6 +355,14 @@ public class ResultScreenController : MonoBehaviour
 		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdClicked += OnClickInterstitialAd;
 	}
 
+	// 広告のイベントハンドラを外す (広告のインスタンスは画面より長く残る)
+	void OnDestroy()
+	{
+		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdLoaded -= OnFinishLoadInterstitialAd;
+		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdShown -= OnShowInterstitialAd;
+		NendUnityPlugin.AD.NendAdInterstitial.Instance.AdClicked -= OnClickInterstitialAd;
+	}
+
 	/// <summary>
 	/// インタースティシャル広告のロード完了イベントのリスナ
 	/// </summary>

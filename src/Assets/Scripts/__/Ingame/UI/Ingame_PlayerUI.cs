@@ -208,6 +208,10 @@ public class Ingame_PlayerUI : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
+		if(EventManager.IsEventPause)
+		{
+			return;
+		}
 		if(playerHealthImage.fillAmount != playerHealthLowerImage.fillAmount)
 		{
 			if(playerHealthLowerImage.fillAmount < playerHealthImage.fillAmount)
@@ -226,10 +230,6 @@ public class Ingame_PlayerUI : MonoBehaviour
 					playerHealthLowerImage.fillAmount = playerHealthImage.fillAmount;
 				}
 			}
-		}
-		if(EventManager.IsEventPause)
-		{
-			return;
 		}
 	}
 
