@@ -36,6 +36,16 @@ public class FriendTests
 		TestEnv.Steps("call:HomeMenuController.OnClickFaceHipBookButton", "frames:60");
 		Assert.Equal("OSR_FaceHipBook", EngineHost.LoadedScene);
 
+		// 交換回数を取りに行けず、リトライしないとタイトルへ。ログインし直すともう一度取りに行く
+		Host.Server.Stop();
+		TestEnv.Steps("call:FaceHipBookController.OnClickMyInfoButton", "frames:60");
+		Assert.Contains("gDialogList/gTitle: 通信エラー", Host.Dump());
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.Empty(EngineHost.Errors);
+		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:600",
+			"call:HomeMenuController.OnClickFaceHipBookButton", "frames:60");
 		TestEnv.Steps("call:FaceHipBookController.OnClickMyInfoButton", "frames:60");
 		string screen = Host.Dump();
 		Assert.Contains("Canvas/FHBMyInfoMenu/PlayerName: おしり太郎", screen);
@@ -73,6 +83,18 @@ public class FriendTests
 		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "call:FriendEventMenuController.OnClickNextButton", "frames:10",
 			"call:FriendEventMenuController.OnClickNextButton");
 		Assert.Contains("Canvas/FriendEvent/Message: おしり前ビリジアンがおしり前フレンドになった！", Host.Dump());
+		// サーバーにつながらず、リトライしないとタイトルへ。フレンドにはならず、次にクラブへ来た時にもう一度
+		Host.Server.Stop();
+		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "frames:10");
+		Assert.Contains("gDialogList/gTitle: 通信エラー", Host.Dump());
+		Host.Server.Start();
+		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
+		Assert.False(UserData.Instance.friendGood[0]);
+		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:600",
+			"call:HomeMenuController.OnClickClubButton", "frames:180", "call:FriendEventMenuController.OnClickNextButton", "call:FriendEventMenuController.OnClickNextButton",
+			"frames:10", "call:FriendEventMenuController.OnClickNextButton");
+		Assert.Equal("OSR_FriendEvent", EngineHost.LoadedScene);
 		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "frames:120");
 
 		Assert.Equal("OSR_ClubMenu", EngineHost.LoadedScene);

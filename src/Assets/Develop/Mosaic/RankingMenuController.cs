@@ -150,6 +150,11 @@ public class RankingMenuController : MonoBehaviour {
 				if (error == null) {
 					Facebook.instance.getMe(delegate(string errorMe, FacebookMeResult resultMe)
 					{
+						if (errorMe != null) {
+							isSession=false;
+							isLoad=true;
+							return;
+						}
 						Net.ApiFacebookSetFriend.RequestData Me = new Net.ApiFacebookSetFriend.RequestData(resultMe.id,resultMe.name);
 						FaceBookID=new List<string>();
 						FaceBookID.Add(resultMe.id);
@@ -164,11 +169,17 @@ public class RankingMenuController : MonoBehaviour {
 
 				}
 				else{
+					isSession=false;
 					isLoad=true;
 				}
 			});
 			while (!isLoad) {
 				yield return null;
+			}
+			// Facebook から自分と友達を取れなければ、友達のランキングは作らない
+			if (!isSession) {
+				isLoadCheck=true;
+				yield break;
 			}
 			Net.ApiFacebookSetFriend apiSetFriend = new Net.ApiFacebookSetFriend ();
 			apiSetFriend.requestDataList = requestList;
@@ -400,7 +411,7 @@ public class RankingMenuController : MonoBehaviour {
 		var textureWWW = new WWW(url);
 		yield return textureWWW;
 		var image = obj.transform.FindChild ("Icon").GetComponent<UnityEngine.UI.Image> ();
-		if ( textureWWW == null ){
+		if ( !string.IsNullOrEmpty(textureWWW.error) ){
 			image.enabled=false;
 		}
 		else{

@@ -67,10 +67,19 @@ public class SnsContributionWindowController : MonoBehaviour
         if (error != null)
         {
             Debug.LogError(error);
+            SystemManager.Instance.gSystemDialog.OpenDialog("Window03",
+                SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER,
+                "投稿に失敗しました。", string.Empty, null, true);
             return;
         }
 
         Utils.logObject(result);
+
+        // 投稿できてから呼び出し元に知らせる
+        if (callback != null)
+        {
+            callback(SystemUIDialog.BUTTON.YES);
+        }
     }
 
     public void OnClickContributionButton()
@@ -143,11 +152,6 @@ public class SnsContributionWindowController : MonoBehaviour
 			if( HasPublishActionsPermission() )
 			{
 				Facebook.instance.postMessage( ContributionText.text, CompletionHandler );
-
-                if (callback != null)
-                {
-                    callback(SystemUIDialog.BUTTON.YES);
-                }
             }
 			else
 			{
@@ -170,11 +174,6 @@ public class SnsContributionWindowController : MonoBehaviour
 				if( HasPublishActionsPermission() )
 				{
 					Facebook.instance.postMessage( ContributionText.text, CompletionHandler );
-
-                    if (callback != null)
-                    {
-                        callback(SystemUIDialog.BUTTON.YES);
-                    }
                 }
                 else
                 {
@@ -183,6 +182,12 @@ public class SnsContributionWindowController : MonoBehaviour
                         "投稿に失敗しました。", string.Empty, null, true);
                 }
             }
+		}
+		else
+		{
+			SystemManager.Instance.gSystemDialog.OpenDialog("Window03",
+				SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER,
+				"投稿に失敗しました。", string.Empty, null, true);
 		}
 
         nowState = State.Out;

@@ -45,7 +45,7 @@ public class FHBMyInfoMenuController : MonoBehaviour
       {
         SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
         user_trade = (DD_UserTrade)DBManager.Instance.GetDD(DBManager.DDDef.UserTrade);
-        user_trade.DebugPrint();
+        if (user_trade != null) user_trade.DebugPrint();
         end = true;
       }, null);
       while (end == false)
@@ -64,7 +64,7 @@ public class FHBMyInfoMenuController : MonoBehaviour
 
     //交換回数取得
     DD_UserBattleInfo battle_info = DBManager.Instance.GetDD(DBManager.DDDef.UserBattleInfo) as DD_UserBattleInfo;
-    if (battle_info != null)
+    if (battle_info != null && user_trade != null)
     {
       DD_UserTrade.Param user_trade_param = user_trade.GetParam();
       DD_UserBattleInfo.Param battle_info_param = battle_info.GetParam();
@@ -119,7 +119,7 @@ public class FHBMyInfoMenuController : MonoBehaviour
           optfriendId = i - 2;
 
           
-          if(i >= 15)
+          if(optfriendId >= Defines.OsmFriendNum)
           {
               break;
           }

@@ -104,7 +104,8 @@ public class FriendEventMenuController : MonoBehaviour
           elapsedTime += Time.unscaledDeltaTime;
       }
 
-      Fade.SetActive(false);
+      // フェードアウトの後は黒いまま次のシーンへ
+      Fade.SetActive(targetAlpha < 1.0f);
   }
 
   IEnumerator MoveCR(GameObject targetObj, Vector2 startPos,Vector2 targetPos,float _time)
@@ -152,8 +153,12 @@ public class FriendEventMenuController : MonoBehaviour
         hipFriend.RequestCharaNo = (int)Defines.FriendId2CharaNo(FriendID);
         hipFriend.RequestAsync((NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, object userData) =>
         {
-          UserData.Instance.friendGood[FriendID] = true;
-          UserData.SaveUserData();
+          // 登録できなかった時 (通信エラー、サーバーのエラー) はフレンドにしない
+          if (result == NetLib.Enum.ResponseCode.Success && dbBase.ReturnResponse.serverDetailCode == 0)
+          {
+            UserData.Instance.friendGood[FriendID] = true;
+            UserData.SaveUserData();
+          }
           StartCoroutine(EventEnd());
         }, null);
         break;
