@@ -187,7 +187,9 @@ public class RankingMenuController : MonoBehaviour {
 				Net.ApiFriendRanking apiFriendRankig = new Net.ApiFriendRanking();
 				apiFriendRankig.RequestAsync (delegate(NetLib.Enum.ResponseCode result1, NetLib.ReqBase dbBase1, object userData1) {
 					recordFriendRankig=apiFriendRankig.returnData.GetRankingList(FriendRankType,FriendFrom,FriendReg);
-					MakeTopFriendRanking(FriendScroll);
+					if(recordFriendRankig!=null){
+						MakeTopFriendRanking(FriendScroll);
+					}
 					isLoadCheck = true;
 				});
 			});
