@@ -340,7 +340,16 @@ public class BossTests
 	[Fact]
 	public void BossDIsDefeatedAlongItsPath()
 	{
-		DefeatBoss(4, "boss_d");
+		// パスの点では、その点の待ち時間 (3 秒) だけ止まる
+		int still = 0, longest = 0;
+		Vector3 last = Vector3.zero;
+		DefeatBoss(4, "boss_d", boss => {
+			still = boss.transform.localPosition == last ? still + 1 : 0;
+			longest = Math.Max(longest, still);
+			last = boss.transform.localPosition;
+			return null;
+		});
+		Assert.InRange(longest, 170, 180);
 	}
 
 	[Fact]
@@ -360,8 +369,20 @@ public class BossTests
 	[Fact]
 	public void BossGIsDefeatedLimbByLimb()
 	{
-		// 残っている手足 (最後は胴) を狙う
-		DefeatBoss(7, "boss_g", boss => Array.Find(boss.GetComponentsInChildren<boss_g_collider>(), c => c.GetComponent<BoxCollider>().enabled)?.transform);
+		// 残っている手足 (最後は胴) を狙う。動き出したら必殺技 (ストレートなのでレーザー) を撃つ: 当てている間も手足が削れる
+		var laser = new List<float>();
+		DefeatBoss(7, "boss_g", boss => {
+			boss_g g = (boss_g)boss;
+			if (laser.Count == 0 && !g.isInvincible) {
+				ActorManager.Instance.player.AddBombGaugePercent(100f);
+				Host.Step("call:Ingame_PlayerUI.OnPressedButtonSpecial");
+				laser.Add(0f);
+			}
+			if (ActorManager.Instance.IsShootingPlayerLaser()) laser.Add(g.g_01_health + g.g_02_health + g.g_03_health + g.g_04_health);
+			return Array.Find(boss.GetComponentsInChildren<boss_g_collider>(), c => c.GetComponent<BoxCollider>().enabled)?.transform;
+		});
+		// 弾は止まり、レーザーだけが当たる (飛んでいた弾が抜けた 1 秒後から)
+		Assert.True(laser.Count > 120 && laser[60] - laser[laser.Count - 1] > 10f, string.Join(",", laser));
 	}
 }
 

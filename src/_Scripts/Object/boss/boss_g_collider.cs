@@ -82,7 +82,7 @@ public class boss_g_collider : MonoBehaviour
         if (playerLaser != null)
         {
             float laserDamage = (playerLaser.damage * 0.5f);
-            BossG.SendDamage(partType, (int)(laserDamage * Time.deltaTime));
+            BossG.SendDamage(partType, laserDamage * Time.deltaTime);
         }
         else
         {

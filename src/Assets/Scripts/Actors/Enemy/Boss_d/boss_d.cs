@@ -83,8 +83,6 @@ public class boss_d : ActorEnemySpecial
 
         // 横に流れる移動
         UpdateMovePath(defaultEnemyData.speed);
-
-        UpdateMovePath();
     }
 
     public override void Respawn()
