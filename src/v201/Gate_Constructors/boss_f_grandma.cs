@@ -106,6 +106,7 @@ public class boss_f_grandma : MonoBehaviour {
                 respawnWait = BossF.currentSetting.b07_respawnWait;
                 break;
         }
+        startPos = transform.localPosition;
         transform.localEulerAngles = new Vector3(0f, 0f, 357f);
         boxCollider.enabled = false;
         sphereCollider.enabled = false;
@@ -127,6 +128,7 @@ public class boss_f_grandma : MonoBehaviour {
         boxCollider = GetComponentInChildren<BoxCollider>();
         sphereCollider = GetComponentInChildren<SphereCollider>();
         startScale = transform.localScale;
+        startPos = transform.localPosition;
         param = 0f;
         effectDir = 0;
         if (!boxCollider || !sphereCollider)

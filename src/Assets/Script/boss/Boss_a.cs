@@ -384,9 +384,9 @@ public class Boss_a : ActorEnemySpecial
 			//ホバリングして歩く
 			hoverX += Time.deltaTime * 0.5f;
 			
-			if (hoverX > 180)
+			if (hoverX > Mathf.PI * 2f)
 			{
-				hoverX -= 180;
+				hoverX -= Mathf.PI * 2f;
 			}
 			transform.localPosition += new Vector3(Mathf.Sin(hoverX) * 0.4f * Time.deltaTime, 0, 0);
 		}

@@ -289,9 +289,9 @@ public class boss_e : ActorEnemySpecial
                 {
                     if (moveTimer > 0.75f)
                     {
-                        if (transform.localEulerAngles.z > -1f)     // ほぼ0の状態
+                        if (transform.localEulerAngles.z < 1f)     // ほぼ0の状態
                         {
-                            if (transform.localEulerAngles.z > -1f)     // ほぼ0の状態
+                            if (transform.localEulerAngles.z < 1f)     // ほぼ0の状態
                             {
                                 // レーザ弾発射
                                 CreateLaserBeams();

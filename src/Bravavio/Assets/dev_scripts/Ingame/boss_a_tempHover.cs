@@ -20,8 +20,8 @@ public class boss_a_tempHover : MonoBehaviour {
 
 
 		hoverY += Time.deltaTime * 1.5f;
-		if (hoverY > 180)
-			hoverY -= 180;
+		if (hoverY > Mathf.PI * 2f)
+			hoverY -= Mathf.PI * 2f;
 
 		transform.localPosition = new Vector3 (transform.localPosition.x, Mathf.Sin (hoverY) * 0.6f, transform.localPosition.z);
 	}

@@ -31,7 +31,7 @@ public class boss_a_wobble : MonoBehaviour {
 
 		wobble += wobble_speed * Time.deltaTime;
 		if (wobble > 2){
-			wobble -= 2;
+			wobble = 0;	// 最後は元の大きさに
 			wobbleAlive = false;
 		}
 

@@ -11,14 +11,14 @@ public class boss_b_hoverEffect : MonoBehaviour {
 			    return;
 
 		hoverY += Time.deltaTime;
-		if (hoverY > 180)
-			hoverY -= 180;
+		if (hoverY > Mathf.PI * 2f)
+			hoverY -= Mathf.PI * 2f;
 
 		transform.localPosition = new Vector3 (0, Mathf.Sin (hoverY) * 0.15f, 0);
 
 		hoverX += Time.deltaTime * 1.75f;
-		if (hoverX > 180)
-			hoverX -= 180;
+		if (hoverX > Mathf.PI * 2f)
+			hoverX -= Mathf.PI * 2f;
 		
 		transform.localEulerAngles = new Vector3 (0, 0, Mathf.Sin (hoverX) * 2f);
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class boss_b_xSway : MonoBehaviour {
 
 	const float hoverXspeed = 0.5f;
-	const float hoverXwidth = 0.003f;
+	const float hoverXwidth = 0.18f;	// 1 秒あたり (60 fps で 1 フレーム 0.003)
 
 	float hoverX;
 
@@ -19,10 +19,10 @@ public class boss_b_xSway : MonoBehaviour {
             return;
 
 		hoverX += Time.deltaTime * hoverXspeed * animSpeed;
-		if (hoverX > 180)
-			hoverX -= 180;
+		if (hoverX > Mathf.PI * 2f)
+			hoverX -= Mathf.PI * 2f;
 
-		transform.localPosition += new Vector3 (Mathf.Cos (hoverX) * hoverXwidth, 0, 0);
+		transform.localPosition += new Vector3 (Mathf.Cos (hoverX) * hoverXwidth * Time.deltaTime, 0, 0);
 
 	}
 }

@@ -131,7 +131,7 @@ public class Boss_c_head : MonoBehaviour
 
         lowHealthFlash.SetHealthRate(health / maxHealth);
 
-        if (health < 0)
+        if (health <= 0)
         {
             lowHealthFlash.SetHealthRate(1.0f);
             health = 0;

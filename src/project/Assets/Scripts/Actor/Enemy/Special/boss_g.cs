@@ -284,7 +284,7 @@ public class boss_g : ActorEnemySpecial
 		
 		armLeg = GetComponent<boss_g_armLeg>();
 		
-		magnitude = (movePos[0] - movePos[1]).sqrMagnitude;
+		magnitude = (movePos[0] - movePos[1]).magnitude;
 		speed = defaultEnemyData.speed;
 		
 		

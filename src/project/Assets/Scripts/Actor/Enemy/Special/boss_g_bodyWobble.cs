@@ -50,9 +50,9 @@ public class boss_g_bodyWobble : MonoBehaviour
 		}
 		
 		wobble += wobble_speed * Time.deltaTime;
-		if (wobble > 180)
+		if (wobble > Mathf.PI * 2f)
 		{
-			wobble -= 180;
+			wobble -= Mathf.PI * 2f;
 		}
 		
 		transform.localPosition = new Vector3(startPos.x + Mathf.Sin(wobble) * wobble_size, startPos.y + Mathf.Cos(wobble) * wobble_size, startPos.z);
