@@ -60,19 +60,6 @@ public class Ingame_PlayerUI_Face : MonoBehaviour
 		{
 			case faceState.BOMB:
 			case faceState.BOMB_FULL:
-				timeOut -= Time.deltaTime;
-				if(timeOut <= 0)
-				{
-					if(ActorManager.Instance.player.IsClimaxMode)
-					{
-						Set(faceState.CLIMAX, 0.5f);
-					}
-					else
-					{
-						Set(faceState.NORMAL, 0.5f);
-					}
-				}
-				break;
 			case faceState.HURT:
 				timeOut -= Time.deltaTime;
 				if(timeOut <= 0)
