@@ -37,11 +37,7 @@ public class FriendTests
 		Assert.Equal("OSR_FaceHipBook", EngineHost.LoadedScene);
 
 		// 交換回数を取りに行けず、リトライしないとタイトルへ。ログインし直すともう一度取りに行く
-		Host.Server.Stop();
-		TestEnv.Steps("call:FaceHipBookController.OnClickMyInfoButton", "frames:60");
-		Assert.Contains("gDialogList/gTitle: 通信エラー", Host.Dump());
-		Host.Server.Start();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Contains("gDialogList/gTitle: 通信エラー", TestEnv.StepsOffline("call:FaceHipBookController.OnClickMyInfoButton", "frames:60"));
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.Empty(EngineHost.Errors);
 		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:600",
@@ -84,11 +80,7 @@ public class FriendTests
 			"call:FriendEventMenuController.OnClickNextButton");
 		Assert.Contains("Canvas/FriendEvent/Message: おしり前ビリジアンがおしり前フレンドになった！", Host.Dump());
 		// サーバーにつながらず、リトライしないとタイトルへ。フレンドにはならず、次にクラブへ来た時にもう一度
-		Host.Server.Stop();
-		TestEnv.Steps("call:FriendEventMenuController.OnClickNextButton", "frames:10");
-		Assert.Contains("gDialogList/gTitle: 通信エラー", Host.Dump());
-		Host.Server.Start();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		Assert.Contains("gDialogList/gTitle: 通信エラー", TestEnv.StepsOffline("call:FriendEventMenuController.OnClickNextButton", "frames:10"));
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.False(UserData.Instance.friendGood[0]);
 		TestEnv.Steps("call:MenuTitleController.OnSkipIntroButton", "frames:10", "call:MenuTitleController.OnPressedButtonStart", "frames:600",

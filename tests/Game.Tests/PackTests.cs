@@ -222,10 +222,7 @@ public class PackTests
 		Assert.Equal(2, ((Net.DD_UserPresentBox)Net.DBManager.Instance.GetDD(Net.DBManager.DDDef.UserPresentBox)).GetPresentCount());
 		Assert.Empty(EngineHost.Errors);
 		// 通信エラーで「いいえ」: 受け取ったとは出ない
-		Host.Server.Stop();
-		TestEnv.Steps("call:PresentBoxMenuController.OnClickPresentItem:" + PresentItem, "frames:30");
-		Host.Server.Start();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		TestEnv.StepsOffline("call:PresentBoxMenuController.OnClickPresentItem:" + PresentItem, "frames:30");
 		Assert.DoesNotContain("受け取りました", Host.Dump());
 	}
 
@@ -235,10 +232,7 @@ public class PackTests
 		LoginTests.FirstLogin("おしり太郎");
 		// 通信エラーで「いいえ」: 受け取ったとは出ない
 		TestEnv.Steps("call:HomeMenuController.OnClickPresentBoxButton", "frames:120");
-		Host.Server.Stop();
-		TestEnv.Steps("call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
-		Host.Server.Start();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		TestEnv.StepsOffline("call:PresentBoxMenuController.OnClickLumpSunButton", "frames:30");
 		Assert.DoesNotContain("受け取りました", Host.Dump());
 
 		LoginTests.LoginAgain();

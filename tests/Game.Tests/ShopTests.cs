@@ -115,10 +115,7 @@ public class ShopTests
 
 		// 報酬を送れずに「いいえ」: 報酬をもらったとは出ない
 		TestEnv.Steps("call:UIDialogListController.OnPressedButtonOK", "frames:70", "call:ClubMenuController.OnTVButton", "frames:10");
-		Host.Server.Stop();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonYes", "frames:10");
-		Host.Server.Start();
-		TestEnv.Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		TestEnv.StepsOffline("call:UIDialogListController.OnPressedButtonYes", "frames:10");
 		Assert.Equal("OSR_MenuTitle", EngineHost.LoadedScene);
 		Assert.DoesNotContain("報酬をもらいました。", Host.Dump());
 	}

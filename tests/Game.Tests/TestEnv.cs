@@ -57,4 +57,15 @@ static class TestEnv
 	{
 		foreach (string s in steps) Host.Step(s);
 	}
+
+	// サーバーにつながらない間に手順を進め、その画面を返す。そのあと通信エラーのリトライに「いいえ」と答える (タイトルへ)
+	public static string StepsOffline(params string[] steps)
+	{
+		Host.Server.Stop();
+		Steps(steps);
+		string screen = Host.Dump();
+		Host.Server.Start();
+		Steps("call:UIDialogListController.OnPressedButtonNo", "frames:120");
+		return screen;
+	}
 }
