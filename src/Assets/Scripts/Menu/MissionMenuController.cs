@@ -62,7 +62,7 @@ public class MissionMenuController : MonoBehaviour {
         int count = 0;
         for (int i = 0; i < missionList.ParamNum;++i )
         {
-            if (CheckCondions(i))
+            if (CheckConditions(i))
             {
                 GameObject item = (Instantiate(Item) as GameObject);
                 item.transform.SetParent(Scroll.transform.FindChild("Content"));
@@ -85,7 +85,7 @@ public class MissionMenuController : MonoBehaviour {
     }
 
     //ミッションをクリアしているかチェック
-    bool CheckCondions(int index)
+    bool CheckConditions(int index)
     {
         bool flag = false;
 

@@ -54,11 +54,11 @@ public class OpeningStoryController : MovieBase {
       }
   }
 
-  private bool IsOpenningWatch
+  private bool IsOpeningWatched
   {
       get{
           
-          Debug.Log("IsOpenningWatch EventId=" + EventId);
+          Debug.Log("IsOpeningWatched EventId=" + EventId);
           if(EventId > 0)
           {
               foreach (KeyValuePair<string, List<int>> item in Defines.EventIdList ){
@@ -109,7 +109,7 @@ public class OpeningStoryController : MovieBase {
     switch (_nowState) {
     case State.Start:
       // オープニング見てなければムービー再生
-      if (!IsOpenningWatch) {
+      if (!IsOpeningWatched) {
         LoadMovie("event_op_movie");
         _nowState = State.LoadMovie;
       } else {
@@ -138,7 +138,7 @@ public class OpeningStoryController : MovieBase {
     case State.LoadMovie:
       if (_movieLoadEnd) {
         bool isPlayAudio = false;
-        if (IsOpenningWatch) {
+        if (IsOpeningWatched) {
           isPlayAudio = true;
         }
 

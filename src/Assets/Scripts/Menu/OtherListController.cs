@@ -13,7 +13,7 @@ public class OtherListController : MonoBehaviour
     private GameObject Trade;
 
     // ========================================================
-    private Net.SD_UserPolicy UserPolcy;
+    private Net.SD_UserPolicy UserPolicy;
     private Net.SD_SpComTrans SpComTrans;
     private Net.SD_SettlementText Settlement;
 
@@ -48,9 +48,9 @@ public class OtherListController : MonoBehaviour
         {
             case 0:
                 this.Agreement.SetActive(true);
-                UserPolcy = DBManager.Instance.GetSD(DBManager.SDDef.UserPolicy) as Net.SD_UserPolicy;
+                UserPolicy = DBManager.Instance.GetSD(DBManager.SDDef.UserPolicy) as Net.SD_UserPolicy;
                 Text text = this.Agreement.transform.FindChild("ListView/Text").GetComponent<Text>();
-                text.text = UserPolcy.GetText(0);
+                text.text = UserPolicy.GetText(0);
                 text.rectTransform.sizeDelta = new Vector2(470f, text.preferredHeight);
                 break;
 

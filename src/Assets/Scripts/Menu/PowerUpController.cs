@@ -138,7 +138,7 @@ public class PowerUpController : MonoBehaviour {
     /// <summary>
     /// ステータス算出
     /// </summary>
-    private float CulcStatus(int kind, int level) {
+    private float CalcStatus(int kind, int level) {
         float firstParam = sd.GetParam(kind).firstParam;
         float upParam    = sd.GetParam(kind).lvupParam;
         float result = firstParam + (firstParam * (upParam * level));
@@ -156,28 +156,28 @@ public class PowerUpController : MonoBehaviour {
 
         // ショット攻撃力
         float value;
-        value = CulcStatus(0, Param.levelShot);
+        value = CalcStatus(0, Param.levelShot);
         status = Status.transform.FindChild("ShotAtk/Num");
         status.GetComponent<Text>().text = value.ToString();
 
         // ドMゲージ増加量
         status = Status.transform.FindChild("DMGauge/Num");
-        value = CulcStatus(1, Param.levelShotDM);
+        value = CalcStatus(1, Param.levelShotDM);
         status.GetComponent<Text>().text = value.ToString();
 
         // ライフゲージ最大値
         status = Status.transform.FindChild("LifeGauge/Num");
-        value = CulcStatus(2, Param.levelLife);
+        value = CalcStatus(2, Param.levelLife);
         status.GetComponent<Text>().text = ((int)value).ToString();
 
         // ライフ回復力
         status = Status.transform.FindChild("LifeRecovery/Num");
-        value = CulcStatus(3, Param.levelHeal);
+        value = CalcStatus(3, Param.levelHeal);
         status.GetComponent<Text>().text = value.ToString();
 
         // 獲得デンボーナス            
         status = Status.transform.FindChild("GetDen/Num");
-        value = CulcStatus(4, Param.levelMoneyBonus);
+        value = CalcStatus(4, Param.levelMoneyBonus);
         status.GetComponent<Text>().text = value.ToString();       
     }
 
@@ -291,10 +291,10 @@ public class PowerUpController : MonoBehaviour {
         BGController.SetOshirimaemaDisp(true);
         string value;
         if (kind == PowerUpKind.GAUGE) {
-            value = Name[(int)kind] + ":\n" + ((int)CulcStatus((int)kind, (level - 1))).ToString() + " → " + ((int)CulcStatus((int)kind, level)).ToString();
+            value = Name[(int)kind] + ":\n" + ((int)CalcStatus((int)kind, (level - 1))).ToString() + " → " + ((int)CalcStatus((int)kind, level)).ToString();
         }
         else {
-            value = Name[(int)kind] + ":\n" + CulcStatus((int)kind, (level - 1)).ToString() + " → " + CulcStatus((int)kind, level).ToString();
+            value = Name[(int)kind] + ":\n" + CalcStatus((int)kind, (level - 1)).ToString() + " → " + CalcStatus((int)kind, level).ToString();
         }
         SystemManager.Instance.gSystemDialog.OpenDialog(SystemUIDialog.TYPE.OK, value, "パワーアップしました。", GetPowerUpIcon(), "ui_powerup_icon_level" + level, delegate(SystemUIDialog.BUTTON button){
             SoundManager.PlaySEWithSeNo(SeNo._01_NEXT);

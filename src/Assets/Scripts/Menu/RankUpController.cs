@@ -67,7 +67,7 @@ public class RankUpController : MonoBehaviour
         StartCoroutine(AppearSpectator());
 
         StartRadiation();
-        StartCoroutine(UpateOrnament());
+        StartCoroutine(UpdateOrnament());
 
         yield return new WaitForSeconds(1f);
 
@@ -217,7 +217,7 @@ public class RankUpController : MonoBehaviour
         spectatorAppeared = true;
     }
 
-    IEnumerator UpateOrnament()
+    IEnumerator UpdateOrnament()
     {
         ImageOrnament.fillAmount = 0f;
 

@@ -28,7 +28,7 @@ public class TicketMenuController : MonoBehaviour
     [SerializeField]
     private GameObject Milage = default;
 
-    SD_MileageTicket ticekt;
+    SD_MileageTicket ticket;
 
     DD_UserData Data;
     static DialogCallBack kh;
@@ -51,7 +51,7 @@ public class TicketMenuController : MonoBehaviour
     private void CreateScreen()
     {
         Data = (DD_UserData)DBManager.Instance.GetDD(DBManager.DDDef.UserData);
-        ticekt = (SD_MileageTicket)DBManager.Instance.GetSD(DBManager.SDDef.MileageTicket);
+        ticket = (SD_MileageTicket)DBManager.Instance.GetSD(DBManager.SDDef.MileageTicket);
         float daytime = (float)(Data.GetParam().mileageTiketSec / 86400.0);
         if (daytime >= 1)
         {
@@ -95,7 +95,7 @@ public class TicketMenuController : MonoBehaviour
             list.gameObject.SetActive(true);
 
             //net情報取得
-            SD_MileageTicket.Param item = ticekt.GetParam(i);
+            SD_MileageTicket.Param item = ticket.GetParam(i);
             list.GetComponent<TicketContainer>().Initialize(item.name, item.price,item.hour,i);
 
             bool isInteractable = (item.price <= Data.GetParam().jewel);
@@ -140,8 +140,8 @@ public class TicketMenuController : MonoBehaviour
         SoundManager.PlaySEWithSeNo(SeNo._01_NEXT, 0, 1.0f, false, false);
         index = obj.GetComponent<TicketContainer>().ID;
 
-        SystemManager.Instance.gSystemDialog.OpenDialog(SystemUIDialog.TYPE.YESNO, "" + Data.GetParam().jewel + "個→" + (Data.GetParam().jewel - ticekt.GetParam(index).price) + "個",
-             "マイレージチケットを" + ticekt.GetParam(index).name + "購入しますか？", "ui_generic_icon_juwel", string.Empty, ToTicketDialogCallBack);
+        SystemManager.Instance.gSystemDialog.OpenDialog(SystemUIDialog.TYPE.YESNO, "" + Data.GetParam().jewel + "個→" + (Data.GetParam().jewel - ticket.GetParam(index).price) + "個",
+             "マイレージチケットを" + ticket.GetParam(index).name + "購入しますか？", "ui_generic_icon_juwel", string.Empty, ToTicketDialogCallBack);
     }
 
     //購入ダイヤログ
