@@ -20,9 +20,9 @@ public class MissionListContainer : MonoBehaviour
 	{
 		get { return _category; }
 	}
-	public	int Num
+	public	int RewardNum
 	{
-		get { return _num; }
+		get { return _rewardNum; }
 	}
 	public bool Flag
 	{
@@ -35,7 +35,7 @@ public class MissionListContainer : MonoBehaviour
 
 	int	_kind;
 	int	_category;
-	int	_num;
+	int	_rewardNum;
 	bool	_flag;
 	int	_number;
 
@@ -53,7 +53,7 @@ public class MissionListContainer : MonoBehaviour
 		_number = number;
 		_kind = kind;
 		_category = category;
-		_num = reward;
+		_rewardNum = reward;
 		_flag = flag;
 
 		SetReward (reward);

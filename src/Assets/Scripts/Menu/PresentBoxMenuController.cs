@@ -160,19 +160,19 @@ public class PresentBoxMenuController : MonoBehaviour {
         SystemManager.Instance.gSystemConnecting.EnableDisplay(true);
         bool isLimit = false;
         bool isGet = false;
-        int getIndex = 0;
-        int limitIndex = 0;
+        int getCount = 0;
+        int limitCount = 0;
         Net.ApiGetPresentBox api = new Net.ApiGetPresentBox();
         for (int i = 0; i < presentBox.GetPresentCount(); i++) {
             PresentBoxListContainer data = Scroll.transform.FindChild("Content").GetChild(i).GetComponent<PresentBoxListContainer>();
             if (CheckLimit(data)){
                 isGet = true;
-                getIndex++;
+                getCount++;
                 api.AddGetPresent(data.Id, data.IsIndividual);
             }
             else {
                 isLimit = true;
-                limitIndex++;
+                limitCount++;
             }
         }
         api.RequestAsync(delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase reqBase, object userData) {
@@ -181,8 +181,8 @@ public class PresentBoxMenuController : MonoBehaviour {
                 errorMessage += "所持上限を超えるため、プレゼントを受け取れませんでした。";
             }
             else{
-                errorMessage += isGet ? "プレゼントを" + getIndex + "件受け取りました。\n" : string.Empty;
-                errorMessage += isLimit ? limitIndex + "件のプレゼントは所持上限を超えるため、受け取れませんでした。" : string.Empty;
+                errorMessage += isGet ? "プレゼントを" + getCount + "件受け取りました。\n" : string.Empty;
+                errorMessage += isLimit ? limitCount + "件のプレゼントは所持上限を超えるため、受け取れませんでした。" : string.Empty;
             }
                 SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
                 if (result != NetLib.Enum.ResponseCode.Success || reqBase.ReturnResponse.serverDetailCode != 0) return;	// 受け取れなかった
