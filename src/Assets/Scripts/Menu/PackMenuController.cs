@@ -52,9 +52,6 @@ public class PackMenuController : MonoBehaviour {
 	// ガシャ結果データ
 	private Net.ApiGacha.ReturnData gachaData;
 
-	// コールバック
-	private static DialogCallBack jo = null, jp = null, jq = null;
-
 	// 初期化
 	void Start()
 	{

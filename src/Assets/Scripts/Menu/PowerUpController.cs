@@ -48,7 +48,6 @@ public class PowerUpController : MonoBehaviour {
     private PowerUpKind kind = PowerUpKind.NONE;
     private int price = 0;
     private int level = 0;
-    private static DialogCallBack jv;
     private string Den = "デン";
 
     void Start () {

@@ -31,7 +31,6 @@ public class TicketMenuController : MonoBehaviour
     SD_MileageTicket ticket;
 
     DD_UserData Data;
-    static DialogCallBack kh;
 
 
     int index = -1;
