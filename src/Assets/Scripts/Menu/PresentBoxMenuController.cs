@@ -199,10 +199,10 @@ public class PresentBoxMenuController : MonoBehaviour {
         Net.DD_UserCard cardData = (Net.DD_UserCard)Net.DBManager.Instance.GetDD(Net.DBManager.DDDef.UserCard);
         switch(_data.Kind) {
             case 1:
-                result = ((userData.GetParam().money + int.Parse(_data.Num)) <= 99999999);
+                result = ((userData.GetParam().money + int.Parse(_data.Num)) <= Defines.MoneyMax);
                 break;
             case 2:
-                result = ((userData.GetParam().jewel + int.Parse(_data.Num)) <= 9999);
+                result = ((userData.GetParam().jewel + int.Parse(_data.Num)) <= Defines.JewelMax);
                 break;
             case 3:
                 result = true;

@@ -43,16 +43,16 @@ public class UserStatusWindowController : MonoBehaviour {
 	{
 		DD_UserData.Param userData = (DBManager.Instance.GetDD(DBManager.DDDef.UserData) as DD_UserData).GetParam();
 		int val = userData.money;
-		if(val > 99999999) {
-			val = 99999999;
+		if(val > Defines.MoneyMax) {
+			val = Defines.MoneyMax;
 		}
 		if(this.lastDen != val) {
 			this.lastDen = val;
     		this.DenText.text = this.lastDen.ToString();
 		}
 		val = userData.jewel;
-		if(val > 9999) {
-			val = 9999;
+		if(val > Defines.JewelMax) {
+			val = Defines.JewelMax;
 		}
 		if(this.lastJewel != val) {
 			this.lastJewel = val;
@@ -65,7 +65,7 @@ public class UserStatusWindowController : MonoBehaviour {
 		int nextRecoverySec = 0;
 		if(stamina < userData.stamina_max)
 		{
-			double elapsedStamina = span.TotalSeconds / (30 * 60);
+			double elapsedStamina = span.TotalSeconds / Defines.StaminaHealTimeSec;
 			if(elapsedStamina >= userData.stamina_max)
 			{
 				addStamina = userData.stamina_max;
@@ -74,7 +74,7 @@ public class UserStatusWindowController : MonoBehaviour {
 			{
 				addStamina = (int)elapsedStamina;
 			}
-			nextRecoverySec = (30 * 60) - (int)((long)span.TotalSeconds % (30 * 60));
+			nextRecoverySec = Defines.StaminaHealTimeSec - (int)((long)span.TotalSeconds % Defines.StaminaHealTimeSec);
 		}
 		int minutes = 0;
 		int seconds = 0;
@@ -120,7 +120,7 @@ public class UserStatusWindowController : MonoBehaviour {
 		int addStamina = 0;
 		if(stamina < userData.stamina_max)
 		{
-			double elapsedStamina = span.TotalSeconds / (30 * 60);
+			double elapsedStamina = span.TotalSeconds / Defines.StaminaHealTimeSec;
 			if(elapsedStamina >= userData.stamina_max)
 			{
 				addStamina = userData.stamina_max;
