@@ -221,8 +221,7 @@ public class MissionMenuController : MonoBehaviour {
         apiGetReward.RequestAsync((result, dbBase, useData) =>
         {
             SystemManager.Instance.gSystemConnecting.EnableDisplay(false);
-            string str = "";
-            str=container.RewardNum.ToString();
+            string str = container.RewardNum.ToString();
             str += (container.Kind==1?"デン":"個");
             SoundManager.PlaySEWithSeNo(SeNo._01_NEXT, 0.0f, 1.0f, false, false);
             SystemManager.Instance.gSystemDialog.OpenDialog(SystemUIDialog.TYPE.OK, str, "報酬を獲得しました。", Icon[container.Kind-1], string.Empty,

@@ -97,9 +97,7 @@ public class OpeningStoryController : MovieBase {
         }
       }
 
-      Net.SD_EventList eventList = DBManager.Instance.GetSD(DBManager.SDDef.EventList) as Net.SD_EventList;
-
-      Net.SD_EventList.EventData data2 = eventList.GetEvent(index);
+      Net.SD_EventList.EventData data2 = sdEvent.GetEvent(index);
 
       _eventId = data2.id;
     }
