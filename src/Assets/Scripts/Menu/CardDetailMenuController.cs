@@ -265,7 +265,6 @@ public class CardDetailMenuController : MonoBehaviour
 
     private void SetCardBack(int index)
     {
-        int value = cardList[index];
         CardBackNo.text = "No." + cardSDIndexList[index].ToString();
 
         SD_BromideList.BromideData data = bromideList.GetBromideData(cardSDIndexList[index]);

@@ -30,7 +30,6 @@ public class GashaAnimCard : MonoBehaviour {
 	private Vector3 velocity;
 	private float wobble;
 	public static Transform ReleaseCardListTrans = null;
-	static private Dictionary<string, int> iw = null;//排他テーブル
 	
 	public void SetMoveTo(Vector2 newMoveTo, bool isRandomSpawn)
 	{

@@ -31,7 +31,6 @@ public class HelpButtonController : MonoBehaviour {
 	{
 		SoundManager.PlaySEWithSeNo( SeNo._01_NEXT );
 		SD_HelpText sd = DBManager.Instance.GetSD( DBManager.SDDef.HelpText ) as SD_HelpText;
-		string str = sd.GetText( 52 + (int)_mode );
 		SystemManager.Instance.gSystemDialog.OpenDialog( "Window02_2", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.NONE, sd.GetText( 52 + (int)_mode ), string.Empty, delegate(SystemUIDialog.BUTTON button) {
 			SoundManager.PlaySEWithSeNo( SeNo._01_NEXT );
 		}, true);

@@ -1429,8 +1429,7 @@ public class MenuTitleController : MonoBehaviour
                 }
             }
 
-            SD_EventList eList = DBManager.Instance.GetSD(DBManager.SDDef.EventList) as SD_EventList;
-            SD_EventList.EventData eData = eList.GetEvent(res);
+            SD_EventList.EventData eData = eventList.GetEvent(res);
             if (eData != null)
             {
                 _eventId = eData.id;
