@@ -143,7 +143,7 @@ public class HomeMenuController : MonoBehaviour {
 		var nl = DBManager.Instance.GetSD(DBManager.SDDef.NoticeList) as SD_NoticeList;
 		DateTime now = Util.NowTime;
 		for (var i = 0; i < nl.NoticeNum; i++) {
-			var nd = nl.GetNotice (i) as SD_NoticeList.NoticeData;
+			var nd = nl.GetNotice (i);
 			if (string.IsNullOrEmpty (nd.banner_s)) continue;
 			if (nd.startDate <= now && now < nd.endDate) {
 				EventBannerNoticeIndex = i;
@@ -254,7 +254,7 @@ public class HomeMenuController : MonoBehaviour {
 			DateTime now = Util.NowTime;
 			bool openNotice = false;
 			for (var i = 0; i < nl.NoticeNum; i++) {
-				var nd = nl.GetNotice (i) as SD_NoticeList.NoticeData;
+				var nd = nl.GetNotice (i);
 				if (nd.startDate <= now && now < nd.endDate) {
 					openNotice = true;
 					break;
@@ -282,7 +282,7 @@ public class HomeMenuController : MonoBehaviour {
 		UserData.LoadNoticeCheckData ();
 		bool unCheck = false;
 		for (var i = 0; i < nl.NoticeNum; i++) {
-			var nd = nl.GetNotice (i) as SD_NoticeList.NoticeData;
+			var nd = nl.GetNotice (i);
 			if (nd.startDate <= now && now < nd.endDate) {
 				if (!UserData.IsCheckedNotice (nd.id)) {
 					unCheck = true;
@@ -452,7 +452,7 @@ public class HomeMenuController : MonoBehaviour {
 		var el = DBManager.Instance.GetSD (DBManager.SDDef.EventList) as SD_EventList;
 		DateTime now = Util.NowTime;
 		for (var i = 0; i < el.EventNum; i++) {
-			var ed = el.GetEvent (i) as SD_EventList.EventData;
+			var ed = el.GetEvent (i);
 			if (ed.startDate <= now && now < ed.endDate) {
 				eventIndex = i;
 			}

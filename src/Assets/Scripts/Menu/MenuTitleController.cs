@@ -1150,7 +1150,7 @@ public class MenuTitleController : MonoBehaviour
 	{
 		if (!godModeButtonTxt)
 		{
-			GameObject button = GameObject.Find("GodModeButton").gameObject;
+			GameObject button = GameObject.Find("GodModeButton");
 			if (button) {
 				// テキスト
 				godModeButtonTxt = button.transform.FindChild("Text").GetComponent<Text>();

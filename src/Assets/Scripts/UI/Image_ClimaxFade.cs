@@ -22,7 +22,7 @@ public class Image_ClimaxFade : MonoBehaviour {
 	void Update () {
 		if (isClimax) {
 			int cnt = ActorManager.Instance.ClimaxComboCnt / 10;
-			float speed = baseSpeed + (float)cnt * addSpeed;
+			float speed = baseSpeed + cnt * addSpeed;
 			if (speed > maxSpeed) {
 				speed = maxSpeed;
 			}

@@ -35,15 +35,15 @@ public class Image_ExpandRipple : MonoBehaviour {
 		part = new GameObject ();
 		
 		container.transform.SetParent (gameObject.transform);
-		container.transform.transform.localPosition = Vector3.zero;
-		container.transform.transform.localScale    = Vector3.one;
-		container.transform.transform.localEulerAngles = Vector3.one;
+		container.transform.localPosition = Vector3.zero;
+		container.transform.localScale    = Vector3.one;
+		container.transform.localEulerAngles = Vector3.one;
 		container.name = "Container";
 		
 		if (part) {
 			part.transform.SetParent (container.transform);
-			part.transform.transform.localPosition = Vector3.zero;
-			part.transform.transform.localScale    = Vector3.one;
+			part.transform.localPosition = Vector3.zero;
+			part.transform.localScale    = Vector3.one;
 			if (isImage) {
 				part.AddComponent<UnityEngine.UI.Image> ();
 				UnityEngine.UI.Image obj = part.GetComponent<UnityEngine.UI.Image> ();
@@ -63,9 +63,9 @@ public class Image_ExpandRipple : MonoBehaviour {
 		}
 		
 		part.transform.SetParent (container.transform);
-		part.transform.transform.localPosition = Vector3.zero;
-		part.transform.transform.localScale    = Vector3.one;
-		part.transform.transform.localEulerAngles = Vector3.zero;
+		part.transform.localPosition = Vector3.zero;
+		part.transform.localScale    = Vector3.one;
+		part.transform.localEulerAngles = Vector3.zero;
 		part.gameObject.name = "part";
 		
 		partsize = new Vector2 (1.0f / partsize.x, 1.0f / partsize.y);

@@ -29,8 +29,8 @@ public class Image_MotionBlur : MonoBehaviour {
 		target = new GameObject ();
 		if (target) {
 			target.transform.SetParent (gameObject.transform);
-			target.transform.transform.localPosition = Vector3.zero;
-			target.transform.transform.localScale    = Vector3.one;
+			target.transform.localPosition = Vector3.zero;
+			target.transform.localScale    = Vector3.one;
 			if (isImage) {
 				target.AddComponent<UnityEngine.UI.Image> ();
 				UnityEngine.UI.Image obj = target.GetComponent<UnityEngine.UI.Image> ();
@@ -56,11 +56,11 @@ public class Image_MotionBlur : MonoBehaviour {
 				parts [i] = Instantiate (parts [0]) as GameObject;
 				if (parts [i]) {
 					parts [i].transform.SetParent (gameObject.transform);
-					parts [i].transform.transform.localPosition = Vector3.zero;
-					parts [i].transform.transform.localScale    = Vector3.one;
+					parts [i].transform.localPosition = Vector3.zero;
+					parts [i].transform.localScale    = Vector3.one;
 				}
 			}
-			parts[i].transform.transform.localEulerAngles = Vector3.zero;
+			parts[i].transform.localEulerAngles = Vector3.zero;
 			parts[i].gameObject.name = "part" + i;
 			if (isImage) {
 				parts[i].GetComponent<UnityEngine.UI.Image>().color = new Color(1,1,1,(1-(i+1)*1f/(blurStrength+1))*0.5f);
