@@ -62,7 +62,7 @@ public class CardManager:MonoBehaviour
 
 	public static string CreateFileName(int no)
     {
-		if (no < 0 || no >= 240)
+		if (no < 0 || no >= Defines.CardKindMax)
         {
             no = 0;
         }
@@ -78,7 +78,7 @@ public class CardManager:MonoBehaviour
         {
             charNo = 1;
         }
-		if (rarity < 0 || rarity >= 5)
+		if (rarity < 0 || rarity >= Defines.CardRarityMax)
         {
             rarity = 0;
         }
@@ -95,7 +95,7 @@ public class CardManager:MonoBehaviour
         {
             return null;
         }
-		return cardSprite[rarity * 48 + (charNo - 1)];
+		return cardSprite[rarity * Defines.CardCharacterMax + (charNo - 1)];
     }
 
 	public static Sprite GetCardSprite(string cardName)
@@ -114,13 +114,13 @@ public class CardManager:MonoBehaviour
 		if(rarity == -1){
 			return null;
 		}
-		return cardSprite[rarity * 48 + charNo];
+		return cardSprite[rarity * Defines.CardCharacterMax + charNo];
 	}
 
     private static IEnumerator LoadResources()
     {
-		cardTexture = new Texture2D[240];
-		cardSprite = new Sprite[240];
+		cardTexture = new Texture2D[Defines.CardKindMax];
+		cardSprite = new Sprite[Defines.CardKindMax];
 		
 		AssetBundle assetBundle = null;
 		bool end = false;
@@ -133,7 +133,7 @@ public class CardManager:MonoBehaviour
         while( end == false ) { yield return null; }
 
         int loadCnt = 0;
-		for(int no = 0; no < 5; no++)
+		for(int no = 0; no < Defines.CardRarityMax; no++)
         {
 			for(int cNo = 1; cNo < 49; cNo++)
             {
@@ -147,8 +147,8 @@ public class CardManager:MonoBehaviour
                     yield return null;
                 }
 
-				cardTexture[no * 48 + cNo - 1] = tex;
-				cardSprite[no * 48 + cNo - 1] = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector3(0.5f, 0.5f));
+				cardTexture[no * Defines.CardCharacterMax + cNo - 1] = tex;
+				cardSprite[no * Defines.CardCharacterMax + cNo - 1] = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector3(0.5f, 0.5f));
             }
         }
         

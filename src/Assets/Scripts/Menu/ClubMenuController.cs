@@ -103,7 +103,7 @@ public class ClubMenuController : MonoBehaviour
 
 		// 15は固定の数値。キャラクターが増えたらここも増やす必要がある
 
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < Defines.OsmFriendNum; i++)
 		{
             int charaNo = (int)Defines.FriendId2CharaNo(i);
             // 既に友達になっていたらスルー

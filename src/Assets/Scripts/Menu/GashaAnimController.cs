@@ -94,7 +94,7 @@ public class GashaAnimController : MonoBehaviour {
 		collectedCardNameList = null;
 		collectedCardNameList = new List<string>();
 		DD_UserCard dd = DBManager.Instance.GetDD(DBManager.DDDef.UserCard) as DD_UserCard;
-		for(int i = 0; i < 240; i++)
+		for(int i = 0; i < Defines.CardKindMax; i++)
 		{
 			if(dd.GetBromideNum(i+1) > 0)
 				collectedCardNameList.Add(CardManager.CreateFileName(i+1));

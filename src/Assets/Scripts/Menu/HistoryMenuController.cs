@@ -18,10 +18,10 @@ public class HistoryMenuController : MonoBehaviour {
 		DD_UserData userData = ((DD_UserData)DBManager.Instance.GetDD( DBManager.DDDef.UserData ));
 		DD_UserData.Param param = userData.GetParam();
 		// 購入済み
-		int buyJewel = ( param.jewel_charge < 9999 ) ? param.jewel_charge : 9999;
+		int buyJewel = ( param.jewel_charge < Defines.JewelMax ) ? param.jewel_charge : Defines.JewelMax;
 		Pay.text = buyJewel + "個";
 		// 未購入
-		int freeJewel = ( param.jewel_free < 9999 ) ? param.jewel_free : 9999;
+		int freeJewel = ( param.jewel_free < Defines.JewelMax ) ? param.jewel_free : Defines.JewelMax;
 		Free.text = freeJewel + "個";
 		// チケット
 		float daySec = ( float )( param.mileageTiketSec / 86400d );

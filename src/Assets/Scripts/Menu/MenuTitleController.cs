@@ -1091,7 +1091,7 @@ public class MenuTitleController : MonoBehaviour
 		//タイムアウト
 		while (waiting)
 		{
-			if (timer >= 20f)
+			if (timer >= Defines.FbConnectionTimeout)
 			{
 				facebookID = string.Empty;
 				break;
