@@ -45,7 +45,7 @@ public class CardHolderController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        int collentNum = 0;
+        int collectedNum = 0;
         DD_UserCard userCard = DBManager.Instance.GetDD(DBManager.DDDef.UserCard) as DD_UserCard;
         SD_BromideList card = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
         DispCardKind = card.BromideNum - 1;
@@ -68,11 +68,11 @@ public class CardHolderController : MonoBehaviour
             cardsTotal[index] = userCard.GetBromideAllNum(i + 1);
             if (cardsTotal[index] > 0)
             {
-                collentNum++;
+                collectedNum++;
             }
         }
 
-        Collection.text = "獲得種類数:" + collentNum.ToString().PadLeft(3, '0') + "/" + DispCardKind;
+        Collection.text = "獲得種類数:" + collectedNum.ToString().PadLeft(3, '0') + "/" + DispCardKind;
         if (OpenHolderPage >= 0 && MaxPageIndex >= OpenHolderPage)
         {
             pageIndex = OpenHolderPage;
