@@ -293,7 +293,7 @@ public class ActorEnemy : ActorBase {
         ActorPath.PathData[] paths = movePath.pathData;
 
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawSphere(startPos, (float)0.1);
+		Gizmos.DrawSphere(startPos, 0.1f);
 		if(paths.Length > 1)
 		{
 			Gizmos.color = Color.white;
@@ -315,7 +315,7 @@ public class ActorEnemy : ActorBase {
                     break;
                 case ActorPath.MoveEvent.NONE:
                     Gizmos.color = Color.yellow;
-                    Gizmos.DrawSphere(pos + paths[i].path, (float)0.1);
+                    Gizmos.DrawSphere(pos + paths[i].path, 0.1f);
                     break;
             }
 			pos += paths[i].path;

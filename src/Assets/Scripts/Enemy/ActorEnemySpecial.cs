@@ -114,7 +114,7 @@ public class ActorEnemySpecial : ActorBase {
         SetParam();
         speed = defaultEnemyData.speed;
 
-        health = defaultEnemyData.health + (defaultEnemyData.health_lvUp * ActorManager.Instance.enemyLevel); ;
+        health = defaultEnemyData.health + (defaultEnemyData.health_lvUp * ActorManager.Instance.enemyLevel);
         maxHealth = health;
     }
 

@@ -268,7 +268,7 @@ public class ActorManager : MonoBehaviour
     public bool isBossAlive { get; private set; }
     public int noOfEnemies { get; private set; }
 
-    static private System.Collections.Generic.List<ActorBase> enemyList;
+    static private List<ActorBase> enemyList;
 
     private GameObject[] enemyResource;
 
@@ -277,7 +277,7 @@ public class ActorManager : MonoBehaviour
         isBossAlive = false;
         noOfEnemies = 0;
         enemyList = null;
-        enemyList = new System.Collections.Generic.List<ActorBase>();
+        enemyList = new List<ActorBase>();
         // 敵の爆発スコア倍率
         CalcEnemyScoreRate();
 

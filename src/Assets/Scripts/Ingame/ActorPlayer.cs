@@ -180,9 +180,9 @@ public class ActorPlayer:ActorBase
 				mainGun=player_guns.Instance.GetPlayerGun(hand.gameObject,equippedGun).GetComponent<Muzzle_Shot>();
 				mainGun.TriggerWeapon(true,0f);
 						}
-				playerBody=GetComponentInChildren<SpriteRenderer>() as SpriteRenderer;
+				playerBody=GetComponentInChildren<SpriteRenderer>();
 				currentFace=player_sprites.Head_Sprite.NORMAL;
-				face=GetComponentInChildren<SpriteRenderer>() as SpriteRenderer;
+				face=GetComponentInChildren<SpriteRenderer>();
 				
 				//プレイヤー基礎パラメーター補正
 				IngameParameter.PlayerParam playerP = IngameParamManager.GetPlayerParam();
@@ -202,7 +202,7 @@ public class ActorPlayer:ActorBase
 		public override void Start ()
 		{
 				base.Start ();
-				if (trail == null)trail=new System.Collections.Generic.List<Vector3>();
+				if (trail == null)trail=new List<Vector3>();
 				for (int i=0; i<TRAIL_LENGTH; i++) {
 						trail.Add (MyTransform.localPosition);
 				}
@@ -228,14 +228,14 @@ public class ActorPlayer:ActorBase
 			lifeMax_ValueUp=ActorOption.Get_LifeMax_ValueUp();
 			regenSpeed_PercentUp=ActorOption.Get_RegenSpeed_PercentUp();
     
-			Image_FlashEffect flash=GetComponentInChildren<Image_FlashEffect>() as Image_FlashEffect;
+			Image_FlashEffect flash=GetComponentInChildren<Image_FlashEffect>();
 			if(flash)flash.enabled=false;
 				bombHealth=0;
 				maxBombHealth=playerStartSpecial;
 			health= playerStartHealth*(1+ActorManager.Instance.player_health_inc* ActorManager.Instance.PlayerLevel_Health)+ lifeMax_ValueUp;
 				maxHealth=health;
 		}
-		public System.Collections.Generic.List<Vector3> trail{get;private set;}
+		public List<Vector3> trail{get;private set;}
 		public override  void Respawn ()   {
 				bombHealth=maxBombHealth;health=maxHealth;
 				Ingame_PlayerUI.face.Set(Ingame_PlayerUI_Face.faceState.NORMAL,0.5f);
@@ -251,7 +251,7 @@ public class ActorPlayer:ActorBase
 		public void AddHealthPercent(float percent)   {
 				health+=(this.maxHealth/100f)* percent;
 				if(health>=this.maxHealth)health=maxHealth;
-				Ingame_PlayerUI.UpdatePlayerHealth((float)this.health, (float)this.maxHealth);
+				Ingame_PlayerUI.UpdatePlayerHealth(this.health, this.maxHealth);
 
 		}   
 		public override void AddDamage(float damage)   {
@@ -259,7 +259,7 @@ public class ActorPlayer:ActorBase
 
 				if(!isInvincible)health-=damage;
 				bombHealth+=damage * (1 + bombGauge_PercentUp +ActorManager.Instance.player_special_inc* ActorManager.Instance.PlayerLevel_Special);
-				Ingame_PlayerUI.UpdatePlayerHealth((float)health, (float)maxHealth);
+				Ingame_PlayerUI.UpdatePlayerHealth(health, maxHealth);
 				Ingame_PlayerUI.UpdateSpecialHealth(bombHealth,maxBombHealth);
 				if (IsDead()) {
 						TriggerWeapons (false);
@@ -471,7 +471,7 @@ public class ActorPlayer:ActorBase
 		float coinPickupDelay;
 		public void OnTrigger(Collider other) {
 				
-				PickupCoin coin=other.GetComponent<PickupCoin>() as PickupCoin;
+				PickupCoin coin=other.GetComponent<PickupCoin>();
 				if(coin){
 						Stage_Result_Data.CoinCollected(coin.value);
 						Ingame_Stage_Info.Instance.Refresh();
@@ -488,14 +488,14 @@ public class ActorPlayer:ActorBase
 				if (health <= 0)
 						return;
 
-				PickupItem p = other.GetComponent<PickupItem> () as PickupItem;
+				PickupItem p = other.GetComponent<PickupItem> ();
 				 if (p) {
 						PickupManager.Instance.ExecutePickUpItem (p.itemType, p.transform.localPosition);
 
 						PickupManager.Instance.DestroyItem (p);
 				} else {
 						if (wasHitTimer > 0)return;
-						Bullet bullet = other.GetComponent<Bullet> () as Bullet;
+						Bullet bullet = other.GetComponent<Bullet> ();
 						if (bullet) {
 								if (bullet.currentBulletData.bulletType == Bullet.BULLET_TYPE.ENEMY) {
 										int damage= bullet.currentBulletData.damage;
@@ -510,7 +510,7 @@ public class ActorPlayer:ActorBase
 										BulletManager.DestroySelf (bullet, true);
 								}
 						} else {
-								ActorEnemy ae = other.GetComponent<ActorEnemy> () as ActorEnemy;
+								ActorEnemy ae = other.GetComponent<ActorEnemy> ();
 								if (ae) {
 
 										if (ae.MyEnemyKind == ActorManager.enemyAsset.enemy_24) {
@@ -537,7 +537,7 @@ public class ActorPlayer:ActorBase
 		if(EventManager.IsEventPause)return;
 		if(health<=0)return;
 		if(wasHitTimer>0)return;
-		Muzzle_EnemyLaser meL=other.GetComponentInParent<Muzzle_EnemyLaser>() as Muzzle_EnemyLaser;
+		Muzzle_EnemyLaser meL=other.GetComponentInParent<Muzzle_EnemyLaser>();
 		if(meL)
 		{
 			int damage=(int)meL.damage;

@@ -68,7 +68,7 @@ public class BackgroundScroller : MonoBehaviour
 
 	private GameObject CloneBG(GameObject cloneObj, Vector3 newPos, string newName = "")
 	{
-		GameObject obj = (GameObject)Instantiate(cloneObj) as GameObject;
+		GameObject obj = Instantiate(cloneObj) as GameObject;
 		obj.transform.parent = cloneObj.transform.parent;
 		obj.transform.localScale = cloneObj.transform.localScale;
 		obj.transform.localPosition = newPos;

@@ -222,10 +222,10 @@ public class BackgroundBase : MonoBehaviour
 
         layerTrans = new Transform[4];
         
-        layerTrans[0] = transform.FindChild("layer1").transform;
-        layerTrans[1] = transform.FindChild("layer2").transform;
-        layerTrans[2] = transform.FindChild("layer3").transform;
-        layerTrans[3] = transform.FindChild("layer4").transform;
+        layerTrans[0] = transform.FindChild("layer1");
+        layerTrans[1] = transform.FindChild("layer2");
+        layerTrans[2] = transform.FindChild("layer3");
+        layerTrans[3] = transform.FindChild("layer4");
         
         layerObject = new GameObject[4];
         layerBasePos = new Vector3[4];
@@ -334,7 +334,7 @@ public class BackgroundBase : MonoBehaviour
             Destroy(obj.gameObject);
         }
 
-        GameObject clone = (GameObject)Instantiate(res) as GameObject;
+        GameObject clone = Instantiate(res) as GameObject;
 
         clone.name = clone.name.Substring(0, clone.name.Length - 7);
         clone.transform.parent = parent;

@@ -94,7 +94,7 @@ public class Bullet_Homing : Bullet
                     aimActor = GetNearestActor();
                 }
 
-                if (aimActor && aimActor)
+                if (aimActor)
                 {
                     var distance = aimActor.transform.position - transform.position;
                     float rotateTowardsTurnSpeed = bulletHomingData.turnSpeed * Time.deltaTime;
