@@ -427,11 +427,11 @@ public class ActorEnemy : ActorBase {
                             {
                                 rounds = -1;
                             }
-                            Muzzle_Shot guns = enemy_guns.Instance.GetEnemyGun(gameObject, movePath.pathData[pathPointer].enemyGun).GetComponent<Muzzle_Shot>();
-                            if (guns)
+                            Muzzle_Shot gun = enemy_guns.Instance.GetEnemyGun(gameObject, movePath.pathData[pathPointer].enemyGun).GetComponent<Muzzle_Shot>();
+                            if (gun)
                             {
-                                guns.TriggerWeapon(true, movePath.pathData[pathPointer].shootDelay);
-                                guns.noOfRounds = rounds;
+                                gun.TriggerWeapon(true, movePath.pathData[pathPointer].shootDelay);
+                                gun.noOfRounds = rounds;
                             }
                         }
 

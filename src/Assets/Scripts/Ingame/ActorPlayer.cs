@@ -510,14 +510,14 @@ public class ActorPlayer:ActorBase
 										BulletManager.DestroySelf (bullet, true);
 								}
 						} else {
-								ActorEnemy ae = other.GetComponent<ActorEnemy> ();
-								if (ae) {
+								ActorEnemy enemy = other.GetComponent<ActorEnemy> ();
+								if (enemy) {
 
-										if (ae.MyEnemyKind == ActorManager.enemyAsset.enemy_24) {
+										if (enemy.MyEnemyKind == ActorManager.enemyAsset.enemy_24) {
 												return;
 										}
 
-										int damage = (int)ae.defaultEnemyData.collideDamage;
+										int damage = (int)enemy.defaultEnemyData.collideDamage;
 										int count = StageManager.Instance.StageLoopCnt;
 										if (count > 5)
 												count = 5;
@@ -526,7 +526,7 @@ public class ActorPlayer:ActorBase
 										AddDamage (damage);
 										if(!StageManager.Instance.levelSetting_Disable)ActorManager.Instance.AddEnemyLevel(StageManager.Instance.levelSetting_tookDamage);
 
-										ae.AddDamage (99999f); 
+										enemy.AddDamage (99999f); 
 
 								}
 						}
@@ -537,10 +537,10 @@ public class ActorPlayer:ActorBase
 		if(EventManager.IsEventPause)return;
 		if(health<=0)return;
 		if(wasHitTimer>0)return;
-		Muzzle_EnemyLaser meL=other.GetComponentInParent<Muzzle_EnemyLaser>();
-		if(meL)
+		Muzzle_EnemyLaser enemyLaser=other.GetComponentInParent<Muzzle_EnemyLaser>();
+		if(enemyLaser)
 		{
-			int damage=(int)meL.damage;
+			int damage=(int)enemyLaser.damage;
 			int count = StageManager.Instance.StageLoopCnt;
 			if (count > 5)count = 5;
 			damage += (damage / 5) * count;

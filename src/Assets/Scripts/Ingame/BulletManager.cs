@@ -101,16 +101,16 @@ public class BulletManager : MonoBehaviour
         instance.transform.localPosition = pos + OFFSET_Z;
         instance.transform.localEulerAngles = new Vector3(0, 0, currentAngle);
 
-        var collider = instance.GetComponent<SphereCollider>();
-        if(collider)
+        var sphereCollider = instance.GetComponent<SphereCollider>();
+        if(sphereCollider)
         {
-            collider.center = new Vector3(collider.center.x, collider.center.y, -OFFSET_Z.z);
+            sphereCollider.center = new Vector3(sphereCollider.center.x, sphereCollider.center.y, -OFFSET_Z.z);
         }
 
-        var collider2 = instance.GetComponent<BoxCollider>();
-        if (collider2)
+        var boxCollider = instance.GetComponent<BoxCollider>();
+        if (boxCollider)
         {
-            collider2.center = new Vector3(collider2.center.x, collider2.center.y, -OFFSET_Z.z);
+            boxCollider.center = new Vector3(boxCollider.center.x, boxCollider.center.y, -OFFSET_Z.z);
         }
 
         var spRenderer = instance.GetComponent<SpriteRenderer>();

@@ -120,10 +120,10 @@ public class Ingame_PlayerUI : MonoBehaviour
 
 			if(!special_ok)
 			{
-				GameObject hGauge = GameObject.Find("Player_UI");
-				if(hGauge)
+				GameObject playerUI = GameObject.Find("Player_UI");
+				if(playerUI)
 				{
-					special_ok = hGauge.transform.FindChild("special_ok").gameObject;
+					special_ok = playerUI.transform.FindChild("special_ok").gameObject;
 				}
 			}
 				

@@ -30,14 +30,14 @@ public class Ingame_PlayerUI_Face : MonoBehaviour
 
 		if(!face)
 		{
-			GameObject hGauge = transform.FindChild("face").gameObject;
+			GameObject faceObject = transform.FindChild("face").gameObject;
 
-			if(hGauge)
+			if(faceObject)
 			{
-				face = hGauge.GetComponent<Image>();
+				face = faceObject.GetComponent<Image>();
 			}
 
-			if(!hGauge)
+			if(!faceObject)
 			{
 				Debug.LogError("faceInit失敗 face見つからない");
 			}

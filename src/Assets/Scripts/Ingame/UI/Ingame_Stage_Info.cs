@@ -5,7 +5,7 @@ using System;
 public class Ingame_Stage_Info : MonoBehaviour
 {
 	Text info;
-	static Ingame_Num coinNum2;
+	static Ingame_Num coinNum;
 	Image_PopInY coinNumPopIn;
 
 	[SerializeField]
@@ -53,17 +53,17 @@ public class Ingame_Stage_Info : MonoBehaviour
 	// Use this for initialization
 	void Awake()
 	{
-		GameObject hNum1 = transform.FindChild("info").gameObject;
+		GameObject infoObject = transform.FindChild("info").gameObject;
 
-		if(hNum1)
+		if(infoObject)
 		{
-			info = hNum1.GetComponent<Text>();
+			info = infoObject.GetComponent<Text>();
 		}
 
-		coinNum2 = transform.FindChild("ingame_num").GetComponent<Ingame_Num>();
-		coinNumPopIn = coinNum2.GetComponent<Image_PopInY>();
+		coinNum = transform.FindChild("ingame_num").GetComponent<Ingame_Num>();
+		coinNumPopIn = coinNum.GetComponent<Image_PopInY>();
 
-		if(!info || !coinNum2)
+		if(!info || !coinNum)
 		{
 			Debug.LogError("Ingame_Stage_Info INIT失敗！");
 		}
@@ -73,12 +73,12 @@ public class Ingame_Stage_Info : MonoBehaviour
 	void Start()
 	{
 		info.text = BackgroundBase.Instance.currentSeason.ToString();
-		coinNum2.SetNum(0);
+		coinNum.SetNum(0);
 	}
 
 	public void Refresh()
 	{
-		coinNum2.SetNum(Stage_Result_Data.noOfCoinsCollected);
+		coinNum.SetNum(Stage_Result_Data.noOfCoinsCollected);
 		coinNumPopIn.StartPopIn();
 		info.text = BackgroundBase.Instance.seasonName[(int)BackgroundBase.Instance.currentSeason];
 		monthImage.sprite = monthSprite[(int)BackgroundBase.Instance.currentSeason];
