@@ -794,7 +794,7 @@ public void SpawnCoins(enemyAsset enemyKind,Vector3 position,int baseScore)
         { 36, enemyAsset.enemy_21 },
         { 37, enemyAsset.enemy_22 },
         { 38, enemyAsset.enemy_23a },
-        { 39, enemyAsset.boss_Start },
+        { 39, enemyAsset.boss_A },
         { 40, enemyAsset.boss_B },
         { 41, enemyAsset.boss_C },
         { 42, enemyAsset.boss_D },

@@ -220,15 +220,15 @@ public class BackgroundBase : MonoBehaviour
     {
         _instance = this;
 
-        layerTrans = new Transform[4];
+        layerTrans = new Transform[(int)BgLayer.MAX];
         
         layerTrans[0] = transform.FindChild("layer1");
         layerTrans[1] = transform.FindChild("layer2");
         layerTrans[2] = transform.FindChild("layer3");
         layerTrans[3] = transform.FindChild("layer4");
         
-        layerObject = new GameObject[4];
-        layerBasePos = new Vector3[4];
+        layerObject = new GameObject[(int)BgLayer.MAX];
+        layerBasePos = new Vector3[(int)BgLayer.MAX];
 
         for (int i = 0; i < (int)BgLayer.MAX; i++)
         {
