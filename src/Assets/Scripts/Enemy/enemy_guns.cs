@@ -2,7 +2,7 @@ using UnityEngine;
 
 //----------------------------------------------------------------------
 /// 敵の銃 (Muzzle_Shot を持つプレハブ)。Resources の enemyGun/<enemyGun_Type の名前> から作る
-/// (src の enemyGun/enemy_gun_laser と同じフォルダ、enemy_generator と同じ作り方)
+/// (ボスのレーザー enemyGun/enemy_gun_laser と同じフォルダ、enemy_generator と同じ作り方)
 //----------------------------------------------------------------------
 public class enemy_guns : MonoBehaviour {
 
