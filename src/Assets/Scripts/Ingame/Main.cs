@@ -64,9 +64,7 @@ public class Main : MonoBehaviour
 	{
 		get
 		{
-			int id = 0;
-			id = Stage_Result_Data.EventID;
-			return id;
+			return Stage_Result_Data.EventID;
 		}
 	}
 
@@ -108,9 +106,8 @@ public class Main : MonoBehaviour
 				if(StageManager.Instance.CurrentStage == Stage_Data.Stage_12_March || StageManager.Instance.CurrentStage == Stage_Data.EventStage_12_March || StageManager.Instance.DebugEventId > 0)
 				{
 					//ボスの演出
-					Stage_Data eventStage12 = Stage_Data.EventStage_12_March;
 					if(StageManager.Instance.CurrentStage == Stage_Data.Stage_12_March) num = (GameObject.Find("StoryBossEncount").transform.FindChild("Story")).GetComponent<Story>().LoadPages("Story/StoryBossEncount/Event" + EventId.ToString() + "/" + CheckOptionChara());
-					else if(StageManager.Instance.CurrentStage == eventStage12 || StageManager.Instance.DebugEventId > 0) num = (GameObject.Find("StoryBossEncount").transform.FindChild("Story")).GetComponent<Story>().LoadPages("Story/StoryBossEncount/Event" + EventId.ToString() + "/" + CheckOptionChara());
+					else if(StageManager.Instance.CurrentStage == Stage_Data.EventStage_12_March || StageManager.Instance.DebugEventId > 0) num = (GameObject.Find("StoryBossEncount").transform.FindChild("Story")).GetComponent<Story>().LoadPages("Story/StoryBossEncount/Event" + EventId.ToString() + "/" + CheckOptionChara());
 					SoundManager.PlayBGM(BgmNo.OSRM_BGM_8_BOSS, 0);
 				}else{
 					SoundManager.PlayBGM(BgmNo.OSRM_BGM_7_MID_BOSS, 0);

@@ -47,7 +47,7 @@ public class Muzzle_EnemyLaser : MuzzleBase
     void InitBeamBody()
     {
         this.laser_body_sprite = this.transform.FindChild("beam/enlazer_body").GetComponent<SpriteRenderer>();
-        this.beamImageLength = laser_body_sprite.GetComponent<SpriteRenderer>().sprite.rect.width;
+        this.beamImageLength = laser_body_sprite.sprite.rect.width;
         this.beamImageLength = this.beamImageLength / 100;
         this.beamImageHalfLength = this.beamImageLength / 2;
         this.beamStartPos = this.laser_body_sprite.transform.localPosition;

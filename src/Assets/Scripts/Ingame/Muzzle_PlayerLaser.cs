@@ -51,7 +51,7 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 	void InitBeamLine(){
 		laser_line_sprite = this.transform.FindChild("pllazer_root2").GetComponent<SpriteRenderer>();
 		
-		lineImageHalfLength = laser_line_sprite.GetComponent<SpriteRenderer>().sprite.rect.width;
+		lineImageHalfLength = laser_line_sprite.sprite.rect.width;
 		lineImageHalfLength = lineImageHalfLength / 100f / 2f; // (50p/50ppu) = 0.5unityUnit = 0.25
 
 		beamStartPos = laser_line_sprite.transform.localPosition; // + (0.25 ,0 ,0 )
@@ -76,7 +76,7 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 	void InitBeamBody(){
 		laser_body_sprite = this.transform.FindChild("pllazer_body").GetComponent<SpriteRenderer>();
 
-		beamImageLength = laser_body_sprite.GetComponent<SpriteRenderer>().sprite.rect.width;
+		beamImageLength = laser_body_sprite.sprite.rect.width;
 		beamImageLength /= BEAM_BODY_DIVIDE;
 		beamImageHalfLength = beamImageLength / 2f;
 

@@ -121,7 +121,7 @@ public class OptionSelectController : MonoBehaviour {
         int cnt = 0;
         int[] selectOptions = new int[2];
 
-        Transform t = List.transform.FindChild("Content").transform;
+        Transform t = List.transform.FindChild("Content");
         for (int childCount = 0; childCount < t.childCount; childCount++) {
             Transform t2 = t.GetChild(childCount);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
@@ -174,7 +174,7 @@ public class OptionSelectController : MonoBehaviour {
 
         int cnt = 0;
         int[] selectOptions = new int[2];
-        Transform t = List.transform.FindChild("Content").transform;
+        Transform t = List.transform.FindChild("Content");
         for (int childCount = 0; childCount < t.childCount; childCount++) {
             Transform t2 = t.GetChild(childCount);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
@@ -232,7 +232,7 @@ public class OptionSelectController : MonoBehaviour {
     //選んだフレンドを出撃オプションにセットする
     void SetOption() {
 
-        Transform t = List.transform.FindChild("Content").transform;
+        Transform t = List.transform.FindChild("Content");
         for (int childCount = 0; childCount < t.childCount; childCount++) {
             Transform t2 = t.GetChild(childCount);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
@@ -251,7 +251,7 @@ public class OptionSelectController : MonoBehaviour {
     void ResetOption() {
         
 
-        Transform t = List.transform.FindChild("Content").transform;
+        Transform t = List.transform.FindChild("Content");
         for (int childCount = 0; childCount < t.childCount; childCount++) {
             Transform t2 = t.GetChild(childCount);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();

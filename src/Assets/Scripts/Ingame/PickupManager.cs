@@ -136,7 +136,6 @@ public class PickupManager : MonoBehaviour {
     }
 
     void Awake() {
-        coinSpawnList = null;
         coinSpawnList = new Queue<CoinSpawnList>();
     }
 

@@ -53,7 +53,7 @@ public class StageManager : MonoBehaviour {
 	public static StageManager Instance {
 		get {
 			if( _instance == null ) {
-				_instance = (StageManager)FindObjectOfType<StageManager>();
+				_instance = FindObjectOfType<StageManager>();
 				
 				if( _instance == null ) {
 					throw new System.Exception( "StageManagerオブジェクトがシーン中に存在しません");
@@ -122,11 +122,7 @@ public class StageManager : MonoBehaviour {
 
 	int EventId{
 		get{
-			int id = 0;
-			
-			id = Stage_Result_Data.EventID;
-			
-			return id;
+			return Stage_Result_Data.EventID;
 		}
 	}
 
