@@ -374,17 +374,17 @@ public class IngameParameter : ScriptableObject
 		{
 			return null;
 		}
-		int sa = (int)boss - 26;
-		if (sa < 0)
+		int index = (int)boss - (int)ActorManager.enemyAsset.boss_Start;
+		if (index < 0)
 		{
 			return null;
 		}
 		
-		if (sa >= _specialEnemyParamArray.Length)
+		if (index >= _specialEnemyParamArray.Length)
 		{
 			return null;
 		}
-		return _specialEnemyParamArray[sa];
+		return _specialEnemyParamArray[index];
 	}
 
 	public EnemyBulletParam GetEnemyBulletParam()

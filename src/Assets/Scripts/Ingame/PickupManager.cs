@@ -79,10 +79,10 @@ public class PickupManager : MonoBehaviour {
     //ボーナスアイテムは別条件で生成される
     public void CreateBonusItem(Vector3 spawnPos, string debugName = "") {
         //設定する前に生成
-        GameObject bonusItemObj = (GameObject)Instantiate(pickUpAssets[4]);
+        GameObject bonusItemObj = (GameObject)Instantiate(pickUpAssets[(int)PickupItem_Type.bonus]);
         if (bonusItemObj) {
             bonusItemObj.transform.parent = this.transform;
-            bonusItemObj.transform.localScale = pickUpAssets[4].transform.localScale;
+            bonusItemObj.transform.localScale = pickUpAssets[(int)PickupItem_Type.bonus].transform.localScale;
             bonusItemObj.transform.localPosition = spawnPos;
         }
     }

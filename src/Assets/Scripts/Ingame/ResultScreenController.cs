@@ -172,7 +172,7 @@ public class ResultScreenController : MonoBehaviour
 		ud = Net.DD_UserData.GetUserData(); //基本ローカルに保存したものであるので、それ程時間はかからないと仮定。
 		money = ud.money; // ローカルに保存したデンを取ってくる。
 		rate = api.returnData.bonusSum;
-		Proviso = Wording[UnityEngine.Random.Range(0, 20)];
+		Proviso = Wording[UnityEngine.Random.Range(0, Wording.Length)];
 		isMileage = api.returnData.mileageBonus >= 0.01f;
 		isBest = price > old_hscore;
 

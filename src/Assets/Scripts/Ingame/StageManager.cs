@@ -612,7 +612,7 @@ public class StageManager : MonoBehaviour {
 
 		#endregion
 
-        DispHideCharacterData = new HideCharacterData[3];
+        DispHideCharacterData = new HideCharacterData[HideCharaDispNum];
 
         for (int i = 0; i < HideCharaDispNum; i++) {
             DispHideCharacterData[i] = HideCharaDataList[HideCharacter[day][polymer[i]]];
