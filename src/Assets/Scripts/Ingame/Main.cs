@@ -351,9 +351,9 @@ public class Main : MonoBehaviour
 
 		if(aspect < baseAspect)
 		{
-			float test = aspect / baseAspect; // 基準で見たときの縦の割合
-			MainCamera.rect = new Rect(0f, (1f - test) * 0.5f, 1f, test);
-			IngameCamera.rect = new Rect(0f, (1f - test) * 0.5f, 1f, test);
+			float heightRate = aspect / baseAspect; // 基準で見たときの縦の割合
+			MainCamera.rect = new Rect(0f, (1f - heightRate) * 0.5f, 1f, heightRate);
+			IngameCamera.rect = new Rect(0f, (1f - heightRate) * 0.5f, 1f, heightRate);
 		} 
 
 		// 再初期化すべき値のセット

@@ -122,8 +122,8 @@ public class OptionSelectController : MonoBehaviour {
         int[] selectOptions = new int[2];
 
         Transform t = List.transform.FindChild("Content");
-        for (int childCount = 0; childCount < t.childCount; childCount++) {
-            Transform t2 = t.GetChild(childCount);
+        for (int i = 0; i < t.childCount; i++) {
+            Transform t2 = t.GetChild(i);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
             if (container.Push == true) {
                 selectOptions[cnt] = (int)container.Character;                
@@ -175,8 +175,8 @@ public class OptionSelectController : MonoBehaviour {
         int cnt = 0;
         int[] selectOptions = new int[2];
         Transform t = List.transform.FindChild("Content");
-        for (int childCount = 0; childCount < t.childCount; childCount++) {
-            Transform t2 = t.GetChild(childCount);
+        for (int i = 0; i < t.childCount; i++) {
+            Transform t2 = t.GetChild(i);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
             if (container.Push == true) {
                 selectOptions[cnt] = (int)container.Character;
@@ -233,8 +233,8 @@ public class OptionSelectController : MonoBehaviour {
     void SetOption() {
 
         Transform t = List.transform.FindChild("Content");
-        for (int childCount = 0; childCount < t.childCount; childCount++) {
-            Transform t2 = t.GetChild(childCount);
+        for (int i = 0; i < t.childCount; i++) {
+            Transform t2 = t.GetChild(i);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
             if (container.Push == true) {
                 if (selectOption1 == ActorOption.option_character.NONE) {
@@ -252,8 +252,8 @@ public class OptionSelectController : MonoBehaviour {
         
 
         Transform t = List.transform.FindChild("Content");
-        for (int childCount = 0; childCount < t.childCount; childCount++) {
-            Transform t2 = t.GetChild(childCount);
+        for (int i = 0; i < t.childCount; i++) {
+            Transform t2 = t.GetChild(i);
             FriendListContainer container = t2.GetComponent<FriendListContainer>();
             if (container.Push == true) {
                     container.Push = false;

@@ -527,10 +527,10 @@ public class ResultScreenController : MonoBehaviour
 		if(!DispRankUpEffect)
 			yield break;
 		
-		Net.ApiFriendRanking apiFriendRankig = new Net.ApiFriendRanking();
+		Net.ApiFriendRanking apiFriendRanking = new Net.ApiFriendRanking();
 		bool end = false;
 		
-		apiFriendRankig.RequestAsync(
+		apiFriendRanking.RequestAsync(
 			delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, System.Object userData)
 			{
 				if (result != NetLib.Enum.ResponseCode.Success)
@@ -540,7 +540,7 @@ public class ResultScreenController : MonoBehaviour
 				}
 				
 				//順位にしたがって並んでいるらしい
-				rankingRecords = apiFriendRankig.returnData.records;
+				rankingRecords = apiFriendRanking.returnData.records;
 				
 				
 				end = true;

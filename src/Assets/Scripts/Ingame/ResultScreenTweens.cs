@@ -30,9 +30,9 @@ public class ResultScreenTweens : MonoBehaviour
 		//一応TweenするButtonがあり、名前があれば作動する
 		if(OnStartMethods.Count >0)
 		{
-			foreach(string tmp in OnStartMethods)
-			if(tmp.Length > 0)
-				this.Invoke(tmp, 0);
+			foreach(string methodName in OnStartMethods)
+			if(methodName.Length > 0)
+				this.Invoke(methodName, 0);
 		}
 	}
 	

@@ -587,27 +587,27 @@ public class StageManager : MonoBehaviour {
 
         System.DateTime nowday = NetLib.Util.NowTime;
         int day = nowday.Day % 10;
-        int indx = HideCharacter[day].Length;
+        int count = HideCharacter[day].Length;
 
-        int[] polymer = new int[indx];
+        int[] order = new int[count];
 
-        for (int i = 0; i < indx; i++) {
-            polymer[i] = i;
+        for (int i = 0; i < count; i++) {
+            order[i] = i;
         }
 		#region shuffle
 
         for (int i = 0; i < RandShuffleNum; i++) {
 
-            int randA = UnityEngine.Random.Range(0, indx);
-            int randB = UnityEngine.Random.Range(0, indx);
+            int randA = UnityEngine.Random.Range(0, count);
+            int randB = UnityEngine.Random.Range(0, count);
 
             if (randA == randB) {
                 continue;
             }
 
-            int tmp = polymer[randA];
-            polymer[randA] = polymer[randB];
-            polymer[randB] = tmp;
+            int tmp = order[randA];
+            order[randA] = order[randB];
+            order[randB] = tmp;
         }
 
 		#endregion
@@ -615,7 +615,7 @@ public class StageManager : MonoBehaviour {
         DispHideCharacterData = new HideCharacterData[HideCharaDispNum];
 
         for (int i = 0; i < HideCharaDispNum; i++) {
-            DispHideCharacterData[i] = HideCharaDataList[HideCharacter[day][polymer[i]]];
+            DispHideCharacterData[i] = HideCharaDataList[HideCharacter[day][order[i]]];
         }
     }
 

@@ -43,13 +43,13 @@ public class Story : MonoBehaviour
 		Page = new List<Image>(_allPageNum);
 		for (int i = 1; i <= _allPageNum; i++)
 		{
-			GameObject setting = Instantiate(_pageObject) as GameObject;
-			setting.name = "page" + i;
-			setting.transform.SetParent(_rootPages.transform);
-			setting.transform.localPosition = new Vector3(-1000.0f, -4.0f, 0.0f);
-			setting.transform.localScale = Vector3.one;
+			GameObject pageObj = Instantiate(_pageObject) as GameObject;
+			pageObj.name = "page" + i;
+			pageObj.transform.SetParent(_rootPages.transform);
+			pageObj.transform.localPosition = new Vector3(-1000.0f, -4.0f, 0.0f);
+			pageObj.transform.localScale = Vector3.one;
 
-			Page.Add(setting.GetComponent<Image>());
+			Page.Add(pageObj.GetComponent<Image>());
 		}
 
 		// ファイル名に入ってる番号でわけて、画像・サイズ情報をセットする
