@@ -110,18 +110,18 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 
 	public static Muzzle_PlayerLaser CreateLaserGun( GameObject parent, Muzzle_PlayerLaser gun, bool isStrong ) {
 
-		Muzzle_PlayerLaser bullet = Instantiate( gun ) as Muzzle_PlayerLaser;
-		if ( bullet ) {
+		Muzzle_PlayerLaser clone = Instantiate( gun ) as Muzzle_PlayerLaser;
+		if ( clone ) {
 			if ( parent ) {
-				bullet.transform.parent = parent.transform;
+				clone.transform.parent = parent.transform;
 			}
-			bullet.transform.localScale = Vector3.one;
-			bullet.transform.localPosition = gun.transform.localPosition;
+			clone.transform.localScale = Vector3.one;
+			clone.transform.localPosition = gun.transform.localPosition;
 
 			// 萌か通常かを判断する
-			bullet.isStrong = isStrong;
+			clone.isStrong = isStrong;
 		}
-		return bullet;
+		return clone;
 	}
 
 	protected override void Awake() {

@@ -69,16 +69,16 @@ public class Muzzle_Shot : MuzzleBase {
 	/// <param name="firstDelay">初回ディレイ</param>
 	/// <param name="_noOfRounds">発射回数</param>
 	public static Muzzle_Shot CreateGun( GameObject parent, Muzzle_Shot gun, float firstDelay = 0f, int _noOfRounds = -1 ) {
-		Muzzle_Shot bullet = Instantiate( gun ) as Muzzle_Shot;
-		if ( bullet ) {
+		Muzzle_Shot clone = Instantiate( gun ) as Muzzle_Shot;
+		if ( clone ) {
 			if ( parent ) {
-				bullet.transform.parent = parent.transform;
+				clone.transform.parent = parent.transform;
 			}
-			bullet.transform.localScale = Vector3.one;
-			bullet.transform.localPosition = Vector3.zero;
-			bullet.SetParams( bullet, firstDelay, _noOfRounds);
+			clone.transform.localScale = Vector3.one;
+			clone.transform.localPosition = Vector3.zero;
+			clone.SetParams( clone, firstDelay, _noOfRounds);
 		}
-		return bullet;
+		return clone;
 	}
 
 	// ここでパラメータを代入する
@@ -204,9 +204,9 @@ public class Muzzle_Shot : MuzzleBase {
 				break;
 			}
 			
-			Vector3 guardAngle = vectorAngle; // ターゲットの方向に対して、ベクトルを修正して突っ込む
+			Vector3 shotDirection = vectorAngle; // ターゲットの方向に対して、ベクトルを修正して突っ込む
 			Quaternion rot = Quaternion.AngleAxis( targetRotateDefine, new Vector3( 0, 0, 1f ) );
-			Vector3 offsetDirection = rot * guardAngle;			
+			Vector3 offsetDirection = rot * shotDirection;			
 			
 			if( noOfWay == 1 ) {
 				
@@ -226,23 +226,23 @@ public class Muzzle_Shot : MuzzleBase {
 				// multi
 				bool isCreateBullet = ( bullet_assets.IsPlayerBullet( bullet ) || RangeCheck() );
 				
-				for ( int boxCounter = 0; boxCounter < noOfWay; boxCounter++ ) {
-					float angleOffset = ( multiWayAngle / ( noOfWay -1 ) ) * boxCounter - ( multiWayAngle / 2 ) + targetRotateDefine;
+				for ( int wayIndex = 0; wayIndex < noOfWay; wayIndex++ ) {
+					float angleOffset = ( multiWayAngle / ( noOfWay -1 ) ) * wayIndex - ( multiWayAngle / 2 ) + targetRotateDefine;
 					
 					// ベクトルを切り替えてから
-					guardAngle = vectorAngle;
+					shotDirection = vectorAngle;
 					
 					if ( noOfWay > 0 ) {
 						Quaternion rotMulti = Quaternion.AngleAxis( angleOffset, new Vector3( 0, 0, 1f ) );
-						guardAngle = rotMulti * guardAngle;
+						shotDirection = rotMulti * shotDirection;
 					}
 					
 					if ( isCreateBullet ) {
-						BulletManager.Instance.Create( bullet, transform.position, guardAngle, ( angleOffset + _currentTurnAngle + degreesAngle ), shotSpeed, gameObject.name, bulletDamage );
+						BulletManager.Instance.Create( bullet, transform.position, shotDirection, ( angleOffset + _currentTurnAngle + degreesAngle ), shotSpeed, gameObject.name, bulletDamage );
 					}
 					
 					// １ルーチンに１エフェクト
-					if( boxCounter == 0 && isCreateBullet ) {
+					if( wayIndex == 0 && isCreateBullet ) {
 						EffectManager.Instance.Create( EFFECT_ASSET_TYPE.muzzleLauncherBang, transform.position, offsetDirection, base.name );
 					}
 					

@@ -8,7 +8,7 @@ public class PickupItem : MonoBehaviour {
     float wobble;
     SpriteRenderer srenderer;
     float changeTimer;
-    bool brink;
+    bool blink;
 
 	void Awake() {
         if(itemType == PickupManager.PickupItem_Type.NONE) {
@@ -39,9 +39,9 @@ public class PickupItem : MonoBehaviour {
         //通常１UP、入手時パワーダウンアイテム→一定時間経過で元に戻る
         if(itemType == PickupManager.PickupItem_Type.brief || itemType == PickupManager.PickupItem_Type.trunks) {
             changeTimer += Time.deltaTime;
-            if(changeTimer >= 4f && !brink) {
-                brink = true;
-                StartCoroutine(BrinkSprite());
+            if(changeTimer >= 4f && !blink) {
+                blink = true;
+                StartCoroutine(BlinkSprite());
             }
             if(changeTimer >= 5f) {
                 if(itemType == PickupManager.PickupItem_Type.trunks) {
@@ -53,22 +53,22 @@ public class PickupItem : MonoBehaviour {
                 srenderer.sprite = PickupManager.Instance.pickUpAssets[(int)itemType].GetComponent<SpriteRenderer>().sprite;
                 srenderer.color = Color.white;
                 changeTimer = 0f;
-                brink = false;
+                blink = false;
             }
         }
     }
 
-    IEnumerator BrinkSprite() {
+    IEnumerator BlinkSprite() {
         float time = 0.1f;
         for(int i = 0; i < 10; i++) {
             srenderer.color = new Color(1f, 1f, 1f, 0.5f);
             yield return new WaitForSeconds(time);
-            if(!brink) {
+            if(!blink) {
                 yield break;
             }
             srenderer.color = Color.white;
             yield return new WaitForSeconds(time);
-            if(!brink) {
+            if(!blink) {
                 yield break;
             }
 
