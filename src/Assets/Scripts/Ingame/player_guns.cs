@@ -2,7 +2,7 @@ using UnityEngine;
 
 //----------------------------------------------------------------------
 /// プレイヤーの銃 (Muzzle_Shot を持つプレハブ)。Resources の playerGun/<playerGun_Type の名前> から作る
-/// (src の playerGun/player_gun_laser と同じフォルダ、enemy_generator と同じ作り方)
+/// (playerGun/player_gun_laser と同じフォルダ、enemy_generator と同じ作り方)
 //----------------------------------------------------------------------
 public class player_guns : MonoBehaviour {
 
