@@ -7,9 +7,9 @@ public class RankingMenuController : MonoBehaviour {
 	private const int RANK_MAX=100;
 
 	private string Den = "デン";
-	private int TopReg = RANK_MAX;
-	private int FriendReg = RANK_MAX;
-	private int EventReg = RANK_MAX;
+	private int TopCount = RANK_MAX;
+	private int FriendCount = RANK_MAX;
+	private int EventCount = RANK_MAX;
 	private int TopFrom = 1;
 	private int FriendFrom = 1;
 	private int EventFrom = 1;
@@ -47,7 +47,7 @@ public class RankingMenuController : MonoBehaviour {
 	private Net.ApiFriendRanking.ReturnData.RankType FriendRankType = Net.ApiFriendRanking.ReturnData.RankType.From;
 	private Net.ApiWorldRanking.RankType EventRankType = Net.ApiWorldRanking.RankType.From;
 	private Net.ApiWorldRanking.ReturnData returnWorldRanking = null;
-	private Net.ApiFriendRanking.RankingRecord[] recordFriendRankig = null;
+	private Net.ApiFriendRanking.RankingRecord[] recordFriendRanking = null;
 	private Net.ApiWorldRanking.ReturnData returnEventRanking = null;
 	private List<string> FaceBookID;
 
@@ -106,10 +106,10 @@ public class RankingMenuController : MonoBehaviour {
 		apiWorldRanking.RequestBoardNo = 0;
 		apiWorldRanking.RequestFrom = TopFrom;
 		apiWorldRanking.RequestRankType = TopRankType;
-		apiWorldRanking.RequestNum = TopReg;
+		apiWorldRanking.RequestNum = TopCount;
 		apiWorldRanking.RequestAsync (delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, object userData) {
 			if(apiWorldRanking.returnData.records!=null){
-				if(apiWorldRanking.returnData.myRerord!=null || TopRankType==Net.ApiWorldRanking.RankType.From){
+				if(apiWorldRanking.returnData.myRecord!=null || TopRankType==Net.ApiWorldRanking.RankType.From){
 					returnWorldRanking=apiWorldRanking.returnData;
 					MakeTopWorldRanking(WorldScroll);
 					isLoadCheck=true;
@@ -184,10 +184,10 @@ public class RankingMenuController : MonoBehaviour {
 			Net.ApiFacebookSetFriend apiSetFriend = new Net.ApiFacebookSetFriend ();
 			apiSetFriend.requestDataList = requestList;
 			apiSetFriend.RequestAsync (delegate {
-				Net.ApiFriendRanking apiFriendRankig = new Net.ApiFriendRanking();
-				apiFriendRankig.RequestAsync (delegate(NetLib.Enum.ResponseCode result1, NetLib.ReqBase dbBase1, object userData1) {
-					recordFriendRankig=apiFriendRankig.returnData.GetRankingList(FriendRankType,FriendFrom,FriendReg);
-					if(recordFriendRankig!=null){
+				Net.ApiFriendRanking apiFriendRanking = new Net.ApiFriendRanking();
+				apiFriendRanking.RequestAsync (delegate(NetLib.Enum.ResponseCode result1, NetLib.ReqBase dbBase1, object userData1) {
+					recordFriendRanking=apiFriendRanking.returnData.GetRankingList(FriendRankType,FriendFrom,FriendCount);
+					if(recordFriendRanking!=null){
 						MakeTopFriendRanking(FriendScroll);
 					}
 					isLoadCheck = true;
@@ -212,11 +212,11 @@ public class RankingMenuController : MonoBehaviour {
 			apiWorldRanking.RequestBoardNo = Net.SD_EventList.GetNowEventRankingBoardNoS();
 			apiWorldRanking.RequestFrom = EventFrom;
 			apiWorldRanking.RequestRankType = EventRankType;
-			apiWorldRanking.RequestNum = EventReg;
+			apiWorldRanking.RequestNum = EventCount;
 			apiWorldRanking.RequestAsync (delegate(NetLib.Enum.ResponseCode result, NetLib.ReqBase dbBase, object userData) {
 				if(apiWorldRanking.returnData.records!=null){
 					Debug.Log("Test1");
-					if(apiWorldRanking.returnData.myRerord!=null || EventRankType==Net.ApiWorldRanking.RankType.From){
+					if(apiWorldRanking.returnData.myRecord!=null || EventRankType==Net.ApiWorldRanking.RankType.From){
 						Debug.Log("Test2");
 						apiWorldRanking.returnData.DebugPrint();
 						returnEventRanking=apiWorldRanking.returnData;
@@ -261,8 +261,8 @@ public class RankingMenuController : MonoBehaviour {
 			obj.gameObject.SetActive(true);
 			SetRankingWorldData (obj,i);
 			localY++;
-			if(returnWorldRanking.myRerord!=null){
-				if(returnWorldRanking.myRerord.no==returnWorldRanking.records[i].no){
+			if(returnWorldRanking.myRecord!=null){
+				if(returnWorldRanking.myRecord.no==returnWorldRanking.records[i].no){
 					scrollY=i*60-120;
 					if(scrollY<0){scrollY=0;}
 				}
@@ -283,7 +283,7 @@ public class RankingMenuController : MonoBehaviour {
 
 		int localY = 0;
 		
-		for (int i=0; i<recordFriendRankig.Length; i++) {
+		for (int i=0; i<recordFriendRanking.Length; i++) {
 			GameObject obj = (GameObject)Instantiate (Item);
 			obj.transform.SetParent (List.transform.FindChild ("Content"));
 			obj.transform.localPosition = new Vector3 (0, -i*60, 0);
@@ -296,7 +296,7 @@ public class RankingMenuController : MonoBehaviour {
 		t.GetComponent<RectTransform> ().sizeDelta =new Vector2 (500, localY*60);
 
 		List.GetComponent<UnityEngine.UI.ScrollRect>().verticalNormalizedPosition=listPos;
-		bool isYScroll=(recordFriendRankig.Length>5)?true:false;
+		bool isYScroll=(recordFriendRanking.Length>5)?true:false;
 		Friend.transform.FindChild ("Scrollbar").gameObject.SetActive(isYScroll);
 	}
 
@@ -314,8 +314,8 @@ public class RankingMenuController : MonoBehaviour {
 			obj.gameObject.SetActive(true);
 			SetRankingEventData (obj,i);
 			localY++;
-			if(returnEventRanking.myRerord!=null){
-				if(returnEventRanking.myRerord.no==returnEventRanking.records[i].no){
+			if(returnEventRanking.myRecord!=null){
+				if(returnEventRanking.myRecord.no==returnEventRanking.records[i].no){
 					scrollY=i*60-120;
 					if(scrollY<0){scrollY=0;}
 				}
@@ -382,29 +382,29 @@ public class RankingMenuController : MonoBehaviour {
 		UnityEngine.UI.Text text;
 		
 		text = obj.transform.FindChild ("Name").GetComponent<UnityEngine.UI.Text> ();
-		text.text=(recordFriendRankig[index].facebook_id=="0")?UserData.Instance.FacebookName:recordFriendRankig[index].name;
+		text.text=(recordFriendRanking[index].facebook_id=="0")?UserData.Instance.FacebookName:recordFriendRanking[index].name;
 		
 		text = obj.transform.FindChild ("Rank").GetComponent<UnityEngine.UI.Text> ();
-		text.text=recordFriendRankig[index].rank.ToString();
+		text.text=recordFriendRanking[index].rank.ToString();
 		
 		text = obj.transform.FindChild ("Den").GetComponent<UnityEngine.UI.Text> ();
-		text.text=(recordFriendRankig[index].score)+Den;
+		text.text=(recordFriendRanking[index].score)+Den;
 
 		StartCoroutine (SetFriendListIcon (obj, index));
 
 		UnityEngine.UI.Image image = obj.transform.FindChild ("Rule").GetComponent<UnityEngine.UI.Image> ();
-		image.enabled=(index!=recordFriendRankig.Length-1)?true:false;
+		image.enabled=(index!=recordFriendRanking.Length-1)?true:false;
 	}
 
 	private IEnumerator SetFriendListIcon(GameObject obj,int index){
 		string url="http://graph.facebook.com/";
 
 		for (int ii = 0; ii < FaceBookID .Count ; ii++) {
-			if(recordFriendRankig[index].facebook_id=="0"){
+			if(recordFriendRanking[index].facebook_id=="0"){
 				url += FaceBookID[0];
 				break;
 			}
-			else if(recordFriendRankig[index].facebook_id==FaceBookID[ii]){
+			else if(recordFriendRanking[index].facebook_id==FaceBookID[ii]){
 				url += FaceBookID[ii];
 				break;
 			}
@@ -432,8 +432,8 @@ public class RankingMenuController : MonoBehaviour {
 		FriendRankType = Net.ApiFriendRanking.ReturnData.RankType.From;
 		EventRankType = Net.ApiWorldRanking.RankType.From;
 		listPos = 1.0f;
-		TopReg = RANK_MAX;
-		FriendReg = RANK_MAX;
+		TopCount = RANK_MAX;
+		FriendCount = RANK_MAX;
 		TopFrom = 1;
 		FriendFrom = 1;
 		ResetRanking (WorldScroll);
@@ -448,8 +448,8 @@ public class RankingMenuController : MonoBehaviour {
 		FriendRankType = Net.ApiFriendRanking.ReturnData.RankType.MyCenter;
 		EventRankType = Net.ApiWorldRanking.RankType.MyCenter;
 		listPos = 1.0f;
-		TopReg = RANK_MAX;
-		FriendReg = 5;
+		TopCount = RANK_MAX;
+		FriendCount = 5;
 		TopFrom = 1;
 		FriendFrom = 1;
 		ResetRanking (WorldScroll);
@@ -509,7 +509,7 @@ public class RankingMenuController : MonoBehaviour {
 			}
 			else if(worldPopupUnReg){
 				Debug.Log("worldPopupUnReg");
-				PopupUnregistereWorld();
+				PopupUnregisteredWorld();
 			}
 		}
 		else if(openEvent){
@@ -520,7 +520,7 @@ public class RankingMenuController : MonoBehaviour {
 			}
 			else if(eventPopupUnReg){
 				Debug.Log("eventPopupUnReg");
-				PopupUnregistereEvent();
+				PopupUnregisteredEvent();
 			}
 		}
 	}
@@ -530,14 +530,14 @@ public class RankingMenuController : MonoBehaviour {
 			SoundManager.PlaySEWithSeNo (SeNo._01_NEXT, 0f, 1f, false, false);
 			TopRankType = Net.ApiWorldRanking.RankType.From;
 			listPos = 1.0f;
-			TopReg = RANK_MAX;
+			TopCount = RANK_MAX;
 			worldPopupMyRank = false;
 			ResetRanking (WorldScroll);
 			StartCoroutine (WorldRankingData ());
 		},true);
 	}
 
-	private void PopupUnregistereWorld(){
+	private void PopupUnregisteredWorld(){
 		SystemManager.Instance.gSystemDialog.OpenDialog ("Window03", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, "スコアが未集計です。", string.Empty, (SystemUIDialog.BUTTON button) => {
 			worldPopupUnReg=false;
 			SoundManager.PlaySEWithSeNo (SeNo._01_NEXT, 0f, 1f, false, false);
@@ -550,14 +550,14 @@ public class RankingMenuController : MonoBehaviour {
 			SoundManager.PlaySEWithSeNo (SeNo._01_NEXT, 0f, 1f, false, false);
 			EventRankType = Net.ApiWorldRanking.RankType.From;
 			listPos = 1.0f;
-			EventReg = RANK_MAX;
+			EventCount = RANK_MAX;
 			eventPopupMyRank = false;
 			ResetRanking (EventScroll);
 			StartCoroutine (EventRankingData ());
 		},true);
 	}
 	
-	private void PopupUnregistereEvent(){
+	private void PopupUnregisteredEvent(){
 		SystemManager.Instance.gSystemDialog.OpenDialog ("Window03", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, "スコアが未集計です。", string.Empty, (SystemUIDialog.BUTTON button) => {
 			eventPopupUnReg=false;
 			SoundManager.PlaySEWithSeNo (SeNo._01_NEXT, 0f, 1f, false, false);

@@ -72,11 +72,11 @@ namespace Net
             if (_data.ContainsKey("ret_myrank"))
             {
                 Dictionary<string, object> d = (Dictionary<string, object>)_data["ret_myrank"];
-                _returnData.myRerord = new ApiWorldRanking.RankingRecord();
-                _returnData.myRerord.no = (int)(long)(d["no"]);
-                _returnData.myRerord.rank = (int)(long)(d["rank"]);
-                _returnData.myRerord.name = (string)(d["name"]);
-                _returnData.myRerord.score = (int)(long)(d["score"]);
+                _returnData.myRecord = new ApiWorldRanking.RankingRecord();
+                _returnData.myRecord.no = (int)(long)(d["no"]);
+                _returnData.myRecord.rank = (int)(long)(d["rank"]);
+                _returnData.myRecord.name = (string)(d["name"]);
+                _returnData.myRecord.score = (int)(long)(d["score"]);
             }
 
             DD_UserData dd_Usr = new DD_UserData();
@@ -109,7 +109,7 @@ namespace Net
         public class ReturnData
         {
             public ApiWorldRanking.RankingRecord[] records;
-            public ApiWorldRanking.RankingRecord myRerord;
+            public ApiWorldRanking.RankingRecord myRecord;
 
             public ReturnData()
             {
@@ -126,10 +126,10 @@ namespace Net
                         Debug.Log(r.no + " " + r.name + " " + r.rank + " " + r.score);
                     }
                 }
-                if (myRerord != null)
+                if (myRecord != null)
                 {
                     Debug.Log("*** my record ***");
-                    ApiWorldRanking.RankingRecord r = myRerord;
+                    ApiWorldRanking.RankingRecord r = myRecord;
                     Debug.Log(r.no + " " + r.name + " " + r.rank + " " + r.score);
                 }
             }
