@@ -36,8 +36,8 @@ public class FHBFriendContainer : MonoBehaviour
   {
     Name.text = _replay.name;
     Coment.text = _replay.title[UserData.Instance.friendComent[_replay.id]];
-    var overSprite = FHBManager.GetFaceTexture((Defines.FriendID)_replay.id);
-    var _sprite = Sprite.Create(overSprite, new Rect(0.0f, 0.0f, overSprite.width, overSprite.height), new Vector2(0.5f, 0f));
+    var faceTexture = FHBManager.GetFaceTexture((Defines.FriendID)_replay.id);
+    var _sprite = Sprite.Create(faceTexture, new Rect(0.0f, 0.0f, faceTexture.width, faceTexture.height), new Vector2(0.5f, 0f));
     Icon.sprite = _sprite;
   }
 

@@ -64,8 +64,8 @@ public class FHBFriendPageMenuController : MonoBehaviour
 
   void SetIcon()
   {
-    var overSprite = FHBManager.GetFaceTexture((Defines.FriendID)selIndex);
-    var _sprite = Sprite.Create(overSprite, new Rect(0.0f, 0.0f, overSprite.width, overSprite.height), new Vector2(0.5f, 0f));
+    var faceTexture = FHBManager.GetFaceTexture((Defines.FriendID)selIndex);
+    var _sprite = Sprite.Create(faceTexture, new Rect(0.0f, 0.0f, faceTexture.width, faceTexture.height), new Vector2(0.5f, 0f));
     ProfileImage.sprite = _sprite;
     ComentImage.sprite = _sprite;
   }
