@@ -207,7 +207,7 @@ public class FriendMenuController : MonoBehaviour {
 		for(int i=0;i<5;i++){
 			int id =index*5+i;
 			TradeManager.TradeSetting setting = tradeSetting[id];
-			var num = _userCard.GetBromideNum(setting.rariry, (int)Defines.FriendId2CharaNo(setting.friend));
+			var num = _userCard.GetBromideNum(setting.rarity, (int)Defines.FriendId2CharaNo(setting.friend));
 			if( num >= tradeSetting[id].num){
 				return true;
 			}	

@@ -10,14 +10,14 @@ public class TradeManager : MonoBehaviour
 	public class TradeSetting
 	{
 		public int friend;	// フレンドID (Defines.FriendID)
-		public int rariry;	// レア度 (Defines.CardRarity)
+		public int rarity;	// レア度 (Defines.CardRarity)
 		public int num;		// 交換に必要な枚数
 		public int no;		// 交換所の行 (ApiTrade の trno)
 
-		public TradeSetting(int _friend, int _rariry, int _num)
+		public TradeSetting(int _friend, int _rarity, int _num)
 		{
 			friend = _friend;
-			rariry = _rariry;
+			rarity = _rarity;
 			num = _num;
 		}
 	}

@@ -43,7 +43,7 @@ public class TradeMenuController : MonoBehaviour
 	int GetCardNum(TradeManager.TradeSetting setting)
 	{
 		DD_UserCard userCard = (DD_UserCard)DBManager.Instance.GetDD(DBManager.DDDef.UserCard);
-		return userCard.GetBromideNum(setting.rariry, (int)Defines.FriendId2CharaNo(setting.friend));
+		return userCard.GetBromideNum(setting.rarity, (int)Defines.FriendId2CharaNo(setting.friend));
 	}
 
 	// レア度 _rarity のカードをプレゼントする (確認のダイアログ)
@@ -61,7 +61,7 @@ public class TradeMenuController : MonoBehaviour
 		int charNo = (int)Defines.FriendId2CharaNo(setting.friend);
 		SD_BromideList bromide = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
 		SD_TradeList.TradeData data = (DBManager.Instance.GetSD(DBManager.SDDef.TradeList) as SD_TradeList).GetTradeData(setting.no);
-		tradeDialog.OpenDialog(CardManager.CreateFileName(charNo, setting.rariry), bromide.GetBromideData(setting.rariry, charNo).name, setting.num,
+		tradeDialog.OpenDialog(CardManager.CreateFileName(charNo, setting.rarity), bromide.GetBromideData(setting.rarity, charNo).name, setting.num,
 			PowerUpIcon[data.tradeType], PowerUpName[data.tradeType] + "のレベル上限" + data.upValue + "アップ",
 			delegate(SystemUIDialog.BUTTON button) {
 				if (button == SystemUIDialog.BUTTON.YES) Trade(setting, data);
