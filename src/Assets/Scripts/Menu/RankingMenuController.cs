@@ -486,11 +486,9 @@ public class RankingMenuController : MonoBehaviour {
 
 	public void OnClickEventTab(){
 		SoundManager.PlaySEWithSeNo (SeNo._01_NEXT, 0f, 1f, false, false);
-		UnityEngine.UI.Text text;
 		bool isEvent = (Net.SD_EventList.GetNowEventRankingBoardNoS()!=-1)?true:false;
 		transform.FindChild("Ranking/Baloon").gameObject.SetActive(isEvent);
-		text = Serif;
-		text.text="約1時間ごとに更新！";
+		Serif.text="約1時間ごとに更新！";
 		openWorld = false;
 		openEvent = true;
 		CheckPopup ();

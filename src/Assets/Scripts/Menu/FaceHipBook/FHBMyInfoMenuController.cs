@@ -70,8 +70,7 @@ public class FHBMyInfoMenuController : MonoBehaviour
       DD_UserBattleInfo.Param battle_info_param = battle_info.GetParam();
 
 
-      List<int> charaUserCountList = new List<int>();
-      charaUserCountList = battle_info_param.charaUserCountList;
+      List<int> charaUserCountList = battle_info_param.charaUserCountList;
 
 
       SD_TradeList st = DBManager.Instance.GetSD(DBManager.SDDef.TradeList) as SD_TradeList;
