@@ -8,7 +8,7 @@ namespace Net
     internal class DD_UserHipFriend : DD_Base
     {
         // 所持数
-        private const int TRADE_NUM = 48;
+        private const int CHARA_NUM = 48;
         // ユーザーパラメータ
         private DD_UserHipFriend.Param _param = null;
 
@@ -85,7 +85,7 @@ namespace Net
         // ▲▲▲▲▲▲▲▲▲▲
         public class Param
         {
-            public int[] friendList = new int[48 + 1];
+            public int[] friendList = new int[CHARA_NUM + 1];
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Net
         // ▲▲▲▲▲▲▲▲▲▲
         public class Param
         {
-            public int[] tradeCountList = new int[150 + 1];
+            public int[] tradeCountList = new int[TRADE_NUM + 1];
         }
     }
 }
