@@ -65,7 +65,7 @@ public class FriendListContainer : MonoBehaviour {
         SetAbility(_status);
         SetShotIcon((ActorOption.option_Weapon)_status.shot_type);
 
-        if ( _id == 13 || _id == 14 )
+        if ( _id == (int)Defines.FriendID.Bakabon || _id == (int)Defines.FriendID.Papa )
         {
             SpIcon.SetActive(true);
         }

@@ -24,7 +24,7 @@ public class FriendMenuController : MonoBehaviour {
 	FriendEventManager.FriendEventSetting[] setting;
 	TradeManager.TradeSetting[] tradeSetting;
 	int index=0;//今選んでいるフレンド配列
-	int[] ID=new int [15];//フレンドリスト配列
+	int[] ID=new int [Defines.OsmFriendNum];//フレンドリスト配列
     int maxIndex = 5;//フレンド数
 
     void Awake() {
@@ -96,7 +96,7 @@ public class FriendMenuController : MonoBehaviour {
 	/// <returns>フレンド数</returns>
 	int CheckFriendNum(){			
 		var added = 0;
-		for (int i = 0; i < 15; i++) {
+		for (int i = 0; i < Defines.OsmFriendNum; i++) {
 			if (userHipFriend.IsFriend((int)Defines.FriendId2CharaNo(i))) {
 				ID[added] = i;
 				added ++;
@@ -204,8 +204,8 @@ public class FriendMenuController : MonoBehaviour {
 	/// <returns><c>true</c> こうかん出来る, <c>false</c> 交換できない.</returns>
 	bool IsTrade(int index){
 		DD_UserCard _userCard = (DD_UserCard)DBManager.Instance.GetDD(DBManager.DDDef.UserCard);
-		for(int i=0;i<5;i++){
-			int id =index*5+i;
+		for(int i=0;i<TradeManager.RARITY_NUM;i++){
+			int id =index*TradeManager.RARITY_NUM+i;
 			TradeManager.TradeSetting setting = tradeSetting[id];
 			var num = _userCard.GetBromideNum(setting.rarity, (int)Defines.FriendId2CharaNo(setting.friend));
 			if( num >= tradeSetting[id].num){

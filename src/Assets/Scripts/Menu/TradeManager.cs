@@ -23,7 +23,7 @@ public class TradeManager : MonoBehaviour
 	}
 
 	// レア度の数
-	private const int RARITY_NUM = 5;
+	public const int RARITY_NUM = 5;
 
 	private TradeSetting[] tradeSettings = null;
 

@@ -35,7 +35,7 @@ public class TradeMenuController : MonoBehaviour
 	{
 		for (int i = 0; i < CardNum.Length; i++)
 		{
-			TradeManager.TradeSetting setting = tradeSetting[selID * 5 + i];
+			TradeManager.TradeSetting setting = tradeSetting[selID * TradeManager.RARITY_NUM + i];
 			CardNum[i].text = GetCardNum(setting) + "/" + setting.num;
 		}
 	}
@@ -49,7 +49,7 @@ public class TradeMenuController : MonoBehaviour
 	// レア度 _rarity のカードをプレゼントする (確認のダイアログ)
 	public void OnClickTradeButton(int _rarity)
 	{
-		TradeManager.TradeSetting setting = tradeSetting[selID * 5 + _rarity];
+		TradeManager.TradeSetting setting = tradeSetting[selID * TradeManager.RARITY_NUM + _rarity];
 		if (GetCardNum(setting) < setting.num)
 		{
 			SoundManager.PlaySEWithSeNo(SeNo._02_CANCEL);

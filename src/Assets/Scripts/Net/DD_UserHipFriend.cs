@@ -58,7 +58,7 @@ namespace Net
         public int CountFriend()
         {
             int c = 0;
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < Defines.OsmFriendNum; i++)
             {
                 if (IsFriend((int)Defines.FriendId2CharaNo(i)))
                 {

@@ -15,7 +15,7 @@ public class FHBSignUpListMenuController : MonoBehaviour
   {
     int num = 0;
     DD_UserHipFriend user = (DD_UserHipFriend)DBManager.Instance.GetDD(DBManager.DDDef.UserHipFriend);
-    for (int i = 0; i < 15; ++i)
+    for (int i = 0; i < Defines.OsmFriendNum; ++i)
     {
       if (user.IsFriend((int)Defines.FriendId2CharaNo(i)))
       {

@@ -76,7 +76,7 @@ public class FriendEventManager : MonoBehaviour
   {
     if (loadSpriteArray == null)
     {
-      loadSpriteArray = new Sprite[15];
+      loadSpriteArray = new Sprite[Defines.OsmFriendNum];
     }
     loadedCnt = 0;
 
