@@ -298,10 +298,10 @@ public class Boss_a : ActorEnemySpecial
 			if (mouthGunChangeWait < 0) {
 				enemy_guns.enemyGun_Type gunType = enemy_guns.enemyGun_Type.Boss_A_Easy_Mouth_Weapon1;
 				if (mouthGunType == 0) {
-					gunType = (enemy_guns.enemyGun_Type)(25 + ActorEnemySpecial.GetBossDifficulty()); //0Easy〜 2Hard
+					gunType = enemy_guns.enemyGun_Type.Boss_A_Easy_Mouth_Weapon1 + ActorEnemySpecial.GetBossDifficulty(); //0Easy〜 2Hard
 					mouthGunType = 1;
 				} else {
-					gunType = (enemy_guns.enemyGun_Type)(28 + ActorEnemySpecial.GetBossDifficulty()); //0Easy〜 2Hard
+					gunType = enemy_guns.enemyGun_Type.Boss_A_Easy_Mouth_Weapon2 + ActorEnemySpecial.GetBossDifficulty(); //0Easy〜 2Hard
 					mouthGunType = 0;
 				}
                 mouthGun = enemy_guns.Instance.GetEnemyGun(mouthObj, gunType).GetComponent<Muzzle_Shot>();

@@ -239,9 +239,9 @@ public class boss_f : ActorEnemySpecial {
     public void SendDamage(float damage, bool isHeadHit, float force = 0.1f)
     {
         balloonBody.localPosition += Vector3.right * force;
-        if (balloonBody.localPosition.x > 8.5f)
+        if (balloonBody.localPosition.x > balloonMaxPosX)
         {
-            balloonBody.localPosition = new Vector3(8.5f, balloonBody.localPosition.y, balloonBody.localPosition.z);
+            balloonBody.localPosition = new Vector3(balloonMaxPosX, balloonBody.localPosition.y, balloonBody.localPosition.z);
         }
         if (isHeadHit)
         {
