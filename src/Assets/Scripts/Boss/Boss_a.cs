@@ -211,11 +211,11 @@ public class Boss_a : ActorEnemySpecial
 	
 	protected override void UpdateHealthGauge()
 	{
-		float ehealth = health;
+		float totalHealth = health;
 		for (int i = 0; i < glassesList.Length; i++) {
-			ehealth += glassesList [i].health;
+			totalHealth += glassesList [i].health;
 		}
-		Ingame_BossUI.UpdateBossHealth(ehealth, maxHealth * 2.5f);
+		Ingame_BossUI.UpdateBossHealth(totalHealth, maxHealth * 2.5f);
 	}
 	
 	

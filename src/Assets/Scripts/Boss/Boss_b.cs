@@ -81,16 +81,16 @@ public class Boss_b : ActorEnemySpecial {
 	}
 
 	void SpawnEmployee(Transform parentPos){
-		GameObject tpGameObj = Instantiate (employee) as GameObject;
+		GameObject employeeObj = Instantiate (employee) as GameObject;
 		
-		if (tpGameObj) {						
+		if (employeeObj) {						
 
-			tpGameObj.transform.parent = transform.FindChild("container").transform;
-			tpGameObj.transform.localScale = employee.transform.localScale;
-			tpGameObj.transform.localPosition = parentPos.transform.localPosition + boss_b_shachou.startPos;
-			tpGameObj.transform.localEulerAngles = transform.FindChild("container").transform.localEulerAngles;
+			employeeObj.transform.parent = transform.FindChild("container").transform;
+			employeeObj.transform.localScale = employee.transform.localScale;
+			employeeObj.transform.localPosition = parentPos.transform.localPosition + boss_b_shachou.startPos;
+			employeeObj.transform.localEulerAngles = transform.FindChild("container").transform.localEulerAngles;
 
-			tpGameObj.GetComponent<boss_b_employee> ().SetAimPos (parentPos.transform.localPosition + boss_b_shachou.endPos);
+			employeeObj.GetComponent<boss_b_employee> ().SetAimPos (parentPos.transform.localPosition + boss_b_shachou.endPos);
 		}
 	}
 

@@ -22,7 +22,7 @@ public class Boss_c : ActorEnemySpecial {
 
 		if (headExploded == noOfHeads) {
 			foreach(Boss_c_head bs in heads)
-				bs.DestoryGuns();
+				bs.DestroyGuns();
 
 			Die ();
 

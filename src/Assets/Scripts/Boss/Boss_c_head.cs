@@ -141,10 +141,10 @@ public class Boss_c_head : MonoBehaviour
                 orangeFlash.StopFlash();
                 parentBoss.isInvincible = true;
 
-                boss_c_head_exploder parentExploderEl = GetComponent<boss_c_head_exploder>();
-                if (parentExploderEl)
+                boss_c_head_exploder exploder = GetComponent<boss_c_head_exploder>();
+                if (exploder)
                 {
-                    parentExploderEl.enabled = true;
+                    exploder.enabled = true;
                 }
 
                 // ボスの爆発で止まっている間に、撃破ログを出力する
@@ -201,7 +201,7 @@ public class Boss_c_head : MonoBehaviour
         }
     }
 
-    public void DestoryGuns()
+    public void DestroyGuns()
     {
         // つかんで出口までクリアした時にボスが消えるまで、持っている銃を消す
         hand_head.gameObject.SetActive(false);

@@ -181,16 +181,16 @@ public class boss_e : ActorEnemySpecial
     // 移動方向の初期化
     private void GenerateNextStartMoveAngle()
     {
-        float angelOffset = Random.Range(-25f, 25f);
+        float angleOffset = Random.Range(-25f, 25f);
         float angle = 0f;
 
         if (Random.Range(0f, 1f) < 0.5f)
         {
-            angle = ((225f + angelOffset) * Mathf.Deg2Rad);
+            angle = ((225f + angleOffset) * Mathf.Deg2Rad);
         }
         else
         {
-            angle = ((315f + angelOffset) * Mathf.Deg2Rad);
+            angle = ((315f + angleOffset) * Mathf.Deg2Rad);
         }
         moveAngle = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0f);
     }

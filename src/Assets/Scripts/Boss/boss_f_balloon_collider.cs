@@ -44,16 +44,16 @@ public class boss_f_balloon_collider : MonoBehaviour {
         {
             return;
         }
-        Muzzle_PlayerLaser component = other.GetComponentInParent<Muzzle_PlayerLaser>();
-        if (component)
+        Muzzle_PlayerLaser laser = other.GetComponentInParent<Muzzle_PlayerLaser>();
+        if (laser)
         {
-            BossF.SendDamage(component.damage * Time.deltaTime, isHead, BossF.balloonBeamPushForce);
+            BossF.SendDamage(laser.damage * Time.deltaTime, isHead, BossF.balloonBeamPushForce);
             return;
         }
-        ActorPlayer component2 = other.GetComponentInParent<ActorPlayer>();
-        if (component2)
+        ActorPlayer player = other.GetComponentInParent<ActorPlayer>();
+        if (player)
         {
-            component2.AddDamage(BossF.defaultEnemyData.collideDamage);
+            player.AddDamage(BossF.defaultEnemyData.collideDamage);
         }
     }
 }

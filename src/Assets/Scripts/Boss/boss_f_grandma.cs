@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class boss_f_grandma : MonoBehaviour {
-    private Transform collider2Trans;
+    private Transform collider1Trans;
 
     public GrandmaType grandmaType;
 
@@ -26,7 +26,7 @@ public class boss_f_grandma : MonoBehaviour {
 
     private float param;
 
-    private int effectDir;
+    private int fallDir;
 
     private Vector3 startScale;
 
@@ -58,7 +58,7 @@ public class boss_f_grandma : MonoBehaviour {
             {
                 ActorManager.Instance.AddClimaxCombCnt();
             }
-            EffectManager.Instance.Create(EFFECT_ASSET_TYPE.explosion07, collider2Trans.position, collider2Trans.eulerAngles, string.Empty);
+            EffectManager.Instance.Create(EFFECT_ASSET_TYPE.explosion07, collider1Trans.position, collider1Trans.eulerAngles, string.Empty);
             param = 1f;
             health = 0f;
         }
@@ -111,12 +111,12 @@ public class boss_f_grandma : MonoBehaviour {
         boxCollider.enabled = false;
         sphereCollider.enabled = false;
         param = 0f;
-        effectDir = 0;
+        fallDir = 0;
     }
 
     private void Awake()
     {
-        collider2Trans = transform.FindChild("collider1");
+        collider1Trans = transform.FindChild("collider1");
         BossF = GetComponentInParent<boss_f>();
         if ((bool)BossF)
         {
@@ -130,7 +130,7 @@ public class boss_f_grandma : MonoBehaviour {
         startScale = transform.localScale;
         startPos = transform.localPosition;
         param = 0f;
-        effectDir = 0;
+        fallDir = 0;
         if (!boxCollider || !sphereCollider)
         {
             Debug.LogError("GrandmaInitError");
@@ -220,25 +220,25 @@ public class boss_f_grandma : MonoBehaviour {
                 transform.localPosition += Vector3.left * (Time.deltaTime * speed);
                 if (transform.localPosition.x < BossF.currentSetting.b07_fallPosX)
                 {
-                    if (effectDir == 0)
+                    if (fallDir == 0)
                     {
                         if (transform.localPosition.y > ActorManager.Instance.player.transform.localPosition.y)
                         {
-                            effectDir = 1;
+                            fallDir = 1;
                         }
                         else
                         {
-                            effectDir = -1;
+                            fallDir = -1;
                         }
                     }
                     param += Time.deltaTime * BossF.currentSetting.b07_dropSpeed;
-                    transform.localPosition += Vector3.down * (Time.deltaTime * BossF.currentSetting.b07_moveSpeed) * (param * effectDir);
+                    transform.localPosition += Vector3.down * (Time.deltaTime * BossF.currentSetting.b07_moveSpeed) * (param * fallDir);
                 }
                 else
                 {
                     param = 0f;
                 }
-                transform.localEulerAngles = new Vector3(0f, 0f, param * effectDir * 10f);
+                transform.localEulerAngles = new Vector3(0f, 0f, param * fallDir * 10f);
                 break;
         }
         if (transform.localPosition.x < -Main.OFFSCREEN_BOUNDARY.x - 3.25f)

@@ -39,16 +39,16 @@ public class boss_f_grandma_collider : MonoBehaviour {
         {
             return;
         }
-        Muzzle_PlayerLaser component = other.GetComponentInParent<Muzzle_PlayerLaser>();
-        if (component)
+        Muzzle_PlayerLaser laser = other.GetComponentInParent<Muzzle_PlayerLaser>();
+        if (laser)
         {
-            Grandma.SendDamage(component.damage * Time.deltaTime);
+            Grandma.SendDamage(laser.damage * Time.deltaTime);
             return;
         }
-        ActorPlayer component2 = other.GetComponentInParent<ActorPlayer>();
-        if (component2)
+        ActorPlayer player = other.GetComponentInParent<ActorPlayer>();
+        if (player)
         {
-            component2.AddDamage(BossF.defaultEnemyData.collideDamage);
+            player.AddDamage(BossF.defaultEnemyData.collideDamage);
         }
     }
 }

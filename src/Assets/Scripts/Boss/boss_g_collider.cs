@@ -149,16 +149,16 @@ public class boss_g_collider : MonoBehaviour
 
         explodeDir = new Vector3(UnityEngine.Random.Range(-3f, 3f), UnityEngine.Random.Range(1f, 5f), 0);
 
-        float tmp = explodeDir.x;
-        if (tmp > -1f && tmp < 1f)
+        float spin = explodeDir.x;
+        if (spin > -1f && spin < 1f)
         {
-            if (tmp < 0)
-                tmp = UnityEngine.Random.Range(-1f, -1.5f);
+            if (spin < 0)
+                spin = UnityEngine.Random.Range(-1f, -1.5f);
             else
-                tmp = UnityEngine.Random.Range(1f, 1.5f);
+                spin = UnityEngine.Random.Range(1f, 1.5f);
         }
 
-        spinDir = new Vector3(0, 0, tmp * 70);
+        spinDir = new Vector3(0, 0, spin * 70);
 
         Collider[] allCollider = parentObj.GetComponentsInChildren<Collider>();
         foreach (Collider c in allCollider)
