@@ -48,7 +48,7 @@ public class boss_f_grandma : MonoBehaviour {
             return;
         }
         health -= damage;
-        if ((bool)orangeFlash)
+        if (orangeFlash)
         {
             orangeFlash.StartFlash();
         }
@@ -66,7 +66,7 @@ public class boss_f_grandma : MonoBehaviour {
 
     private void UpdateDying()
     {
-        if (orangeFlash != null && (bool)orangeFlash)
+        if (orangeFlash)
         {
             orangeFlash.StartFlash();
         }
@@ -85,7 +85,7 @@ public class boss_f_grandma : MonoBehaviour {
         {
             return;
         }
-        if ((bool)orangeFlash)
+        if (orangeFlash)
         {
             orangeFlash.StopFlash();
             orangeFlash.SetAlpha(1f);
@@ -118,7 +118,7 @@ public class boss_f_grandma : MonoBehaviour {
     {
         collider1Trans = transform.FindChild("collider1");
         BossF = GetComponentInParent<boss_f>();
-        if ((bool)BossF)
+        if (BossF)
         {
             collideDamage = BossF.defaultEnemyData.collideDamage;
         }

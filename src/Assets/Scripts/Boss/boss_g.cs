@@ -263,7 +263,7 @@ public class boss_g : ActorEnemySpecial
     private System.Collections.IEnumerator StartShockWave(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
-        EffectManager.Instance.Create(global::EFFECT_ASSET_TYPE.shockWave, transform.position, transform.eulerAngles, string.Empty);
+        EffectManager.Instance.Create(EFFECT_ASSET_TYPE.shockWave, transform.position, transform.eulerAngles, string.Empty);
     }
 	
 	
@@ -583,8 +583,8 @@ public class boss_g : ActorEnemySpecial
 
         EventManager.Instance.ExecOnGameEvent(EventManager.GameEvent.Boss_Death);
 
-        EffectManager.Instance.Create(global::EFFECT_ASSET_TYPE.explosion01b, transform.localPosition, transform.localEulerAngles, string.Empty);
-		EffectManager.Instance.Create(global::EFFECT_ASSET_TYPE.flareCombo, transform.localPosition, transform.localEulerAngles, string.Empty);
+        EffectManager.Instance.Create(EFFECT_ASSET_TYPE.explosion01b, transform.localPosition, transform.localEulerAngles, string.Empty);
+		EffectManager.Instance.Create(EFFECT_ASSET_TYPE.flareCombo, transform.localPosition, transform.localEulerAngles, string.Empty);
         SoundManager.PlaySEWithSeNo(SeNo._09_EXPLOSION_M);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System;
 
 public class boss_g_collider : MonoBehaviour
@@ -17,8 +16,6 @@ public class boss_g_collider : MonoBehaviour
     bool isDead = false;
     Vector3 explodeDir;
     Vector3 spinDir;
-
-    static Dictionary<string, int> fx;
 
     void Awake()
     {
@@ -56,7 +53,7 @@ public class boss_g_collider : MonoBehaviour
         Bullet bullet = other.GetComponent<Bullet>();
         if (bullet != null)
         {
-            if ((int)bullet.currentBulletData.bulletType == (int)Bullet.BULLET_TYPE.PLAYER)
+            if (bullet.currentBulletData.bulletType == Bullet.BULLET_TYPE.PLAYER)
             {
                 if(!BossG.isInvincible)
                 {
