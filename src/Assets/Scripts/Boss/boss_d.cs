@@ -218,7 +218,7 @@ public class boss_d : ActorEnemySpecial
 
             // Pathの最後のポイントであった場合かつ
             // パスが設定されていて（NONEではない）、
-            // 失われた終了イベント設定が「Repeat（初期位置に戻ってきてまたMoveEventがスタート）」の場合は、
+            // 終了イベント設定が「Repeat（初期位置に戻ってきてまたMoveEventがスタート）」の場合は、
             // 初期位置に戻ってくる
             if (i == pathArray.Length - 1 && movePath.finalEvent == ActorPath.MoveFinalEvent.REPEAT)
             {

@@ -473,7 +473,7 @@ public class boss_e : ActorEnemySpecial
 
         MyEnemyKind = ActorManager.enemyAsset.boss_E;
 
-        // Colliderはちゃんジスなかったらエラーを吐き出す
+        // ColliderのIsTriggerがOnでなかったらエラーを吐き出す
         var colliders = this.GetComponentsInChildren<Collider>();
         foreach(var col in colliders)
         {

@@ -550,7 +550,7 @@ public class boss_g : ActorEnemySpecial
 		
         if (health <= 0)
         {
-            // Dyin
+            // Dying
             UpdateDying();
         }
         else
