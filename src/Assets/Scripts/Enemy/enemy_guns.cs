@@ -14,7 +14,7 @@ public class enemy_guns : MonoBehaviour {
 		NONE,
 		Fwd_1Way,
 
-		// Boss_a.cs は口の武器を数値 25 / 28 に難易度を足して選ぶ
+		// Boss_a.cs は口の武器をこの 2 つに難易度を足して選ぶ
 		Boss_A_Easy_Mouth_Weapon1 = 25,
 		Boss_A_Normal_Mouth_Weapon1,
 		Boss_A_Hard_Mouth_Weapon1,
