@@ -85,7 +85,7 @@ namespace Net
             SD_BromideList bList = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
             if (bList != null)
             {
-                _dicTable = new Dictionary<int, int>[5];
+                _dicTable = new Dictionary<int, int>[Defines.CardRarityMax];
                 _commonBromide = new Dictionary<int, int>();
                 _uncommonBromide = new Dictionary<int, int>();
                 _rareBromide = new Dictionary<int, int>();
@@ -178,9 +178,9 @@ namespace Net
             // フレンドキャラクターゲットボーナス回数
             public int count;
             // キャラブロマイド数（０番は未使用）
-            public int[] bromide = new int[250 + 1];
+            public int[] bromide = new int[BROMIDE_NUM + 1];
             // キャラブロマイド総取得数（０番は未使用）
-            public int[] bromideAllCount = new int[250 + 1];
+            public int[] bromideAllCount = new int[BROMIDE_NUM + 1];
         }
     }
 }

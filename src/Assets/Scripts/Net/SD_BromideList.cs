@@ -57,7 +57,7 @@ namespace Net
 				no++;
 			}
 
-			_dicTable				= new Dictionary< int, BromideData >[ 5 ];
+			_dicTable				= new Dictionary< int, BromideData >[ Defines.CardRarityMax ];
 			_common					= new Dictionary< int, BromideData >();
 			_uncommon				= new Dictionary< int, BromideData >();
 			_rare					= new Dictionary< int, BromideData >();
