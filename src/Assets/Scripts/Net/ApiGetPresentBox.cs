@@ -34,7 +34,7 @@ namespace Net
 		/// </summary>
 		protected override void CallBeforeUpdate()
 		{
-			_postParam[ "getlist" ] = ( object )_presentGetList;
+			_postParam[ "getlist" ] = _presentGetList;
 		}
 
 		/// <summary>

@@ -81,7 +81,7 @@ namespace Net
 			userInfo[ "grdevn" ]	= NetEnv.GraphicsDeviceName;
 			userInfo[ "lang" ]		= NetEnv.Language;
 
-			_postParam[ "user_info" ] = (object)userInfo;
+			_postParam[ "user_info" ] = userInfo;
 		}
 
 		public void RequestSetting_Login(bool createUser, string name = "NoName")

@@ -21,7 +21,7 @@ namespace Net
         public void SetFlag(int flagNo, bool onoff)
         {
             if (flagNo < 0 || flagNo >= 16) { return; }
-            _requestFlag[flagNo.ToString()] = (onoff) ? (int)(1) : (int)(0);
+            _requestFlag[flagNo.ToString()] = onoff ? 1 : 0;
             _postParam["tflug"] = _requestFlag;
         }
 

@@ -41,7 +41,7 @@ namespace Net
             _param.levelShot = (int)((long)(d["lv_shot"]));
             _param.levelShotMax = (int)((long)(d["lv_shot_max"]));
             _param.levelShotDM = (int)((long)(d["lv_shotm"]));
-            _param.levelShotDMMax = (int)((long)(d["lv_shotm_max"]));;
+            _param.levelShotDMMax = (int)((long)(d["lv_shotm_max"]));
             _param.levelLife = (int)((long)(d["lv_life"]));
             _param.levelLifeMax = (int)((long)(d["lv_life_max"]));
             _param.levelHeal = (int)((long)(d["lv_lifeheal"]));
