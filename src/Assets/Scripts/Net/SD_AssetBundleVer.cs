@@ -30,14 +30,14 @@ namespace Net
 				return;
 			}
 			_versionData = new VersionData[ versionList.Count ];
-			var version = 0;
+			var no = 0;
 			foreach( object o in versionList )
 			{
 				var dic = (Dictionary<string,object>)o;
 				var data = new VersionData();
 				data.fileName = (string)dic[ "file" ];
 				data.version = (int)((long)dic[ "ver" ]);
-				_versionData[ version++ ] = data;
+				_versionData[ no++ ] = data;
 			}
 	
 			_versionDic = new Dictionary<string,int>();
@@ -81,9 +81,7 @@ namespace Net
 		public static int GetVersionS( string fileName )
 		{
 			Net.SD_AssetBundleVer dt = Net.DBManager.Instance.GetSD( Net.DBManager.SDDef.AssetBundleVer )  as Net.SD_AssetBundleVer ;
-			int ver= dt.GetVersion( fileName );
-			
-			return ver;
+			return dt.GetVersion( fileName );
 		}
 		
 		public static bool IsExistS( string fileName )
