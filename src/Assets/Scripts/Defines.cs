@@ -161,7 +161,7 @@ public class Defines
         {"bakabon", 
             new List<int>{
             10,11,12,13,
-            14,OsmFriendNum,16,17,
+            14,15,16,17,
             18,19
             }
         }

@@ -124,8 +124,8 @@ public class UserData : MonoBehaviour
 		if ( initialized ) return;
 
 		// データの初期化
-		friendComent	= new int[15];
-		friendGood		= new bool[15];
+		friendComent	= new int[Defines.OsmFriendNum];
+		friendGood		= new bool[Defines.OsmFriendNum];
 
 		_bgmVolume = 1.0f;
 		_seVolume = 1.0f;
@@ -596,7 +596,7 @@ public class UserData : MonoBehaviour
 		List<int> enableFriend = new List<int>();
 
 		int	cnt = 0;
-		for ( int i = 0; i < 15; i++ )
+		for ( int i = 0; i < Defines.OsmFriendNum; i++ )
 		{
 			if ( friend.IsFriend( ( int )Defines.FriendId2CharaNo( i ) ) )
 			{
@@ -636,7 +636,7 @@ public class UserData : MonoBehaviour
 		List<int> enableFriend = new List<int>();
 
 		int	cnt = 0;
-		for ( int i = 0; i < 15; i++ )
+		for ( int i = 0; i < Defines.OsmFriendNum; i++ )
 		{
 			if ( friend.IsFriend( (int)Defines.FriendId2CharaNo( i ) ) )
 			{
