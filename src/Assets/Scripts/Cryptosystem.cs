@@ -9,7 +9,7 @@ public class Cryptosystem {
     
     public static bool SaveData(string _name,string _data) {
        bool isSuccess=false;
-       string saveData=@Encrypt(_data); 
+       string saveData=Encrypt(_data); 
        try
        {
         	string path=TerminalPath.persistentDataPath + "/" + _name;

@@ -149,9 +149,7 @@ public class MainSystem : MonoBehaviour {
 	 */
 	public float GetScreenScale()
 	{
-		float H = (float)Screen.height;
-		float N = H / HEIGHT;
-		return N;
+		return Screen.height / HEIGHT;
 	}
 
 	//-----------------------------------------

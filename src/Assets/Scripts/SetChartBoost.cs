@@ -109,7 +109,7 @@ public class SetChartBoost : MonoBehaviour
                 Debug.Log("==OSR didDisplayRewardedVideo ApiAdRequest res=" + res);
                 Debug.Log("==OSR didDisplayRewardedVideo apiAdRequest.Return_AdId=" + apiAdRequest.Return_AdId);
 
-                if (res != 0)
+                if (res != NetLib.Enum.ResponseCode.Success)
                 {
 					Debug.LogError("==OSR didDisplayRewardedVideo FAIL");
 					return;

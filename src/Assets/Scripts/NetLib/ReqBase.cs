@@ -39,7 +39,7 @@ namespace NetLib
 		private bool _requestRetryMode = false;
 		private bool _dialogOpen = false;
 
-		public bool isDone { get { return (_state == State.Done) ? true : false; } }
+		public bool isDone { get { return _state == State.Done; } }
 		
 		protected static string _currentToken = null;
 		protected static string _currentUid;
