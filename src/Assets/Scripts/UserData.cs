@@ -614,7 +614,7 @@ public class UserData : MonoBehaviour
 			}
 		}
 
-		// 全てのコメントがヤイヨキでない場合はランダムに一人に設定するよ！
+		// 全てのコメントがヨイショでない場合はランダムに一人に設定するよ！
 		if ( cnt == 0 && 0 < enableFriend.Count )
 		{
 			int	pos = UnityEngine.Random.Range( 0, enableFriend.Count );
@@ -648,7 +648,7 @@ public class UserData : MonoBehaviour
 			}
 		}
 
-		// 全てのコメントがヤイヨキでない場合はランダムに一人に設定するよ！
+		// 全てのコメントがヨイショでない場合はランダムに一人に設定するよ！
 		if ( cnt == 0 && 0 < enableFriend.Count )
 		{
 			SetFriendComment ();	// 再設定
