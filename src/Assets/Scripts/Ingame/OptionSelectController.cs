@@ -88,7 +88,7 @@ public class OptionSelectController : MonoBehaviour {
         selectOption2 = ActorOption.option_character.NONE;
         DD_UserHipFriend UserHipFriend = ((DD_UserHipFriend)DBManager.Instance.GetDD(DBManager.DDDef.UserHipFriend));
         int pos = 0;
-        for (int num = 0; num < 15; num++) {
+        for (int num = 0; num < Defines.OsmFriendNum; num++) {
             int unitIdx = (int)Defines.FriendId2CharaNo(num);
 
             if (UserHipFriend.IsFriend(unitIdx)) {
