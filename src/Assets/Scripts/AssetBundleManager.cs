@@ -156,7 +156,7 @@ public class AssetBundleManager : MonoBehaviour
 	//-------------------------------------------------------------
 	/// アセットバンドルを使用するための準備
 	//-------------------------------------------------------------
-	public static Coroutine AssetBundlePreapareStart()
+	public static Coroutine AssetBundlePrepareStart()
 	{
 		return Instance.StartCoroutine( AssetBundlePrepare() );
 	}
@@ -226,7 +226,7 @@ Debug.Log( $"==OSR fileNames[i]={fileNames[i]}" );
 	//-------------------------------------------------------------
 	/// キャッシュの作成（Indexをどこから処理するか, 何個飛ばしで処理するか）
 	//-------------------------------------------------------------
-	public static Coroutine StartCreateAsssetBundleCache()
+	public static Coroutine StartCreateAssetBundleCache()
 	{
 		return Instance.StartCoroutine( CreateAllAssetBundleCache() );
 	}

@@ -656,7 +656,7 @@ public class UserData : MonoBehaviour
 		}
 		return false;
 	}
-	public static void CleareCache()
+	public static void ClearCache()
 	{
 		if ( Cryptosystem.ExistData( NoticeSaveFileName ) )
 		{// ファイルが存在している

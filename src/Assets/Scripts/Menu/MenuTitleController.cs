@@ -583,11 +583,11 @@ public class MenuTitleController : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         //Create Asset Bundle
-        yield return AssetBundleManager.AssetBundlePreapareStart();
+        yield return AssetBundleManager.AssetBundlePrepareStart();
 
         if (AssetBundleManager.AssetBundleCacheCheck() > 0)
         {
-            var cr = AssetBundleManager.StartCreateAsssetBundleCache();
+            var cr = AssetBundleManager.StartCreateAssetBundleCache();
 
             var cr2 = StartCoroutine(this.UpdateDownLoadProgress());
 
@@ -1360,7 +1360,7 @@ public class MenuTitleController : MonoBehaviour
 						}
 					}
 					//キャッシュデータ削除
-					UserData.CleareCache();
+					UserData.ClearCache();
 					//SD(マスターデータ)削除
 					sdLoaded = false;
 				}
