@@ -87,7 +87,7 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 		laser_body_sprite.transform.localPosition = beamStartPos + new Vector3( ( beamLength * beamImageHalfLength - beamImageHalfLength ) , 0F, 0f );
 		laser_body_sprite.transform.localScale = new Vector3( beamLength, alphaFlash, 1f );
 		
-		laser_body_sprite.color = new Color( 1f, 1f, 1f, alphaFlash - 0.1f); ;
+		laser_body_sprite.color = new Color( 1f, 1f, 1f, alphaFlash - 0.1f);
 	}
 
 	private Vector3 noseStartPos;
@@ -105,7 +105,7 @@ public class Muzzle_PlayerLaser : MuzzleBase {
 		laser_nose_sprite.transform.localPosition = noseStartPos + new Vector3( beamLength * beamImageLength - beamImageLength , 0F, 0f );
 		laser_nose_sprite.transform.localScale = new Vector3( 1f, alphaFlash, 1f );
 		
-		laser_nose_sprite.color = new Color( 1f, 1f, 1f, alphaFlash - 0.1f); ;
+		laser_nose_sprite.color = new Color( 1f, 1f, 1f, alphaFlash - 0.1f);
 	}
 
 	public static Muzzle_PlayerLaser CreateLaserGun( GameObject parent, Muzzle_PlayerLaser gun, bool isStrong ) {
