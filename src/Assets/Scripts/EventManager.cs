@@ -115,7 +115,7 @@ public class EventManager : MonoBehaviour{
                     return false;
 
                 default:
-                    return true; ;
+                    return true;
             }
         }
     }
