@@ -47,7 +47,7 @@ public class ComboCounterController : MonoBehaviour {
 
     float rootPosition = 1.0f;
 
-    readonly Vector3 DisapearRootPosition = new Vector3(400, 0, 0);
+    readonly Vector3 DisappearRootPosition = new Vector3(400, 0, 0);
 
     // Update is called once per frame
     void Update () {
@@ -142,7 +142,7 @@ public class ComboCounterController : MonoBehaviour {
                     rootPosition = 0;
                 }
 
-                rootTransform.localPosition = Vector3.Slerp( Vector3.zero, DisapearRootPosition, rootPosition );
+                rootTransform.localPosition = Vector3.Slerp( Vector3.zero, DisappearRootPosition, rootPosition );
             }
         }
         // パーツ非表示
@@ -160,7 +160,7 @@ public class ComboCounterController : MonoBehaviour {
                     rootPosition = 1;
                 }
 
-                rootTransform.localPosition = Vector3.Slerp( Vector3.zero, DisapearRootPosition, rootPosition );
+                rootTransform.localPosition = Vector3.Slerp( Vector3.zero, DisappearRootPosition, rootPosition );
             }
         }
     }
