@@ -237,8 +237,8 @@ public class CardDetailMenuController : MonoBehaviour
     public void OnClickBackButton()
     {
         SoundManager.PlaySEWithSeNo(SeNo._02_CANCEL);
-        int index = cardList[this.index];
-        CardHolderController.OpenHolderPage = index / 18;
+        int cardNo = cardList[index];
+        CardHolderController.OpenHolderPage = cardNo / 18;
         SceneManager.NextScene("OSR_CardHolderMenu");
 
     }

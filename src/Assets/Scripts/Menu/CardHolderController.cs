@@ -47,11 +47,11 @@ public class CardHolderController : MonoBehaviour
     {
         int collectedNum = 0;
         DD_UserCard userCard = DBManager.Instance.GetDD(DBManager.DDDef.UserCard) as DD_UserCard;
-        SD_BromideList card = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
-        DispCardKind = card.BromideNum - 1;
+        SD_BromideList bromideList = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
+        DispCardKind = bromideList.BromideNum - 1;
         for (int i = 0; i < DispCardKind; i++)
         {
-            SD_BromideList.BromideData bromideData = card.GetBromideData(i + 1);
+            SD_BromideList.BromideData bromideData = bromideList.GetBromideData(i + 1);
             if (DispCardChar < bromideData.charNo)
             {
                 DispCardChar = bromideData.charNo;
@@ -62,7 +62,7 @@ public class CardHolderController : MonoBehaviour
         cardsTotal = new int[DispCardKind];
         for (int i = 0; i < DispCardKind; i++)
         {
-            SD_BromideList.BromideData bromideData = card.GetBromideData(i + 1);
+            SD_BromideList.BromideData bromideData = bromideList.GetBromideData(i + 1);
             int index = bromideData.rare * DispCardChar + bromideData.charNo - 1;
             cardsNow[index] = userCard.GetBromideNum(i + 1);
             cardsTotal[index] = userCard.GetBromideAllNum(i + 1);

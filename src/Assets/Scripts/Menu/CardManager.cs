@@ -25,10 +25,10 @@ public class CardManager:MonoBehaviour
 		}
 	}
 
-	public static void AddCard(GashaAnimCard nextCard){
+	public static void AddCard(GashaAnimCard card){
 		cardsLeftToShow++;
 		movingCards++;
-		cardList.Insert (0, nextCard);
+		cardList.Insert (0, card);
 	}
 
 	private void Start ()
@@ -66,8 +66,8 @@ public class CardManager:MonoBehaviour
         {
             no = 0;
         }
-        SD_BromideList card = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
-        SD_BromideList.BromideData bromideData = card.GetBromideData(no);
+        SD_BromideList bromideList = DBManager.Instance.GetSD(DBManager.SDDef.BromideList) as SD_BromideList;
+        SD_BromideList.BromideData bromideData = bromideList.GetBromideData(no);
         return CreateFileName(bromideData.charNo, bromideData.rare);
     }
 
@@ -133,11 +133,11 @@ public class CardManager:MonoBehaviour
         while( end == false ) { yield return null; }
 
         int loadCnt = 0;
-		for(int no = 0; no < Defines.CardRarityMax; no++)
+		for(int rarity = 0; rarity < Defines.CardRarityMax; rarity++)
         {
-			for(int cNo = 1; cNo < 49; cNo++)
+			for(int charNo = 1; charNo < 49; charNo++)
             {
-                string name = CreateFileName(cNo, no);
+                string name = CreateFileName(charNo, rarity);
                 var tex = assetBundle.Load(name, typeof(Texture)) as Texture2D;
 
                 loadCnt++;
@@ -147,8 +147,8 @@ public class CardManager:MonoBehaviour
                     yield return null;
                 }
 
-				cardTexture[no * Defines.CardCharacterMax + cNo - 1] = tex;
-				cardSprite[no * Defines.CardCharacterMax + cNo - 1] = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector3(0.5f, 0.5f));
+				cardTexture[rarity * Defines.CardCharacterMax + charNo - 1] = tex;
+				cardSprite[rarity * Defines.CardCharacterMax + charNo - 1] = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector3(0.5f, 0.5f));
             }
         }
         

@@ -228,8 +228,8 @@ public class GashaAnimController : MonoBehaviour {
 	
 	private Sprite SetCardSprite(int count, out string fileName, out string rarity) {
 		rarity = spriteRarity[list.GetBromideData(CardIndex[count]).rare];
-		string cardNum = string.Format("{0:D2}", list.GetBromideData(CardIndex[count]).charNo);
-		fileName = "card_osr_l_" + cardNum + rarity;
+		string charNo = string.Format("{0:D2}", list.GetBromideData(CardIndex[count]).charNo);
+		fileName = "card_osr_l_" + charNo + rarity;
 		return CardManager.GetCardSprite( list.GetBromideData(CardIndex[count]).rare, list.GetBromideData(CardIndex[count]).charNo );
 	}
 	
