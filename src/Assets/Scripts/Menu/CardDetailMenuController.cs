@@ -279,9 +279,9 @@ public class CardDetailMenuController : MonoBehaviour
         CardBackFace.sprite = FaceSpriteArray[data.charNo - 1];
     }
 
-    private void FinishedContribute(SystemUIDialog.BUTTON _callBack)
+    private void FinishedContribute(SystemUIDialog.BUTTON _button)
     {
-        if (_callBack == SystemUIDialog.BUTTON.YES)
+        if (_button == SystemUIDialog.BUTTON.YES)
         {
             SystemManager.Instance.gSystemDialog.OpenDialog("Window03", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, "投稿が完了しました。", string.Empty, null);
         }

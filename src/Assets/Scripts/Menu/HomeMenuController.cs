@@ -60,8 +60,8 @@ public class HomeMenuController : MonoBehaviour {
 		SoundManager.PlayBGM (BgmNo.OSRM_BGM_1_OshiriJITAKU);
 
 		//スタミナが足りなければ始めるボタンを押せないようにする
-		DD_UserData.Param up = DD_UserData.GetUserData();
-		if(up.stamina_now <= 0 && UserStatusWindowController.CalcNowStamina() <= 0)
+		DD_UserData.Param userData = DD_UserData.GetUserData();
+		if(userData.stamina_now <= 0 && UserStatusWindowController.CalcNowStamina() <= 0)
 		{
 			StartButton.interactable = false;
 			StartButton.image.color = Color.gray;

@@ -184,9 +184,9 @@ public class IntroduceMenuController : MonoBehaviour
 		Application.OpenURL ("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL (message));
 	}
 
-	private void FinishedContribute(SystemUIDialog.BUTTON _callBack)
+	private void FinishedContribute(SystemUIDialog.BUTTON _button)
 	{
-		if (_callBack == SystemUIDialog.BUTTON.YES) {
+		if (_button == SystemUIDialog.BUTTON.YES) {
 			SystemManager.Instance.gSystemDialog.OpenDialog ("Window03", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.MIDDLE_CENTER, "投稿が完了しました。", string.Empty);
 		}
 	}

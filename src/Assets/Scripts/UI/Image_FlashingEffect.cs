@@ -5,11 +5,11 @@ public class Image_FlashingEffect : MonoBehaviour {
 	public float startFlash;
 	public float flash_speed = 30.0f;
 	private float flash;
-	private UnityEngine.UI.Image sprite;
+	private UnityEngine.UI.Image image;
 	
 	void Awake () {
 		flash = startFlash;
-		sprite = GetComponent<UnityEngine.UI.Image>();
+		image = GetComponent<UnityEngine.UI.Image>();
 	}
 
 	void Update () {
@@ -19,7 +19,7 @@ public class Image_FlashingEffect : MonoBehaviour {
 		}
 		
 		var alpha = 0.5f + Mathf.Cos(flash) * 0.5f;
-		sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+		image.color = new Color(image.color.r, image.color.g, image.color.b, alpha);
 		
 	}
 }

@@ -82,8 +82,8 @@ public class Image_MotionBlur : MonoBehaviour {
 		if (ReferenceEquals (trail, null)) {
 			trail = new List<Vector3> ();
 		}
-		int triggers = blurStrength * blurDistance + 1;
-		for (int i = 0; i < triggers; i++) {
+		int trailLength = blurStrength * blurDistance + 1;
+		for (int i = 0; i < trailLength; i++) {
 			trail.Add (transform.position);
 		}
 	}
