@@ -15,9 +15,9 @@ public class EndingDemo : MonoBehaviour
 
 	void Awake()
 	{
-		if (!BlackBG.transform.gameObject.activeSelf)
+		if (!BlackBG.gameObject.activeSelf)
 		{
-			BlackBG.transform.gameObject.SetActive(true);
+			BlackBG.gameObject.SetActive(true);
 		}
 		
 		SetBgAlpha(1f);

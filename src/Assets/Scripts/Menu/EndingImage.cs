@@ -20,7 +20,7 @@ public class EndingImage : MonoBehaviour
 
 	void Awake()
 	{
-		if (!BlackBG.transform.gameObject.activeSelf) BlackBG.transform.gameObject.SetActive(true);
+		if (!BlackBG.gameObject.activeSelf) BlackBG.gameObject.SetActive(true);
 		
 		SetBgAlpha(1.0f);
 

@@ -157,7 +157,7 @@ public class GashaAnimCard : MonoBehaviour {
 				{
 					
 					moveTime = 1;
-					cardFront.transform.localScale = new Vector3(0.0001f, 1, 1);
+					cardFront.localScale = new Vector3(0.0001f, 1, 1);
 					transform.SetParent(ReleaseCardListTrans);
 					CardManager.movingCards--;
 					animState = CardAnim.WAITING_IN_POSITION;
@@ -248,7 +248,7 @@ public class GashaAnimCard : MonoBehaviour {
 					}
 				}
 			}
-			cardFront.transform.localScale = new Vector3(moveTime, 1, 1);
+			cardFront.localScale = new Vector3(moveTime, 1, 1);
 			break;
 		case CardAnim.WAITING_IN_BIG_VIEW:
 			//アニメーション待つ計算式
@@ -296,7 +296,7 @@ public class GashaAnimCard : MonoBehaviour {
 			transform.SetParent(ReleaseCardListTrans);
 			cardBack.SetActive(false);
 			cardFront.gameObject.SetActive(true);
-			cardFront.transform.localScale = new Vector3(1, 1, 1);
+			cardFront.localScale = new Vector3(1, 1, 1);
 			transform.localPosition = moveTo;
 			if (isNew)
 			{

@@ -279,16 +279,16 @@ public class GashaAnimController : MonoBehaviour {
 		}
 		
 		if(!GashaAnimCard.ReleaseCardListTrans) {
-			GashaAnimCard.ReleaseCardListTrans = this.gameObject.transform.FindChild("Open/ReleasedCardList");
+			GashaAnimCard.ReleaseCardListTrans = transform.FindChild("Open/ReleasedCardList");
 		}
 		if(!GashaAnimCard.ViewCardTrans) {
-			GashaAnimCard.ViewCardTrans = this.gameObject.transform.FindChild("Open/ViewingCard");
+			GashaAnimCard.ViewCardTrans = transform.FindChild("Open/ViewingCard");
 		}
 		if(!GashaAnimCard.Radiation) {
-			GashaAnimCard.Radiation = this.gameObject.transform.FindChild("Open/ViewingCard/Radiation").gameObject;
+			GashaAnimCard.Radiation = transform.FindChild("Open/ViewingCard/Radiation").gameObject;
 		}
 		
-		Transform cardListTransform = this.gameObject.transform.FindChild("Open/Shaker/CardList");
+		Transform cardListTransform = transform.FindChild("Open/Shaker/CardList");
 		GameObject cardSet = Instantiate(Card) as GameObject;
 		GashaAnimCard gachaAnim = cardSet.GetComponentInChildren<GashaAnimCard>();
 				

@@ -120,8 +120,8 @@ public class MenuTitleController : MonoBehaviour
 		
 		//----------------------------
 		
-		cloudLayer = transform.FindChild("Intro/Part2/cloud1").transform;
-		cloudLayer2 = transform.FindChild("Intro/Part2/cloud2").transform;
+		cloudLayer = transform.FindChild("Intro/Part2/cloud1");
+		cloudLayer2 = transform.FindChild("Intro/Part2/cloud2");
 		
 		textLines2 = new Image[12];
 		textLineAlpha2 = new float[12];
@@ -134,26 +134,26 @@ public class MenuTitleController : MonoBehaviour
 		
 		//----------------------------
 		
-		bumFrontTrans = transform.FindChild("Intro/Part2/oshirimaeman_container").transform;
-		bumFrontWobbleTrans = bumFrontTrans.FindChild("wobble").transform;
+		bumFrontTrans = transform.FindChild("Intro/Part2/oshirimaeman_container");
+		bumFrontWobbleTrans = bumFrontTrans.FindChild("wobble");
 		
 		bumFrontSprite = bumFrontWobbleTrans.FindChild("oshirimaeman").GetComponent<Image>();
 		
-		bumFrontTrans.transform.localPosition = new Vector3(220,-310,0);
-		bumFrontTrans.transform.localScale = new Vector3(1.5f,1.5f,1.5f);
+		bumFrontTrans.localPosition = new Vector3(220,-310,0);
+		bumFrontTrans.localScale = new Vector3(1.5f,1.5f,1.5f);
 		bumFrontSprite.color = Color.clear;
 		
 		//----------------------------
 		
-		part3 = transform.FindChild("Intro/Part3").transform;
+		part3 = transform.FindChild("Intro/Part3");
 		
 		line1 = part3.FindChild("line1").GetComponent<Image>();
 		line2 = part3.FindChild("line2").GetComponent<Image>();
 		
 		//----------------------------
 		
-		titleLogoContainer = transform.FindChild("Intro/Part4/Container").transform;
-		titleLogo = titleLogoContainer.FindChild("TitleBG").transform;
+		titleLogoContainer = transform.FindChild("Intro/Part4/Container");
+		titleLogo = titleLogoContainer.FindChild("TitleBG");
 		
 		_versionText.text = "Ver." + "1.4.0";
 
@@ -238,15 +238,15 @@ public class MenuTitleController : MonoBehaviour
 			
 			float resetDistance = 2656*1.2f*0.5f;
 			
-			cloudLayer.transform.localPosition += Vector3.left*Time.deltaTime*timeScale*1000;
+			cloudLayer.localPosition += Vector3.left*Time.deltaTime*timeScale*1000;
 			
-			if(cloudLayer.transform.localPosition.x < -resetDistance)
-				cloudLayer.transform.localPosition += new Vector3(resetDistance,0,0);
+			if(cloudLayer.localPosition.x < -resetDistance)
+				cloudLayer.localPosition += new Vector3(resetDistance,0,0);
 			
-			cloudLayer2.transform.localPosition += Vector3.left*Time.deltaTime*timeScale*1400;
+			cloudLayer2.localPosition += Vector3.left*Time.deltaTime*timeScale*1400;
 			
-			if(cloudLayer2.transform.localPosition.x < -resetDistance)
-				cloudLayer2.transform.localPosition += new Vector3(resetDistance,0,0);
+			if(cloudLayer2.localPosition.x < -resetDistance)
+				cloudLayer2.localPosition += new Vector3(resetDistance,0,0);
 			
 			if(introTimer <= 1)
 			{
@@ -309,8 +309,8 @@ public class MenuTitleController : MonoBehaviour
 						bumFrontPose++;
 						bumFrontCounter = 0;
 						
-						bumFrontTrans.transform.localPosition = new Vector3(-1500f,30,0);
-						bumFrontTrans.transform.localScale = new Vector3(2,2,2);
+						bumFrontTrans.localPosition = new Vector3(-1500f,30,0);
+						bumFrontTrans.localScale = new Vector3(2,2,2);
 						bumFrontSprite.color = new Color(1,1,1,0.15f);
 					}
 					
@@ -319,7 +319,7 @@ public class MenuTitleController : MonoBehaviour
 					
 					bumFrontCounter += Time.deltaTime*timeScale;
 					
-					bumFrontTrans.transform.localPosition = Vector3.MoveTowards(bumFrontTrans.transform.localPosition,new Vector3(-320f,35,0),Time.deltaTime*timeScale*2000f);
+					bumFrontTrans.localPosition = Vector3.MoveTowards(bumFrontTrans.localPosition,new Vector3(-320f,35,0),Time.deltaTime*timeScale*2000f);
 					
 					if(bumFrontCounter >= 1)
 					{
@@ -336,8 +336,8 @@ public class MenuTitleController : MonoBehaviour
 							bumFrontPose++;
 							bumFrontCounter = 1000;
 							
-							bumFrontTrans.transform.localPosition = new Vector3(-1100f,0,0);
-							bumFrontTrans.transform.localScale = new Vector3(0.9f,0.9f,0.9f);
+							bumFrontTrans.localPosition = new Vector3(-1100f,0,0);
+							bumFrontTrans.localScale = new Vector3(0.9f,0.9f,0.9f);
 							
 							bumFrontSprite.color = new Color(1,1,1,1);
 						}
@@ -346,13 +346,13 @@ public class MenuTitleController : MonoBehaviour
 				break;
 				case 2:
 					
-					bumFrontWobbleTrans.transform.localPosition = new Vector3(Mathf.Cos(introTimer*1.1f)*25f,Mathf.Cos(introTimer*2.75f)*10f,0);
+					bumFrontWobbleTrans.localPosition = new Vector3(Mathf.Cos(introTimer*1.1f)*25f,Mathf.Cos(introTimer*2.75f)*10f,0);
 					
-					bumFrontWobbleTrans.transform.localEulerAngles = new Vector3(0,0,-Mathf.Cos(introTimer*1.0f)*1.5f);
+					bumFrontWobbleTrans.localEulerAngles = new Vector3(0,0,-Mathf.Cos(introTimer*1.0f)*1.5f);
 					
 					if(introTimer < 19f)
 					{
-						bumFrontTrans.transform.localPosition = Vector3.MoveTowards(bumFrontTrans.transform.localPosition,Vector3.zero,Time.deltaTime*timeScale*bumFrontCounter);
+						bumFrontTrans.localPosition = Vector3.MoveTowards(bumFrontTrans.localPosition,Vector3.zero,Time.deltaTime*timeScale*bumFrontCounter);
 						
 						if(bumFrontCounter > 10f)
 						{
@@ -362,7 +362,7 @@ public class MenuTitleController : MonoBehaviour
 					else
 					{
 						bumFrontCounter += Time.deltaTime*timeScale*500f;
-						bumFrontTrans.transform.localPosition = Vector3.MoveTowards(bumFrontTrans.transform.localPosition,new Vector3(1500f,0,0),Time.deltaTime*timeScale*bumFrontCounter);
+						bumFrontTrans.localPosition = Vector3.MoveTowards(bumFrontTrans.localPosition,new Vector3(1500f,0,0),Time.deltaTime*timeScale*bumFrontCounter);
 					}
 					
 				break;
@@ -393,7 +393,7 @@ public class MenuTitleController : MonoBehaviour
 			
 			if(introTimer > 1f && introTimer < 1.25f)
 			{
-				part3.transform.localPosition = new Vector3(Random.Range(-5,5),Random.Range(-5,5),0);
+				part3.localPosition = new Vector3(Random.Range(-5,5),Random.Range(-5,5),0);
 			}
 			else if(introTimer >= 3)
 			{
@@ -416,26 +416,26 @@ public class MenuTitleController : MonoBehaviour
 			case 0:
 				
 				float tmpScale = 0;
-				if(titleLogoContainer.transform.localScale.x < 0)
+				if(titleLogoContainer.localScale.x < 0)
 				{
 					tmpScale = 0.5f;
-					titleLogoContainer.transform.localScale = new Vector3(-tmpScale,tmpScale,tmpScale);
-					titleLogoContainer.transform.localPosition += new Vector3(3500f,0,0)*Time.deltaTime;
+					titleLogoContainer.localScale = new Vector3(-tmpScale,tmpScale,tmpScale);
+					titleLogoContainer.localPosition += new Vector3(3500f,0,0)*Time.deltaTime;
 					
-					if(titleLogoContainer.transform.localPosition.x > 900)
+					if(titleLogoContainer.localPosition.x > 900)
 					{
-						titleLogoContainer.transform.localScale = new Vector3(tmpScale,tmpScale,tmpScale);
+						titleLogoContainer.localScale = new Vector3(tmpScale,tmpScale,tmpScale);
 					}
 				}
 				else
 				{
 					tmpScale = 1.2f;
-					titleLogoContainer.transform.localScale = new Vector3(tmpScale,tmpScale,tmpScale);
-					titleLogoContainer.transform.localPosition -= new Vector3(3000f,0,0)*Time.deltaTime;
+					titleLogoContainer.localScale = new Vector3(tmpScale,tmpScale,tmpScale);
+					titleLogoContainer.localPosition -= new Vector3(3000f,0,0)*Time.deltaTime;
 					
-					if(titleLogoContainer.transform.localPosition.x < -1000)
+					if(titleLogoContainer.localPosition.x < -1000)
 					{
-						titleLogoContainer.transform.localScale = new Vector3(-tmpScale,tmpScale,tmpScale);
+						titleLogoContainer.localScale = new Vector3(-tmpScale,tmpScale,tmpScale);
 					}
 				}
 			
@@ -443,8 +443,8 @@ public class MenuTitleController : MonoBehaviour
 				{
 					if(titleLogoContainer.localPosition.x < 0)
 					{
-						titleLogoContainer.transform.localPosition = new Vector3(0,-50f,0);
-						titleLogoContainer.transform.localScale = new Vector3(1.2f,1.2f,1.2f);
+						titleLogoContainer.localPosition = new Vector3(0,-50f,0);
+						titleLogoContainer.localScale = new Vector3(1.2f,1.2f,1.2f);
 
 						if(introTimer > 1.75f)
 						{
@@ -469,8 +469,8 @@ public class MenuTitleController : MonoBehaviour
 					if(time >= 1)
 						time = 1;
 
-					titleLogoContainer.transform.localPosition = Vector3.Slerp(new Vector3(0,-50f,0),new Vector3(0,50f,0),time);
-					titleLogoContainer.transform.localScale = Vector3.Slerp(new Vector3(1.2f,1.2f,1.2f),Vector3.one,time);
+					titleLogoContainer.localPosition = Vector3.Slerp(new Vector3(0,-50f,0),new Vector3(0,50f,0),time);
+					titleLogoContainer.localScale = Vector3.Slerp(new Vector3(1.2f,1.2f,1.2f),Vector3.one,time);
 
 					if(introTimer > 1.15f)
 					{
@@ -490,13 +490,13 @@ public class MenuTitleController : MonoBehaviour
 				{
 					introTimer += Time.deltaTime;
 				}
-				titleLogoContainer.transform.localPosition = new Vector3(0,50f,0)+(Vector3.up*(Mathf.Sin(introTimer)*50f));
+				titleLogoContainer.localPosition = new Vector3(0,50f,0)+(Vector3.up*(Mathf.Sin(introTimer)*50f));
 
 				if(introTimer > 3)
 				{
-					if(titleLogoContainer.transform.localPosition.y < 50f)
+					if(titleLogoContainer.localPosition.y < 50f)
 					{
-						titleLogoContainer.transform.localPosition = new Vector3(0,50f,0);
+						titleLogoContainer.localPosition = new Vector3(0,50f,0);
 						introTimer = 0;
 						logoState++;
 					}
@@ -505,8 +505,8 @@ public class MenuTitleController : MonoBehaviour
 			break;
 			case 3:
 				
-				titleLogoContainer.transform.localPosition = new Vector3(0,50f,0);
-				titleLogo.transform.localScale = Vector3.one;
+				titleLogoContainer.localPosition = new Vector3(0,50f,0);
+				titleLogo.localScale = Vector3.one;
 				introTimer = 0;
 				
 				OnSkipIntroButton();
@@ -1120,8 +1120,8 @@ public class MenuTitleController : MonoBehaviour
 		transform.FindChild("Intro/Part3").gameObject.SetActive(false);
 		transform.FindChild("Intro/Part4").gameObject.SetActive(true);
 		
-		titleLogoContainer.transform.localPosition = new Vector3(0,50f,0);
-		titleLogoContainer.transform.localScale = Vector3.one;
+		titleLogoContainer.localPosition = new Vector3(0,50f,0);
+		titleLogoContainer.localScale = Vector3.one;
 		introTimer = 0f;
 		currentSequence = introSequence.END;
 

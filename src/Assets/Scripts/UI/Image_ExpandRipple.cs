@@ -66,7 +66,7 @@ public class Image_ExpandRipple : MonoBehaviour {
 		part.transform.localPosition = Vector3.zero;
 		part.transform.localScale    = Vector3.one;
 		part.transform.localEulerAngles = Vector3.zero;
-		part.gameObject.name = "part";
+		part.name = "part";
 		
 		partsize = new Vector2 (1.0f / partsize.x, 1.0f / partsize.y);
 		
@@ -97,7 +97,7 @@ public class Image_ExpandRipple : MonoBehaviour {
 			expand = 1.0f;
 		}
 
-		container.gameObject.transform.localScale = new Vector3 (startSize + expand * partsize.x, startSize + expand * partsize.y, startSize);
+		container.transform.localScale = new Vector3 (startSize + expand * partsize.x, startSize + expand * partsize.y, startSize);
 		
 		if (isImage) {
 			partImage.color = new Color (partImage.color.r, partImage.color.g, partImage.color.b, 1.0f - expand / expand_size);

@@ -61,7 +61,7 @@ public class Image_MotionBlur : MonoBehaviour {
 				}
 			}
 			parts[i].transform.localEulerAngles = Vector3.zero;
-			parts[i].gameObject.name = "part" + i;
+			parts[i].name = "part" + i;
 			if (isImage) {
 				parts[i].GetComponent<UnityEngine.UI.Image>().color = new Color(1,1,1,(1-(i+1)*1f/(blurStrength+1))*0.5f);
 			} else {
@@ -72,7 +72,7 @@ public class Image_MotionBlur : MonoBehaviour {
 
 	public void DestroyEffect() {
 		for (int i = 0; i < parts.Length; i++) {
-			Destroy (parts [i].gameObject);
+			Destroy (parts [i]);
 		}
 		isDisabled = true;
 		this.enabled = false;
