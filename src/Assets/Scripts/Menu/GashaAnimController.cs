@@ -47,7 +47,6 @@ public class GashaAnimController : MonoBehaviour {
 	[SerializeField] private GameObject card_osr_r;
 	[SerializeField] private GameObject card_osr_sr;
 	[SerializeField] private GameObject card_osr_ur;
-	private Sprite[] sprite = new Sprite[30];
 	private readonly string[] spriteRarity = new string[]{ "_c", "_uc", "_r", "_sr", "_ur" };
 	
 	public GameObject GetCardRarity(string rarity)

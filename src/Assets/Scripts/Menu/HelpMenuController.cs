@@ -82,7 +82,7 @@ public class HelpMenuController : MonoBehaviour {
 			ListArray[list].GetComponent<ScrollRect>().enabled = false;
 			ListScrollbar.gameObject.SetActive( false );
 		}
-		SD_HelpText sd_helpText = ((Net.SD_HelpText)Net.DBManager.Instance.GetSD( Net.DBManager.SDDef.HelpText ));
+		SD_HelpText sd_helpText = (SD_HelpText)DBManager.Instance.GetSD( DBManager.SDDef.HelpText );
 		_titleText.text = sd_helpText.GetText( (int)(HelpTextKind.AboutOsirius ) + list );
 	}
 
@@ -94,7 +94,7 @@ public class HelpMenuController : MonoBehaviour {
 		}
 		ListScrollbar.gameObject.SetActive( false );
 
-		SD_HelpText sd_helpText = ((Net.SD_HelpText)Net.DBManager.Instance.GetSD( Net.DBManager.SDDef.HelpText ));
+		SD_HelpText sd_helpText = (SD_HelpText)DBManager.Instance.GetSD( DBManager.SDDef.HelpText );
 		_titleText.text = sd_helpText.GetText( 4 + (int)kind );
 		_helpText.text = sd_helpText.GetText( 26 + (int)kind );
 

@@ -15,7 +15,7 @@ public class HistoryMenuController : MonoBehaviour {
 
 	// 初期化
 	void Start() {
-		DD_UserData userData = ((DD_UserData)DBManager.Instance.GetDD( DBManager.DDDef.UserData ));
+		DD_UserData userData = (DD_UserData)DBManager.Instance.GetDD( DBManager.DDDef.UserData );
 		DD_UserData.Param param = userData.GetParam();
 		// 購入済み
 		int buyJewel = ( param.jewel_charge < Defines.JewelMax ) ? param.jewel_charge : Defines.JewelMax;

@@ -210,7 +210,7 @@ public class HomeBGController : MonoBehaviour
 		womanObj.gameObject.SetActive( sw );
 	}
 
-	// The sizeof of hip animation
+	// The number of frames of the hip animation
 	const int AnimationPatternNum = 15;
 	// スプライトの読み込み
 	private static IEnumerator LoadTexture( ObjCategory _category, int _lv ) {
@@ -323,12 +323,12 @@ public class HomeBGController : MonoBehaviour
 		SetColor( bgObj );
 		Image_Animation animation;
 		// 男
-		animation = ( ManObj.GetComponent<Image_Animation>() );
+		animation = ManObj.GetComponent<Image_Animation>();
 		animation.SetSprite( manSprite.spriteArray );
 		animation.PlayRandom();
 		ManObj.color = Color.white;
 		// 女
-		animation = ( womanObj.GetComponent<Image_Animation>() );
+		animation = womanObj.GetComponent<Image_Animation>();
 		animation.SetSprite( womanSprite.spriteArray );
 		animation.PlayRandom();
 		womanObj.color = Color.white;

@@ -221,7 +221,7 @@ public class HomeMenuController : MonoBehaviour {
 			for( int i = 0; i < LoginBonusIndex.Length; ++i) {
 				SD_LoginBonus.Param lbp = lb.GetParam( LoginBonusIndex[i]);
 				if( lbp!=null) {
-					string bonusText = lbp.num.ToString().PadLeft(12) + "";
+					string bonusText = lbp.num.ToString().PadLeft(12);
 					string spriteName;
 					if( lbp.type==1) {
 						spriteName = "ui_generic_icon_den";
@@ -296,7 +296,7 @@ public class HomeMenuController : MonoBehaviour {
 		//報酬
 		if( RewardJewelNum > 0) {
 			string rewardText = RewardJewelNum.ToString()+"人から招待コードを入力されました。\n以下のボーナスを受け取りました。";
-			string numString = RewardJewelNum.ToString().PadLeft(12) + "";
+			string numString = RewardJewelNum.ToString().PadLeft(12);
 			bool end = false;
 			SystemManager.Instance.gSystemDialog.OpenDialog(SystemUIDialog.TYPE.OK, 
 				numString, 
@@ -320,7 +320,7 @@ public class HomeMenuController : MonoBehaviour {
 		if( PresentList != null && PresentList.Count>0) {
 			for( int i = 0; i < PresentList.Count; ++i) {
 				ApiLogin.Present pd = PresentList[i];
-				string bonusText = pd.num.ToString().PadLeft(12) + "";
+				string bonusText = pd.num.ToString().PadLeft(12);
 				string spriteName;
 				if( pd.typeId==1) {
 					spriteName = "ui_generic_icon_den";
