@@ -155,7 +155,7 @@ public class MenuTitleController : MonoBehaviour
 		titleLogoContainer = transform.FindChild("Intro/Part4/Container");
 		titleLogo = titleLogoContainer.FindChild("TitleBG");
 		
-		_versionText.text = "Ver." + "1.4.0";
+		_versionText.text = "Ver." + MainSystem.APP_VERSION;
 
 		SoundManager.PlayBGM(BgmNo.OSRM_BGM_0_OP);
 
