@@ -82,15 +82,15 @@ public class PowerUpContainer : MonoBehaviour {
 	{
 		// パワーアップアイコン生成
 		string path = "ui_powerup_icon_" + icon;
-		Texture2D sprite = Resources.Load("Menu/Icon/" + path) as Texture2D;
-		Sprite s = Sprite.Create(sprite,new Rect(0,0,sprite.width,sprite.height),new Vector2(0.5f,0));
+		Texture2D texture = Resources.Load("Menu/Icon/" + path) as Texture2D;
+		Sprite s = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.5f,0));
 		Icon.sprite = s;
 		Icon.SetNativeSize();
 		
 		// パワーアップレベルアイコン生成
 		path = "ui_powerup_icon_level" + (level <= UserData.Instance.POWERUPMAX ? level.ToString() : "max");
-		sprite = Resources.Load("Menu/Icon/" + path) as Texture2D;
-		s = Sprite.Create(sprite,new Rect(0,0,sprite.width,sprite.height),new Vector2(0.5f,0));
+		texture = Resources.Load("Menu/Icon/" + path) as Texture2D;
+		s = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.5f,0));
 		LevelIcon.sprite = s;
 		LevelIcon.SetNativeSize();
 	}

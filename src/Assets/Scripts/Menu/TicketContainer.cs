@@ -47,10 +47,10 @@ public class TicketContainer : MonoBehaviour
         string fileName = "ui_club_icon_ticket" + day;
 
         //リソースからロード
-        Texture2D photo = Resources.Load("Menu/Icon/" + fileName) as Texture2D;
+        Texture2D texture = Resources.Load("Menu/Icon/" + fileName) as Texture2D;
 
         //テクスチャを元にスプライトを作成
-        Sprite newSprite = Sprite.Create(photo, new Rect(0, 0, photo.width, photo.height), new Vector2(0.5f, 0.0f));
+        Sprite newSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.0f));
         Icon.sprite = newSprite;
         //Spriteの全体を使用するようにします
         Icon.SetNativeSize();
