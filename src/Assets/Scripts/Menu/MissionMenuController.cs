@@ -68,7 +68,7 @@ public class MissionMenuController : MonoBehaviour {
                 item.transform.SetParent(Scroll.transform.FindChild("Content"));
                 item.transform.localPosition = new Vector3(0, -(count * 140), 0);
                 item.transform.localScale = Vector3.one;
-                item.gameObject.SetActive(true);
+                item.SetActive(true);
                 SetListItem(item, i);
                 count++;
             }

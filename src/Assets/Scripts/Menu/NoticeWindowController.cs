@@ -86,8 +86,8 @@ public class NoticeWindowController : MonoBehaviour
         NoticeListContent content = gobj.GetComponent<NoticeListContent>();
         Transform t = gobj.transform;
         t.SetParent(this.ListContent.transform.parent);
-        t.localScale = UnityEngine.Vector3.one;
-        t.localPosition = new UnityEngine.Vector3(320f, -10f - cnt * 120, 0f);
+        t.localScale = Vector3.one;
+        t.localPosition = new Vector3(320f, -10f - cnt * 120, 0f);
         content.Set(cnt, i, this.spriteDic, ListClickCallback);
         gobj.SetActive(true);
         cnt++;

@@ -97,9 +97,7 @@ public class OpeningStoryController : MovieBase {
         }
       }
 
-      Net.SD_EventList.EventData data2 = sdEvent.GetEvent(index);
-
-      _eventId = data2.id;
+      _eventId = sdEvent.GetEvent(index).id;
     }
   }
 

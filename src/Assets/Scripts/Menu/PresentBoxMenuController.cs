@@ -68,7 +68,7 @@ public class PresentBoxMenuController : MonoBehaviour {
             obj.transform.SetParent(Scroll.transform.FindChild("Content"));
             obj.transform.localPosition = new Vector3(0, (-(count * 140)), 0);
             obj.transform.localScale = Vector3.one;
-            obj.gameObject.SetActive(true);
+            obj.SetActive(true);
             Net.DD_UserPresentBox.PresentData data = presentBox.GetPresent(i);
             obj.GetComponent<PresentBoxListContainer>().Initialize(data.desc,data.type_num.ToString(), data.present_id, data.type_id, data.isIndividual);
             count++;

@@ -91,7 +91,7 @@ public class TicketMenuController : MonoBehaviour
             list.transform.localScale = Vector3.one;
 
             //presetありにする
-            list.gameObject.SetActive(true);
+            list.SetActive(true);
 
             //net情報取得
             SD_MileageTicket.Param item = ticket.GetParam(i);
