@@ -686,8 +686,8 @@ public class ActorManager : MonoBehaviour
           break;
       }
       rate = (int)System.Math.Ceiling(tempRate);
-      if (rate > 999){
-        rate = 999;
+      if (rate > Defines.ScoreRateMax){
+        rate = Defines.ScoreRateMax;
       }
       return rate;
     }
@@ -711,8 +711,8 @@ public class ActorManager : MonoBehaviour
             OptionSelectController.selectOption1 == ActorOption.option_character.option_14_papa ||
             OptionSelectController.selectOption2 == ActorOption.option_character.option_14_papa)
         {
-          for(int i = 0; i < 5; i++){
-              eventBonus += (int)ddUserCard.GetBromideNum( i, 44 );
+          for(int i = 0; i < Defines.CardRarityMax; i++){
+              eventBonus += ddUserCard.GetBromideNum( i, (int)Defines.CardCharacters.OsirimaeDran );
           }
 
           // 緊急イベント中専用スコア倍率

@@ -139,9 +139,9 @@ public class ContinueWindowController : MonoBehaviour
 
         // ジュエルの値を書き換え
         int nowJewelData = nowJewel;
-		if (nowJewelData >= 9999) nowJewelData = 9999;
+		if (nowJewelData >= Defines.JewelMax) nowJewelData = Defines.JewelMax;
         int useJewelData = nowJewel - 1; // 必ず1個使われるので-1で良いはず
-        if (useJewelData >= 9999) useJewelData = 9999;
+        if (useJewelData >= Defines.JewelMax) useJewelData = Defines.JewelMax;
         controller.callback = _callback;
         controller._jewelBeforeText.text = nowJewelData.ToString();
         controller._jewelAfterText.text = useJewelData.ToString();

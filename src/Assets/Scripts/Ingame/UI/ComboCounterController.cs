@@ -64,8 +64,8 @@ public class ComboCounterController : MonoBehaviour {
                 int num = ActorManager.Instance.ClimaxComboCnt;
 
                 // 9999以上は必ず9999にする　負数は0
-                if(num> 9999) {
-                    num = 9999;
+                if(num> Defines.ClimaxComboCntMax) {
+                    num = Defines.ClimaxComboCntMax;
                 }else if(num<0) {
                     num = 0;
                 }
