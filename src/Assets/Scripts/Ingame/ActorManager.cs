@@ -276,7 +276,6 @@ public class ActorManager : MonoBehaviour
     {
         isBossAlive = false;
         noOfEnemies = 0;
-        enemyList = null;
         enemyList = new List<ActorBase>();
         // 敵の爆発スコア倍率
         CalcEnemyScoreRate();

@@ -31,7 +31,6 @@ public class BackgroundScroller : MonoBehaviour
         if (scrollSpeed <= 0.001)
             return;
 
-        backgroundList = null;
         backgroundList = new List<GameObject>();
 
         if (!childObj)

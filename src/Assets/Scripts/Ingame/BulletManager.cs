@@ -61,10 +61,8 @@ public class BulletManager : MonoBehaviour
 
     void Awake()
     {
-        playerBulletList = null;
         playerBulletList = new List<Bullet>();
 
-        enemyBulletList = null;
         enemyBulletList = new List<Bullet>();
     }
 
@@ -167,8 +165,7 @@ public class BulletManager : MonoBehaviour
     {
         for (int i = 0; i < bulletList.Count; i++)
         {
-            Bullet _bullet = bulletList[i];
-            if (bullet == _bullet)
+            if (bullet == bulletList[i])
             {
                 bulletList.RemoveAt(i);
                 Destroy(bullet.gameObject);

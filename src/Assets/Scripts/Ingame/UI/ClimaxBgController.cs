@@ -11,8 +11,7 @@ public class ClimaxBgController : MonoBehaviour {
                 _instance = FindObjectOfType( typeof( ClimaxBgController ) ) as ClimaxBgController;
                 
                 if(null == _instance) {
-                    string objectName = "ClimaxBgControllerオブジェクトがシーン中に存在しません";
-                    throw new System.Exception( objectName );
+                    throw new System.Exception( "ClimaxBgControllerオブジェクトがシーン中に存在しません" );
                 }
             }
 

@@ -11,8 +11,7 @@ public class ComboCounterController : MonoBehaviour {
                 _instance = FindObjectOfType(typeof(ComboCounterController)) as ComboCounterController;
 
                 if (null == _instance) {
-                    string objectName = "ComboCounterControllerオブジェクトがシーン中に存在しません";
-                    throw new System.Exception(objectName);
+                    throw new System.Exception("ComboCounterControllerオブジェクトがシーン中に存在しません");
                 }
             }
 
