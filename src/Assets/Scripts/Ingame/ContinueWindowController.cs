@@ -140,10 +140,10 @@ public class ContinueWindowController : MonoBehaviour
         // ジュエルの値を書き換え
         int nowJewelData = nowJewel;
 		if (nowJewelData >= Defines.JewelMax) nowJewelData = Defines.JewelMax;
-        int useJewelData = nowJewel - 1; // 必ず1個使われるので-1で良いはず
-        if (useJewelData >= Defines.JewelMax) useJewelData = Defines.JewelMax;
+        int afterJewelData = nowJewel - 1; // 必ず1個使われるので-1で良いはず
+        if (afterJewelData >= Defines.JewelMax) afterJewelData = Defines.JewelMax;
         controller.callback = _callback;
         controller._jewelBeforeText.text = nowJewelData.ToString();
-        controller._jewelAfterText.text = useJewelData.ToString();
+        controller._jewelAfterText.text = afterJewelData.ToString();
 	}
 }
