@@ -349,7 +349,6 @@ public class ActorManager : MonoBehaviour
                 {
                     cloneScript.transform.parent = EnemyGenerator.EnemyManager.transform;
                 }
-                cloneScript.transform.localScale = cloneScript.transform.localScale;
                 cloneScript.Init(selectedPath, equippedEnemyGun);
 
                 // 画像が重なったときに手前に自機がくるようにしたかった。
