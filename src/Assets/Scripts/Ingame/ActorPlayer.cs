@@ -395,7 +395,7 @@ public class ActorPlayer:ActorBase
 				UpdateClimax();
 
 		if(InputManagerOld.dragSpeed!= Vector2.zero){
-			MyTransform.localPosition += (Vector3)InputManagerOld.dragSpeed* 0.02f;
+			MyTransform.localPosition += (Vector3)InputManagerOld.dragSpeed* Main.dragScale;
 						Vector3 posNow=MyTransform.localPosition;
 			bool doSet=false;
 						float tempX=MyTransform.localPosition.x,tempY=MyTransform.localPosition.y;
