@@ -392,9 +392,9 @@ public class ResultScreenController : MonoBehaviour
 		UserData.Instance.MyComentIndex[UserData.Instance.LastPowerUp] = UnityEngine.Random.Range(0, 10);
 	}
 	
-	void FinishedContribute(SystemUIDialog.BUTTON _callBack)
+	void FinishedContribute(SystemUIDialog.BUTTON _button)
 	{
-		if (_callBack == SystemUIDialog.BUTTON.YES)
+		if (_button == SystemUIDialog.BUTTON.YES)
 		{
 			// 終了のダイアログを出す
  			SystemManager.Instance.gSystemDialog.OpenDialog("Window01", SystemUIDialog.TYPE.OK, SystemUIDialog.POSITION.NONE, "投稿が完了しました。", "投稿完了");
