@@ -124,11 +124,11 @@ public class FriendMenuController : MonoBehaviour {
 	/// 文章最初から一字ずつ表示
 	/// </summary>
 	/// <returns>The split.</returns>
-	/// <param name="temp">Temp.</param>
+	/// <param name="message">表示する文章</param>
 	/// <param name="text">Text.</param>
-	IEnumerator StringSplit(string temp, Text text) {  
-		for(int i=0;i<temp.Length;i++) {
-			text.text +=temp.Substring(i,1);//1つずつ足していく
+	IEnumerator StringSplit(string message, Text text) {  
+		for(int i=0;i<message.Length;i++) {
+			text.text +=message.Substring(i,1);//1つずつ足していく
 			yield return new WaitForSeconds(0.05f);//0.05秒待つ
 		}
 	}
@@ -202,10 +202,10 @@ public class FriendMenuController : MonoBehaviour {
 	/// 交換ができるかどうかを調べるメソッドビュー側に渡す
 	/// </summary>
 	/// <returns><c>true</c> こうかん出来る, <c>false</c> 交換できない.</returns>
-	bool IsTrade(int index){
+	bool IsTrade(int friendId){
 		DD_UserCard _userCard = (DD_UserCard)DBManager.Instance.GetDD(DBManager.DDDef.UserCard);
 		for(int i=0;i<TradeManager.RARITY_NUM;i++){
-			int id =index*TradeManager.RARITY_NUM+i;
+			int id =friendId*TradeManager.RARITY_NUM+i;
 			TradeManager.TradeSetting setting = tradeSetting[id];
 			var num = _userCard.GetBromideNum(setting.rarity, (int)Defines.FriendId2CharaNo(setting.friend));
 			if( num >= tradeSetting[id].num){

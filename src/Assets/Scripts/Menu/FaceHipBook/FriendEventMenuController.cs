@@ -70,12 +70,12 @@ public class FriendEventMenuController : MonoBehaviour
       SceneManager.NextScene(SceneName.OSR_ClubMenu, true, false);
   }
 
-  IEnumerator StringSplit(string temp, Text text)
+  IEnumerator StringSplit(string message, Text text)
   {
     text.text = string.Empty;
-    for (int i = 0; i < temp.Length; i++)
+    for (int i = 0; i < message.Length; i++)
     {
-      text.text = string.Format("{0}{1}", text.text, temp.Substring(i, 1));
+      text.text = string.Format("{0}{1}", text.text, message.Substring(i, 1));
       yield return new WaitForSeconds(0.05f);
     }
     state++;
