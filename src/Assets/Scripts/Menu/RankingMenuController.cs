@@ -155,12 +155,11 @@ public class RankingMenuController : MonoBehaviour {
 							isLoad=true;
 							return;
 						}
-						Net.ApiFacebookSetFriend.RequestData Me = new Net.ApiFacebookSetFriend.RequestData(resultMe.id,resultMe.name);
 						FaceBookID=new List<string>();
 						FaceBookID.Add(resultMe.id);
 						for (int i = 0; i < result.data .Count ; i++) {
-							Net.ApiFacebookSetFriend.RequestData m_RequestData2 = new Net.ApiFacebookSetFriend.RequestData( result.data[ i ].id, result.data[ i ].name );
-							requestList.Add(m_RequestData2);
+							Net.ApiFacebookSetFriend.RequestData requestData = new Net.ApiFacebookSetFriend.RequestData( result.data[ i ].id, result.data[ i ].name );
+							requestList.Add(requestData);
 							FaceBookID.Add(result.data[ i ].id);
 						}
 
