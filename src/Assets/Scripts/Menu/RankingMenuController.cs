@@ -257,7 +257,7 @@ public class RankingMenuController : MonoBehaviour {
 			obj.transform.SetParent (List.transform.FindChild ("Content"));
 			obj.transform.localPosition = new Vector3 (0, -i*60, 0);
 			obj.transform.localScale = Vector3.one;
-			obj.gameObject.SetActive(true);
+			obj.SetActive(true);
 			SetRankingWorldData (obj,i);
 			localY++;
 			if(returnWorldRanking.myRecord!=null){
@@ -287,7 +287,7 @@ public class RankingMenuController : MonoBehaviour {
 			obj.transform.SetParent (List.transform.FindChild ("Content"));
 			obj.transform.localPosition = new Vector3 (0, -i*60, 0);
 			obj.transform.localScale = Vector3.one;
-			obj.gameObject.SetActive(true);
+			obj.SetActive(true);
 			SetRankingFriendData (obj,i);
 			localY++;
 		}
@@ -310,7 +310,7 @@ public class RankingMenuController : MonoBehaviour {
 			obj.transform.SetParent (List.transform.FindChild ("Content"));
 			obj.transform.localPosition = new Vector3 (0, -i*60, 0);
 			obj.transform.localScale = Vector3.one;
-			obj.gameObject.SetActive(true);
+			obj.SetActive(true);
 			SetRankingEventData (obj,i);
 			localY++;
 			if(returnEventRanking.myRecord!=null){

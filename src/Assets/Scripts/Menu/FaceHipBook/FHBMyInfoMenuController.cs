@@ -53,10 +53,6 @@ public class FHBMyInfoMenuController : MonoBehaviour
         yield return null;
       }
     }
-    else
-    {
-      user_trade = (DD_UserTrade)DBManager.Instance.GetDD(DBManager.DDDef.UserTrade);
-    }
 
     int showFriendId = -1;
 

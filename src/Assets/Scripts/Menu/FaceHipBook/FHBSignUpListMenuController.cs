@@ -23,7 +23,7 @@ public class FHBSignUpListMenuController : MonoBehaviour
         card.transform.SetParent(Scroll.transform.FindChild("Content"));
         card.transform.localPosition = new Vector3(0, -num * 140, 0);
         card.transform.localScale = Vector3.one;
-        card.gameObject.SetActive(true);
+        card.SetActive(true);
         var replay = manager.GetReplay(UserData.Instance.friendGood[i], i);
         card.GetComponent<FHBFriendContainer>().Initialize(i,replay,UserData.Instance.friendGood[i]);
         num++;
