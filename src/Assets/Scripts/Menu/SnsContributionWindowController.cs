@@ -162,7 +162,7 @@ public class SnsContributionWindowController : MonoBehaviour
 
                 while (ReauthorizingPermissions)
 				{
-                    if(connectionTimer >= 20.0f)
+                    if(connectionTimer >= Defines.FbConnectionTimeout)
                     {
                         break;
                     }

@@ -27,7 +27,7 @@ public class TradeManager : MonoBehaviour
 
 	private TradeSetting[] tradeSettings = null;
 
-	// [フレンドID * 5 + レア度] の交換設定
+	// [フレンドID * RARITY_NUM + レア度] の交換設定
 	public TradeSetting[] GetTradeSetting()
 	{
 		if (tradeSettings == null)
