@@ -160,16 +160,16 @@ public class Boss_b : ActorEnemySpecial {
 
 			if (employeeSpawnTimer <= 0) {
 
-				int noSpawn = (int)Random.Range(0f, NO_OF_SHACHOU - 0.001f);
+				int spawnWindow = (int)Random.Range(0f, NO_OF_SHACHOU - 0.001f);
 
-				while(noSpawn == currentShachou)
-					noSpawn = (int)Random.Range(0f, NO_OF_SHACHOU - 0.001f);
+				while(spawnWindow == currentShachou)
+					spawnWindow = (int)Random.Range(0f, NO_OF_SHACHOU - 0.001f);
 
 				int diff = GetBossDifficulty();
 
 				employeeSpawnTimer += Random.Range(employeeRespawnTime[diff].min, employeeRespawnTime[diff].max);
 
-				SpawnEmployee(windowPos[noSpawn]);
+				SpawnEmployee(windowPos[spawnWindow]);
 
 			}
 		}

@@ -21,8 +21,8 @@ public class Boss_c : ActorEnemySpecial {
 		headExploded++;
 
 		if (headExploded == noOfHeads) {
-			foreach(Boss_c_head bs in heads)
-				bs.DestroyGuns();
+			foreach(Boss_c_head head in heads)
+				head.DestroyGuns();
 
 			Die ();
 

@@ -30,9 +30,9 @@ public class boss_b_shachou : MonoBehaviour {
 		isRetreat = false;		
 		retreatWaitTime = shachou_attack_time;
 
-		float type = Random.Range (0f, 1f);
+		float chance = Random.Range (0f, 1f);
 
-		if (type < 0.5f)
+		if (chance < 0.5f)
 			nextGun = (enemy_guns.enemyGun_Type)((int)enemy_guns.enemyGun_Type.Boss_B_Burumu_Gun1 + ActorEnemySpecial.GetBossDifficulty ());
 		else	
 			nextGun = (enemy_guns.enemyGun_Type)((int)enemy_guns.enemyGun_Type.Boss_B_Buttock_Gun1 + ActorEnemySpecial.GetBossDifficulty ());

@@ -72,7 +72,7 @@ public class boss_e : ActorEnemySpecial
     private float frameTimer;
 
     //　全体用
-    private Vector3 moveAngle;
+    private Vector3 moveDir;
     private float rotateAngle;
     private float rotateSpeed;
     private float rotateSpeedAccel = 300f;
@@ -192,7 +192,7 @@ public class boss_e : ActorEnemySpecial
         {
             angle = ((315f + angleOffset) * Mathf.Deg2Rad);
         }
-        moveAngle = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0f);
+        moveDir = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0f);
     }
 
     // 胴体移動更新
@@ -236,23 +236,23 @@ public class boss_e : ActorEnemySpecial
 
                 break;
             case boss_e_move_pattern.DiagonalBouncing:  // 反射
-                transform.localPosition += moveAngle * Time.deltaTime * speed * fatnessBoost[fatnessWave];
+                transform.localPosition += moveDir * Time.deltaTime * speed * fatnessBoost[fatnessWave];
 
                 if (transform.localPosition.x < -bounceBoundary.x)
                 {
-                    moveAngle = new Vector2(Mathf.Abs(moveAngle.x), moveAngle.y);
+                    moveDir = new Vector2(Mathf.Abs(moveDir.x), moveDir.y);
                 }
                 if (transform.localPosition.x > bounceBoundary.x)
                 {
-                    moveAngle = new Vector2(-Mathf.Abs(moveAngle.x), moveAngle.y);
+                    moveDir = new Vector2(-Mathf.Abs(moveDir.x), moveDir.y);
                 }
                 if (transform.localPosition.y > bounceBoundary.y)
                 {
-                    moveAngle = new Vector2(moveAngle.x, -Mathf.Abs(moveAngle.y));
+                    moveDir = new Vector2(moveDir.x, -Mathf.Abs(moveDir.y));
                 }
                 if (transform.localPosition.y < -bounceBoundary.y)
                 {
-                    moveAngle = new Vector2(moveAngle.x, Mathf.Abs(moveAngle.y));
+                    moveDir = new Vector2(moveDir.x, Mathf.Abs(moveDir.y));
                 }
 
                 rotateSpeed += Time.deltaTime * (rotateSpeedAccel * fatnessBoost[fatnessWave]);

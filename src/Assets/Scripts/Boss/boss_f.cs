@@ -104,8 +104,8 @@ public class boss_f : ActorEnemySpecial {
                 gunType = enemy_guns.enemyGun_Type.Boss_F_Hard_Balloon_Multiway;
                 break;
         }
-        GameObject balloonObj = enemy_guns.Instance.GetEnemyGun(hand.gameObject, gunType);
-        Muzzle_Shot gun = balloonObj.GetComponent<Muzzle_Shot>();
+        GameObject gunObject = enemy_guns.Instance.GetEnemyGun(hand.gameObject, gunType);
+        Muzzle_Shot gun = gunObject.GetComponent<Muzzle_Shot>();
         Ingame_BossUI.UpdateBossHealth(health, maxHealth);
     }
 

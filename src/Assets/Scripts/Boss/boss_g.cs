@@ -78,19 +78,19 @@ public class boss_g : ActorEnemySpecial
 	};
 	
 	
-	private List<Image_ExpandRipple> spriteList;
+	private List<Image_ExpandRipple> rippleList;
 	private boss_g_armLeg armLeg;
 	
 	
 	private void InitMovement()
 	{
-		spriteList = new List<Image_ExpandRipple>();
+		rippleList = new List<Image_ExpandRipple>();
 		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
 		foreach (SpriteRenderer sprite in sprites)
 		{
 			(sprite.gameObject).AddComponent<Image_ExpandRipple>();
 			Image_ExpandRipple currSprite = sprite.gameObject.GetComponent<Image_ExpandRipple>();
-			spriteList.Add(currSprite);
+			rippleList.Add(currSprite);
 		}
 		
 		armLeg.SetLeftArmState(boss_g_armLeg.ArmLegState.UP, true);
