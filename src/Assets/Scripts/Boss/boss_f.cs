@@ -169,7 +169,7 @@ public class boss_f : ActorEnemySpecial {
             case boss_f_move_pattern.Hovering:
                 balloonTimer += Time.deltaTime * currentSetting.balloonHoverSpeed;
                 balloonBody.transform.localPosition = new Vector3(balloonBody.localPosition.x, (Mathf.Sin(balloonTimer) * currentSetting.balloonHoverHeight), 0f);
-                balloonBody.localPosition = Vector3.Slerp(new Vector3(balloonBody.localPosition.x, balloonBody.localPosition.y, balloonBody.localPosition.z), new Vector3(HoverPosX, balloonBody.localPosition.y, balloonBody.transform.localPosition.z), Time.deltaTime * currentSetting.balloonHoverSpeed);
+                balloonBody.localPosition = Vector3.Slerp(balloonBody.localPosition, new Vector3(HoverPosX, balloonBody.localPosition.y, balloonBody.transform.localPosition.z), Time.deltaTime * currentSetting.balloonHoverSpeed);
                 balloonBody.localEulerAngles = Vector3.Slerp(new Vector3(0f, 0f, balloonBody.localEulerAngles.z), new Vector3(0f, 0f, 357f), Time.deltaTime * currentSetting.balloonHoverSpeed);
                 if (health <= 0f)
                 {

@@ -88,9 +88,8 @@ public class boss_g : ActorEnemySpecial
 		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
 		foreach (SpriteRenderer sprite in sprites)
 		{
-			(sprite.gameObject).AddComponent<Image_ExpandRipple>();
-			Image_ExpandRipple currSprite = sprite.gameObject.GetComponent<Image_ExpandRipple>();
-			rippleList.Add(currSprite);
+			sprite.gameObject.AddComponent<Image_ExpandRipple>();
+			rippleList.Add(sprite.gameObject.GetComponent<Image_ExpandRipple>());
 		}
 		
 		armLeg.SetLeftArmState(boss_g_armLeg.ArmLegState.UP, true);
