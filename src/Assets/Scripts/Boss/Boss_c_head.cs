@@ -114,7 +114,7 @@ public class Boss_c_head : MonoBehaviour
 
             isDead = true;
 
-            // ボスに爆発の子数を受けとる
+            // ボスに頭の爆発を知らせる
             parentBoss.SendHeadExplode();
         }
     }
@@ -240,7 +240,7 @@ public class Boss_c_head : MonoBehaviour
     {
         if (EventManager.IsEventPause) { return; }
 
-        // ダメージを受け終わった後だったら、なにも書かない
+        // ダメージを受け終わった後だったら、なにもしない
         if (isDead) { return; }
 
         Muzzle_PlayerLaser playerLaserMuzzle = other.GetComponentInParent<Muzzle_PlayerLaser>();

@@ -21,7 +21,7 @@ public class boss_d : ActorEnemySpecial
 
     public override void Awake()
     {
-        // Awageはサバイバルモードの準備中は、戦艦タイプ・ボス以外は
+        // Awakeはサバイバルモードの準備中は、戦艦タイプ・ボス以外は
         // 10秒間 isAwake（起動しない）が trueになっているので、
         // 注意。isAwakeしてたらUpdateしない ex) if (!isAwake) { return; }
         base.Awake();
