@@ -43,7 +43,7 @@ namespace Net
 				opt.chara_no		= ( int )( long )item[ "char_no" ];
 				opt.shot_type		= ( int )( long )item[ "shot_type" ];
 				opt.support_type	= ( int )( long )item[ "sup_type" ];
-				if (opt.support_type ==2)
+				if (opt.support_type == (int)ActorOption.OptionSkill.LifeMax_ValueUp)
 				{
 					opt.support_val = ( long )item[ "up_val" ];
 				}
