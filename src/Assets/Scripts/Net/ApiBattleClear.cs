@@ -94,24 +94,24 @@ namespace Net {
 
 		// 直前にチェックデータを計算しておく
 		protected override void CallBeforeUpdate() {
-			int prevNum = 0;
+			int checkSum = 0;
 			if (_postParam.ContainsKey("score")) {
-				prevNum += (int)_postParam["score"];
+				checkSum += (int)_postParam["score"];
 			}
 			if (_postParam.ContainsKey("clearstg")) {
-				prevNum += (int)_postParam["clearstg"];
+				checkSum += (int)_postParam["clearstg"];
 			}
 			if (_postParam.ContainsKey("usebom_h")) {
-				prevNum += (int)_postParam["usebom_h"];
+				checkSum += (int)_postParam["usebom_h"];
 			}
 			if (_postParam.ContainsKey("usebom_m")) {
-				prevNum += (int)_postParam["usebom_m"];
+				checkSum += (int)_postParam["usebom_m"];
 			}
 			if (_postParam.ContainsKey("op_list")) {
 				var op_list = (List<int>)_postParam["op_list"];
-				prevNum += op_list.Count;
+				checkSum += op_list.Count;
 			}
-			_postParam["chk_dt1"] = prevNum;
+			_postParam["chk_dt1"] = checkSum;
 		}
 
 		protected override void CallAfterUpdate() {

@@ -52,9 +52,9 @@ namespace Net
             {
                 if (_url == null) { return; }
                 url = _url;
-                string[] url1 = url.Split('?');
-                string[] url2 = url1[0].Split('/');
-                fileName = url2[url2.Length - 1];
+                string[] urlAndQuery = url.Split('?');
+                string[] pathParts = urlAndQuery[0].Split('/');
+                fileName = pathParts[pathParts.Length - 1];
             }
 
             public void DebugPrint()
