@@ -131,7 +131,7 @@ namespace Net {
 
 			// ret_addbonus
 			if (_data.ContainsKey("ret_addbonus")) {
-				var addbonus = (System.Collections.Generic.Dictionary<string, object>)_data["ret_addbonus"];
+				var addbonus = (Dictionary<string, object>)_data["ret_addbonus"];
 				_returnData.powerUpBonus = (long)addbonus["powup"] / 100f;
 				_returnData.bomHalfBonus = (long)addbonus["bom_h"] / 100f;
 				_returnData.bomMaxBonus = (long)addbonus["bom_m"] / 100f;

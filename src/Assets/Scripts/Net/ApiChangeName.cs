@@ -12,8 +12,7 @@ namespace Net {
 		/// </summary>
 		public string RequestNewName {
 			set {
-				var newName = Util.ConvertEncoding(value, System.Text.Encoding.UTF8);
-				_postParam["name"] = newName;
+				_postParam["name"] = Util.ConvertEncoding(value, System.Text.Encoding.UTF8);
 			}
 		}
 

@@ -82,8 +82,7 @@ namespace Net
 				int	ii = 0;
 				foreach (object gb in gbObj)
 				{
-					int	getBromide				= (int)(long)gb;
-					_returnData.getBromideList[ ii++ ]	= getBromide;
+					_returnData.getBromideList[ ii++ ]	= (int)(long)gb;
 				}
 			}
 

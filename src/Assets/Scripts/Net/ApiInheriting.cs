@@ -58,7 +58,7 @@ namespace Net
 			dic[ "pw" ] = (string)_data[ "pw" ];
 
 			_currentUid = (string)dic["uid"];
-			_postParam["pw"] = (string)dic["pw"];
+			_postParam["pw"] = dic["pw"];
 			Debug.Log( "api new uid=" + _currentUid );
 
 			//引き継ぎ後のUIDとPWを保存

@@ -159,7 +159,7 @@ namespace Net
 
 				//ユーザー新規作成用のログイン処理をした時用
 				_currentUid					= (string)dic["uid"];
-				_postParam["pw"]			= (string)dic["pw"];
+				_postParam["pw"]			= dic["pw"];
 
 				//現在有効なUserDataのCRITICAL領域にUID、PWを保存
 				Cryptosystem.SaveData( "uinf", Util.JsonTextEncode(dic));
