@@ -58,7 +58,7 @@ namespace NetLib
 			_jobQueue.Enqueue( req );
 		}
 
-		public void Begin(int reqCountMax, DelegateQueueEnd delgateQueueEnd = null, object userData = null  )
+		public void Begin(int reqCountMax, DelegateQueueEnd delegateQueueEnd = null, object userData = null  )
 		{
 			if( _jobQueue.Count == 0 )
 			{
@@ -70,7 +70,7 @@ namespace NetLib
 			}
 
 			_beginCount = _jobQueue.Count;
-			_delegateEnd = delgateQueueEnd;
+			_delegateEnd = delegateQueueEnd;
 			_delegateUserData = userData;
 			
 			_reqCountMax = reqCountMax;

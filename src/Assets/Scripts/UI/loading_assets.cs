@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class loading_assets : MonoBehaviour {
 
-	private Image sprite;
+	private Image image;
 	public Sprite[] loadingAssets;
 	private int frame;
 	private float timer;
@@ -12,7 +12,7 @@ public class loading_assets : MonoBehaviour {
 	
 	
 	void Awake() {
-		sprite = GetComponent<Image>();
+		image = GetComponent<Image>();
 	}
 
 	void Update () {
@@ -28,7 +28,7 @@ public class loading_assets : MonoBehaviour {
 				frame = Mathf.Min( frame + 2, loadingAssets.Length - 1 );
 				animDir = 1;
 			}
-			sprite.sprite = loadingAssets[frame];
+			image.sprite = loadingAssets[frame];
 		}
 	}
 }
