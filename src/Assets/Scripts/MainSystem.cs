@@ -137,11 +137,11 @@ public class MainSystem : MonoBehaviour {
 	Platform GetCurrentPlatform()
 	{
 		string _sysinfo = SystemInfo.operatingSystem;
-		if( _sysinfo.Contains("Windows"))	return global::Platform.Windows;
-		else if(_sysinfo.Contains("iPhone")) return global::Platform.iPhone;
-		else if(_sysinfo.Contains("Mac")) return global::Platform.Mac;
-		else if(_sysinfo.Contains("Android")) return global::Platform.Android;
-		return global::Platform.Windows;
+		if( _sysinfo.Contains("Windows"))	return Platform.Windows;
+		else if(_sysinfo.Contains("iPhone")) return Platform.iPhone;
+		else if(_sysinfo.Contains("Mac")) return Platform.Mac;
+		else if(_sysinfo.Contains("Android")) return Platform.Android;
+		return Platform.Windows;
 	}
 
 	/*

@@ -97,8 +97,7 @@ public class UserData : MonoBehaviour
 				{
 					GameObject go = new GameObject ();
 					go.name = "DummyUserData";
-					go.AddComponent<UserData> ();
-					_instance = go.GetComponent<UserData>();
+					_instance = go.AddComponent<UserData> ();
 				}
 			}
 			return _instance;

@@ -12,9 +12,7 @@ namespace NetLib
 			byte[] srcBytes = Encoding.UTF8.GetBytes(src);
 			
 			byte[] convBytes = Encoding.Convert( Encoding.UTF8 , convEncode , srcBytes );
-			string s = convEncode.GetString(convBytes);
-			
-			return s;
+			return convEncode.GetString(convBytes);
 		}
 	}
 
